@@ -1,0 +1,19 @@
+using JetBrains.Annotations;
+
+namespace Apollo.User_Controls
+{
+    /// <summary>
+    /// Компонент постраничного вывода информации.
+    /// </summary>
+    [UsedImplicitly]
+    public partial class Paging
+    {
+        /// <summary>
+        /// All layout and behavior comes from the XAML loaded here.
+        /// </summary>
+        public Paging()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using Apollo.Helpers;
+using Apollo.Helpers.Providers;
+using Apollo.NavigationBases;
+using Apollo.Observables;
+using ApolloServiceProxy.Support;
+using ApolloServiceProxy.Support.MallSupport;
+using Models;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using Apollo.Windows.Main.Screens.Information.Sheets.SupportPages;
+
+namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
+{
+    /// <summary>
+    /// Backing model for the member search sheet, including the live figures and support menus
+    /// shown alongside it.
+    /// </summary>
+    public class MemberSearchModel : Observable, IListableModel
+    {
+        private string _memberSearchString;
+        private List<ObservableMember> _searchResults;
+        private int _searchResultCount;
+        private LiveDataModel _liveDataModel;
+        private ObservableCollection<SupportCategory> _campaignSectionSupportMenu;
+        private ObservableCollection<SupportCategory> _campaignSectionSupportDocMenu;
+
+        public string MemberSearchString
+        {
+            get { return _memberSearchString; }
+            // SearchResultCount tracks the length of the search text, not the number of results.
+            // Assigning null throws here.
+            set { _memberSearchString = value; SearchResultCount = _memberSearchString.Length; OnPropertyChanged(); }
+        }
+        public List<ObservableMember> SearchResults
+        {
+            get { return _searchResults; }
+            set { _searchResults = value; OnPropertyChanged(); }
+        }
+
+        public int SearchResultCount
+        {
+            get { return _searchResultCount; }
+            set { _searchResultCount = value; OnPropertyChanged(); }
+        }
+
+        public ObservableMember SelectedMember { get; set; }
+
+        public LiveDataModel LiveDataModel
+        {
+            get { return _liveDataModel; }
+            set { _liveDataModel = value; OnPropertyChanged(); }
+        }
+
+        public ObservableCollection<SupportCategory> CampaignSectionSupportMenu
+        {
+            get { return _campaignSectionSupportMenu; }
+            set { _campaignSectionSupportMenu = value; OnPropertyChanged(); }
+        }
+
+
+        public ObservableCollection<SupportCategory> CampaignSectionSupportDocMenu
+        {
+            get { return _campaignSectionSupportDocMenu; }
+            set { _campaignSectionSupportDocMenu = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Opens the selected member's sheet. An existing sheet keyed by the mobile phone is reused
+        /// rather than a second one being created.
+        /// </summary>
+        public void OpenSelectedItemInNewTab()
+        {
+            if (SelectedMember == null) return;
+
+            // Clears the result list in place, with no property change raised for SearchResults
+            // itself.
+            SearchResults?.Clear();
+
+            // The mall setting decides whether a new member sheet opens on the receipt entry
+            // section or the summary. A reused sheet keeps its current section.
+            Member.MemberSheetSection section = State.CurrentMallInfo.ForRegisteredMemberFirstOpenTheNewReceiptScreen ? Member.MemberSheetSection.Post : Member.MemberSheetSection.Summary;
+
+            var memberSheet = NavigationManager.GetSheet(SelectedMember.MobilePhone);
+            if (memberSheet == null)
+            {
+                memberSheet = new Member.MemberSheet(SelectedMember, section);
+            }
+
+            // Throws if the registered sheet is not a Sheet.
+            Sheet sheet = (Sheet)memberSheet;
+
+            NavigationManager.GetActiveScreen().SetActiveSheet(sheet);
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using Apollo.NavigationBases;
+
+namespace Apollo.Windows.Main.Screens.Survey.Sheets.Sections
+{
+    public partial class SurveyDetailsSection : Sheet
+    {
+        public SurveyDetailsSection()
+        {
+            InitializeComponent();
+        }
+    }
+}

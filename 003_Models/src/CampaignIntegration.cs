@@ -1,0 +1,12 @@
+namespace Models
+{
+    /// <summary>
+    /// Implicit values start at 0. Reordering them changes stored numbers.
+    /// </summary>
+    public enum CampaignIntegration
+    {
+        InvisibleInTheIntegration,
+        VisibleInTheIntegration,
+        Catalog
+    }
+}

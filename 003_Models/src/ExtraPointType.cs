@@ -1,0 +1,11 @@
+namespace Models
+{
+    /// <summary>
+    /// Implicit values start at 0. Reordering them changes stored numbers.
+    /// </summary>
+    public enum ExtraPointType
+    {
+        DifferentShops,
+        MemberFilter
+    }
+}

@@ -1,0 +1,15 @@
+namespace Models
+{
+    /// <summary>
+    /// Implicit values start at 0. Reordering them changes stored numbers.
+    /// </summary>
+    public enum GameVariableType
+    {
+        String,
+        Int,
+        Campaign,
+        Image,
+        Decimal,
+        Color,
+    }
+}

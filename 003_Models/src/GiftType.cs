@@ -1,0 +1,11 @@
+namespace Models
+{
+    /// <summary>
+    /// Standard is 0, so it is the default gift type.
+    /// </summary>
+    public enum GiftType
+    {
+        Standard,
+        Troy
+    }
+}

@@ -1,0 +1,14 @@
+namespace Models
+{
+    /// <summary>
+    /// Implicit values start at 0. Reordering them changes stored numbers.
+    /// </summary>
+    public enum MemberFilterSection
+    {
+        Member,
+        Receipt,
+        Coupon,
+        Survey,
+        PendingReceipt
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Models
+{
+    /// <summary>
+    /// Marker attributes with no AttributeUsage, so they can go on any target.
+    /// </summary>
+    public class ReadOnlyAttribute : Attribute
+    {
+    }
+
+    public class ReadIgnoreAttribute : Attribute
+    {
+    }
+}

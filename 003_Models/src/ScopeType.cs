@@ -1,0 +1,11 @@
+namespace Models
+{
+    /// <summary>
+    /// PerMember is zero, so an unset value means per member.
+    /// </summary>
+    public enum ScopeType
+    {
+        PerMember = 0,
+        PerGlobal = 1
+    }
+}
