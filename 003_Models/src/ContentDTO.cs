@@ -1,4 +1,3 @@
-using ServiceLayer.Localization;
 using System;
 
 namespace Models

@@ -490,7 +490,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.CouponGift, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.GivingACoupon, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -509,7 +509,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.RevokedGift, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.RevokingACoupon, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -529,7 +529,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.CreateCustomerProfile, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.NewMemberRegistration, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -544,7 +544,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.UpdateCustomerProfile, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.MemberUpdate, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -559,7 +559,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.PendingReceiptRejection, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.PendingReceiptReject, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),

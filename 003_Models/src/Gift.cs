@@ -1,5 +1,3 @@
-using Models.GiftExpirationSystem;
-using Models.Membership;
 using System;
 using System.Collections.Generic;
 

@@ -12,5 +12,10 @@ namespace Models
         Districts,
         Occupations,
         WorkAreas,
+        Static,
+        Campaign,
+        CampaignWithLabel,
+        TransactionType,
+        TransactionTypeWithLabel,
     }
 }

@@ -7,6 +7,9 @@ namespace Models
     /// </summary>
     public class ReadOnlyAttribute : Attribute
     {
+        public ReadOnlyAttribute(bool isReadOnly = true)
+        {
+        }
     }
 
     public class ReadIgnoreAttribute : Attribute

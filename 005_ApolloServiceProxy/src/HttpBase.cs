@@ -1,5 +1,3 @@
-using Modern;
-using Modern.Converter;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

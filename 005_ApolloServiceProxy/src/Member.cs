@@ -154,9 +154,9 @@ namespace ApolloServiceProxy
             return await HttpBase.Post<Models.Message>($"member/{mobilePhone}/message/{messageId}/{channelType}", new Models.Message());
         }
 
-        public static async Task<ApiResult<CampaignCode>> SetCampaignCodeToMember(string mobilePhone, int campaignId, CampaignCode campaignCode)
+        public static async Task<ApiResult<Models.CampaignCode>> SetCampaignCodeToMember(string mobilePhone, int campaignId, Models.CampaignCode campaignCode)
         {
-            return await HttpBase.Post<CampaignCode>($"member/{mobilePhone}/code/{campaignId}", campaignCode);
+            return await HttpBase.Post<Models.CampaignCode>($"member/{mobilePhone}/code/{campaignId}", campaignCode);
         }
 
         public static async Task<ApiResult<string>> Anonymize(string mobilePhone)

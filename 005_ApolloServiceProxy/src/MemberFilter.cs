@@ -40,7 +40,7 @@ namespace ApolloServiceProxy
             {
                 switch (memberFilterRow.CollectionFillType)
                 {
-                    case MemberFilterCollectionFillTypes.Occupation:
+                    case MemberFilterCollectionFillTypes.Occupations:
                         var occupationsResponse=await Occupation.GetList();
                         // A failed occupation lookup throws rather than returning a partial list
                         // of definitions.

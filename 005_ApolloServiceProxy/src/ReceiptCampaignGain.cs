@@ -1,5 +1,4 @@
 using Models;
-using Models.Parameters;
 using System.Threading.Tasks;
 using System;
 using System.Net.Http;

@@ -43,7 +43,7 @@ namespace ApolloServiceProxy
             catch { }
 
             // Login sends no bearer token. The response body is expected to be the JWT string.
-            var apiData = await HttpBase.Post<string>($"token/bearer", model, isWithoutToken: true, headers);
+            var apiData = await HttpBase.Post<string>($"token/bearer", model, withoutMallCode: true, headers);
             if (!apiData.IsSuccessStatusCode)
             {
                 return new ApiResult<(string jwt, UserTokenInfo user)>(default, apiData.StatusCode, apiData.IsSuccessStatusCode, apiData.ResponseErrorMessage);
@@ -57,11 +57,11 @@ namespace ApolloServiceProxy
         public static async Task<ApiResult<(string jwt, UserTokenInfo user)>> Exchange(string sourceJwtToken, string targetMallCode)
         {
             // The mall code and source token are set before the call so that the exchange request
-            // carries them. After that the request is sent with isWithoutToken, and the source
+            // carries them. After that the request is sent with withoutMallCode, and the source
             // token is passed only through the shared setup.
             Initialize.Setup()?.SetMallCode(targetMallCode);
             Initialize.Setup()?.SetToken(sourceJwtToken);
-            var apiData = await HttpBase.Post<string>($"token/bearer/exchange/{targetMallCode}", new { }, isWithoutToken: true);
+            var apiData = await HttpBase.Post<string>($"token/bearer/exchange/{targetMallCode}", new { }, withoutMallCode: true);
             if (!apiData.IsSuccessStatusCode)
             {
                 return new ApiResult<(string jwt, UserTokenInfo user)>(default, apiData.StatusCode, apiData.IsSuccessStatusCode, apiData.ResponseErrorMessage);

@@ -35,13 +35,13 @@ namespace ApolloServiceProxy
         {
             // Password change and reset are sent without a bearer token, so they work before
             // login. The request itself has to carry whatever proves identity.
-            var httpMessage = await HttpBase.PutRaw("user/changepassword", request, isWithoutToken: true);
+            var httpMessage = await HttpBase.PutRaw("user/changepassword", request, withoutMallCode: true);
             return new ApiResult<bool>(httpMessage.IsSuccessStatusCode, httpMessage.StatusCode, httpMessage.IsSuccessStatusCode);
         }
 
         public static async Task<ApiResult<bool>> ResetPassword(Models.PasswordChangeRequest request)
         {
-            var httpMessage = await HttpBase.PutRaw("user/resetpassword", request, isWithoutToken: true);
+            var httpMessage = await HttpBase.PutRaw("user/resetpassword", request, withoutMallCode: true);
             return new ApiResult<bool>(httpMessage.IsSuccessStatusCode, httpMessage.StatusCode, httpMessage.IsSuccessStatusCode);
         }
 

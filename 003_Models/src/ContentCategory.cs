@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+
+namespace Models
+{
+    /// <summary>
+    /// A category of content pages within one content type.
+    /// </summary>
+    public class ContentCategory
+    {
+        public int Id { get; set; }
+
+        public int ContentTypeId { get; set; }
+
+        public string MallCode { get; set; }
+
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public string CreatedBy { get; set; }
+
+        public DateTime CreatedDateTime { get; set; }
+
+        public string UpdatedBy { get; set; }
+
+        public DateTime? UpdatedDateTime { get; set; }
+
+        [NotSqlColumn]
+        public List<Tag> Tags { get; set; }
+    }
+}
