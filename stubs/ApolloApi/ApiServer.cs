@@ -1,8 +1,8 @@
 // Stand-in for the mall's web API that 005_ApolloServiceProxy talks to. It is a document store
 // kept in memory by route, not the real business rules: it knows no route, only that a path is a
-// collection, or a collection followed by an id. Sign-in (token/bearer and its exchange and
-// renew) issues unsigned JWTs (alg "none") carrying the claims Models.UserTokenInfo reads, and
-// ping answers the server time.
+// collection, or a collection followed by an id (Handle tells which). Sign-in (token/bearer and
+// its exchange and renew) issues unsigned JWTs (alg "none") carrying the claims
+// Models.UserTokenInfo reads, and ping answers the server time.
 
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -53,6 +53,12 @@ namespace ApolloApi
         public Upload LastUpload { get; private set; }
 
         /// <summary>
+        /// The method, path and query of the last request as received, e.g.
+        /// "GET /api/campaign/?isActive=true".
+        /// </summary>
+        public string LastRequest { get; private set; }
+
+        /// <summary>
         /// Starts listening on 127.0.0.1; port 0 takes a free port.
         /// </summary>
         public static ApiServer Start(int port = 0) => new ApiServer(port);
@@ -69,6 +75,17 @@ namespace ApolloApi
             BaseUrl = $"http://127.0.0.1:{Port}/api";
         }
 
+        /// <summary>
+        /// Stores documents as a POST to the collection would, for what this client only reads
+        /// and others create (pending receipts).
+        /// </summary>
+        public void Seed(string collection, params object[] documents)
+        {
+            lock (gate)
+                foreach (object document in documents)
+                    Store(collection.ToLowerInvariant(), JsonSerializer.SerializeToNode(document).AsObject());
+        }
+
         public Task WaitForShutdownAsync() => app.WaitForShutdownAsync();
 
         public void Dispose()
@@ -79,6 +96,7 @@ namespace ApolloApi
 
         private async Task Handle(HttpContext ctx)
         {
+            LastRequest = $"{ctx.Request.Method} {ctx.Request.Path}{ctx.Request.QueryString}";
             string raw = ctx.Request.Path.Value?.Trim('/') ?? "";
             if (raw.StartsWith("api/", StringComparison.OrdinalIgnoreCase) || raw.Equals("api", StringComparison.OrdinalIgnoreCase))
                 raw = raw.Length > 3 ? raw.Substring(4) : "";
@@ -110,10 +128,27 @@ namespace ApolloApi
                 return;
             }
 
+            // An item is named by ?id=, or by a last segment that names a document of the parent
+            // collection (else of the first segment's collection, when the path holds no
+            // documents of its own), or by a last number or Guid when the path holds no documents;
+            // anything else is a collection, so a path ending in an id can hold a list of its own.
             string[] segments = path.Split('/');
-            bool isItem = segments.Length > 1 && IsId(segments[segments.Length - 1]);
-            string collection = isItem ? path.Substring(0, path.LastIndexOf('/')) : path;
-            string id = isItem ? segments[segments.Length - 1] : null;
+            string collection = path, id = ctx.Request.Query["id"].ToString();
+            if (id.Length == 0)
+                id = null;
+            if (id == null && segments.Length > 1)
+            {
+                string last = segments[segments.Length - 1], parent = path.Substring(0, path.LastIndexOf('/'));
+                lock (gate)
+                {
+                    bool own = Docs(path).Any();
+                    if (Find(parent, last) != null || !own && IsId(last))
+                        (collection, id) = (parent, last);
+                    else if (!own && Find(segments[0], last) != null)
+                        (collection, id) = (segments[0], last);
+                }
+            }
+            bool isItem = id != null;
 
             if (post && ctx.Request.HasFormContentType)
             {
@@ -154,7 +189,13 @@ namespace ApolloApi
                     case "HEAD":
                         if (!isItem)
                         {
-                            answer = new JsonArray(Docs(collection).Select(d => d.DeepClone()).ToArray());
+                            // Query values filter the list ($skip and $take page it).
+                            IEnumerable<JsonObject> list = Docs(collection).Where(d => Matches(d, ctx.Request.Query));
+                            if (int.TryParse(ctx.Request.Query["$skip"], out int skip))
+                                list = list.Skip(skip);
+                            if (int.TryParse(ctx.Request.Query["$take"], out int take))
+                                list = list.Take(take);
+                            answer = new JsonArray(list.Select(d => d.DeepClone()).ToArray());
                             break;
                         }
                         answer = Find(collection, id)?.DeepClone();
@@ -163,27 +204,21 @@ namespace ApolloApi
                         break;
 
                     case "POST":
-                        if (body is JsonObject created)
-                        {
+                        // Each object of an array body is stored as a document of its own.
+                        foreach (JsonObject created in Objects(body))
                             Store(path, created);
-                            answer = created.DeepClone();
-                        }
-                        else
-                            answer = body;
+                        answer = body?.DeepClone();
                         break;
 
                     case "PUT":
-                        if (body is JsonObject replacement)
-                        {
-                            string key = IdOf(replacement) ?? id;
-                            List<JsonObject> docs = Docs(collection);
-                            int index = docs.FindIndex(d => string.Equals(IdOf(d), key, StringComparison.OrdinalIgnoreCase));
-                            if (index >= 0)
-                            {
-                                docs[index] = replacement;
-                                answer = replacement.DeepClone();
-                            }
-                        }
+                        List<JsonObject> docs = Docs(collection);
+                        List<JsonObject> replacements = Objects(body).ToList();
+                        List<int> indexes = replacements.Select(r => docs.IndexOf(Find(collection, IdOf(r) ?? id))).ToList();
+                        if (replacements.Count == 0 || indexes.Contains(-1))
+                            break;
+                        for (int i = 0; i < indexes.Count; i++)
+                            docs[indexes[i]] = replacements[i];
+                        answer = body.DeepClone();
                         break;
 
                     case "PATCH":
@@ -200,8 +235,10 @@ namespace ApolloApi
                         break;
 
                     case "DELETE":
+                        // A collection loses the documents its query values match (all, without
+                        // any); 404 when there was none.
                         JsonObject gone = isItem ? Find(collection, id) : null;
-                        if (gone != null && Docs(collection).Remove(gone))
+                        if (gone != null && Docs(collection).Remove(gone) || !isItem && Docs(collection).RemoveAll(d => Matches(d, ctx.Request.Query)) > 0)
                             answer = JsonValue.Create(true);
                         break;
 
@@ -242,8 +279,30 @@ namespace ApolloApi
             return docs;
         }
 
+        /// <summary>
+        /// The document whose id is the given one, else the first with a string field holding it
+        /// (members are named by mobile phone, shops by board name, sectors by name).
+        /// </summary>
         private JsonObject Find(string collection, string id) =>
-            Docs(collection).FirstOrDefault(d => string.Equals(IdOf(d), id, StringComparison.OrdinalIgnoreCase));
+            id == null ? null :
+            Docs(collection).FirstOrDefault(d => string.Equals(IdOf(d), id, StringComparison.OrdinalIgnoreCase))
+            ?? Docs(collection).FirstOrDefault(d => d.Any(p => p.Value is JsonValue v && v.GetValueKind() == JsonValueKind.String
+                && string.Equals(v.GetValue<string>(), id, StringComparison.OrdinalIgnoreCase)));
+
+        private static IEnumerable<JsonObject> Objects(JsonNode body) =>
+            body is JsonArray array ? array.OfType<JsonObject>() : body is JsonObject single ? new[] { single } : Enumerable.Empty<JsonObject>();
+
+        /// <summary>
+        /// True when every non-empty query value (but id and $-options) equals the document's field
+        /// of that name; a field the document lacks does not filter.
+        /// </summary>
+        private static bool Matches(JsonObject doc, IQueryCollection query) =>
+            query.Where(q => q.Key != "id" && !q.Key.StartsWith('$') && !string.IsNullOrEmpty(q.Value)).All(q =>
+            {
+                JsonNode value = doc.FirstOrDefault(p => p.Key.Equals(q.Key, StringComparison.OrdinalIgnoreCase)).Value;
+                string text = value == null ? null : value.GetValueKind() == JsonValueKind.String ? value.GetValue<string>() : value.ToJsonString();
+                return text == null || string.Equals(text, q.Value, StringComparison.OrdinalIgnoreCase);
+            });
 
         /// <summary>
         /// The id property is "Id" in any casing, else "Key" (the containers are keyed by Guid).
