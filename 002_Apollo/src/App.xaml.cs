@@ -1,4 +1,3 @@
-using Apollo.Helpers.PrintServices;
 using Apollo.User_Controls;
 using Apollo.Windows.Main;
 using ApolloServiceProxy;
@@ -66,7 +65,7 @@ namespace Apollo
             return _mainWindow ?? (_mainWindow = Current.Windows.OfType<MainWindow>().SingleOrDefault());
         }
 
-        public static void ResetMainWindow(string newMallCode)
+        public static void ResetMainWindow(string newMallCode = null)
         {
             var appPath = Constants.AppPath;
 
@@ -135,7 +134,7 @@ namespace Apollo
 
                 if (proxyStatus == "2")
                 {
-                    var connected = await Extensions.SoketConnect(proxyServer, int.Parse(proxyPort ?? "80"), "", "");
+                    var connected = await ApolloServiceProxy.Extensions.SoketConnect(proxyServer, int.Parse(proxyPort ?? "80"), "", "");
                     if (!connected)
                     {
                         var emptyString = string.Empty;
@@ -170,7 +169,7 @@ namespace Apollo
             GetMainWindow()?.HideLoading();
             
             var ex = e.Exception;
-            Sentry.CaptureExceptionAsync(ex, tags: State.CurrentMallInfo.Code);
+            Sentry.CaptureExceptionAsync(ex, null, State.CurrentMallInfo.Code);
             var innerEx = ex.InnerException;
             if (innerEx is WebException webEx)
             { 
@@ -210,7 +209,7 @@ namespace Apollo
                         Sentry.CaptureException(ex,
                             new Dictionary<string, object>
                                 {{"CurrentUserTokenInfo", State.CurrentUserTokenInfo.ToJson()}},
-                            tags: State.CurrentMallInfo.Code);
+                            State.CurrentMallInfo.Code);
                         
                         string directory = System.IO.Path.GetPathRoot(System.Environment.SystemDirectory) + "QUANODOR.Apollo\\ErrLog\\";
                         if (!System.IO.Directory.Exists(directory))
@@ -234,7 +233,7 @@ namespace Apollo
                         Sentry.CaptureException(exx,
                             new Dictionary<string, object>
                                 {{"CurrentUserTokenInfo", State.CurrentUserTokenInfo.ToJson()}},
-                            tags: State.CurrentMallInfo.Code);
+                            State.CurrentMallInfo.Code);
                     }
                 }
             }

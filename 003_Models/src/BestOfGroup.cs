@@ -23,6 +23,7 @@ namespace Models
         TopMembers,
         TopMemberCreatedBy,
         TopReceiptCreatedBy,
-        TopOccupations
+        TopOccupations,
+        BySpendingRange
     }
 }

@@ -8,6 +8,11 @@ namespace Models
         Lottery,
         Gift,
         Points,
-        Ranking
+        Ranking,
+        Current,
+        PointTransactionImpact,
+        FillUp,
+        BoostCampaign,
+        Collection
     }
 }

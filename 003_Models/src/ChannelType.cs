@@ -9,5 +9,6 @@ namespace Models
         Kiosk,
         Mobile,
         Web,
+        SMS,
     }
 }

@@ -8,5 +8,6 @@ namespace Models
         Advanced,
         Fast,
         Advanced_v2,
+        MonthlyMemberPoint,
     }
 }

@@ -8,6 +8,7 @@ namespace Models
         Rational,
         IfEqualsOrGreater,
         IntegerRational,
-        GainLevelsForSingleReceipt
+        GainLevelsForSingleReceipt,
+        PeriodTransactions
     }
 }

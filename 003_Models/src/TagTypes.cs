@@ -13,6 +13,8 @@ namespace Models
         Campaign,
         Gift,
         Receipt,
-        Sector
+        Sector,
+        Multiplier,
+        PointQuota
     }
 }

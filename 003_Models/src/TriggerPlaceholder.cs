@@ -26,6 +26,7 @@ namespace Models
         ReceiptShopBoardName,
         ReceiptAmount,
         ReceiptNumber,
-        ReceiptDate
+        ReceiptDate,
+        CouponActionExplanation
     }
 }

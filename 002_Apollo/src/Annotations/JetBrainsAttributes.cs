@@ -56,4 +56,43 @@ namespace Apollo.Annotations
         Members = 2,
         WithMembers = Itself | Members,
     }
+    /// <summary>
+    /// The value of the marked element could be null sometimes.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class CanBeNullAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The value of the marked element can never be null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class NotNullAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The items of the marked collection or task result can never be null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class ItemNotNullAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The marked symbol is used implicitly (by reflection or binding), so it is not unused.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class UsedImplicitlyAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// The marked method raises PropertyChanged for the property whose name it is given.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+    }
 }

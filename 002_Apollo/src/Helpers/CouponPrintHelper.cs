@@ -42,7 +42,7 @@ namespace Apollo.Helpers
                 // the layout is built.
                 var couponLayout = observableCouponData.CouponVisualId == null
                                        ? new CouponLayout(content)
-                                       : new CouponLayout(content, await Content.GetBytes(observableCouponData.CouponVisualId.Value));
+                                       : new CouponLayout(content, await ApolloServiceProxy.Content.GetBytes(observableCouponData.CouponVisualId.Value));
 
                 try
                 {
@@ -73,20 +73,20 @@ namespace Apollo.Helpers
                     // the report to be sent.
                     RavenClientProxy.Sentry.CaptureExceptionAsync(exception, validInfos, State.CurrentMallInfo.Code);
 
-                    Windows.Main.AlertManager.ShowAlert(type: 0, header: Globalization.Translate("Error"),
-                                                        text: (Globalization.Translate("PrintingError") ??
+                    Windows.Main.AlertManager.ShowAlert(code: 0, headerText: Globalization.Translate("Error"),
+                                                        details: (Globalization.Translate("PrintingError") ??
                                                                ""),
-                                                        closeButtonText: Globalization.Translate("Cancel"),
-                                                        okButtonText: Globalization.Translate("TryReprinting"),
-                                                        cancelBtnAction: x => { },
-                                                        okBtnAction: async x =>
+                                                        negativeActionName: Globalization.Translate("Cancel"),
+                                                        positiveActionName: Globalization.Translate("TryReprinting"),
+                                                        negativeAction: x => { },
+                                                        positiveAction: async x =>
                                                         {
                                                             // A reprint always goes through as a normal print,
                                                             // because isRevoke is not passed and so defaults to
                                                             // false.
                                                             await CouponPrint(coupon, member, selectedCampaignPoint,
                                                                               campaign);
-                                                        }, shouldBlurBackground: true);
+                                                        });
                 }
                 finally
                 {
@@ -101,12 +101,11 @@ namespace Apollo.Helpers
             }
 
             Windows.Main.AlertManager.ShowAlert(102,
-                                                text: Globalization.Translate("Error"),
-                                                subtitle: Globalization.Translate("PrintingError") + " " +
+                                                headerText: Globalization.Translate("Error"),
+                                                details: Globalization.Translate("PrintingError") + " " +
                                                           Globalization.Translate("TryAgainLater"),
-                                                okButtonText: Globalization.Translate("Ok"),
-                                                okBtnAction: x => { },
-                                                shouldBlurBackground: true);
+                                                actionName: Globalization.Translate("Ok"),
+                                                action: x => { });
         }
 
         /// <summary>
@@ -126,23 +125,21 @@ namespace Apollo.Helpers
 
                 var couponLayout = observableCouponData.CouponVisualId == null
                                        ? new CouponLayout(content)
-                                       : new CouponLayout(content, await Content.GetBytes(observableCouponData.CouponVisualId.Value));
+                                       : new CouponLayout(content, await ApolloServiceProxy.Content.GetBytes(observableCouponData.CouponVisualId.Value));
 
                 Windows.Main.AlertManager.ShowAlert(103,
-                                                    text: Globalization.Translate("PreviewCoupon"),
-                                                    subtitle: couponLayout.Content,
-                                                    closeButtonText: Globalization.Translate("Close"), cancelBtnAction: x => { },
-                                                    shouldBlurBackground: true);
+                                                    headerText: Globalization.Translate("PreviewCoupon"),
+                                                    details: couponLayout.Content,
+                                                    actionName: Globalization.Translate("Close"), action: x => { });
             }
             else
             {
                 Windows.Main.AlertManager.ShowAlert(102,
-                                                    text: Globalization.Translate("Error"),
-                                                    subtitle: Globalization.Translate("PrintingError") + " " +
+                                                    headerText: Globalization.Translate("Error"),
+                                                    details: Globalization.Translate("PrintingError") + " " +
                                                               Globalization.Translate("TryAgainLater"),
-                                                    okButtonText: Globalization.Translate("Ok"),
-                                                    okBtnAction: x => { },
-                                                    shouldBlurBackground: true);
+                                                    actionName: Globalization.Translate("Ok"),
+                                                    action: x => { });
             }
         }
 

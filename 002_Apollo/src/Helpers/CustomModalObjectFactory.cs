@@ -9,7 +9,6 @@ using Apollo.User_Controls;
 using LocalizationService;
 using Xceed.Wpf.Toolkit;
 using ListBox = System.Windows.Controls.ListBox;
-using MessageBox = Xceed.Wpf.Toolkit.MessageBox;
 using TextBox = System.Windows.Controls.TextBox;
 
 namespace Apollo.Helpers

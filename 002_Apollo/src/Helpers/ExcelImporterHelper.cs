@@ -18,6 +18,7 @@ using Microsoft.Win32;
 using Apollo.User_Controls;
 using Apollo.Windows.Main;
 using System.Windows.Threading;
+using TabItem = System.Windows.Controls.TabItem;
 
 namespace Apollo.Helpers
 {
@@ -206,12 +207,12 @@ namespace Apollo.Helpers
                 targetDataContainer.Children.Add(tab);
 
                 AlertManager.ShowAlert(104,
-                    title: LocalizationService.Globalization.Translate("ExcelImport"),
-                    bodyContent: targetDataContainer,
-                    rightButtonText: LocalizationService.Globalization.Translate("Cancel"),
-                    leftButtonText: LocalizationService.Globalization.Translate("Save"),
-                    CancelAction: n => { },
-                    OkAction: async p =>
+                    headerText: LocalizationService.Globalization.Translate("ExcelImport"),
+                    details: targetDataContainer,
+                    negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
+                    positiveActionName: LocalizationService.Globalization.Translate("Save"),
+                    negativeAction: n => { },
+                    positiveAction: async p =>
                     {
                         // Items is filled only when the preview tab opens, so saving without first
                         // viewing the preview shows the missing-data warning.
@@ -229,10 +230,10 @@ namespace Apollo.Helpers
                             {
                                 CallbackAction?.Invoke();
                                 AlertManager.ShowAlert(105,
-                                      title: LocalizationService.Globalization.Translate("Successfully"),
-                                      bodyContent: LocalizationService.Globalization.Translate("AddedXRow").Replace("X", Items.Count.ToString()),
-                                      rightButtonText: LocalizationService.Globalization.Translate("Ok"),
-                                      OkAction: x => { },
+                                      headerText: LocalizationService.Globalization.Translate("Successfully"),
+                                      details: LocalizationService.Globalization.Translate("AddedXRow").Replace("X", Items.Count.ToString()),
+                                      actionName: LocalizationService.Globalization.Translate("Ok"),
+                                      action: x => { },
                                       true);
                                 p.Close();
                             }
@@ -246,20 +247,18 @@ namespace Apollo.Helpers
                                 if (resp.StatusCode == HttpStatusCode.Conflict)
                                 {
                                     AlertManager.ShowAlert(106,
-                                                 title: Globalization.Translate("Error"),
-                                                 bodyContent: LocalizationService.Globalization.Translate(typeof(T).Name) + " " + LocalizationService.Globalization.Translate("Conflict"),
-                                                 rightButtonText: LocalizationService.Globalization.Translate("Ok"),
-                                                 OkAction: x => { },
-                                                 IsErrorAlert: true);
+                                                 headerText: Globalization.Translate("Error"),
+                                                 details: LocalizationService.Globalization.Translate(typeof(T).Name) + " " + LocalizationService.Globalization.Translate("Conflict"),
+                                                 actionName: LocalizationService.Globalization.Translate("Ok"),
+                                                 action: x => { });
                                     return;
                                 }
 
                                 AlertManager.ShowAlert(107,
-                                     title: Globalization.Translate("Error"),
-                                     bodyContent: Globalization.Translate("SavingFailed"),
-                                     rightButtonText: Globalization.Translate("Ok"),
-                                     OkAction: x => { },
-                                     IsErrorAlert: true);
+                                     headerText: Globalization.Translate("Error"),
+                                     details: Globalization.Translate("SavingFailed"),
+                                     actionName: Globalization.Translate("Ok"),
+                                     action: x => { });
                             }
 
 
@@ -268,24 +267,22 @@ namespace Apollo.Helpers
                         else
                         {
                             AlertManager.ShowAlert(108,
-                                title: Globalization.Translate("Warning"),
-                                bodyContent: Globalization.Translate("MissingOrIncorrectData"),
-                                rightButtonText: Globalization.Translate("Ok"),
-                                OkAction: x => { },
-                                IsErrorAlert: true);
+                                headerText: Globalization.Translate("Warning"),
+                                details: Globalization.Translate("MissingOrIncorrectData"),
+                                actionName: Globalization.Translate("Ok"),
+                                action: x => { });
                         }
-                    }, isTopAlert: false);
+                    });
             }
             catch
             {
                 // Any failure while opening or reading the file ends here, and confirming the
                 // alert opens a download page in the default browser.
                 AlertManager.ShowAlert(109,
-                                                 title: Globalization.Translate("Error"),
-                                                 bodyContent: Globalization.Translate("FileCanNotOpen"),
-                                                 rightButtonText: Globalization.Translate("Ok"),
-                                                 OkAction: x => { System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.microsoft.com/en-in/download/details.aspx?id=13255") { UseShellExecute = true }); },
-                                                 IsErrorAlert: true);
+                                                 headerText: Globalization.Translate("Error"),
+                                                 details: Globalization.Translate("FileCanNotOpen"),
+                                                 actionName: Globalization.Translate("Ok"),
+                                                 action: x => { System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.microsoft.com/en-in/download/details.aspx?id=13255") { UseShellExecute = true }); });
             }
 
 

@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using ApolloRoutedEventArgs = Apollo.User_Controls.ApolloRoutedEventArgs;
+using NotNull = Apollo.Annotations.NotNullAttribute;
 using Control = System.Windows.Controls.Control;
 using TabControl = System.Windows.Controls.TabControl;
 using TabItem = Apollo.User_Controls.TabItem;

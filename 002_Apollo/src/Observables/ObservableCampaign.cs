@@ -1,12 +1,6 @@
 using Apollo.Annotations;
-using Apollo.Interfaces;
-using Apollo.Models;
-using Apollo.Observables.Interface;
-using Apollo.Utilities;
-using Apollo.ViewModels.OldMemberCampaigns;
 using Bogus.DataSets;
 using Models;
-using Models.Interface;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

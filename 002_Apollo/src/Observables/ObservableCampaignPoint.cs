@@ -1,4 +1,4 @@
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

@@ -1,5 +1,5 @@
 using System;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

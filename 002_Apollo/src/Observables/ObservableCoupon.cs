@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

@@ -1,4 +1,4 @@
-using Apollo.Models;
+using Models;
 using System;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,5 +1,4 @@
-using Apollo.Data;
-using Apollo.Models;
+using Models;
 using Apollo.Properties;
 using System;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Linq;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

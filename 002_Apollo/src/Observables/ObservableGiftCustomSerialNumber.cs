@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Apollo.Annotations;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {

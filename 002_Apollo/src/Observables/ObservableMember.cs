@@ -1,5 +1,3 @@
-using Apollo.Core;
-using Apollo.ExternalRepositories;
 using Models;
 using System;
 using System.Collections.Generic;
@@ -605,6 +603,8 @@ namespace Apollo.Observables
         public DateTime? DigitalPermissionLastUpdateDate => Entity.DigitalPermissionLastUpdateDate;
 
         public string DigitalPermissionLastUpdatedBy => Entity.DigitalPermissionLastUpdatedBy;
+
+        public bool PasswordResetOnUpdate => Entity.PasswordResetOnUpdate;
 
         /// <summary>
         /// Runs the base validation first, then the mall's field-setting rules. Rules are found by

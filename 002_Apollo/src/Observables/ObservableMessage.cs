@@ -1,4 +1,3 @@
-using Apollo.Validators;
 using Models;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,5 @@
 using Apollo.Annotations;
-using Apollo.DataModel;
 using Apollo.Helpers;
-using Apollo.Validators;
 using Models;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -1,4 +1,3 @@
-using Apollo.Validators;
 using System.ComponentModel.DataAnnotations;
 
 namespace Apollo.Observables {

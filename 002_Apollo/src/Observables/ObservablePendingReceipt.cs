@@ -1,5 +1,4 @@
 using Apollo.Annotations;
-using Apollo.Validators;
 using Models;
 using System;
 using System.Collections.Generic;

@@ -59,12 +59,12 @@ namespace Apollo.Observables
                 switch (ReportGroup)
                 {
                     case BestOfGroup.BySpendingRange:
-                    case BestOfGroup.ByCity:
+                    case BestOfGroup.TopCities:
                         {
                             localizedString = Globalization.Translate(localizedString);
                             break;
                         }
-                    case BestOfGroup.ByDayOfWeek:
+                    case BestOfGroup.TopWeekDays:
                         {
                             // Expects an English day name such as "Monday". A null name has
                             // already become the translated "Undefined" by this point, which would
@@ -75,7 +75,7 @@ namespace Apollo.Observables
                             localizedString = cultureInfo.DateTimeFormat.GetDayName(day);
                             break;
                         }
-                    case BestOfGroup.Active:
+                    case BestOfGroup.TopActivePassiveMembers:
                         {
                             // Only "0" counts as passive; any other value, including the
                             // "Undefined" fallback, shows as active.

@@ -1,4 +1,3 @@
-using Apollo.Utils;
 using Models;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Apollo.Annotations;
-using Apollo.Utils;
 using Models;
 using System;
 using System.ComponentModel.DataAnnotations;

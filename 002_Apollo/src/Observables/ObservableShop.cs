@@ -1,5 +1,4 @@
 using Apollo.Annotations;
-using Apollo.Utils;
 using Models;
 using System;
 using System.ComponentModel.DataAnnotations;
@@ -34,9 +33,9 @@ namespace Apollo.Observables
                 // no change.
                 if (object.Equals(Entity.BoardName, value2)) return;
                 Entity.BoardName = value2;
-                // Unless the shop is a Barcode shop, CompanyName follows the cleaned board name,
+                // Unless the shop is a QR code shop, CompanyName follows the cleaned board name,
                 // which raises its own change notice before the one for BoardName.
-                if (TransactionTypeEnum != Models.TransactionType.Barcode)
+                if (TransactionTypeEnum != Models.TransactionType.QrCode)
                     CompanyName = value2;
                 OnPropertyChanged();
             }

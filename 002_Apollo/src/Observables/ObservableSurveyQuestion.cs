@@ -5,7 +5,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using Apollo.Models;
+using Models;
 
 namespace Apollo.Observables
 {
@@ -22,12 +22,12 @@ namespace Apollo.Observables
             _collectiveSelectPropertyChangedFlag = true;
             switch ((Models.SelectType)entity.SelectType)
             {
-                case Models.SelectType.Single:
+                case Models.SelectType.Radio:
                     // For a single-choice question CollectiveSelect is true when nothing is
                     // chosen; a custom option counts as chosen if it holds text, even unchecked.
                     CollectiveSelect = SurveyOptions.All(x => (!x.IsCustom || string.IsNullOrEmpty(x.CustomAnswer)) && !x.IsChecked);
                     break;
-                case Models.SelectType.Multiple:
+                case Models.SelectType.Checkbox:
                     // For a multiple-choice question it is true only when every option is checked;
                     // with no options All returns true.
                     CollectiveSelect = SurveyOptions.All(x => x.IsChecked);
@@ -57,10 +57,10 @@ namespace Apollo.Observables
             var result = false;
             switch ((Models.SelectType)SelectType)
             {
-                case Models.SelectType.Single:
+                case Models.SelectType.Radio:
                     result = SurveyOptions.All(x => (!x.IsCustom || string.IsNullOrEmpty(x.CustomAnswer)) && !x.IsChecked);
                     break;
-                case Models.SelectType.Multiple:
+                case Models.SelectType.Checkbox:
                     result = SurveyOptions.All(x => x.IsChecked);
                     break;
             }
@@ -256,7 +256,7 @@ namespace Apollo.Observables
                 }
                 switch ((Models.SelectType)this.SelectType)
                 {
-                    case Models.SelectType.Single:
+                    case Models.SelectType.Radio:
                         // Setting it to false for a single-choice question leaves the options as
                         // they are; there is no single option to pick.
                         if (this._collectiveSelect)
@@ -270,7 +270,7 @@ namespace Apollo.Observables
                             }
                         }
                         break;
-                    case Models.SelectType.Multiple:
+                    case Models.SelectType.Checkbox:
                         foreach (var surveyOption in this.SurveyOptions)
                         {
                             _collectiveSelectPropertyChangedFlag = true;

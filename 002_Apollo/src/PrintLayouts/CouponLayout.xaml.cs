@@ -1,5 +1,4 @@
 using Apollo.Observables;
-using Apollo.Views;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

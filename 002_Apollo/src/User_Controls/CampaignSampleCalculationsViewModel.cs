@@ -41,22 +41,22 @@ namespace Apollo.User_Controls
 
         private void Refresh()
         {
-            // Year, Custom and Day all show "Yesterday"; any unlisted period throws.
-            switch (Campaign.Period)
+            // None, OnePeriod and Daily all show "Yesterday"; any unlisted period throws.
+            switch ((TimePeriod)Campaign.Period)
             {
-                case TimePeriod.Year:
+                case TimePeriod.None:
                     OnePeriodBefore = LocalizationService.Globalization.Translate("Yesterday");
                     break;
-                case TimePeriod.Week:
+                case TimePeriod.Weekly:
                     OnePeriodBefore = LocalizationService.Globalization.Translate("LastWeek");
                     break;
-                case TimePeriod.Month:
+                case TimePeriod.Monthly:
                     OnePeriodBefore = LocalizationService.Globalization.Translate("LastMonth");
                     break;
-                case TimePeriod.Custom:
+                case TimePeriod.OnePeriod:
                     OnePeriodBefore = LocalizationService.Globalization.Translate("Yesterday");
                     break;
-                case TimePeriod.Day:
+                case TimePeriod.Daily:
                     OnePeriodBefore = LocalizationService.Globalization.Translate("Yesterday");
                     break;
                 default:
@@ -84,15 +84,15 @@ namespace Apollo.User_Controls
 
                 int gainCouponCount;
 
-                switch (Campaign.GainType)
+                switch ((PointGainType)Campaign.GainType)
                 {
-                    case CampaignGainTypes.WholeReceiptOnCertainAmount:
+                    case PointGainType.Rational:
                         // Pooling before division lets partial amounts combine: with pointCost 10,
                         // 5+5 earns 1, while separate division earns 0.
-                        if (Campaign.Period == TimePeriod.Custom || !b) gainCouponCount = (int)((amount + hashToUse) / pointCost);
+                        if ((TimePeriod)Campaign.Period == TimePeriod.OnePeriod || !b) gainCouponCount = (int)((amount + hashToUse) / pointCost);
                         else gainCouponCount = (int)(amount / pointCost) + (int)(hashToUse / pointCost);
                         break;
-                    case CampaignGainTypes.PurchasedAmountOnCertainAmount:
+                    case PointGainType.IntegerRational:
                         gainCouponCount = (int)(amount / pointCost) + (int)(hashToUse / pointCost);
                         break;
                     default:

@@ -126,6 +126,21 @@ namespace Apollo.User_Controls
             set => SetValue(TitleBackgroundProperty, value);
         }
 
+        public static readonly DependencyProperty HeaderForegroundProperty = DependencyProperty.Register("HeaderForeground",
+            typeof (Brush),
+            typeof (Card),
+            new PropertyMetadata(null));
+
+        /// <summary>
+        /// Colour of the title text; read once when the card is built, and left to the theme's
+        /// secondary text brush when not set.
+        /// </summary>
+        public Brush HeaderForeground
+        {
+            get => (Brush) GetValue(HeaderForegroundProperty);
+            set => SetValue(HeaderForegroundProperty, value);
+        }
+
         public void Refresh()
         {
             if (_collapseTextBlock != null)
@@ -176,6 +191,11 @@ namespace Apollo.User_Controls
                 FontSize = (double) Application.Current.Resources["FontSize-Subhead"],
                 Foreground = Application.Current.Resources["SecondaryTextBrush"] as SolidColorBrush
             };
+
+            if (HeaderForeground != null)
+            {
+                titleTextBlock.Foreground = HeaderForeground;
+            }
 
             titleTextBlock.SetBinding(TextBlock.TextProperty, new Binding
             {

@@ -78,7 +78,7 @@ namespace Apollo.User_Controls
 
                 };
                 StackPanel content = CustomModalContentFactory<KeyValue>.Create(model, contents);
-                AlertManager.ShowAlert(ModalType.Question, LocalizationService.Globalization.Translate("NewVariable"), content,
+                AlertManager.ShowAlert(AlertManager.AlertType.Question, LocalizationService.Globalization.Translate("NewVariable"), content,
                     LocalizationService.Globalization.Translate("Close"), LocalizationService.Globalization.Translate("Add"),
                     close => { },
                     async save =>
@@ -87,7 +87,7 @@ namespace Apollo.User_Controls
                         // correction.
                         if (string.IsNullOrWhiteSpace(model.Key))
                         {
-                            AlertManager.ShowAlert(ModalType.Warning, LocalizationService.Globalization.Translate("Warning"),
+                            AlertManager.ShowAlert(AlertManager.AlertType.Warning, LocalizationService.Globalization.Translate("Warning"),
                                 LocalizationService.Globalization.Translate("KeyCanNotBeEmpty") ?? "",
                                 LocalizationService.Globalization.Translate("Ok"),
                                 p => { }, true, null);
@@ -104,7 +104,7 @@ namespace Apollo.User_Controls
                         // duplicate keeps the dialog open.
                         if (Items.Select(x => x.Key).Contains(model.Key))
                         {
-                            AlertManager.ShowAlert(ModalType.Warning, LocalizationService.Globalization.Translate("Warning"),
+                            AlertManager.ShowAlert(AlertManager.AlertType.Warning, LocalizationService.Globalization.Translate("Warning"),
                                 LocalizationService.Globalization.Translate("KeyIsExist") ?? "",
                                 LocalizationService.Globalization.Translate("Ok"),
                                 p => { }, true, null);

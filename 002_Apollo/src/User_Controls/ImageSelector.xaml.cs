@@ -10,8 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using Apollo.Helpers;
-using Apollo.Structures;
-using Apollo.ViewModels.PartViewModels;
 using Apollo.Windows;
 using LocalizationService;
 using Microsoft.Win32;
@@ -173,7 +171,7 @@ namespace Apollo.User_Controls
 
                 if (!ThumbnailCache.TryGetValue(visualId, out var bytes))
                 {
-                    var result = await ApolloServiceProxy.Content.GetBytes(visualId, resize: 50);
+                    var result = await ApolloServiceProxy.Content.GetBytes(visualId, width: 50, height: 50);
 
                     // Any property change while the fetch was awaited bumps _version, so this
                     // result belongs to an older id and is dropped rather than overwriting the
@@ -272,7 +270,7 @@ namespace Apollo.User_Controls
                 return;
             }
 
-            Main.AlertManager.ShowAlert(-1, Globalization.Translate("Warning"),
+            Windows.Main.AlertManager.ShowAlert(-1, Globalization.Translate("Warning"),
                 Globalization.Translate("AnErrorOccurred") + " " + Globalization.Translate("TryAgainLater"),
                 Globalization.Translate("Ok"), p => { }, true, null);
 
@@ -379,7 +377,7 @@ namespace Apollo.User_Controls
               
 
 
-                var result = await ApolloServiceProxy.Content.GetBytes(VisualId.Value, resize: 500);
+                var result = await ApolloServiceProxy.Content.GetBytes(VisualId.Value, width: 500, height: 500);
 
                 
 
@@ -425,7 +423,7 @@ namespace Apollo.User_Controls
                 await Function.Waiter(AddImage, grid); 
             };
             
-            Main.AlertManager.ShowAlert(112, Globalization.Translate("Preview"), grid, actions, 500, null);
+            Windows.Main.AlertManager.ShowAlert(112, Globalization.Translate("Preview"), grid, actions, 500, null);
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using JetBrains.Annotations;
+using Apollo.Annotations;
 
 namespace Apollo.User_Controls
 {

@@ -258,6 +258,7 @@ namespace Apollo.User_Controls
     /// <summary>
     /// Used on PageTabView class to represent a new button
     /// </summary>
+    [System.Windows.Markup.ContentProperty(nameof(Content))]
     public sealed class PageTabViewItem : System.ComponentModel.INotifyPropertyChanged
     {
         private UIElement _content;

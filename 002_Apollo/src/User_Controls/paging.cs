@@ -1,4 +1,4 @@
-using JetBrains.Annotations;
+using Apollo.Annotations;
 
 namespace Apollo.User_Controls
 {

@@ -1,7 +1,6 @@
 using Apollo.Helpers;
 using Apollo.Informations;
 using Apollo.Observables;
-using Apollo.Observers;
 using Apollo.PrintLayouts;
 using ApolloServiceProxy;
 using LocalizationService;
@@ -19,11 +18,8 @@ using System.Windows.Media.Imaging;
 using System.Windows.Navigation;
 using System.Windows.Threading;
 using Apollo.Windows.Main;
-using ApolloServiceProxy.Models.Report;
-using Apollo.Helpers.Render;
 using Newtonsoft.Json;
 using Window = System.Windows.Window;
-using Apollo.PrintLayouts.Render;
 using System.Drawing.Printing;
 using Apollo.User_Controls;
 
@@ -167,7 +163,7 @@ namespace Apollo.Windows.Login
                 }
 
                 State.CurrentMallInfo = await Function.Waiter(() => MallInformation.Get(mallCode), LoginPanel);
-                State.Malls = await Function.Waiter(Mall.GetUserMalls, LoginPanel);
+                State.Malls = await Function.Waiter(ApolloServiceProxy.Mall.GetUserMalls, LoginPanel);
 
                 var mallDate = await Ping.GetMallDate();
                 // The server's mall date replaces LocalTime from the mall information just loaded.
@@ -222,7 +218,7 @@ namespace Apollo.Windows.Login
 
                             // The old password is the one typed at login, so the change uses the
                             // credentials that just succeeded.
-                            var r = await User.ChangePassword(new PasswordChangeRequest
+                            var r = await ApolloServiceProxy.User.ChangePassword(new PasswordChangeRequest
                             {
                                 OldPassword = password,
                                 NewPassword = newPasswordTbox.Password.Trim(),
@@ -268,7 +264,7 @@ namespace Apollo.Windows.Login
                 // other status.
                 if ((proxy.Status ?? "0") != "0")
                 {
-                    var soketConnect = await Extensions.SoketConnect(proxy.Server, Int32.Parse(proxy.Port), proxy.Username, proxy.Password);
+                    var soketConnect = await ApolloServiceProxy.Extensions.SoketConnect(proxy.Server, Int32.Parse(proxy.Port), proxy.Username, proxy.Password);
                     if (!soketConnect)
                     {
                         MessageBox.Show(Globalization.Translate("UnableToServer") + " " + Globalization.Translate("CheckProxySetting"), Globalization.Translate("UnableToProcess"));
@@ -478,7 +474,7 @@ namespace Apollo.Windows.Login
 
             System.Diagnostics.Stopwatch sw = new Stopwatch();
             sw.Start();
-            var con = await Function.Waiter(async () => { return await Extensions.SoketConnect(settingsModelProxy.Server, Int32.Parse(settingsModelProxy.Port), settingsModelProxy.Username, settingsModelProxy.Password); }, ProxyPanelContent);
+            var con = await Function.Waiter(async () => { return await ApolloServiceProxy.Extensions.SoketConnect(settingsModelProxy.Server, Int32.Parse(settingsModelProxy.Port), settingsModelProxy.Username, settingsModelProxy.Password); }, ProxyPanelContent);
             sw.Stop();
             if (con)
             {

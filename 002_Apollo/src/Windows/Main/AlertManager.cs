@@ -16,6 +16,16 @@ namespace Apollo.Windows.Main
         private static MainWindow MainWindow => App.GetMainWindow();
 
         /// <summary>
+        /// The kinds of alert callers name in the code argument. None carries a code of its own,
+        /// so each is 0 and shows no code.
+        /// </summary>
+        public static class AlertType
+        {
+            public const int Information = 0, Question = 0, Warning = 0, Error = 0, Panel = 0, DarkPanelError = 0, DarkPanelWarning = 0;
+            public const int Custom = 0, NowDelete = 0, WarningClose = 0;
+        }
+
+        /// <summary>
         /// The negative action is listed before the positive one; each closes the alert after
         /// running unless its flag is false.
         /// </summary>

@@ -25,7 +25,6 @@ using System.Windows.Threading;
 using Apollo.Helpers;
 using Apollo.Windows.Main.Screens.Sector;
 using Apollo.Observables;
-using Apollo.Observations;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens.Campaign;
 using Apollo.Windows.Main.Screens.Information;
@@ -103,7 +102,7 @@ namespace Apollo.Windows.Main
                 { Interval = TimeSpan.FromMinutes(1) };
                 _pendingReceiptTimer.Tick += async (_, _) =>
                 {
-                    var lastIdResult = await PendingReceipt.GetLastId();
+                    var lastIdResult = await ApolloServiceProxy.PendingReceipt.GetLastId();
                     // Only an id above the last one seen counts as new. The field is static, so
                     // the value survives a window rebuild.
                     if (lastIdResult.IsSuccessStatusCode && lastIdResult.StatusCode == HttpStatusCode.OK &&
@@ -228,7 +227,7 @@ namespace Apollo.Windows.Main
                     Sentry.CaptureException(new Exception("WebSocket için sınır değeri (100) aşıldı."),
                             null, State.CurrentMallInfo.Code);
 
-                    var lastIdResult = await PendingReceipt.GetLastId();
+                    var lastIdResult = await ApolloServiceProxy.PendingReceipt.GetLastId();
                     if (lastIdResult.IsSuccessStatusCode && lastIdResult.StatusCode == HttpStatusCode.OK &&
                         _lastRendingReceiptId == 0)
                     {
@@ -482,7 +481,7 @@ namespace Apollo.Windows.Main
         /// </summary>
         private void InitMenuContext()
         {
-            var isUserManager = State.CurrentUserTokenInfo.Level == UserLevel.Manager;
+            var isUserManager = State.CurrentUserTokenInfo.Level == UserLevel.MallManager;
             var visibility = isUserManager ? Visibility.Visible : Visibility.Collapsed;
 
             CreateNewMall.Visibility = visibility;
@@ -495,7 +494,7 @@ namespace Apollo.Windows.Main
             // The member list is hidden on data center "DC-1". Elsewhere, information-level users
             // also need the mall's permission.
             MemberListReport.Visibility = dc != "DC-1" && 
-                                          (State.CurrentUserTokenInfo.Level != UserLevel.Information ||
+                                          (State.CurrentUserTokenInfo.Level != UserLevel.InformationUser ||
                                            State.CurrentMallInfo.CanInformationUserTakeMemberList)
                 ? Visibility.Visible
                 : Visibility.Collapsed;
@@ -516,7 +515,7 @@ namespace Apollo.Windows.Main
                 TreeItemManagerReports.Visibility = Visibility.Collapsed;
             }
 
-            if (State.CurrentUserTokenInfo.Level == UserLevel.Information)
+            if (State.CurrentUserTokenInfo.Level == UserLevel.InformationUser)
             {
                 if (!State.CurrentMallInfo.CanInformationUserViewShopMenu)
                 {
@@ -529,14 +528,14 @@ namespace Apollo.Windows.Main
                 TreeItemSettings.Visibility = Visibility.Collapsed;
             }
 
-            if (State.CurrentUserTokenInfo.Level != UserLevel.Information)
+            if (State.CurrentUserTokenInfo.Level != UserLevel.InformationUser)
             {
                 TreeItemDefinitionOperationsForInformationLevel.Visibility = Visibility.Collapsed;
                 TreeItemInformationUserReports.Visibility = Visibility.Collapsed;
                 TreeItemApolloTrainingArchive.Visibility = Visibility.Collapsed;
             }
 
-            if (State.CurrentUserTokenInfo.Level == UserLevel.Information)
+            if (State.CurrentUserTokenInfo.Level == UserLevel.InformationUser)
             {
                 ReceiptListReport.Visibility = Visibility.Collapsed;
                 TreeItemCampaignScreen.Visibility = Visibility.Collapsed;
@@ -563,7 +562,7 @@ namespace Apollo.Windows.Main
 
             // For users who are not information level, each definition and report item follows its
             // own sidebar flag.
-            if (State.CurrentUserTokenInfo.Level != UserLevel.Information)
+            if (State.CurrentUserTokenInfo.Level != UserLevel.InformationUser)
             {
                 TreeItemPendingReceiptScreen.Visibility = sidebarSetting.PendingReceipt ? Visibility.Visible : Visibility.Collapsed;
                 ReceiptListReport.Visibility = sidebarSetting.Reports ? Visibility.Visible : Visibility.Collapsed;
@@ -618,7 +617,7 @@ namespace Apollo.Windows.Main
 
         private void SidebarSettings_OnPreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (State.CurrentUserTokenInfo.Level != UserLevel.Manager)
+            if (State.CurrentUserTokenInfo.Level != UserLevel.MallManager)
             {
                 return;
             }
@@ -950,7 +949,7 @@ namespace Apollo.Windows.Main
                 return;
             }
 
-            NavigationManager.SetActiveScreen<Screens.Shops.ShopScreen>(new Screens.Shops.ShopScreen(TransactionType.Checkin));
+            NavigationManager.SetActiveScreen<Screens.Shops.ShopScreen>(new Screens.Shops.ShopScreen(TransactionType.CheckIn));
         }
 
         private void OpenSocialMediaScreen_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -970,7 +969,7 @@ namespace Apollo.Windows.Main
                 return;
             }
 
-            NavigationManager.SetActiveScreen<Screens.Shops.ShopScreen>(new Screens.Shops.ShopScreen(TransactionType.Qr));
+            NavigationManager.SetActiveScreen<Screens.Shops.ShopScreen>(new Screens.Shops.ShopScreen(TransactionType.QrCode));
         }
 
         private void OpenMultiplierScreen_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -1373,7 +1372,7 @@ namespace Apollo.Windows.Main
                         }
 
                         var similarShops =
-                            await ApolloServiceProxy.Shop.GetList(ActivenessFilter.Both);
+                            await ApolloServiceProxy.Shop.GetList(ActivenessFilter.All);
                         if (!similarShops.IsSuccessStatusCode)
                         {
                             return;
@@ -1493,7 +1492,7 @@ namespace Apollo.Windows.Main
                         return;
                     }
 
-                    var result = await User.ChangePassword(new PasswordChangeRequest()
+                    var result = await ApolloServiceProxy.User.ChangePassword(new PasswordChangeRequest()
                     {
                         NewPassword = newPasswordTbox.Password.Trim(),
                         OldPassword = oldPasswordTbox.Password.Trim()
@@ -1617,7 +1616,7 @@ namespace Apollo.Windows.Main
 
         private void OnCreateNewMallClick(object sender, RoutedEventArgs e)
         {
-            if (State.CurrentUserTokenInfo.Level != UserLevel.Manager)
+            if (State.CurrentUserTokenInfo.Level != UserLevel.MallManager)
             {
                 return;
             }

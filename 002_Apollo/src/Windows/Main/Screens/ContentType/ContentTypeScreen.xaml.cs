@@ -1,6 +1,4 @@
-using Apollo.Windows.Main.Screens.ApologyReason.Sheets;
 using Apollo.Windows.Main.Screens.ContentType.Sheets;
-using Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Select;
 
 namespace Apollo.Windows.Main.Screens.ContentType
 {

@@ -1,6 +1,7 @@
 using Apollo.NavigationBases;
 using Apollo.Windows.Main.Screens.MallGame.Sheets;
 using Models;
+using Localization = Apollo.PublicBase;
 
 namespace Apollo.Windows.Main.Screens.MallGame
 {

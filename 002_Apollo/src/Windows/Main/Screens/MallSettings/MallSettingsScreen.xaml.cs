@@ -13,7 +13,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings {
 				return;
 			}
 
-			ScreenName = Translate(nameof(MallSettings));
+			ScreenName = nameof(MallSettings).Translate();
 
 			SetActiveSheet<MallSettingsSheet>(new ());
 		}

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using ApolloServiceProxy;
-using Apollo.CustomControls;
 using Apollo.Helpers;
-using Apollo.Interfaces;
 using Apollo.NavigationBases;
 using Apollo.Windows.Main.Screens.Sector.Sheets;
 

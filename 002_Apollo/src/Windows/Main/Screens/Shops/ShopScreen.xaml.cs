@@ -11,14 +11,14 @@ namespace Apollo.Windows.Main.Screens.Shops
         /// Unknown means no type filter and the generic shop title; any other type titles the
         /// screen with its translated name.
         /// </summary>
-        public ShopScreen() : this(TransactionType.Unknown)
+        public ShopScreen() : this(TransactionType.Normal)
         {
             ScreenName = Globalization.Translate("Shop");
         }
 
         public ShopScreen(TransactionType transactionType)
         {
-            if (transactionType != TransactionType.Unknown)
+            if (transactionType != TransactionType.Normal)
             {
                 ScreenName = Globalization.Translate(transactionType.ToString());
             }

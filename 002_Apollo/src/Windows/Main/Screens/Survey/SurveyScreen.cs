@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Apollo.Helpers;
 using Apollo.NavigationBases;
 using Apollo.Observables;
-using Apollo.Windows.Main.Excels;
 using ApolloServiceProxy;
 using LocalizationService;
 using Models;

@@ -1,11 +1,8 @@
 using System;
 using Apollo.NavigationBases;
 using Apollo.Observables;
-using Apollo.ViewModelFlags;
 using Models;
-using Apollo.EventArgGenerics;
 using ApolloServiceProxy;
-using Apollo.Web_Services;
 using System.Windows.Data;
 using System.Windows;
 

@@ -465,7 +465,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 panel,
                 LocalizationService.Globalization.Translate("Cancel"),
                 LocalizationService.Globalization.Translate("Calculate"),
-                cancel => { },
+                async cancel => { },
                 async alert =>
                 {
                     // Blank input is rejected before the validator runs, so the validator only

@@ -235,7 +235,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 // For period-transaction campaigns, the selection must not overwrite
                 // Campaign.Period. For every other gain type, the selected value is also the
                 // period.
-                if (Campaign.GainType != GainType.PeriodTransactions)
+                if (Campaign.GainType != (int)PointGainType.PeriodTransactions)
                     Campaign.Period = value;
                 //calculate all receipt only if receiptAvailability as start date
                 Campaign.CalculateGainsInOnlyActivePeriod = value != 4;
@@ -543,7 +543,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             // campaign that is not category-based loses its point levels. A category-based one
             // always has PointCost forced to 1.
             int defPointCost = 1;
-            if (_campaign.GainType != GainType.CategoryBased)
+            if (_campaign.GainType != (int)PointGainType.GainLevelsForSingleReceipt)
                 _campaign.CampaignPointLevels = new ObservableCollection<ObservableCampaignPointLevel>();
             else
                 _campaign.PointCost = defPointCost;
@@ -608,7 +608,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             {
                 // Same normalisation as in OnSave, so created and updated campaigns follow one
                 // rule.
-                if (_campaign.GainType != GainType.CategoryBased)
+                if (_campaign.GainType != (int)PointGainType.GainLevelsForSingleReceipt)
                     _campaign.CampaignPointLevels = new ObservableCollection<ObservableCampaignPointLevel>();
                 else
                     _campaign.PointCost = defPointCost;
@@ -859,7 +859,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 codesSp,
                 Globalization.Translate("Cancel"),
                 Globalization.Translate("Add"),
-                (a) =>
+                async (a) =>
                 {
                     return;
                 },
@@ -908,7 +908,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                                 {
                                     return;
                                 },
-                                true, hasColseButton: true);
+                                true, autoCloseAfterNegativeAction: true);
                         }
                         else
                         {
@@ -991,8 +991,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 {
                     return;
                 },
-                hasCancelButton: true,
-                hasColseButton: true);
+                autoCloseAfterPositiveAction: true,
+                autoCloseAfterNegativeAction: true);
         }
         #endregion
 

@@ -21,8 +21,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
     using Models;
     using Size = System.Windows.Size;
     using System.IO;
-    using Apollo.Helpers.Cache;
-    using Constants = Models.Constants;
+    using Constants = Apollo.Constants;
 
     /// <summary>
     /// Interaction logic for CampaignSheet.xaml.
@@ -173,8 +172,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                     var viewData = (CampaignPageModel)this.DataContext;
                     // A fresh section model is built on every visit. Shops and QR codes share one
                     // page, so the transaction type passed here decides which list the page edits.
-                    viewData.CampaignIncludedShopsSectionModel = new CampaignIncludedShopsSectionModel(viewData.Campaign, TransactionType.Shop);
-                    await this.IncludedShopsPage.RefreshData(TransactionType.Shop);
+                    viewData.CampaignIncludedShopsSectionModel = new CampaignIncludedShopsSectionModel(viewData.Campaign, TransactionType.Normal);
+                    await this.IncludedShopsPage.RefreshData(TransactionType.Normal);
                     ActiveTreeViewItem = ToVisible(this.DetailsPane, this.IncludedShopsPage, treeViewItem);
                     return;
                 }
@@ -285,8 +284,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
 
             // Sample balance of 890 points. CouponLayout spends 550 of them, so the coupon shows
             // 340 remaining.
-            var sampleCampaignPoint = new ObservableCampaignPoint(new CampaignPoint() { Type = campaign.Type, ShowPointDetailsWhenPrinting = campaign.ShowPointDetailsWhenPrinting, Points = 890 });
-            var couponLayout = await this.CouponLayout(campaign, gift, sampleMember, sampleCampaignPoint);
+            var sampleCampaignPoint = new ObservableCampaignPoint(new Models.CampaignPoint() { Type = campaign.Type, ShowPointDetailsWhenPrinting = campaign.ShowPointDetailsWhenPrinting, Points = 890 });
+            var couponLayout = await CouponLayout(campaign, gift, sampleMember, sampleCampaignPoint);
 
             var screenPanel = new StackPanel();
             var giftComboBox = new ComboBox
@@ -391,7 +390,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         private static async Task<CouponLayout> CouponLayout(ObservableCampaign campaign, ObservableGift gift, ObservableMember sampleMember,
             ObservableCampaignPoint campaignPoint)
         {
-            var couponData = new ObservableCouponData(new CouponData()
+            var couponData = new ObservableCouponData(new Models.CouponData()
             {
                 CampaignName = campaign.Name,
                 CouponHeader = campaign.CouponHeader,
@@ -439,12 +438,12 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         }
 
         /// <summary>
-        /// Period choices without EveryDay. They are used when the gain type is Per.
+        /// Period choices without Daily. They are used when the gain type is Rational.
         /// </summary>
         private readonly IEnumerable<MultiLanguageDictionaryEntry> _periodTimeSourceWithOutNone =
             Enum.GetValues(typeof(TimePeriod))
                 .Cast<TimePeriod>()
-                .Where(q => q != TimePeriod.EveryDay)
+                .Where(q => q != TimePeriod.Daily)
                 .Select(x => new MultiLanguageDictionaryEntry(x.ToString(), (int)x));
 
         private readonly IEnumerable<MultiLanguageDictionaryEntry> _periodTimeSource =
@@ -467,12 +466,12 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 .Select(x => new MultiLanguageDictionaryEntry(x.ToString(), (int)x));
 
         /// <summary>
-        /// Campaign type choices with PointRank left out.
+        /// Campaign type choices with Ranking left out.
         /// </summary>
         private readonly IEnumerable<MultiLanguageDictionaryEntry> _campaignTypeSourceWithOutRanking =
             Enum.GetValues(typeof(CampaignType))
                 .Cast<CampaignType>()
-                .Where(q => q != CampaignType.PointRank)
+                .Where(q => q != CampaignType.Ranking)
                 .Select(x => new MultiLanguageDictionaryEntry(x.ToString(), (int)x));
 
         /// <summary>
@@ -499,7 +498,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 // and the full type list is used.
                 var count = giftResult.Result?.Count();
                 // Points with more than one gift cannot switch away from Points. Any other type
-                // with at least one gift cannot switch to PointRank.
+                // with at least one gift cannot switch to Ranking.
                 if (count > 1 && campaign.Type == (int)CampaignType.Points)
                 {
                     this._campaignPageModel.CampaignTypeSource = _campaignTypeSourceWithOutLottery;
@@ -558,7 +557,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 BeginDateTime = DateTime.Now,
                 EndDateTime = DateTime.Now.AddDays(7),
                 Type = 1,
-                GainType = (int)GainType.Per,
+                GainType = (int)PointGainType.Rational,
                 Period = (int)TimePeriod.None,
                 CalculateGainsInOnlyActivePeriod = false,
                 PointCost = 100,
@@ -567,7 +566,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 Tags = new List<Models.Tag>(),
                 RevokeTheCouponIsPrinted = true,
                 CampaignPointLevels = new List<CampaignPointLevel>(),
-                PointGainingKinds = PointGainingKinds.AllHours
+                PointGainingKinds = (int)PointGainingKinds.Receipt
             });
         }
 
@@ -602,18 +601,18 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 return;
             }
 
-            // Only one campaign with the Kataloge integration may exist. The alert names the other
+            // Only one campaign with the Catalog integration may exist. The alert names the other
             // campaign that already holds it.
-            if (campaign.Integration == (int)IntegrationType.Kataloge)
+            if (campaign.Integration == (int)CampaignIntegration.Catalog)
             {
                 var campaignResult = await ApolloServiceProxy.Campaign.GetList();
                 var campaigns = campaignResult.Result.ToList();
-                if (campaigns.Any(x => x.Integration == (int)IntegrationType.Kataloge && x.Id != campaign.Id))
+                if (campaigns.Any(x => x.Integration == (int)CampaignIntegration.Catalog && x.Id != campaign.Id))
                 {
                     AlertManager.ShowAlert(
                         152,
                         "Integration".Translate(),
-                        "ExistCatalogCampaign".Translate() + " \n\n" + "CampaignName".Translate() + ": " + campaigns.First(x => x.Integration == (int)IntegrationType.Kataloge && x.Id != campaign.Id).Name,
+                        "ExistCatalogCampaign".Translate() + " \n\n" + "CampaignName".Translate() + ": " + campaigns.First(x => x.Integration == (int)CampaignIntegration.Catalog && x.Id != campaign.Id).Name,
                         "Ok".Translate(),
                         (p) => { },
                         true);
@@ -783,10 +782,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         {
             App.GetMainWindow().ShowLoading();
             var ob = _campaignPageModel.Campaign;
-            // For every gain type other than Per, the minimum amount is raised to at least the
+            // For every gain type other than Rational, the minimum amount is raised to at least the
             // point cost. For example, with a point cost of 100 and a minimum of 40, the minimum
             // becomes 100.
-            ob.MinimumAmount = ob.MinimumAmount < ob.PointCost && ob.GainType != (int)GainType.Per ? ob.PointCost : ob.MinimumAmount;
+            ob.MinimumAmount = ob.MinimumAmount < ob.PointCost && ob.GainType != (int)PointGainType.Rational ? ob.PointCost : ob.MinimumAmount;
             try
             {
                 if (SheetId == Constants.CampaignNewTabIdentifier)
@@ -852,9 +851,9 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         context.GiftsWillBeFreeVisibility = Visibility.Collapsed;
                         context.ShowRemainingGiftStockOnMemberCampaignDetailsVisibility = Visibility.Collapsed;
                         context.ResetAllThePointsWhenTheGiftIsGivenVisibility = Visibility.Collapsed;
-                        if (campaign.Type != (int)CampaignType.GiftAndGroupGift)
+                        if (campaign.Type != (int)CampaignType.Gift)
                         {
-                            // Printing point details is allowed only for GiftAndGroupGift. Any
+                            // Printing point details is allowed only for Gift. Any
                             // other type turns it off and disables the option.
                             this.InformationPage.ShowPointDetailsWhenPrinting.IsEnabled = context.Campaign.ShowPointDetailsWhenPrinting = false;
                         }
@@ -866,7 +865,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         }
                         else
                         {
-                            if (campaign.Type == (int)CampaignType.GiftAndGroupGift)
+                            if (campaign.Type == (int)CampaignType.Gift)
                             {
                                 context.ShowRemainingGiftStockOnMemberCampaignDetailsVisibility = Visibility.Visible;
                                 context.ResetAllThePointsWhenTheGiftIsGivenVisibility = Visibility.Visible;
@@ -875,8 +874,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                             else if (campaign.PointGainingKinds == PointGainingKinds.None)
                             {
                                 // Types other than Lottery must have a point gaining kind, so None
-                                // is replaced by AllHours.
-                                campaign.PointGainingKinds = PointGainingKinds.AllHours;
+                                // is replaced by Receipt.
+                                campaign.PointGainingKinds = PointGainingKinds.Receipt;
                             }
                         }
 
@@ -888,16 +887,16 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         {
                             if (campaign.PointGainingKinds == PointGainingKinds.None)
                             {
-                                campaign.PointGainingKinds = PointGainingKinds.AllHours;
+                                campaign.PointGainingKinds = PointGainingKinds.Receipt;
                             }
 
                             // Only Lottery campaigns can keep GiftsWillBeFree.
                             context.Campaign.GiftsWillBeFree = false;
                         }
 
-                        context.NumberOfRanksToBeShownVisibility = campaign.Type == (int)CampaignType.PointRank ? Visibility.Visible : Visibility.Collapsed;
+                        context.NumberOfRanksToBeShownVisibility = campaign.Type == (int)CampaignType.Ranking ? Visibility.Visible : Visibility.Collapsed;
                         context.PromptForCouponVoidVisibility = campaign.Type == (int)CampaignType.Points ? Visibility.Visible : Visibility.Collapsed;
-                        context.IsPointRankCampaign = campaign.Type == (int)CampaignType.PointRank;
+                        context.IsPointRankCampaign = campaign.Type == (int)CampaignType.Ranking;
                         context.MbShowCardNumberOnCouponIsEnabled = campaign.Type == (int)CampaignType.Points;
                         campaignType = campaignType + " " + (campaign.Type == (int)CampaignType.Points ? "LotTicket".Translate() : string.Empty);
                         // The spending title includes the translated type name, with the lot
@@ -906,9 +905,9 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
 
                         break;
                     case nameof(campaign.GainType):
-                        if (campaign.GainType == (int)GainType.Per)
+                        if (campaign.GainType == (int)PointGainType.Rational)
                         {
-                            // With Per, EveryDay is taken out of the period choices. The receipt
+                            // With Rational, Daily is taken out of the period choices. The receipt
                             // availability box is hidden while the period is None.
                             this._campaignPageModel.PeriodTimeSource = this._periodTimeSourceWithOutNone;
                             context.MboxPeriodVisibility = Visibility.Visible;
@@ -919,9 +918,9 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         {
                             this._campaignPageModel.PeriodTimeSource = this._periodTimeSource;
                             context.ReceiptAvailabilities = data.ReceiptAvailability;
-                            // With any other gain type, an EveryDay receipt availability falls
+                            // With any other gain type, a Daily receipt availability falls
                             // back to None.
-                            context.SelectedReceiptAvailability = context.SelectedReceiptAvailability == (int)TimePeriod.EveryDay ? (int)TimePeriod.None : context.SelectedReceiptAvailability;
+                            context.SelectedReceiptAvailability = context.SelectedReceiptAvailability == (int)TimePeriod.Daily ? (int)TimePeriod.None : context.SelectedReceiptAvailability;
                             context.MboxPeriodVisibility = Visibility.Collapsed;
                             context.MboxReceiptAvailabilityVisibility = Visibility.Visible;
                         }
@@ -962,7 +961,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         break;
                     case nameof(campaign.Period):
                         var temp = context.SelectedReceiptAvailability;
-                        if (campaign.GainType == (int)GainType.Per)
+                        if (campaign.GainType == (int)PointGainType.Rational)
                         {
                             context.ReceiptAvailabilities = data.ReceiptAvailability.Where(c => (int)c.Value == 4 || (int)c.Value == campaign.Period);
                             // A None selection stays None. Any other selection moves to the first
@@ -970,7 +969,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                             context.SelectedReceiptAvailability = temp != (int)TimePeriod.None ? (int)context.ReceiptAvailabilities.First().Value : (int)TimePeriod.None;
                         }
 
-                        context.MboxReceiptAvailabilityVisibility = campaign.Period == (int)TimePeriod.None && campaign.GainType == (int)GainType.Per ? Visibility.Collapsed : Visibility.Visible;
+                        context.MboxReceiptAvailabilityVisibility = campaign.Period == (int)TimePeriod.None && campaign.GainType == (int)PointGainType.Rational ? Visibility.Collapsed : Visibility.Visible;
                         break;
                     case nameof(campaign.AreSelectedShopsIncluded):
                         // The titles and colours are swapped only while the matching section is
@@ -1033,10 +1032,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                     e.PropertyName == nameof(campaign.Period) ||
                     e.PropertyName == nameof(campaign.CalculateGainsInOnlyActivePeriod))
                 {
-                    // Fractional points are offered only for GiftAndGroupGift with Per, and only
+                    // Fractional points are offered only for Gift with Rational, and only
                     // when gains are counted in the active period or there is no period. Hiding
                     // the option also clears it.
-                    if (campaign.Type == (int)CampaignType.GiftAndGroupGift && campaign.GainType == (int)GainType.Per &&
+                    if (campaign.Type == (int)CampaignType.Gift && campaign.GainType == (int)PointGainType.Rational &&
                         (campaign.CalculateGainsInOnlyActivePeriod == true || campaign.Period == (int)TimePeriod.None))
                     {
                         _campaignPageModel.CalculateWithFractionalPointsVisibility = Visibility.Visible;
@@ -1106,15 +1105,15 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         }
 
         /// <summary>
-        /// The participation codes section is available only for the QrCode and QrCodeBeacon point
+        /// The participation codes section is available only for the Code and Receipt | Code point
         /// gaining kinds. Otherwise it is disabled and drawn almost transparent.
         /// </summary>
         private void ParticipationCodeSetIsEnabled(ObservableCampaign campaign)
         {
             ParticipationCodesNavigationItem.IsEnabled = false;
             ParticipationCodesNavigationItem.Opacity = 0.1;
-            if (campaign.PointGainingKinds == PointGainingKinds.QrCode ||
-                campaign.PointGainingKinds == PointGainingKinds.QrCodeBeacon)
+            if (campaign.PointGainingKinds == PointGainingKinds.Code ||
+                campaign.PointGainingKinds == (PointGainingKinds.Receipt | PointGainingKinds.Code))
             {
                 ParticipationCodesNavigationItem.IsEnabled = true;
                 ParticipationCodesNavigationItem.Opacity = 1;

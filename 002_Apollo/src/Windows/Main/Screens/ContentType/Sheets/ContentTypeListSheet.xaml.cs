@@ -4,12 +4,7 @@ using Apollo.NavigationBases;
 using Models;
 using Apollo.Observables;
 using System.Collections.Generic;
-using Apollo.CustomMessagesBase;
 using ApolloServiceProxy;
-using Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Select;
-using Apollo.Windows.Main.Screens.Purchase.Sheets;
-using Models.DTOs;
-using Category = Apollo.Observables.Category;
 
 namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 {

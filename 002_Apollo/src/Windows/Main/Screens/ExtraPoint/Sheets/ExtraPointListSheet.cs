@@ -1,4 +1,3 @@
-using Apollo.Core;
 using Apollo.User_Controls;
 using Apollo.NavigationBases;
 using Apollo.Observables;

@@ -1,4 +1,3 @@
-using Apollo.Core;
 using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections;
@@ -98,12 +97,12 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
 
             if(respond.StatusCode == HttpStatusCode.BadRequest)
             {
-                AlertManager.ShowAlert(Core.Enums.AlertType.Warning, LocalizationService.Globalization.Translate("Warning"),
+                AlertManager.ShowAlert(AlertManager.AlertType.Warning, LocalizationService.Globalization.Translate("Warning"),
                     LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("TryAgainLater"),
                     LocalizationService.Globalization.Translate("Ok"), p => { });
             }
 
-            AlertManager.ShowAlert(Core.Enums.AlertType.Information, LocalizationService.Globalization.Translate("Information"),
+            AlertManager.ShowAlert(AlertManager.AlertType.Information, LocalizationService.Globalization.Translate("Information"),
                     LocalizationService.Globalization.Translate("DoNotForgetToAddGiftsStores")??"",
                     LocalizationService.Globalization.Translate("Ok"),new System.Action<User_Controls.AlertControl>((p) => { p.Close(); }));
 

@@ -101,9 +101,9 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
         var selectedExtraPoint = new Models.ExtraPoint
         {
             IsActive = true,
-            Period = ExtraPointPeriod.Daily,
+            Period = (int)TimePeriod.Daily,
             Points = 0,
-            Type = ExtraPointTypes.DifferentShop,
+            Type = (int)ExtraPointType.DifferentShops,
             NumberOfDifferentShops = 0,
             CampaignId = campaignId,
             Name = string.Empty,
@@ -217,7 +217,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
 
         if (_extraPointPageModel.ExtraPoint is not null && _extraPointPageModel.ExtraPoint.HasErrors)
         {
-            AlertManager.ShowAlert(151, Globalization.Translate("Warning"), Globalization.Translate("MissingOrIncorrectData") + "\r\n" + Globalization.Translate("FieldValidError"), Globalization.Translate("Ok"), _ => { }, fillColor: true);
+            AlertManager.ShowAlert(151, Globalization.Translate("Warning"), Globalization.Translate("MissingOrIncorrectData") + "\r\n" + Globalization.Translate("FieldValidError"), Globalization.Translate("Ok"), _ => { });
             SetNavigation(InformationNavigationItem);
             return;
         }
@@ -234,7 +234,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
 
                 ((UIElement)InformationPage.MBStartDate.Content).MoveFocus(new System.Windows.Input.TraversalRequest(System.Windows.Input.FocusNavigationDirection.Next));
                 ((UIElement)InformationPage.MBEndDate.Content).MoveFocus(new System.Windows.Input.TraversalRequest(System.Windows.Input.FocusNavigationDirection.Next));
-            }, fillColorRightHead: true, fillColor: true);
+            });
             return;
         }
 
@@ -270,7 +270,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                 // with nothing dirty returns false without an alert.
                 if (!isSuccess && IsDataDirty)
                 {
-                    AlertManager.ShowAlert(-1, Globalization.Translate("Warning"), Globalization.Translate("AnErrorOccurred") + " " + Globalization.Translate("TryAgainLater"), Globalization.Translate("Ok"), _ => { }, fillColor: true);
+                    AlertManager.ShowAlert(-1, Globalization.Translate("Warning"), Globalization.Translate("AnErrorOccurred") + " " + Globalization.Translate("TryAgainLater"), Globalization.Translate("Ok"), _ => { });
                     return false;
                 }
 
@@ -372,7 +372,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
             // A fresh shop section model is built each time the section is opened, so any shop
             // edits that were not saved are dropped.
             modelContext.ExtraPointIncludedShopsSectionModel = new ExtraPointIncludedShopsSectionModel(modelContext.ExtraPoint);
-            await IncludedShopsPage.RefreshData(TransactionType.ExtraPoint);
+            await IncludedShopsPage.RefreshData(TransactionType.Normal);
 
             ActiveTreeViewItem = ToVisible(DetailsPane, IncludedShopsPage, treeViewItem);
         }
@@ -413,7 +413,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                         // Retry runs the whole initialisation again. The callers' follow-up steps,
                         // the event listeners and navigation, do not run again.
                         _ = ViewModelInitializer(extraPoint);
-                    }, fillColor: true, fillColorRightHead: true);
+                    });
 
                 // Returning early leaves ExtraPoint unset. The continuation in the constructor
                 // still runs afterwards.
@@ -432,7 +432,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
         }
         else
         {
-            var campaignListResult = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.OnlyActiveItems);
+            var campaignListResult = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.OnlyActives);
 
             if (!campaignListResult.IsSuccessStatusCode)
             {
@@ -445,7 +445,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                     {
                         alert.Close();
                         _ = ViewModelInitializer(extraPoint);
-                    }, fillColor: true, fillColorRightHead: true);
+                    });
 
                 return;
             }
@@ -470,7 +470,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                     {
                         NavigationManager.SetActiveScreen<Information.InformationScreen>();
                         _.Close();
-                    }, fillColor: true);
+                    });
 
                     return;
                 }

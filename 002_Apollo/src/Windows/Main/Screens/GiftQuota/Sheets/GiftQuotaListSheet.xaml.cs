@@ -109,7 +109,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 				new GiftQuotaSheet(_giftQuotaListModel.Campaigns,
 					_giftQuotaListModel.SelectedCampaign?.Id ??
 					_giftQuotaListModel.Campaigns.FirstOrDefault()!.Id,
-					ScopeTabControl.SelectedIndex == 0 ? ScopeType.Member : ScopeType.Global));
+					ScopeTabControl.SelectedIndex == 0 ? ScopeType.PerMember : ScopeType.PerGlobal));
 		}
 
 		private void GridSearchResultsOnPreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -151,8 +151,8 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 		private async Task GetQuotaGifts(int selectedCampaignId)
 		{
 			// Member and global lists load one after another, both with the current search values.
-			_giftQuotaListModel.PerMemberQuotaList = await GetPagedList(selectedCampaignId, ScopeType.Member);
-			_giftQuotaListModel.PerGlobalQuotaList = await GetPagedList(selectedCampaignId, ScopeType.Global);
+			_giftQuotaListModel.PerMemberQuotaList = await GetPagedList(selectedCampaignId, ScopeType.PerMember);
+			_giftQuotaListModel.PerGlobalQuotaList = await GetPagedList(selectedCampaignId, ScopeType.PerGlobal);
 		}
 
 		/// <summary>
@@ -171,7 +171,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 			{
 				var totalCount = countResult.Result;
 				// Each scope keeps its own skip offset and its own busy indicator target.
-				var listResult = scope == ScopeType.Member
+				var listResult = scope == ScopeType.PerMember
 					? await Function.Waiter(() => ApolloServiceProxy.QuotaGift.GetPagedList(selectedCampaignId, (int)scope,
 						_giftQuotaListModel.SearchGiftNameText, _giftQuotaListModel.SearchQuotaNameText,
 						_giftQuotaListModel.SearchDateValue, _giftQuotaListModel.PerMemberSkip,
@@ -211,7 +211,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 					_giftQuotaListModel.SearchGiftNameText, _giftQuotaListModel.SearchQuotaNameText,
 					_giftQuotaListModel.SearchDateValue, y.Skip,
 					_giftQuotaListModel.RecordCountOfPage),
-					scope == ScopeType.Member ? PerMemberQuotasListView : PerGlobalQuotasListView);
+					scope == ScopeType.PerMember ? PerMemberQuotasListView : PerGlobalQuotasListView);
 
 				if (!result.IsSuccessStatusCode)
 				{
@@ -223,13 +223,13 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 
 				switch (scope)
 				{
-					case ScopeType.Member:
+					case ScopeType.PerMember:
 						// The skip is stored only after a successful fetch, so a failed page
 						// change leaves offset and rows consistent.
 						_giftQuotaListModel.PerMemberSkip = y.Skip;
 						_giftQuotaListModel.PerMemberQuotaList.CurrentPageElements = items;
 						break;
-					case ScopeType.Global:
+					case ScopeType.PerGlobal:
 						_giftQuotaListModel.PerGlobalSkip = y.Skip;
 						_giftQuotaListModel.PerGlobalQuotaList.CurrentPageElements = items;
 						break;
@@ -286,7 +286,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 				_giftQuotaListModel.PerMemberQuotaList.CurrentPageElements?.Remove(quotaGift);
 			}
 
-			AlertManager.ShowAlert((int)AlertIdentifier.DeleteCampaignGift,
+			AlertManager.ShowAlert(AlertIdentifiers.DeleteCampaignGift,
 				LocalizationService.Globalization.Translate("Warning"),
 				LocalizationService.Globalization.Translate("AreYouSureDelete"),
 				LocalizationService.Globalization.Translate("Cancel"),

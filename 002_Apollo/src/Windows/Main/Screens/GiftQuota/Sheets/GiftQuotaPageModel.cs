@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Apollo.Helpers;
+using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using ApolloServiceProxy;
@@ -217,7 +218,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 
 			if (ret.IsSuccessStatusCode)
 			{
-				AlertManager.ShowAlert((int)AlertIdentifier.ChangesSavedButNotAttachedGifts,
+				AlertManager.ShowAlert(AlertIdentifiers.ChangesSavedButNotAttachedGifts,
 					LocalizationService.Globalization.Translate("Information"),
 					LocalizationService.Globalization.Translate("DoNotForgetToAddGiftsStores") ?? "",
 					LocalizationService.Globalization.Translate("Ok"), ok => { ok.Close(); });

@@ -1,7 +1,5 @@
 using Apollo.NavigationBases;
 using Apollo.Observables;
-using Apollo.Services;
-using Apollo.Storage;
 using Apollo.User_Controls;
 using LocalizationService;
 using Models;
@@ -143,7 +141,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
                     _giftQuotaPageModel.QuotaGift.RevertChanges();
                     if (object.Equals(ActiveTreeViewItem, QuotaGiftItemsNavigationItem))
                     {
-                        var campaignGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListWithStock(_giftQuotaPageModel.QuotaGift.CampaignId, ActivenessFilter.WithDisabled), QuotaGiftsItemPage.NotIncludingQuotaGiftsListView);
+                        var campaignGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListWithStock(_giftQuotaPageModel.QuotaGift.CampaignId, ActivenessFilter.All), QuotaGiftsItemPage.NotIncludingQuotaGiftsListView);
                         var quotaGiftGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListByQuotaGiftId(_giftQuotaPageModel.QuotaGift.Id), QuotaGiftsItemPage.IncludingQuotaGiftsListView);
 
                         // Gifts already in the quota are removed by Id from the campaign list, so
@@ -276,7 +274,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
                 ? new ObservableQuotaGift(quotaGiftResult.Result)
                 : quotaGift;
 
-            var campaignGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListWithStock(_giftQuotaPageModel.QuotaGift.CampaignId, ActivenessFilter.WithDisabled), QuotaGiftsItemPage.NotIncludingQuotaGiftsListView);
+            var campaignGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListWithStock(_giftQuotaPageModel.QuotaGift.CampaignId, ActivenessFilter.All), QuotaGiftsItemPage.NotIncludingQuotaGiftsListView);
             var quotaGiftGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListByQuotaGiftId(_giftQuotaPageModel.QuotaGift.Id), QuotaGiftsItemPage.IncludingQuotaGiftsListView);
 
             _giftQuotaPageModel.NotIncludingQuotaGifts = campaignGifts.IsSuccessStatusCode

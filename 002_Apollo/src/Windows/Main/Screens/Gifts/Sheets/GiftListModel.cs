@@ -118,7 +118,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
         /// </summary>
         public Visibility CanInformationUserAuthorizedGiftsImageVisibility => State.CurrentUserTokenInfo.Level == UserLevel.Anonymous && State.GiftImageAuthorization ||
                                                                               State.CurrentUserTokenInfo.Level == UserLevel.Developer ||
-                                                                              State.CurrentUserTokenInfo.Level == UserLevel.Admin ? Visibility.Visible : Visibility.Collapsed;
+                                                                              State.CurrentUserTokenInfo.Level == UserLevel.Administrator ? Visibility.Visible : Visibility.Collapsed;
         public bool CanInformationUserAuthorizedGiftsBoost => State.CurrentUserTokenInfo.Level != UserLevel.Anonymous;
         public GiftListModel()
         {

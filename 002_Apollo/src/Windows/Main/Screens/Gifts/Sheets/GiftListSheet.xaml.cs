@@ -11,7 +11,6 @@ using Apollo.Annotations;
 using Apollo.Helpers;
 using Apollo.NavigationBases;
 using Apollo.User_Controls;
-using Apollo.Windows.Main.Screens.Gifts.PageModels;
 using ApolloServiceProxy;
 using Models;
 
@@ -70,13 +69,13 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                     stpEMailContainer.Children.Add(mtxRecipientEMails);
                     AlertManager.ShowAlert
                     (
-                        pos: 169,
-                        title: LocalizationService.Globalization.Translate("ExcelReport"),
-                        content: stpEMailContainer,
-                        cancelButtonText: LocalizationService.Globalization.Translate("Cancel"),
-                        doButtonText: LocalizationService.Globalization.Translate("Send"),
-                        cancelAction: c => { },
-                        doAction: async c =>
+                        code: 169,
+                        headerText: LocalizationService.Globalization.Translate("ExcelReport"),
+                        details: stpEMailContainer,
+                        negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
+                        positiveActionName: LocalizationService.Globalization.Translate("Send"),
+                        negativeAction: c => { },
+                        positiveAction: async c =>
                         {
                             // The report needs at least one recipient. The field starts with the
                             // current user's address, and a blank entry stops the request.
@@ -84,11 +83,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                             {
                                 AlertManager.ShowAlert
                                 (
-                                    pos: 170,
-                                    title: LocalizationService.Globalization.Translate("Error"),
-                                    content: LocalizationService.Globalization.Translate("MissingOrIncorrectData"),
-                                    cancelButtonText: LocalizationService.Globalization.Translate("Close"),
-                                    cancelAction: (s) => { }
+                                    code: 170,
+                                    headerText: LocalizationService.Globalization.Translate("Error"),
+                                    details: LocalizationService.Globalization.Translate("MissingOrIncorrectData"),
+                                    actionName: LocalizationService.Globalization.Translate("Close"),
+                                    action: (s) => { }
                                 );
                                 return;
                             }
@@ -100,11 +99,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                             {
                                 AlertManager.ShowAlert
                                 (
-                                    pos: 0,
-                                    title: LocalizationService.Globalization.Translate("EMailValidationError"),
-                                    content: LocalizationService.Globalization.Translate("CheckMailAddresses") + System.Environment.NewLine + System.Environment.NewLine + parseResult,
-                                    cancelButtonText: LocalizationService.Globalization.Translate("Close"),
-                                    cancelAction: (s) => { }
+                                    code: 0,
+                                    headerText: LocalizationService.Globalization.Translate("EMailValidationError"),
+                                    details: LocalizationService.Globalization.Translate("CheckMailAddresses") + System.Environment.NewLine + System.Environment.NewLine + parseResult,
+                                    actionName: LocalizationService.Globalization.Translate("Close"),
+                                    action: (s) => { }
                                 );
                                 return;
                             }
@@ -121,33 +120,33 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                                 {
                                     AlertManager.ShowAlert
                                     (
-                                        pos: 171,
-                                        title: LocalizationService.Globalization.Translate("Information"),
-                                        content: LocalizationService.Globalization.Translate("ActionWasTaken"),
-                                        cancelButtonText: LocalizationService.Globalization.Translate("Close"),
-                                        cancelAction: p => { }
+                                        code: 171,
+                                        headerText: LocalizationService.Globalization.Translate("Information"),
+                                        details: LocalizationService.Globalization.Translate("ActionWasTaken"),
+                                        actionName: LocalizationService.Globalization.Translate("Close"),
+                                        action: p => { }
                                     );
                                 }
                                 else if (response.StatusCode == HttpStatusCode.AlreadyReported)
                                 {
                                     AlertManager.ShowAlert
                                     (
-                                        pos: 119,
-                                        title: LocalizationService.Globalization.Translate("Information"),
-                                        content: LocalizationService.Globalization.Translate("ProgressAlreadyExists"),
-                                        cancelButtonText: LocalizationService.Globalization.Translate("Close"),
-                                        cancelAction: p => { }
+                                        code: 119,
+                                        headerText: LocalizationService.Globalization.Translate("Information"),
+                                        details: LocalizationService.Globalization.Translate("ProgressAlreadyExists"),
+                                        actionName: LocalizationService.Globalization.Translate("Close"),
+                                        action: p => { }
                                     );
                                 }
                                 else
                                 {
                                     AlertManager.ShowAlert
                                     (
-                                        pos: 172,
-                                        title: LocalizationService.Globalization.Translate("Error"),
-                                        content: LocalizationService.Globalization.Translate("UnableToProcess") + " " + LocalizationService.Globalization.Translate("CheckMailAddresses"),
-                                        cancelButtonText: LocalizationService.Globalization.Translate("Close"),
-                                        cancelAction: p => { }
+                                        code: 172,
+                                        headerText: LocalizationService.Globalization.Translate("Error"),
+                                        details: LocalizationService.Globalization.Translate("UnableToProcess") + " " + LocalizationService.Globalization.Translate("CheckMailAddresses"),
+                                        actionName: LocalizationService.Globalization.Translate("Close"),
+                                        action: p => { }
                                     );
                                 }
                                 #endregion
@@ -171,20 +170,20 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                 {
                     // Import is refused for OneGift campaigns, because a spreadsheet can hold
                     // several gifts.
-                    if (_giftListModel.SelectedCampaign.Type == CampaignType.OneGift)
+                    if (_giftListModel.SelectedCampaign.Type == (int)CampaignType.Points)
                     {
                         AlertManager.ShowAlert
                         (
-                            pos: 173,
-                            title: LocalizationService.Globalization.Translate("Error"),
-                            content: LocalizationService.Globalization.Translate("OnlyOneGift"),
-                            cancelButtonText: LocalizationService.Globalization.Translate("Ok"),
-                            cancelAction: (s) => { }
+                            code: 173,
+                            headerText: LocalizationService.Globalization.Translate("Error"),
+                            details: LocalizationService.Globalization.Translate("OnlyOneGift"),
+                            actionName: LocalizationService.Globalization.Translate("Ok"),
+                            action: (s) => { }
                         );
                         return;
                     }
                     
-                    if (_giftListModel.SelectedCampaign.Type == CampaignType.BoostCampaign)
+                    if (_giftListModel.SelectedCampaign.Type == (int)CampaignType.BoostCampaign)
                     {
                         // Boost campaign gifts are imported with Points fixed to 1. Gifts for
                         // other campaign types keep the points from the spreadsheet. Every
@@ -214,16 +213,16 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                     var user = new Models.User { Email = State.CurrentUserTokenInfo.Email };
                     // The dialog edits this User instance directly, so user.Email holds whatever
                     // was typed when Send is pressed.
-                    var stpEMailContainer = CustomModalContentFactory<Models.User>.Create(user, new CustomModelContentItem(nameof(user.Email), CustomModelContentItemType.TextBox));
+                    var stpEMailContainer = CustomModalContentFactory<Models.User>.Create(user, new[] { new CustomModelContentItem(nameof(user.Email), CustomModelContentItemType.TextBox) });
                     AlertManager.ShowAlert
                     (
-                        pos: 169,
-                        title: LocalizationService.Globalization.Translate("ExcelReport"),
-                        content: stpEMailContainer,
-                        cancelButtonText: LocalizationService.Globalization.Translate("Cancel"),
-                        doButtonText: LocalizationService.Globalization.Translate("Send"),
-                        cancelAction: c => { },
-                        doAction: async c =>
+                        code: 169,
+                        headerText: LocalizationService.Globalization.Translate("ExcelReport"),
+                        details: stpEMailContainer,
+                        negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
+                        positiveActionName: LocalizationService.Globalization.Translate("Send"),
+                        negativeAction: c => { },
+                        positiveAction: async c =>
                         {
                             var emails = user.Email;
                             var parseResult = RecipientEMailsValidator.ValidateEMails(emails);
@@ -231,11 +230,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                             {
                                 AlertManager.ShowAlert
                                 (
-                                    pos: 0,
-                                    title: LocalizationService.Globalization.Translate("EMailValidationError"),
-                                    content: LocalizationService.Globalization.Translate("CheckMailAddresses") + System.Environment.NewLine + System.Environment.NewLine + parseResult,
-                                    cancelButtonText: LocalizationService.Globalization.Translate("Close"),
-                                    cancelAction: (s) => { }
+                                    code: 0,
+                                    headerText: LocalizationService.Globalization.Translate("EMailValidationError"),
+                                    details: LocalizationService.Globalization.Translate("CheckMailAddresses") + System.Environment.NewLine + System.Environment.NewLine + parseResult,
+                                    actionName: LocalizationService.Globalization.Translate("Close"),
+                                    action: (s) => { }
                                 );
                                 return;
                             }
@@ -256,11 +255,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
                             AlertManager.ShowAlert
                             (
-                                pos: 174,
-                                title: LocalizationService.Globalization.Translate("Message"),
-                                content: resultMsg,
-                                cancelButtonText: LocalizationService.Globalization.Translate("Ok"),
-                                cancelAction: x => { }
+                                code: 174,
+                                headerText: LocalizationService.Globalization.Translate("Message"),
+                                details: resultMsg,
+                                actionName: LocalizationService.Globalization.Translate("Ok"),
+                                action: x => { }
                             );
                         }
                     );
@@ -310,16 +309,16 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
             // A OneGift campaign can have only one gift, so a new one is blocked once the list
             // holds any gift.
-            if (_giftListModel.SelectedCampaign.Type == CampaignType.OneGift &&
+            if (_giftListModel.SelectedCampaign.Type == (int)CampaignType.Points &&
                 _giftListModel.Gifts.Count > 0)
             {
                 AlertManager.ShowAlert
                 (
-                    pos: 173,
-                    title: LocalizationService.Globalization.Translate("Error"),
-                    content: LocalizationService.Globalization.Translate("OnlyOneGift"),
-                    cancelButtonText: LocalizationService.Globalization.Translate("Ok"),
-                    cancelAction: (s) => { }
+                    code: 173,
+                    headerText: LocalizationService.Globalization.Translate("Error"),
+                    details: LocalizationService.Globalization.Translate("OnlyOneGift"),
+                    actionName: LocalizationService.Globalization.Translate("Ok"),
+                    action: (s) => { }
                 );
                 return;
             }
@@ -337,8 +336,8 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
             _giftListModel.Gifts.Clear();
             var response = await Function.Waiter
             (
-               func: () => ApolloServiceProxy.Gift.GetListWithStock(selectedCampaign.Id, ActivenessFilter.All),
-               loadingUIElement: GridSearchResults
+               function: () => ApolloServiceProxy.Gift.GetListWithStock(selectedCampaign.Id, ActivenessFilter.All),
+               element: GridSearchResults
             );
             if (!response.IsSuccessStatusCode)
                 return;
@@ -360,8 +359,8 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
         {
             var response = await Function.Waiter
             (
-               func: () => ApolloServiceProxy.Campaign.GetList(ActivenessFilter.All),
-               loadingUIElement: CampaignComboBoxGrid
+               function: () => ApolloServiceProxy.Campaign.GetList(ActivenessFilter.All),
+               element: CampaignComboBoxGrid
             );
 
             // Campaign reloads can overlap, because focusing the screen or the sheet starts one
@@ -371,7 +370,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
             {
                 // Collection campaigns are never offered in this list. A null result leaves the
                 // current list and selection untouched.
-                var result = response.Result?.Where(x => x.Type != CampaignType.Collection);
+                var result = response.Result?.Where(x => x.Type != (int)CampaignType.Collection);
                 if (result == null)
                     return;
 
@@ -444,7 +443,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
             var fields = new Dictionary<string, object>
             {
-                {nameof(Models.Gift.ActivationType), ActivationType.ManualActivation},
+                {nameof(Models.Gift.ActivationType), (int)GiftActivationType.Manual},
                 {nameof(Models.Gift.ManualActivationStatus), manualType}
             };
 
@@ -592,7 +591,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
         private void OnDeleteClick(object sender, RoutedEventArgs e)
         {
             // Only Admin and Employee users can delete. Other levels get no prompt at all.
-            if (State.CurrentUserTokenInfo.Level != UserLevel.Admin && State.CurrentUserTokenInfo.Level != UserLevel.Employee)
+            if (State.CurrentUserTokenInfo.Level != UserLevel.Administrator && State.CurrentUserTokenInfo.Level != UserLevel.Employee)
                 return;
 
             var mi = (MenuItem)sender;
@@ -601,13 +600,13 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
             var giftId = (int)mi.CommandParameter;
             AlertManager.ShowAlert
             (
-                pos: 176,
-                title: LocalizationService.Globalization.Translate("Warning"),
-                content: LocalizationService.Globalization.Translate("AreYouSureDelete"),
-                cancelButtonText: LocalizationService.Globalization.Translate("Cancel"),
-                doButtonText: LocalizationService.Globalization.Translate("Delete"),
-                cancelAction: (cancel) => { },
-                doAction: async (delete) =>
+                code: 176,
+                headerText: LocalizationService.Globalization.Translate("Warning"),
+                details: LocalizationService.Globalization.Translate("AreYouSureDelete"),
+                negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
+                positiveActionName: LocalizationService.Globalization.Translate("Delete"),
+                negativeAction: (cancel) => { },
+                positiveAction: async (delete) =>
                 {
                     // Any successful response from the given-coupons lookup is treated as "coupons
                     // exist" and blocks the delete. Deletion goes ahead only when that lookup
@@ -617,11 +616,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                     {
                         AlertManager.ShowAlert
                         (
-                            pos: 175,
-                            title: LocalizationService.Globalization.Translate("Warning"),
-                            content: LocalizationService.Globalization.Translate("GiftDeleteRelationalCouponsError"),
-                            cancelButtonText: LocalizationService.Globalization.Translate("Ok"),
-                            cancelAction: (ok) => { }
+                            code: 175,
+                            headerText: LocalizationService.Globalization.Translate("Warning"),
+                            details: LocalizationService.Globalization.Translate("GiftDeleteRelationalCouponsError"),
+                            actionName: LocalizationService.Globalization.Translate("Ok"),
+                            action: (ok) => { }
                         );
                         return;
                     }
@@ -631,11 +630,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                     {
                         AlertManager.ShowAlert
                         (
-                            pos: -1,
-                            title: LocalizationService.Globalization.Translate("Error"),
-                            content: LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("UnableToProcess"),
-                            cancelButtonText: LocalizationService.Globalization.Translate("Ok"),
-                            cancelAction: (ok) => { }
+                            code: -1,
+                            headerText: LocalizationService.Globalization.Translate("Error"),
+                            details: LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("UnableToProcess"),
+                            actionName: LocalizationService.Globalization.Translate("Ok"),
+                            action: (ok) => { }
                         );
                         return;
                     }
@@ -676,11 +675,11 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
             {
                 AlertManager.ShowAlert
                 (
-                    pos: -1,
-                    title: LocalizationService.Globalization.Translate("Error"),
-                    content: LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("UnableToProcess"),
-                    cancelButtonText: LocalizationService.Globalization.Translate("Ok"),
-                    cancelAction: (ok) =>
+                    code: -1,
+                    headerText: LocalizationService.Globalization.Translate("Error"),
+                    details: LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("UnableToProcess"),
+                    actionName: LocalizationService.Globalization.Translate("Ok"),
+                    action: (ok) =>
                     {
                         // When the save fails, closing the alert clears the visual on the selected
                         // gift.

@@ -1,8 +1,6 @@
 using Apollo.NavigationBases;
 using Apollo.Observables;
 using Models;
-using Models.ResultModels;
-using Models.Types;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -118,7 +116,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                 // Visibility is worked out from Campaigns at the moment Gift is set. Campaigns
                 // should therefore be assigned first, otherwise the point fields stay collapsed.
                 var currentCampaign = Campaigns?.FirstOrDefault(x => x.Id == _gift?.CampaignId)?.Type;
-                IsPointCampaignVisibility = currentCampaign == CampaignType.PointCampaign || currentCampaign == CampaignType.CreditCardCampaign ? Visibility.Visible : Visibility.Collapsed;
+                IsPointCampaignVisibility = currentCampaign == (int)CampaignType.Points || currentCampaign == (int)CampaignType.PointTransactionImpact ? Visibility.Visible : Visibility.Collapsed;
                 OnPropertyChanged(nameof(Gift));
             }
         }
@@ -492,7 +490,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
         /// Opens a dialog to add stock, or to withdraw it with a negative count. A null gift opens
         /// nothing. On success GiftStockAdded is raised and the callback runs.
         /// </summary>
-        internal static void AddStock(ObservableGift selectedGift, Action action)
+        internal static void AddStock(ObservableGift selectedGift, Action action = null)
         {
             if (selectedGift == null) return;
 
@@ -522,7 +520,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
             AlertManager.ShowAlert(177, $"{Globalization.Translate("EnterStock")} ({selectedGift.Name})", panel,
                 Globalization.Translate("Cancel"),
-                Globalization.Translate("AddNewStock"), (_) =>
+                Globalization.Translate("AddNewStock"), async (_) =>
                 {
                 }, async (a) =>
                 {

@@ -228,8 +228,8 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
             return;
         }
 
-        if (_giftPageModel.Gift.Type != GiftTypes.System
-            && _giftPageModel.Gift.TroyGainType == (int)GiftPageModel.TroyGainTypes.MarketPrice
+        if (_giftPageModel.Gift.Type != (int)GiftType.Troy
+            && _giftPageModel.Gift.TroyGainType == (int)GiftTroyGainType.MarketPrice
             && _giftPageModel?.Gift.Points == 0)
         {
             AlertManager.ShowAlert(
@@ -362,9 +362,9 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                 // least one, the choice is rejected by setting CampaignId back to 0. That in turn
                 // raises this handler again with no matching campaign. A failed request counts as
                 // zero gifts, so the choice is allowed.
-                if (campaignType == (int)CampaignTypes.Point)
+                if (campaignType == (int)CampaignType.Points)
                 {
-                    var giftsResult = await ApolloServiceProxy.Gift.GetListWithStock(campaign.Id, ActivenessFilter.WithoutInActive);
+                    var giftsResult = await ApolloServiceProxy.Gift.GetListWithStock(campaign.Id, ActivenessFilter.OnlyActives);
                     if ((giftsResult.IsSuccessStatusCode ? giftsResult.Result.Count() : 0) > 0)
                     {
                         AlertManager.ShowAlert(190,
@@ -378,13 +378,13 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                     }
                 }
 
-                _giftPageModel.IsPointCampaignVisibility = campaignType == (int)CampaignTypes.PointTransactionImpact
-                                                           || campaignType == (int)CampaignTypes.Point
+                _giftPageModel.IsPointCampaignVisibility = campaignType == (int)CampaignType.PointTransactionImpact
+                                                           || campaignType == (int)CampaignType.Points
                     ? Visibility.Visible
                     : Visibility.Collapsed;
 
-                var result = campaignType == (int)CampaignTypes.Point
-                             || campaignType == (int)CampaignTypes.FillUp;
+                var result = campaignType == (int)CampaignType.Points
+                             || campaignType == (int)CampaignType.FillUp;
 
                 // The gift type can be chosen only for Point or FillUp campaigns that do not give
                 // coupons after a transaction.
@@ -393,15 +393,15 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                     ? Visibility.Visible
                     : Visibility.Collapsed;
 
-                // For Point or FillUp campaigns, users who are not SystemAdmin get a locked form.
+                // For Point or FillUp campaigns, users who are not Administrator get a locked form.
                 _giftPageModel.LockForInfoUser = result &&
-                                                  State.CurrentUserTokenInfo.Level != UserLevels.SystemAdmin;
+                                                  State.CurrentUserTokenInfo.Level != UserLevel.Administrator;
 
                 // The System type is only valid under Point or FillUp, so changing the campaign
                 // away from those falls back to Manual.
-                if (!result && _giftPageModel.Gift.Type == GiftTypes.System)
+                if (!result && _giftPageModel.Gift.Type == (int)GiftType.Troy)
                 {
-                    _giftPageModel.Gift.Type = GiftTypes.Manual;
+                    _giftPageModel.Gift.Type = (int)GiftType.Standard;
                 }
 
                 CheckGiftType();
@@ -428,13 +428,13 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
         _giftPageModel.TroyGiftGainTypeIsVisible = Visibility.Collapsed;
         _giftPageModel.Gift.Points = _giftPageModel.Gift.Points > decimal.Zero ? _giftPageModel.Gift.Points : 1;
 
-        if (_giftPageModel.Gift.Type == GiftTypes.System)
+        if (_giftPageModel.Gift.Type == (int)GiftType.Troy)
         {
             InformationPage.ExpirationSettings.Visibility = Visibility.Collapsed;
             _giftPageModel.TroyGiftGainTypeIsVisible = Visibility.Visible;
             _giftPageModel.Gift.Points = 1;
 
-            if (_giftPageModel.Gift.TroyGainType == (int)GiftPageModel.TroyGainTypes.MarketPrice)
+            if (_giftPageModel.Gift.TroyGainType == (int)GiftTroyGainType.MarketPrice)
             {
                 InformationPage.MBPoints.Visibility = Visibility.Visible;
                 _giftPageModel.TroyGiftGainTypeText =
@@ -452,7 +452,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
 
     /// <summary>
     /// All three controls are hidden first, then only those that apply to the expiration type are
-    /// shown. Any type except Infinity offers the automatic revoke option.
+    /// shown. Any type except None offers the automatic revoke option.
     /// </summary>
     private void ExpirationVisibility()
     {
@@ -460,17 +460,17 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
         _giftPageModel.ExpirationDatePickerVisibility = Visibility.Collapsed;
         _giftPageModel.AutomaticRevokeUnapprovedCouponOnExpireVisibility = Visibility.Collapsed;
 
-        if (_giftPageModel.Gift.ExpirationType != GiftExpirationTypes.Infinity)
+        if (_giftPageModel.Gift.ExpirationType != (int)ExpirationType.None)
         {
             _giftPageModel.AutomaticRevokeUnapprovedCouponOnExpireVisibility = Visibility.Visible;
         }
 
-        if (_giftPageModel.Gift.ExpirationType == GiftExpirationTypes.ValidForSpecifiedDays)
+        if (_giftPageModel.Gift.ExpirationType == (int)ExpirationType.RalativeDay)
         {
             _giftPageModel.ExpirationDaysVisibility = Visibility.Visible;
         }
 
-        if (_giftPageModel.Gift.ExpirationType == GiftExpirationTypes.ValidUnlessDate)
+        if (_giftPageModel.Gift.ExpirationType == (int)ExpirationType.ExactDay)
         {
             _giftPageModel.ExpirationDatePickerVisibility = Visibility.Visible;
         }
@@ -548,7 +548,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
             }
         }
 
-        var campaignsResult = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.WithoutInActive);
+        var campaignsResult = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.OnlyActives);
 
         if (!campaignsResult.IsSuccessStatusCode)
         {
@@ -653,7 +653,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
 
         // The activation type and campaign checks below read the gift that was passed in, not the
         // reloaded one.
-        if (gift.ActivationType == GiftActivationTypes.Manual)
+        if (gift.ActivationType == (int)GiftActivationType.Manual)
         {
             _giftPageModel.ManualActivationTypeChecked = true;
             _giftPageModel.IsManualActivationEnabled = true;
@@ -689,12 +689,12 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
         var campaign = _giftPageModel.Campaigns?.FirstOrDefault(x => x.Id == gift.CampaignId);
         var campaignType = campaign?.Type;
 
-        var result = campaignType == (int)CampaignTypes.Point || campaignType == (int)CampaignTypes.FillUp;
+        var isPointOrFillUp = campaignType == (int)CampaignType.Points || campaignType == (int)CampaignType.FillUp;
 
-        _giftPageModel.LockForInfoUser = result &&
-                                          State.CurrentUserTokenInfo.Level != UserLevels.SystemAdmin;
+        _giftPageModel.LockForInfoUser = isPointOrFillUp &&
+                                          State.CurrentUserTokenInfo.Level != UserLevel.Administrator;
 
-        _giftPageModel.GiftTypeIsVisible = result && campaign is { IsTheCouponGivingAfterTransactionEnabled: false }
+        _giftPageModel.GiftTypeIsVisible = isPointOrFillUp && campaign is { IsTheCouponGivingAfterTransactionEnabled: false }
             ? Visibility.Visible
             : Visibility.Collapsed;
 
@@ -702,7 +702,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
         // expiration controls have been set.
         InformationPage.ExpirationSettings.Visibility = Visibility.Visible;
 
-        if (_giftPageModel.Gift.Type == GiftTypes.System)
+        if (_giftPageModel.Gift.Type == (int)GiftType.Troy)
         {
             InformationPage.ExpirationSettings.Visibility = Visibility.Collapsed;
         }

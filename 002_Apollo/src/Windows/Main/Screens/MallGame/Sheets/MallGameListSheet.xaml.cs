@@ -2,6 +2,7 @@ using Apollo.NavigationBases;
 using Apollo.Observables;
 using ApolloServiceProxy;
 using Models;
+using Localization = Apollo.PublicBase;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using Apollo.NavigationBases;
 using Apollo.Observables;
 using ApolloServiceProxy;
 using Models;
+using Localization = Apollo.PublicBase;
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -115,7 +116,7 @@ namespace Apollo.Windows.Main.Screens.MallGame.Sheets
             // Validation errors stop the save and switch the sheet back to the information page.
             if (_mallGameSheetModel.MallGame != null && _mallGameSheetModel.MallGame.HasErrors)
             {
-                AlertManager.ShowAlert(notifId: 151,
+                AlertManager.ShowAlert(code: 151,
                     LocalizationService.Globalization.Translate(nameof(Localization.Warning)),
                     LocalizationService.Globalization.Translate(nameof(Localization.MissingOrIncorrectData)) + "\r\n" + LocalizationService.Globalization.Translate(nameof(Localization.FieldValidError)),
                     LocalizationService.Globalization.Translate(nameof(Localization.Ok)),

@@ -1,5 +1,6 @@
 using Apollo.NavigationBases;
 using Models;
+using Localization = Apollo.PublicBase;
 using System.Collections.ObjectModel;
 using Apollo.Observables;
 using ApolloServiceProxy;

@@ -11,7 +11,6 @@ using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using ApolloServiceProxy;
-using LocalizationService = Apollo.Framework.Localization.LocalizationService;
 using Xceed.Wpf.Toolkit;
 using System.Windows.Media;
 using Apollo.Converters;
@@ -268,8 +267,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                 OnPropertyChanged();
             }
         }
-        private ObservableCollection<SurveyWaitingImage> _surveyWaitingImages;
-        public ObservableCollection<SurveyWaitingImage> SurveyWaitingImages
+        private ObservableCollection<Models.SurveyWaitingImage> _surveyWaitingImages;
+        public ObservableCollection<Models.SurveyWaitingImage> SurveyWaitingImages
         {
             get { return _surveyWaitingImages; }
             set
@@ -413,8 +412,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             return true;
         }
 
-        public List<MemberFilter> MemberFilters { get; set; }
-        public List<Campaign> Campaigns { get; set; }
+        public List<Models.MemberFilter> MemberFilters { get; set; }
+        public List<Models.Campaign> Campaigns { get; set; }
 
         public ICommand OpenTagModalCommand
         {
@@ -446,7 +445,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             {
                 // A null argument means "add": a fresh tag gets a new Guid and the current mall's
                 // code before the form is built.
-                selectedTag = new ObservableTag(new Tag
+                selectedTag = new ObservableTag(new Models.Tag
                 {
                     Id = Guid.NewGuid(),
                     MallCode = State.CurrentMallInfo.Code
@@ -867,7 +866,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
             if (selectedOccupation == null)
             {
-                selectedOccupation = new ObservableOccupation(new Occupation
+                selectedOccupation = new ObservableOccupation(new Models.Occupation
                 {
                     MallCode = State.CurrentMallInfo.Code
                 });
@@ -924,7 +923,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                         {
                             // Create takes a list, so the single new occupation is wrapped in one.
                             var result = await Function.Waiter(() =>
-                                ApolloServiceProxy.Occupation.Create(new List<Occupation>
+                                ApolloServiceProxy.Occupation.Create(new List<Models.Occupation>
                                 {
                                     selectedOccupation.Entity
                                 }));
@@ -1285,7 +1284,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
             if (selectedMemberType == null)
             {
-                selectedMemberType = new ObservableMemberType(new MemberType
+                selectedMemberType = new ObservableMemberType(new Models.MemberType
                 {
                     MallCode = State.CurrentMallInfo.Code
                 });

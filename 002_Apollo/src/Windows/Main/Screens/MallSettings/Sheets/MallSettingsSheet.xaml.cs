@@ -12,7 +12,6 @@ using Apollo.Observables;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections;
 using ApolloServiceProxy;
-using ApolloServiceProxy.ParameterModels;
 using Newtonsoft.Json;
 
 namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
@@ -78,7 +77,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             AlertManager.ShowAlert(162,
                                     LocalizationService.Globalization.Translate("HaveUnsavedChanges"),
                                     LocalizationService.Globalization.Translate("SaveChanges"),
-                                    new AlertAction(LocalizationService.Globalization.Translate("Save"), p =>
+                                    new[] { new AlertAction(LocalizationService.Globalization.Translate("Save"), p =>
                                     {
                                         Save(() =>
                                         {
@@ -108,7 +107,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                                         }
                                         SetNavigation(treeViewItem);
                                     }, true),
-                                    new AlertAction(LocalizationService.Globalization.Translate("Cancel"), p => { }, true)
+                                    new AlertAction(LocalizationService.Globalization.Translate("Cancel"), p => { }, true) }
                                  );
             return true;
         }
@@ -336,7 +335,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                                Email = State.CurrentUserTokenInfo.Email
                            };
                            UIElement content = CustomModalContentFactory<Models.User>.Create(user,
-                                                                            new CustomModelContentItem("Email", CustomModelContentItemType.TextBox, validRequired: 0));
+                                                                            new[] { new CustomModelContentItem("Email", CustomModelContentItemType.TextBox, maxLength: 0) });
                            AlertManager.ShowAlert(268,
                                                                LocalizationService.Globalization.Translate("ExportToExcel"),
                                                                 content,

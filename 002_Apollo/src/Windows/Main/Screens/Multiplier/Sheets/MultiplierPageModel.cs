@@ -132,22 +132,22 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
 
             if (result.StatusCode == HttpStatusCode.BadRequest)
                 AlertManager.ShowAlert(
-                    source: AlertManager.AlertSource.General,
-                    title: Globalization.Translate("Warning"),
-                    message: Globalization.Translate("AnErrorOccurred")
+                    code: AlertIdentifiers.General,
+                    headerText: Globalization.Translate("Warning"),
+                    details: Globalization.Translate("AnErrorOccurred")
                           + " "
                           + Globalization.Translate("TryAgainLater"),
-                    message2: Globalization.Translate("Ok"), action: p =>
+                    actionName: Globalization.Translate("Ok"), action: p =>
                     {
                     });
 
             // This reminder about gift stores is shown after every create call, including failed
             // ones.
             AlertManager.ShowAlert(
-                AlertManager.AlertSource.Ticket,
-                title: Globalization.Translate("Information"),
-                message: (Globalization.Translate("DoNotForgetToAddGiftsStores") ?? ""),
-                message2: Globalization.Translate("Ok"),
+                AlertIdentifiers.Ticket,
+                headerText: Globalization.Translate("Information"),
+                details: (Globalization.Translate("DoNotForgetToAddGiftsStores") ?? ""),
+                actionName: Globalization.Translate("Ok"),
                 action: p =>
                 {
                     p.Close();

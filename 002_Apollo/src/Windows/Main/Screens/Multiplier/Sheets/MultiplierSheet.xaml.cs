@@ -9,12 +9,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Apollo;
-using Apollo.Extensions;
 using Apollo.NavigationBases;
 using Apollo.Observables;
-using Apollo.Scripting;
 using Apollo.User_Controls;
-using Apollo.Windows.Main.Screens.Multiplier.Sections;
 using Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections;
 using ApolloServiceProxy;
 using LocalizationService;
@@ -438,16 +435,16 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                 // Each visit builds a fresh section model for the multiplier, so list edits do not
                 // carry over from the last visit.
                 viewModel.MultiplierIncludedShopsSectionModel = new MultiplierIncludedShopsSectionModel
-                    (viewModel.Multiplier, TransactionType.Purchase);
-                await IncludedShopsPage.RefreshData(TransactionType.Purchase);
+                    (viewModel.Multiplier, TransactionType.Normal);
+                await IncludedShopsPage.RefreshData(TransactionType.Normal);
                 ActiveTreeViewItem = ToVisible(DetailsPane, IncludedShopsPage, treeViewItem);
             }
             else if (Equals(treeViewItem.Header, IncludedQrCodesNavigationItem.Header))
             {
                 var viewModel = (MultiplierPageModel)DataContext;
                 viewModel.MultiplierIncludedShopsSectionModel = new MultiplierIncludedShopsSectionModel
-                    (viewModel.Multiplier, TransactionType.ParticipateQrCode);
-                await IncludedShopsPage.RefreshData(TransactionType.ParticipateQrCode);
+                    (viewModel.Multiplier, TransactionType.QrCode);
+                await IncludedShopsPage.RefreshData(TransactionType.QrCode);
                 ActiveTreeViewItem = ToVisible(DetailsPane, IncludedQrCodesPage, treeViewItem);
             }
         }

@@ -1,7 +1,5 @@
-using Apollo.Functions;
 using Apollo.NavigationBases;
 using Apollo.Observables;
-using Apollo.Windows.Main.Screens.Receipt.Sheets;
 using ApolloServiceProxy;
 using LocalizationService;
 using Models;

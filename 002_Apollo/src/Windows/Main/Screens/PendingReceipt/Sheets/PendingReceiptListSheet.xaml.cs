@@ -1,5 +1,4 @@
 using Apollo.Helpers;
-using Apollo.Models;
 using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.User_Controls;
@@ -107,7 +106,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             {
                 AlertManager.ShowAlert(247, LocalizationService.Globalization.Translate("Warning"),
                     LocalizationService.Globalization.Translate("NoShopFound"),
-                    LocalizationService.Globalization.Translate("Ok"), alert => alert.Close(), isClosable: true);
+                    LocalizationService.Globalization.Translate("Ok"), alert => alert.Close(), autoCloseAfterAction: true);
                 return;
             }
 
@@ -119,7 +118,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     LocalizationService.Globalization.Translate("TryAgainLater"),
                     LocalizationService.Globalization.Translate("Close"),
                     close => { },
-                    isClosable: true);
+                    autoCloseAfterAction: true);
                 // Reloading after a failed fetch drops receipts that are no longer pending from
                 // the grid.
                 await PendingReceiptLoader();
@@ -140,7 +139,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     .Replace(Constants.PlaceHolder, pendingReceipt.LockedBy),
                     LocalizationService.Globalization.Translate("Close"),
                     close => { },
-                    isClosable: true);
+                    autoCloseAfterAction: true);
                 return;
             }
             if (pendingReceipt == null)
@@ -585,7 +584,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     lblDescription.Visibility = Visibility.Collapsed;
                     if (templateResopnse.IsSuccessStatusCode && templateResopnse.Result != null)
                     {
-                        if (templateResopnse.Result.Any(x => x.TriggerTypeId == (int)SmsTriggerTypeForChannel.PendingReceiptRejected && x.TemplateContent.Contains($"@[{TriggerPlaceholder.PendingReceiptRejectedDecription}]")))
+                        if (templateResopnse.Result.Any(x => x.TriggerTypeId == (int)SmsTriggerType.PendingReceiptReject && x.TemplateContent.Contains($"@[{TriggerPlaceholder.PendingReceiptRejectDescription}]")))
                         {
                             lblDescription.Visibility = Visibility.Visible;
                         }
@@ -626,7 +625,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 {
                     AlertManager.ShowAlert(108, LocalizationService.Globalization.Translate("Warning"),
                                 LocalizationService.Globalization.Translate("MissingOrIncorrectData"),
-                                LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                                LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                     return;
                 }
 
@@ -639,7 +638,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     {
                         AlertManager.ShowAlert(283, LocalizationService.Globalization.Translate("Warning"),
                             LocalizationService.Globalization.Translate("ShopNotFound"),
-                            LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                            LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                         return;
                     }
 
@@ -649,7 +648,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                         AlertManager.ShowAlert(284, LocalizationService.Globalization.Translate("Error"),
                             LocalizationService.Globalization.Translate("ShopNotFound") + ": " +
                             pendingReceipt.ShopBoardName,
-                            LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                            LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                         return;
                     }
 
@@ -659,13 +658,13 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     var result = await Function.Waiter(() => ApolloServiceProxy.PendingReceipt.Approve(pendingReceipt.Entity), contentWrapper);
                     if (!result.IsSuccessStatusCode || result.Result == null)
                     {
-                        AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Error"), LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                        AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Error"), LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                         return;
                     }
 
                     // A successful HTTP call can still carry a validation failure; the dialog then
                     // stays open so the entries can be corrected.
-                    if (result.Result.ValidationResult != Models.ReceiptValidationResult.IsSuccess)
+                    if (result.Result.ValidationResult != Models.ReceiptValidationResult.Valid)
                     {
                         var checkr = result.Result;
                         var messageWrapper = new StackPanel();
@@ -676,7 +675,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                             Margin = new Thickness(0, 8, 0, 8)
                         });
 
-                        if (checkr.ValidationResult == Models.ReceiptValidationResult.IsCampaingNotValid)
+                        if (checkr.ValidationResult == Models.ReceiptValidationResult.PendingReceiptDoesNotMatchAnyCampaign)
                         {
                             messageWrapper.Children.Add(new TextBlock
                             {
@@ -696,7 +695,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                             for (var i = -1; i < checkr.CampaignValidationResults.Count; i++)
                             {
                                 var campaignValidationResult = i > -1 ? checkr.CampaignValidationResults[i] : null;
-                                if (campaignValidationResult != null && campaignValidationResult.Result == Models.ReceiptCampaignValidationResult.IsSuccess)
+                                if (campaignValidationResult != null && campaignValidationResult.Result == Models.ReceiptCampaignValidationResult.Valid)
                                     continue;
 
                                 grid.RowDefinitions.Add(new RowDefinition());
@@ -723,7 +722,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                         }
 
                         AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("UnableToApproveReceipt"), messageWrapper,
-                        LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                        LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                         return;
                     }
 
@@ -740,7 +739,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     {
                         AlertManager.ShowAlert(108, LocalizationService.Globalization.Translate("Warning"),
                         LocalizationService.Globalization.Translate("MissingOrIncorrectData"),
-                        LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                        LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                         return;
                     }
 
@@ -749,7 +748,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     var result = await Function.Waiter(() => ApolloServiceProxy.PendingReceipt.Reject(pendingReceipt.Id, rejectReason.SelectedValue?.ToString(), description.Text, mpCbDelete.IsChecked), contentWrapper);
                     if (!result.IsSuccessStatusCode)
                     {
-                        AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Error"), LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("Ok"), ok => { }, isClosable: true);
+                        AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Error"), LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("Ok"), ok => { }, autoCloseAfterAction: true);
                     }
 
                     // Setting the rejected count to zero makes the next visit to the Rejected tab
@@ -776,7 +775,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                         GoToMember(pendingReceipt);
                     });
 
-                    AlertManager.ShowAlert(id, title, message, cancelText, actionText, cancelAction, actionAction, isClosable: true, isMessageFocused: true);
+                    AlertManager.ShowAlert(id, title, message, cancelText, actionText, cancelAction, actionAction, autoCloseAfterPositiveAction: true, autoCloseAfterNegativeAction: true);
                     _pendingReceiptListModel.LatestApprove = string.Empty;
                 }
             }
@@ -805,7 +804,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     LocalizationService.Globalization.Translate("TryAgainLater"),
                     LocalizationService.Globalization.Translate("Close"),
                     close => { },
-                    isClosable: true);
+                    autoCloseAfterAction: true);
                 await PendingReceiptLoader();
                 return;
             }
@@ -928,7 +927,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 imageWrapper.Loaded += async (o, args) => await Function.Waiter(async () => await LoadImage(imageWrapper, image, pendingReceiptImage.VisualId, createDate: pendingReceiptImage.CreatedDateTime), imageWrapper);
             }
 
-            AlertManager.ShowAlert(282, $"{ LocalizationService.Globalization.Translate("Rejected")} - ({ pendingReceipt.FirstName} { pendingReceipt.LastName} 📞 {pendingReceipt.MobilePhone})", details, LocalizationService.Globalization.Translate("Close"), a => a.Close(), isClosable: false);
+            AlertManager.ShowAlert(282, $"{ LocalizationService.Globalization.Translate("Rejected")} - ({ pendingReceipt.FirstName} { pendingReceipt.LastName} 📞 {pendingReceipt.MobilePhone})", details, LocalizationService.Globalization.Translate("Close"), a => a.Close(), autoCloseAfterAction: false);
         }
 
         /// <summary>
@@ -972,7 +971,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     LocalizationService.Globalization.Translate("MemberNotFound") ?? "",
                     LocalizationService.Globalization.Translate("Close"),
                     close => { },
-                    isClosable: true);
+                    autoCloseAfterAction: true);
                 await PendingReceiptLoader();
                 return;
             }
@@ -1065,7 +1064,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             {
                 AlertManager.ShowAlert(151, LocalizationService.Globalization.Translate("Warning"),
                     LocalizationService.Globalization.Translate("MissingOrIncorrectData") + "\r\n\r\n" + string.Join(Environment.NewLine, pendingReceipt.TranslatedErrorFieldNames),
-                    LocalizationService.Globalization.Translate("Ok"), p => { }, isClosable: true);
+                    LocalizationService.Globalization.Translate("Ok"), p => { }, autoCloseAfterAction: true);
 
                 return false;
             }
@@ -1076,7 +1075,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             {
                 AlertManager.ShowAlert(238, LocalizationService.Globalization.Translate("Warning"),
                     LocalizationService.Globalization.Translate("MissingOrIncorrectData") + "\r\n" + LocalizationService.Globalization.Translate("Amount"),
-                    LocalizationService.Globalization.Translate("Ok"), p => { }, isClosable: true);
+                    LocalizationService.Globalization.Translate("Ok"), p => { }, autoCloseAfterAction: true);
                 return false;
             }
 
@@ -1089,7 +1088,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             {
                 AlertManager.ShowAlert(239, LocalizationService.Globalization.Translate("Warning"),
                     LocalizationService.Globalization.Translate("NotNextDateInvoice") + "\n" + LocalizationService.Globalization.Translate("CheckDateField"),
-                    LocalizationService.Globalization.Translate("Ok"), p => { }, isClosable: true);
+                    LocalizationService.Globalization.Translate("Ok"), p => { }, autoCloseAfterAction: true);
                 return false;
             }
 
@@ -1101,7 +1100,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 AlertManager.ShowAlert(240, LocalizationService.Globalization.Translate("Warning"),
                     $"{LocalizationService.Globalization.Translate("Shop")}: {pendingReceipt.ShopBoardName}\n{LocalizationService.Globalization.Translate("MaxReceiptAmount")}: {_pendingReceiptListModel.SelectedReceiptShop.MaxReceiptAmount} \n ",
                     LocalizationService.Globalization.Translate("Ok"), p => { OpenDetail(pendingReceipt); },
-                    isClosable: true);
+                    autoCloseAfterAction: true);
 
                 return false;
             }
@@ -1121,7 +1120,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Warning"),
                         LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService
                             .Globalization.Translate("TryAgainLater"),
-                        LocalizationService.Globalization.Translate("Ok"), p => { }, isClosable: true);
+                        LocalizationService.Globalization.Translate("Ok"), p => { }, autoCloseAfterAction: true);
                     return false;
                 }
                 // Adding one counts the receipt being approved, so with a daily limit of 3 and 3
@@ -1193,7 +1192,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                         {
                             AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Warning"),
                                 LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("TryAgainLater"),
-                                LocalizationService.Globalization.Translate("Ok"), p => { }, isClosable: true);
+                                LocalizationService.Globalization.Translate("Ok"), p => { }, autoCloseAfterAction: true);
                             return false;
                         }
                 }
@@ -1244,7 +1243,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             // again.
             if (_pendingReceiptListModel.Shops == null || !_pendingReceiptListModel.Shops.Any() || DateTime.Now.Subtract(_pendingReceiptListModel.LastShopReceiveTime).TotalMinutes > 10)
             {
-                var apiResultForShop = await ApolloServiceProxy.Shop.GetList(ActivenessFilter.Active);
+                var apiResultForShop = await ApolloServiceProxy.Shop.GetList(ActivenessFilter.OnlyActives);
                 if (apiResultForShop.IsSuccessStatusCode)
                 {
                     _pendingReceiptListModel.LastShopReceiveTime = DateTime.Now;

@@ -107,7 +107,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
         /// </summary>
         private async void LoadFirstData()
         {
-            ApolloServiceProxy.ApiResult<IEnumerable<Campaign>>
+            ApolloServiceProxy.ApiResult<IEnumerable<Models.Campaign>>
                 campaignsResult = await ApolloServiceProxy.Campaign.GetList();
             // Campaigns that gain points by quota at start or end, or whose PointCalculationType
             // is 1, are dropped. The rest sort active first, then in-interval, then by name. A

@@ -104,7 +104,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                 _selectedTags = value;
                 SelectedTags.CollectionChanged += (sender, args) =>
                 {
-                    PointQuota.Tags = new ObservableList<Tag>(SelectedTags.Select(x => new Tag
+                    PointQuota.Tags = new ObservableList<Models.Tag>(SelectedTags.Select(x => new Models.Tag
                     {
                         Id = Guid.Parse(x.Key),
                         Name = x.Value,
@@ -166,7 +166,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
             if (PointQuotaIncludedShopsSectionModel != null &&
                 PointQuotaIncludedShopsSectionModel.IsCollectionChanged)
             {
-                ApiResult<IEnumerable<Models.PointQuotaIncludedShop>> pointQuotaIncludedShopsResult =
+                ApiResult<bool> pointQuotaIncludedShopsResult =
                     await ApolloServiceProxy.PointQuotaIncludedShop.Create(
                         this.PointQuota.Id,
                         PointQuotaIncludedShopsSectionModel.TransactionType,

@@ -419,8 +419,8 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
             {
                 var pointQuotaPageModel = (PointQuotaPageModel)DataContext;
                 pointQuotaPageModel.PointQuotaIncludedShopsSectionModel =
-                    new PointQuotaIncludedShopsSectionModel(pointQuotaPageModel.PointQuota, TransactionType.Scan);
-                await IncludedShopsPage.RefreshData(TransactionType.Scan);
+                    new PointQuotaIncludedShopsSectionModel(pointQuotaPageModel.PointQuota, TransactionType.QrCode);
+                await IncludedShopsPage.RefreshData(TransactionType.QrCode);
 
                 ActiveTreeViewItem = ToVisible(DetailsPane, IncludedShopsPage, treeViewItem);
             }
@@ -451,7 +451,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
             var campaigns =
                 await ApolloServiceProxy.Campaign.GetList(
                     ActivenessFilter
-                        .WithoutAny);
+                        .All);
             if (!campaigns.IsSuccessStatusCode)
             {
                 AlertManager.ShowAlert(191,

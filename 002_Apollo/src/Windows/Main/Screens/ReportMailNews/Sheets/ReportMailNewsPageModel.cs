@@ -2,7 +2,6 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Apollo.NavigationBases;
-using Apollo.NavigationBases.Behaviors;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens.ReportMailNews.Sheets.Sections;

@@ -140,15 +140,15 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                 string originalName = _reportMailNewsPageModel.ReportMailNews.GetOriginalValue("Name")?.ToString();
                 string captionText = Globalization.Translate("ExistRecord") + ". " +
                                      Globalization.Translate("OpenRespectiveRecord");
-                AlertManager.ShowAlert(audibleAlert: Constants.AlertNumber.DuplicateExistingReportMailNewsName,
-                                       title: Globalization.Translate("Warning"),
-                                       content: captionText,
-                                       noButtonText: Globalization.Translate("Cancel"),
-                                       yesButtonText: Globalization.Translate("Ok"),
-                                       noAction: alert =>
+                AlertManager.ShowAlert(code: Constants.AlertNumber.DuplicateExistingReportMailNewsName,
+                                       headerText: Globalization.Translate("Warning"),
+                                       details: captionText,
+                                       negativeActionName: Globalization.Translate("Cancel"),
+                                       positiveActionName: Globalization.Translate("Ok"),
+                                       negativeAction: alert =>
                                        {
                                        },
-                                       yesAction: alert =>
+                                       positiveAction: alert =>
                                        {
                                            // On the new tab, the unsaved new sheet is closed
                                            // before the existing record is opened.
@@ -189,12 +189,12 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
         {
             if (_reportMailNewsPageModel.ReportMailNews != null && _reportMailNewsPageModel.ReportMailNews.HasErrors)
             {
-                AlertManager.ShowAlert(audibleAlert: Constants.AlertNumber.InvalidReportMailNews,
-                                       title: Globalization.Translate("Warning"),
-                                       content: Globalization.Translate("MissingOrIncorrectData") + "\r\n" +
+                AlertManager.ShowAlert(code: Constants.AlertNumber.InvalidReportMailNews,
+                                       headerText: Globalization.Translate("Warning"),
+                                       details: Globalization.Translate("MissingOrIncorrectData") + "\r\n" +
                                                 Globalization.Translate("FieldValidError"),
-                                       yesButtonText: Globalization.Translate("Ok"),
-                                       yesAction: alert =>
+                                       actionName: Globalization.Translate("Ok"),
+                                       action: alert =>
                                        {
                                        });
                 return;
@@ -231,11 +231,11 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                     // update with no changes returns false silently.
                     if (!result && IsDataDirty)
                     {
-                        AlertManager.ShowAlert(title: Globalization.Translate("Warning"),
-                                               content: Globalization.Translate("AnErrorOccurred") + " " +
+                        AlertManager.ShowAlert(code: AlertManager.AlertType.Warning, headerText: Globalization.Translate("Warning"),
+                                               details: Globalization.Translate("AnErrorOccurred") + " " +
                                                         Globalization.Translate("TryAgainLater"),
-                                               yesButtonText: Globalization.Translate("Ok"),
-                                               yesAction: alert =>
+                                               actionName: Globalization.Translate("Ok"),
+                                               action: alert =>
                                                {
                                                });
                         return false;
@@ -398,11 +398,11 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
             }
 
             // Returning true cancels the navigation, whichever button the user then presses.
-            AlertManager.ShowAlert(title: Globalization.Translate("HaveUnsavedChanges"),
-                                   content: Globalization.Translate("SaveChanges"),
-                                   noButtonText: Globalization.Translate("Cancel"),
-                                   yesButtonText: Globalization.Translate("Save"),
-                                   noAction: alert =>
+            AlertManager.ShowAlert(code: AlertManager.AlertType.Question, headerText: Globalization.Translate("HaveUnsavedChanges"),
+                                   details: Globalization.Translate("SaveChanges"),
+                                   negativeActionName: Globalization.Translate("Cancel"),
+                                   positiveActionName: Globalization.Translate("Save"),
+                                   negativeAction: alert =>
                                    {
                                        // Cancel discards mall-list changes by rebuilding both
                                        // collections from the baseline. Discarded field edits are
@@ -420,7 +420,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                                            reportMailNewsIncludedMallsSectionModel.IsCollectionChanged = false;
                                        }
                                    },
-                                   yesAction: alert =>
+                                   positiveAction: alert =>
                                    {
                                        Save(() =>
                                        {

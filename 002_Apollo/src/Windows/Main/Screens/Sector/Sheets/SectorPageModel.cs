@@ -10,7 +10,6 @@ using LocalizationService;
 using Models;
 using Apollo.User_Controls;
 using System.Linq;
-using Apollo.Caching;
 using Apollo.Windows.Main.Screens.Sector.Sheets.Sections;
 
 namespace Apollo.Windows.Main.Screens.Sector.Sheets

@@ -323,7 +323,7 @@ public partial class SectorSheet : ISavable, IParentSheet
 
         if (!string.IsNullOrEmpty(sector.Name))
         {
-            var shops = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ApolloServiceProxy.ActivenessFilter.Active),
+            var shops = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ApolloServiceProxy.ActivenessFilter.OnlyActives),
                 IncludedShopsPage.NotIncludingListView);
             var includedShopsResult = await Function.Waiter(() => ApolloServiceProxy.SectorIncludedShop.GetList(sector.Name), IncludedShopsPage.IncludingListView);
 

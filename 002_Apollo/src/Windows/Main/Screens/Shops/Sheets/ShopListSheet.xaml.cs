@@ -17,10 +17,9 @@ using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens;
-using CopyUtility;
 using Models;
 using ApolloServiceProxy;
-using Extensions = Function.Extensions;
+using Extensions = Apollo.Extensions;
 
 namespace Apollo.Windows.Main.Screens.Shops.Sheets
 {
@@ -47,7 +46,7 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
             SetEventListeners();
             
             // The Excel import and export actions are added only for the Apollo transaction type.
-            if (_shopListModel.TransactionType != TransactionType.Apollo) return;
+            if (_shopListModel.TransactionType != TransactionType.Normal) return;
             ExtraActions.Add(new ExtraAction
             {
                 IconText = "\xf257",
@@ -63,12 +62,12 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                 ActionName = LocalizationService.Globalization.Translate("ExportToExcel"),
                 ClickCommand = new RelayCommand<object>(_ =>
                 {
-                    User model = new User
+                    Models.User model = new Models.User
                     {
                         Email = State.CurrentUserTokenInfo.Email
                     };
                     CustomModelContentItem[] contentItems = new CustomModelContentItem[] {new CustomModelContentItem("Email", CustomModelContentItemType.TextBox, null, null, 0)};
-                    var contentPanel = CustomModalContentFactory<User>.Create(model, contentItems);
+                    var contentPanel = CustomModalContentFactory<Models.User>.Create(model, contentItems);
                     AlertManager.ShowAlert(268, LocalizationService.Globalization.Translate("ExportToExcel"), contentPanel,
                         LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Send"),
                         _ => { }, async _ =>

@@ -1,10 +1,6 @@
 using System.Net;
 using System;
 using System.Linq;
-using Apollo.Windows.Main.Screens.Receipts.ActiveReceipt_Page;
-using Apollo.Windows.Main.Screens.Receipts.ReceiptStatement_Page;
-using Apollo.Windows.Main.Screens.Receipts.RevokedReceipt_Page;
-using Apollo.Windows.Main.Screens.Users.User_Page;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,7 +8,6 @@ using System.Windows;
 using Models;
 using ApolloServiceProxy;
 using System.Net.Http;
-using Apollo.Helpers.Converters;
 using Apollo.NavigationBases;
 using Apollo.Observables;
 using Observable = Models.Observable;
@@ -143,12 +138,12 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
             switch (responseHTTPCode)
             {
                 case HttpStatusCode.BadRequest:
-                    AlertManager.ShowAlert(AlertType.Warning, Globalization.Translate("Warning"),
+                    AlertManager.ShowAlert(AlertManager.AlertType.Warning, Globalization.Translate("Warning"),
                         Globalization.Translate("AnErrorOccurred") + " " + Globalization.Translate("TryAgainLater"),
                         Globalization.Translate("Ok"), p => { });
                     break;
                 case HttpStatusCode.Conflict:
-                    AlertManager.ShowAlert(AlertType.Warning, Globalization.Translate("Error"), Globalization.Translate("ThisAlreadyRegistered") ?? "", Globalization.Translate("Ok"), p => { });
+                    AlertManager.ShowAlert(AlertManager.AlertType.Warning, Globalization.Translate("Error"), Globalization.Translate("ThisAlreadyRegistered") ?? "", Globalization.Translate("Ok"), p => { });
                     break;
             }
 
@@ -193,7 +188,7 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                         var responseImage = await ApolloServiceProxy.ShopImage.Update(pageImage.Entity);
                         if (!responseImage.IsSuccessStatusCode)
                         {
-                            AlertManager.ShowAlert(AlertType.Error, Globalization.Translate("Error"),
+                            AlertManager.ShowAlert(AlertManager.AlertType.Error, Globalization.Translate("Error"),
                                 Globalization.Translate("AnErrorOccurred"), Globalization.Translate("Close"), q => { });
                         }
 

@@ -1,7 +1,6 @@
 using Apollo.Observables;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens.Shops.Sheets.Sections;
-using Apollo.Windows.Pages.Shops;
 using Models;
 using System;
 using System.ComponentModel;
@@ -33,9 +32,9 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
             SheetName = "[" + LocalizationService.Globalization.Translate("NewShop") + "]";
             // Without a transaction type the name stays "[NewShop]", otherwise it becomes "New
             // [type]".
-            if (transactionType != TransactionType.UnSet)
+            if (transactionType != TransactionType.Normal)
             {
-                SheetName = LocalizationService.Globalization.Translate(nameof(Translations.New)) + " [" + LocalizationService.Globalization.Translate(transactionType.ToString()) + "]";
+                SheetName = LocalizationService.Globalization.Translate("New") + " [" + LocalizationService.Globalization.Translate(transactionType.ToString()) + "]";
             }
         }
 
@@ -116,16 +115,16 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                 var shopResult = await ApolloServiceProxy.Shop.Get(_shopPageModel.Shop.BoardName);
                 if (shopResult.Result != null)
                 {
-                    AlertManager.ShowAlert(UniqueId: 299,
-                       Title: LocalizationService.Globalization.Translate("ThisAlreadyRegistered"),
-                       Message: LocalizationService.Globalization.Translate("OpenRespectiveShop"),
-                       NoText: LocalizationService.Globalization.Translate("Cancel"),
-                       YesText: LocalizationService.Globalization.Translate("Ok"),
-                        noAction: new Action<AlertControl>(n =>
+                    AlertManager.ShowAlert(code: 299,
+                       headerText: LocalizationService.Globalization.Translate("ThisAlreadyRegistered"),
+                       details: LocalizationService.Globalization.Translate("OpenRespectiveShop"),
+                       negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
+                       positiveActionName: LocalizationService.Globalization.Translate("Ok"),
+                        negativeAction: new Action<AlertControl>(n =>
                         {
                             _shopPageModel.Shop.BoardName = originalBoardName;
                         }),
-                        yesAction: new Action<AlertControl>(p =>
+                        positiveAction: new Action<AlertControl>(p =>
                         {
                             if (SheetId == Constants.ShopNewTabIdentifier)
                             {
@@ -145,16 +144,16 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
             var findShopAb = await _shopPageModel.GetBoardNameLikeNames();
             if (findShopAb != null && findShopAb.Any())
             {
-                AlertManager.ShowAlert(UniqueId: 300,
-                     Title: LocalizationService.Globalization.Translate("WeFoundItSimilarNames"),
-                     Message: string.Join(Environment.NewLine, findShopAb.Select(x => x.BoardName)) + " \n\n" + LocalizationService.Globalization.Translate("DoYouWantContinue"),
-                     NoText: LocalizationService.Globalization.Translate("Cancel"),
-                     YesText: LocalizationService.Globalization.Translate("SaveAnyway"),
-                      noAction: new Action<AlertControl>(n =>
+                AlertManager.ShowAlert(code: 300,
+                     headerText: LocalizationService.Globalization.Translate("WeFoundItSimilarNames"),
+                     details: string.Join(Environment.NewLine, findShopAb.Select(x => x.BoardName)) + " \n\n" + LocalizationService.Globalization.Translate("DoYouWantContinue"),
+                     negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
+                     positiveActionName: LocalizationService.Globalization.Translate("SaveAnyway"),
+                      negativeAction: new Action<AlertControl>(n =>
                       {
                          
                       }),
-                      yesAction: new Action<AlertControl>(p =>
+                      positiveAction: new Action<AlertControl>(p =>
                       {                                                
                           Save();                           
                       })
@@ -185,11 +184,11 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
         {
             if (_shopPageModel.Shop != null && _shopPageModel.Shop.HasErrors)
             {
-                AlertManager.ShowAlert(UniqueId: 151,
-                    Title: LocalizationService.Globalization.Translate("Warning"),
-                    Message: (LocalizationService.Globalization.Translate("MissingOrIncorrectData")) + "\r\n" + (LocalizationService.Globalization.Translate("FieldValidError")),
-                    YesText: LocalizationService.Globalization.Translate("Ok"),
-                    yesAction: new Action<AlertControl>(p =>
+                AlertManager.ShowAlert(code: 151,
+                    headerText: LocalizationService.Globalization.Translate("Warning"),
+                    details: (LocalizationService.Globalization.Translate("MissingOrIncorrectData")) + "\r\n" + (LocalizationService.Globalization.Translate("FieldValidError")),
+                    actionName: LocalizationService.Globalization.Translate("Ok"),
+                    action: new Action<AlertControl>(p =>
                     {
                     })
                 );
@@ -228,11 +227,11 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                     if (!shopUpdated && IsDataDirty)
                     {
                         AlertManager.ShowAlert(
-                            UniqueId: -1,
-                            Title: LocalizationService.Globalization.Translate("Warning"),
-                            Message: LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("TryAgainLater"),
-                            YesText: LocalizationService.Globalization.Translate("Ok"),
-                            yesAction: new Action<AlertControl>(p =>
+                            code: -1,
+                            headerText: LocalizationService.Globalization.Translate("Warning"),
+                            details: LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("TryAgainLater"),
+                            actionName: LocalizationService.Globalization.Translate("Ok"),
+                            action: new Action<AlertControl>(p =>
                             {
                             }));
 
@@ -444,9 +443,9 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
             }
 
             AlertManager.ShowAlert(
-                UniqueId: 162,
-                Title: LocalizationService.Globalization.Translate("HaveUnsavedChanges"),
-                Message: LocalizationService.Globalization.Translate("SaveChanges"),
+                code: 162,
+                headerText: LocalizationService.Globalization.Translate("HaveUnsavedChanges"),
+                details: LocalizationService.Globalization.Translate("SaveChanges"),
 
                 actions: new AlertAction[]
                 {

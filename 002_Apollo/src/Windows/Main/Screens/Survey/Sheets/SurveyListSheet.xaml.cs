@@ -87,7 +87,7 @@ namespace Apollo.Windows.Main.Screens.Survey.Sheets
         {
             // Only active surveys are requested, so a survey switched to passive disappears from
             // the list on the next reload.
-            var resp = await ApolloServiceProxy.Survey.GetSurveyList(ActivenessFilter.OnlyActive);
+            var resp = await ApolloServiceProxy.Survey.GetSurveyList(ActivenessFilter.OnlyActives);
             // A failed response yields an empty list rather than an exception, so the sheet still
             // binds and shows nothing.
             var surveys = new ObservableCollection<ObservableSurvey>(resp.IsSuccessStatusCode

@@ -94,11 +94,11 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 											_ => { },
 											true);
 								},
-								hideCloseButton: true, hideOkButton: true);
+								autoCloseAfterNegativeAction: true, autoCloseAfterPositiveAction: true);
 					})
 				});
 				// Only Admin and Super levels get "delete all"; other users never see the action.
-				if (State.CurrentUserTokenInfo.Level == UserLevel.Admin || State.CurrentUserTokenInfo.Level == UserLevel.Super)
+				if (State.CurrentUserTokenInfo.Level == UserLevel.Administrator || State.CurrentUserTokenInfo.Level == UserLevel.Super)
 				{
 					ExtraActions.Add(new ExtraAction
 					{
@@ -177,7 +177,7 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 									" " + Globalization.Translate(nameof(PublicBase.TryAgainLater)),
 									Globalization.Translate(nameof(PublicBase.Ok)),
 									_ => { },
-									hideCloseButton: true);
+									autoCloseAfterAction: true);
 							return;
 						}
 
@@ -221,12 +221,12 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 							//Check null or empty fields
 							if (string.IsNullOrEmpty(troyTerminal.ShopNumber) || string.IsNullOrEmpty(troyTerminal.TerminalNumber))
 							{
-								AlertManager.ShowAlert(alertId: 151,
-									title: Globalization.Translate(nameof(PublicBase.Warning)),
-									message: Globalization.Translate(nameof(PublicBase.MissingOrIncorrectData)) + "\r\n" + Globalization.Translate(nameof(PublicBase.FieldValidError)),
-									okActionName: Globalization.Translate(nameof(PublicBase.Ok)),
-									onOk: _ => { },
-									hideCloseButton: true);
+								AlertManager.ShowAlert(code: 151,
+									headerText: Globalization.Translate(nameof(PublicBase.Warning)),
+									details: Globalization.Translate(nameof(PublicBase.MissingOrIncorrectData)) + "\r\n" + Globalization.Translate(nameof(PublicBase.FieldValidError)),
+									actionName: Globalization.Translate(nameof(PublicBase.Ok)),
+									action: _ => { },
+									autoCloseAfterAction: true);
 								return;
 							}
 

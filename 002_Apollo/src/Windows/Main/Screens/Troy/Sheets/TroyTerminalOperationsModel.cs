@@ -54,12 +54,12 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 			// each field.
 			if (GetErrors(nameof(TroyTerminal)) is object)
 			{
-				AlertManager.ShowAlert(alertId: 151,
-					title: Globalization.Translate(nameof(PublicBase.Warning)),
-					message: Globalization.Translate(nameof(PublicBase.MissingOrIncorrectData)) + "\r\n" + Globalization.Translate(nameof(PublicBase.FieldValidError)),
-					okActionName: Globalization.Translate(nameof(PublicBase.Ok)),
-					onOk: _ => { },
-					hideCloseButton: true);
+				AlertManager.ShowAlert(code: 151,
+					headerText: Globalization.Translate(nameof(PublicBase.Warning)),
+					details: Globalization.Translate(nameof(PublicBase.MissingOrIncorrectData)) + "\r\n" + Globalization.Translate(nameof(PublicBase.FieldValidError)),
+					actionName: Globalization.Translate(nameof(PublicBase.Ok)),
+					action: _ => { },
+					autoCloseAfterAction: true);
 				return false;
 			}
 
@@ -76,28 +76,28 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 							Globalization.Translate(nameof(PublicBase.Warning)),
 							Globalization.Translate(nameof(PublicBase.ShopNumberAlreadyExists)),
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 					case HttpStatusCode.BadRequest:
 						AlertManager.ShowAlert(234,
 							Globalization.Translate(nameof(PublicBase.Error)),
 							Globalization.Translate(nameof(PublicBase.InvalidShopNumber)),
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 					case HttpStatusCode.NotFound:
 						AlertManager.ShowAlert(-1,
 							Globalization.Translate(nameof(PublicBase.Error)),
 							Globalization.Translate(nameof(PublicBase.AnErrorOccurred)),
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 					case HttpStatusCode.NotAcceptable:
 						AlertManager.ShowAlert(-1,
 							Globalization.Translate(nameof(PublicBase.Error)),
 							result.Result,
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 				}
 				return result.IsSuccessStatusCode;
@@ -130,7 +130,7 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 							Globalization.Translate(nameof(PublicBase.Error)),
 							Globalization.Translate(nameof(PublicBase.AnErrorOccurred)),
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 
 					case HttpStatusCode.NotAcceptable:
@@ -138,14 +138,14 @@ namespace Apollo.Windows.Main.Screens.Troy.Sheets
 							Globalization.Translate(nameof(PublicBase.Error)),
 							result.Result,
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 					case HttpStatusCode.Conflict:
 						AlertManager.ShowAlert(233,
 							Globalization.Translate(nameof(PublicBase.Warning)),
 							Globalization.Translate(nameof(PublicBase.ShopNumberAlreadyExists)),
 							Globalization.Translate(nameof(PublicBase.Ok)), _ => { },
-							hideCloseButton: true);
+							autoCloseAfterAction: true);
 						break;
 				}
 				return result.IsSuccessStatusCode;

@@ -14,7 +14,7 @@ using Apollo.NavigationBases;
 using Apollo.Observables;  
 using ApolloServiceProxy;  
 using Models;  
-using Function = Apollo.Helpers.Function;  
+using Function = Apollo.Function;  
 using Shop = Models.Shop;
 using CampaignIncludedShop = Models.CampaignIncludedShop;
 
@@ -50,7 +50,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
         private void OnAreSelectedShopsIncludedToCampaignClick(object sender, RoutedEventArgs e)  
         {  
             CampaignPageModel context = (CampaignPageModel) DataContext;  
-            if (context.CampaignIncludedShopsSectionModel.TransactionType == TransactionType.Shop)  
+            if (context.CampaignIncludedShopsSectionModel.TransactionType == TransactionType.Normal)  
                 context.Campaign.AreSelectedShopsIncluded = !context.Campaign.AreSelectedShopsIncluded;  
             else  
                 context.Campaign.AreSelectedQrCodesIncluded = !context.Campaign.AreSelectedQrCodesIncluded;  
@@ -70,7 +70,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                     new List<ObservableShop>();  
   
             // If the shop request fails, both lists stay empty and no change handler is attached.
-            ApiResult<IEnumerable<Shop>> shopsResult = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.OnlyActive, (int) transactionType), NotIncludingQuotaGiftsListView);  
+            ApiResult<IEnumerable<Shop>> shopsResult = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.OnlyActives, (int) transactionType), NotIncludingQuotaGiftsListView);  
             if (!shopsResult.IsSuccessStatusCode)  
                 return;  
 

@@ -27,7 +27,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
             // With selected entries included, the left title reads not-including and the brushes
             // swap; otherwise the titles swap and the default brushes stay. QR codes get the same
             // layout but hide the search box.
-            if (transactionType == TransactionType.Shop)
+            if (transactionType == TransactionType.Normal)
             {
                 if (Campaign.AreSelectedShopsIncluded)
                 {

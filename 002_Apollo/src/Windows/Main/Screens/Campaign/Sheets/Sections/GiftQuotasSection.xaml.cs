@@ -22,7 +22,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
 {
     public partial class GiftQuotasSection
     {
-        private Campaign.CampaignPageModel _parentModel;
+        private CampaignPageModel _parentModel;
 
         public GiftQuotasSection()
         {
@@ -32,7 +32,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
 
         public async void RefreshData()
         {
-            _parentModel = (Campaign.CampaignPageModel)DataContext;
+            _parentModel = (CampaignPageModel)DataContext;
             // The print command is replaced on every refresh so that it always points at this
             // section's Container.
             _parentModel.PrintCommand = new RelayCommand<object>(o =>
@@ -50,7 +50,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
 
             var gifts = giftWithStockResult.Result.ToList();
             _parentModel.ObservableQuotaGifts = !quotaResult.IsSuccessStatusCode ? new List<ObservableQuotaGift>() :
-           new List<ObservableQuotaGift>(quotaResult.Result.Where(x => x.Scope == Scope.Gift).Select(x => new ObservableQuotaGift(x)));
+           new List<ObservableQuotaGift>(quotaResult.Result.Where(x => x.Scope == (int)ScopeType.PerGlobal).Select(x => new ObservableQuotaGift(x)));
             var allGiftsWithQuotas = giftWithQuotaResult.IsSuccessStatusCode ? giftWithQuotaResult.Result.ToList() : new List<Models.Gift>();
             var totals = new Dictionary<System.DateTime, int>();
             foreach (var gift in gifts)
@@ -116,8 +116,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
             {
                 CampaignId = _parentModel.Campaign.Id,
                 Name = name.Length > 50 ? name.Substring(0, 50) : name,
-                Period = Period.Daily,
-                Scope = Scope.Gift,
+                Period = (int)TimePeriod.Daily,
+                Scope = (int)ScopeType.PerGlobal,
                 Quota = 1,
                 StartDateTime = quotaDate,
                 EndDateTime = quotaDate,
@@ -147,7 +147,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                 ItemsSource = dictionaries.TimePeriodQuota,
                 DisplayMemberPath = "Name",
                 SelectedValuePath = "Value",
-                SelectedValue = Period.Daily,
+                SelectedValue = (int)TimePeriod.Daily,
             };
             periodComboBox.SetBinding(Selector.SelectedValueProperty, new Binding("Period")
             {
@@ -157,7 +157,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
             periodMaterialBox.Content = periodComboBox;
             sPanel.Children.Add(periodMaterialBox);
 
-            AlertManager.ShowAlert(ActionId.AddQuickQuota, Globalization.Translate("AddQuickQuota") + " (" + quotaDate.ToShortDateString() + " - " + currentGift.Gift.Name + ")", sPanel,
+            AlertManager.ShowAlert(AlertIdentifiers.AddQuickQuota, Globalization.Translate("AddQuickQuota") + " (" + quotaDate.ToShortDateString() + " - " + currentGift.Gift.Name + ")", sPanel,
                 Globalization.Translate("Cancel"), Globalization.Translate("Add"),
                 new System.Action<AlertControl>(alertControl =>  { }),
                 new System.Action<AlertControl>(alertControl =>
@@ -228,8 +228,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                 {
                     CampaignId = _parentModel.Campaign.Id,
                     Name = name.Length > 50 ? name.Substring(0, 50) : name,
-                    Period = Period.Daily,
-                    Scope = Scope.Gift,
+                    Period = (int)TimePeriod.Daily,
+                    Scope = (int)ScopeType.PerGlobal,
                     Quota = quota,
                     StartDateTime = quotaDate,
                     EndDateTime = quotaDate,
@@ -277,7 +277,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                 }, true),
                 new AlertAction(Globalization.Translate("Close"), a => { }, true),
             };
-            AlertManager.ShowAlert(ActionId.ScreenShot, Globalization.Translate("ScreenShot"), string.Empty, actions, 500);
+            AlertManager.ShowAlert(AlertIdentifiers.ScreenShot, Globalization.Translate("ScreenShot"), string.Empty, actions, 500);
         }
         #endregion
 

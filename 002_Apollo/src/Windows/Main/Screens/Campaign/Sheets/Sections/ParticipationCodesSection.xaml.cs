@@ -4,7 +4,6 @@ using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Apollo.CustomEventArgs;
 using Apollo.Helpers;
 using Apollo.NavigationBases;
 using Apollo.User_Controls;

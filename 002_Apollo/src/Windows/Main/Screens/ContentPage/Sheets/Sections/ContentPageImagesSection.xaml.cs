@@ -9,9 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Models;
 using System.ComponentModel;
-using ApolloServiceProxy.Http;
 using System.Collections.ObjectModel;
-using Apollo.EventArgGenerics;
 
 namespace Apollo.Windows.Main.Screens.ContentPage.Sheets.Sections
 {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Apollo.Observables;
-using Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Select;
 using Models;
 using ApolloServiceProxy;
 using Newtonsoft.Json;
@@ -66,7 +65,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
             context.ExtraPointIncludedShopsSectionModel.UpToDateNotIncludedShops =
                 context.ExtraPointIncludedShopsSectionModel.UpToDateIncludedShops = new List<ObservableShop>();
 
-            var shopsApiRes = await Helpers.Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.IsActive, (int)transactionType),
+            var shopsApiRes = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.OnlyActives, (int)transactionType),
                 NotIncludingShopsListView);
 
             if (!shopsApiRes.IsSuccessStatusCode) return;
@@ -74,7 +73,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
             // A successful response with a null body is treated as no shops.
             var shops = shopsApiRes.Result ?? new List<Models.Shop>();
 
-            var extraPointIncludedShopsApiRes = await Helpers.Function.Waiter(() => ApolloServiceProxy.ExtraPointIncludedShop.GetList(context.ExtraPoint.Id),
+            var extraPointIncludedShopsApiRes = await Function.Waiter(() => ApolloServiceProxy.ExtraPointIncludedShop.GetList(context.ExtraPoint.Id),
                 Array.Empty<UIElement>());
 
             IEnumerable<Models.ExtraPointIncludedShop>

@@ -14,7 +14,7 @@ using Apollo.Observables;
 using ApolloServiceProxy;
 using Models;
 using LocalizationService;
-using Function = Apollo.Helpers.Function;
+using Function = Apollo.Function;
 
 namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
 {

@@ -52,7 +52,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
 			};
 									
 			stackRecipient.Children.Add(matRecipientEMails);
-			AlertManager.ShowAlert(260, Globalization.Translate("CustomSerialNumbers"), stackRecipient, Globalization.Translate("Cancel"), Globalization.Translate("Send"), a =>
+			AlertManager.ShowAlert(260, Globalization.Translate("CustomSerialNumbers"), stackRecipient, Globalization.Translate("Cancel"), Globalization.Translate("Send"), async a =>
 			{
 				return;
 			}, async a =>
@@ -73,7 +73,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
 				var eMailValidationResult = RecipientEMailsValidator.ValidateEMails(txtRecipientEMails.Text);
 				if (!string.IsNullOrEmpty(eMailValidationResult))
 				{
-					AlertManager.ShowAlert(height:0, title:Globalization.Translate("EMailValidationError"), content:Globalization.Translate("CheckMailAddresses") + Environment.NewLine + Environment.NewLine + eMailValidationResult, left:Globalization.Translate("Close"), leftAction:s =>
+					AlertManager.ShowAlert(code:0, headerText:Globalization.Translate("EMailValidationError"), details:Globalization.Translate("CheckMailAddresses") + Environment.NewLine + Environment.NewLine + eMailValidationResult, actionName:Globalization.Translate("Close"), action:s =>
 					{
 						return;
 					});
@@ -86,15 +86,15 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
 				// progress, so both are informational rather than errors.
 				if (result.StatusCode == HttpStatusCode.Accepted)
 				{
-					AlertManager.ShowAlert(height: 119, title: Globalization.Translate("Information"), content: Globalization.Translate("ActionWasTaken"), left: Globalization.Translate("Close"), p => {});
+					AlertManager.ShowAlert(code: 119, headerText: Globalization.Translate("Information"), details: Globalization.Translate("ActionWasTaken"), actionName: Globalization.Translate("Close"), p => {});
 				}
 				else if (result.StatusCode == HttpStatusCode.AlreadyReported)
 				{
-					AlertManager.ShowAlert(height: 119, title: Globalization.Translate("Information"), content: Globalization.Translate("ProgressAlreadyExists"), left: Globalization.Translate("Close"), p => {});
+					AlertManager.ShowAlert(code: 119, headerText: Globalization.Translate("Information"), details: Globalization.Translate("ProgressAlreadyExists"), actionName: Globalization.Translate("Close"), p => {});
 				}
 				else
 				{
-					AlertManager.ShowAlert(height:0, title:Globalization.Translate("Error"), content:Globalization.Translate("UnableToProcess") + " " + Globalization.Translate("CheckMailAddresses"), left:Globalization.Translate("Close"), leftAction:p =>
+					AlertManager.ShowAlert(code:0, headerText:Globalization.Translate("Error"), details:Globalization.Translate("UnableToProcess") + " " + Globalization.Translate("CheckMailAddresses"), actionName:Globalization.Translate("Close"), action:p =>
 					{
 						return;
 					});
@@ -112,17 +112,17 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
 			AlertManager.ShowAlert(176, Globalization.Translate("Warning"), Globalization.Translate("AreYouSureDelete"), Globalization.Translate("Delete"), Globalization.Translate("Cancel"),
 				async _ =>
 				{
-					var _result = await GiftCustomSerialNumber.DeleteUnUsedCustomSerialNumber(model.Gift.Id);
+					var _result = await ApolloServiceProxy.GiftCustomSerialNumber.DeleteUnUsedCustomSerialNumber(model.Gift.Id);
 
 					if (_result.HasError)
 					{
-						AlertManager.ShowAlert(content: Globalization.Translate("AnErrorOccurred") + "," + Globalization.Translate("TryAgainLater"), title: Globalization.Translate("Warning"), height: -1, left: Globalization.Translate("Ok"), leftAction:(a) => { a.Close(); });
+						AlertManager.ShowAlert(details: Globalization.Translate("AnErrorOccurred") + "," + Globalization.Translate("TryAgainLater"), headerText: Globalization.Translate("Warning"), code: -1, actionName: Globalization.Translate("Ok"), action:(a) => { a.Close(); });
 					}
 
 					// Runs even when the delete failed, so the count always reflects what the
 					// server now holds.
 					await model.GetSerialNumbersCount();
-				}, cancelAction: c => { c.Close(); });
+				}, positiveAction: async c => { c.Close(); });
 		}
 	}
 }

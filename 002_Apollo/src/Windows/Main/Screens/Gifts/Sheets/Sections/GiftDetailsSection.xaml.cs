@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Apollo.Pages;
 using Apollo.User_Controls;
 using LocalizationService;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;

@@ -14,11 +14,9 @@ using ApolloServiceProxy;
 
 namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
 { 
-    public class GiftHourlyActiveSection : Apollo.NavigationBases.Sheet, IComponentConnector, IStyleConnector
+    public partial class GiftHourlyActiveSection : Apollo.NavigationBases.Sheet
     {
         private GiftPageModel _parentModel;
-        internal System.Windows.Controls.Grid Grid;
-        private bool _contentLoaded;
         
         public GiftHourlyActiveSection()
         {
@@ -94,101 +92,6 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
                     foreach (GiftHourlyActiveColModel colModel in rowModel.Hours)
                         colModel.IsSelected = result;
                 }
-            }
-        }
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-                return;
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Apollo;V2.0.167;component/windows/main/screens/gifts/sheets/sections/gifthourlyactivesection.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent((object)this, resourceLocater);
-        }
-        
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler)
-        {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.Grid = ((System.Windows.Controls.Grid)(target));
-                    return;
-                case 2:
-                    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.OnClick_Button_ParentSelectDeselectAll);
-                    return;
-                case 3:
-                    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.OnClick_Button_ParentSelectDeselectAll);
-                    return;
-                case 4:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 5:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 6:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 7:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 8:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 9:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 10:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 11:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 12:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 13:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 14:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 15:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 16:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 17:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                case 18:
-                    ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_HoursSelectAll);
-                    return;
-                default:
-                    this._contentLoaded = true;
-                    return;
-            }
-        }
-        
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target)
-        {
-            if (connectionId == 19)
-            {
-                ((System.Windows.Controls.CheckBox)(target)).Click += new System.Windows.RoutedEventHandler(this.CheckBox_DaysSelectAll);
             }
         }
     }

@@ -16,10 +16,9 @@ using ApolloServiceProxy;
 
 namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
 { 
-    public class GiftImagesSection : Apollo.NavigationBases.Sheet, IComponentConnector, IStyleConnector
+    public partial class GiftImagesSection : Apollo.NavigationBases.Sheet
     {
         private GiftPageModel _parentModel;
-        private bool _contentLoaded;
         
         public GiftImagesSection()
         {
@@ -97,48 +96,6 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
                 }
 
                 _parentModel.GiftImages.Remove(pageImage);
-            }
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-                return;
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Apollo;V2.0.167;component/windows/main/screens/gifts/sheets/sections/giftimagessection.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent((object)this, resourceLocater);
-        }
-        
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler)
-        {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            if (connectionId == 2)
-            {
-                System.Windows.Controls.Button addNewImageButton = ((System.Windows.Controls.Button)(target));
-                addNewImageButton.Click += new System.Windows.RoutedEventHandler(this.AddNewImage_OnClick);
-                return;
-            }
-            this._contentLoaded = true;
-        }
-        
-        [GeneratedCodeAttribute("PresentationBuildTasks", "5.0.14.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target)
-        {
-            if (connectionId == 1)
-            {
-                ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.Remove_OnClick);
             }
         }
     }

@@ -194,7 +194,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
                     });
                 // Selection totals are recomputed immediately for the new page, without waiting
                 // for an IsSelected change.
-                OnIsSelectedPropertyChanged(null, new PropertyChangedEventArgs(nameof(ObservableReceipt.IsSelected)));
+                OnIsSelectedPropertyChanged(null, new PropertyChangedEventArgs(nameof(Selectable<ObservableReceipt>.IsSelected)));
                 OnPropertyChanged(nameof(this.ActiveReceiptsTotalVisibility));
                 OnPropertyChanged(nameof(this.FilteredActiveReceipts));
             }
@@ -340,9 +340,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
 
                 // With a null selection every campaign flag becomes false, and the lottery point
                 // column stays at 60 because the type check fails.
-                IsPointRankCampaign = value?.Type == (int)CampaignType.PointRank;
-                IsGiftCampaign = value?.Type == (int)CampaignType.CampaignGift;
-                IsCodeCampaign = value?.PointGainingKinds == (int)PointGainingKind.Code || value?.PointGainingKinds == (int)PointGainingKind.Receipt_Code;
+                IsPointRankCampaign = value?.Type == (int)CampaignType.Ranking;
+                IsGiftCampaign = value?.Type == (int)CampaignType.Gift;
+                IsCodeCampaign = value?.PointGainingKinds == (int)PointGainingKinds.Code || value?.PointGainingKinds == (int)(PointGainingKinds.Receipt | PointGainingKinds.Code);
                 this.LotteryPointColumnWidth = value?.Type == (int)CampaignType.Current ? 0 : 60;
                 this.CampaignCodeCouponColumnWidth = (IsGiftCampaign) ? 60 : 0;
                 OnPropertyChanged(nameof(this.SelectedCampaignPoint));
@@ -648,14 +648,14 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
                 // colour becomes its default value.
                 SelectedTags.CollectionChanged += (sender, args) =>
                 {
-                    Member.Tags = new ObservableList<Tag>(SelectedTags.Select(x => new Tag() { Id = Guid.Parse(x.Key), Name = x.Value, Color = x.Color.GetValueOrDefault() }));
+                    Member.Tags = new ObservableList<Models.Tag>(SelectedTags.Select(x => new Models.Tag() { Id = Guid.Parse(x.Key), Name = x.Value, Color = x.Color.GetValueOrDefault() }));
                 };
                 this.OnPropertyChanged(nameof(SelectedTags));
             }
         }
 
-        private ObservableList<Tag> _receiptTags;
-        public ObservableList<Tag> ReceiptTags
+        private ObservableList<Models.Tag> _receiptTags;
+        public ObservableList<Models.Tag> ReceiptTags
         {
             get => _receiptTags;
             set
@@ -1074,7 +1074,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
 
         private void OnIsSelectedPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(ObservableReceipt.IsSelected))
+            if (e.PropertyName == nameof(Selectable<ObservableReceipt>.IsSelected))
             {
                 SetSelectedActiveReceiptsCount();
                 SetSelectedActiveReceiptsTotal();

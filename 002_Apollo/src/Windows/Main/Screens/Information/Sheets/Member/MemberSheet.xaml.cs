@@ -28,6 +28,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
     {
         private MemberPageModel _memberPageModel;
         private bool _ignoreErrors;
+        // Globalization.Translate is an extension method, which "using static" does not offer to plain calls.
+        private static string Translate(string text) => text.Translate();
 
         public TreeViewItem ActiveTreeViewItem { get; set; }
         public bool IsNewMember { get; set; }
@@ -81,7 +83,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
             ReceiptsNavigationItem.Visibility = State.CurrentMallInfo.InformationReceiptSectionIsVisible ? Visibility.Visible : Visibility.Collapsed;
             ButtonPasswordReset.Visibility = State.CurrentMallInfo.CanInformationUserResetMemberPassword ? Visibility.Visible : Visibility.Collapsed;
             ButtonPasswordResetAndSend.Visibility = State.CurrentMallInfo.CanInformationUserResetAndSendMemberPassword ? Visibility.Visible : Visibility.Collapsed;
-            ButtonAnonymizeToMember.Visibility = State.CurrentUserTokenInfo.Level == UserLevel.Admin ? Visibility.Visible : Visibility.Collapsed;
+            ButtonAnonymizeToMember.Visibility = State.CurrentUserTokenInfo.Level == UserLevel.Administrator ? Visibility.Visible : Visibility.Collapsed;
 
             ((MemberPageModel)DataContext).WhenPropertyChanged(nameof(MemberPageModel.Member), () =>
             {

@@ -3,7 +3,6 @@ using Apollo.Observables;
 using Models;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Apollo.Windows.Main.Screens.Information.Sheets.SupportPages;
 
 namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
 {

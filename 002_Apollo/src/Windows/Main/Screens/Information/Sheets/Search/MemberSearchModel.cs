@@ -1,14 +1,10 @@
 using Apollo.Helpers;
-using Apollo.Helpers.Providers;
 using Apollo.NavigationBases;
 using Apollo.Observables;
-using ApolloServiceProxy.Support;
-using ApolloServiceProxy.Support.MallSupport;
 using Models;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Apollo.Windows.Main.Screens.Information.Sheets.SupportPages;
 
 namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
 {
@@ -79,7 +75,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
 
             // The mall setting decides whether a new member sheet opens on the receipt entry
             // section or the summary. A reused sheet keeps its current section.
-            Member.MemberSheetSection section = State.CurrentMallInfo.ForRegisteredMemberFirstOpenTheNewReceiptScreen ? Member.MemberSheetSection.Post : Member.MemberSheetSection.Summary;
+            Member.MemberSheetSection section = State.CurrentMallInfo.ForRegisteredMemberFirstOpenTheNewReceiptScreen ? Member.MemberSheetSection.NewReceipt : Member.MemberSheetSection.BasicInfo;
 
             var memberSheet = NavigationManager.GetSheet(SelectedMember.MobilePhone);
             if (memberSheet == null)

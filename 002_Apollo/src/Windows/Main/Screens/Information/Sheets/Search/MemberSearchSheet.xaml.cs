@@ -21,7 +21,6 @@ using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens.Information.Sheets.Member;
-using Apollo.Windows.Main.Screens.Information.Sheets.Reports;
 using ApolloServiceProxy;
 using LocalizationService;
 using Models;

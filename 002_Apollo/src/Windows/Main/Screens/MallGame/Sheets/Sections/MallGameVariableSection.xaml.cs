@@ -47,7 +47,7 @@ namespace Apollo.Windows.Main.Screens.MallGame.Sheets.Sections
 
             // Campaigns are fetched only when at least one variable is of campaign type, so a game
             // without one never requests the list.
-            if (_parentModel.GameVariables.Any(x => x.Type == (int)GameVariables.Campaign))
+            if (_parentModel.GameVariables.Any(x => x.Type == (int)GameVariableType.Campaign))
             {
                 var campaigns = await Function.Waiter(() => ApolloServiceProxy.Campaign.GetList(), Container);
                 if (campaigns.IsSuccessStatusCode)

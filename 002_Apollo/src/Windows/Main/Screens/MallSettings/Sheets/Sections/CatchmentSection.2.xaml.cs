@@ -101,9 +101,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                 _model.DistrictCatchments = new ObservableCollection<ObservableCatchmentArea>(catchmentList
                         .Where(x => x.CatchmentType == CatchmentType.District.ToString()).Select(x => new ObservableCatchmentArea(x)));
 
-                // The County tab holds areas whose type is City, not a County type.
                 _model.CountyCatchments = new ObservableCollection<ObservableCatchmentArea>(catchmentList
-                        .Where(x => x.CatchmentType == CatchmentType.City.ToString()).Select(x => new ObservableCatchmentArea(x)));
+                        .Where(x => x.CatchmentType == CatchmentType.County.ToString()).Select(x => new ObservableCatchmentArea(x)));
 
                 // Null when there are no district areas.
                 _model.SelectedCatchment = _model.DistrictCatchments.FirstOrDefault();
@@ -123,12 +122,12 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                 return;
             }
 
-            // Any tab whose translated name is not District is treated as City.
-            var catchmentType = _model.SelectedTabName == Globalization.Translate("District") ? CatchmentType.District.ToString() : CatchmentType.City.ToString();
+            // Any tab whose translated name is not District is treated as County.
+            var catchmentType = _model.SelectedTabName == Globalization.Translate("District") ? CatchmentType.District.ToString() : CatchmentType.County.ToString();
             var countMap = new Dictionary<string, int>
             {
                 {CatchmentType.District.ToString(), _model.DistrictCatchments.Count},
-                {CatchmentType.City.ToString(), _model.CountyCatchments.Count}
+                {CatchmentType.County.ToString(), _model.CountyCatchments.Count}
             };
             
             // The default name numbers from the tab's current count, for example 3 districts give

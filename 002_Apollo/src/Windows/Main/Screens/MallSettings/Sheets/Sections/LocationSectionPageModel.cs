@@ -19,6 +19,7 @@ using LocationCountry = Models.LocationCountry;
 using LocationCity = Models.LocationCity;
 using LocationCounty = Models.LocationCounty;
 using LocationDistrict = Models.LocationDistrict;
+using AlertMode = Apollo.Windows.Main.AlertManager.AlertType;
 
 namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 {

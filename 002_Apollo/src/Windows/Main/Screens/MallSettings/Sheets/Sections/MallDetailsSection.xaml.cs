@@ -1,5 +1,4 @@
 using Apollo.NavigationBases;
-using static Apollo.StartUp;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -199,10 +198,10 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             LocationCountries = result.Result?.Select(x => x.Name).ToList();
         }
 
-        private List<EmailProvider> _emailProviders;
+        private List<Models.EmailProvider> _emailProviders;
 
 
-        public List<EmailProvider> EmailProviders
+        public List<Models.EmailProvider> EmailProviders
         {
             get => _emailProviders;
             set
@@ -214,7 +213,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
         private async void InitEmailProviders()
         {
-            var listResult = await EmailProvider.GetList();
+            var listResult = await ApolloServiceProxy.EmailProvider.GetList();
             EmailProviders = listResult.Result?.ToList();
         }
 

@@ -1,6 +1,5 @@
 namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 {
-    using Apollo.Enums;
     using Apollo.NavigationBases;
     using Apollo.Observables;
     using System.Windows;

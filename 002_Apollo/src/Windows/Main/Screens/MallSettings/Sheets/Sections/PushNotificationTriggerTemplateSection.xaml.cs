@@ -51,7 +51,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
             //-- Filters
 
-            _parentModel.MemberFilters = new List<MemberFilter>() {new MemberFilter() {Name = Globalization.Translate("PleaseChoose"), Guid = null}};
+            _parentModel.MemberFilters = new List<Models.MemberFilter>() {new Models.MemberFilter() {Name = Globalization.Translate("PleaseChoose"), Guid = null}};
 
             var filters = await ApolloServiceProxy.MemberFilter.GetList();
 

@@ -1,4 +1,4 @@
-using Apollo.Models;
+using Models;
 using Apollo.NavigationBases;
 using Apollo.Observables;
 using System.Windows;

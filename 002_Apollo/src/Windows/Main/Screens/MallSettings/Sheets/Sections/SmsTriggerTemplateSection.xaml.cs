@@ -474,12 +474,12 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                             }
 
                             var answer = isNewRecord
-                                ? await ApolloServiceProxy.SmsTriggerTemplate.Create(model.Entity)
-                                : await ApolloServiceProxy.SmsTriggerTemplate.Update(model.Entity);
+                                ? (await ApolloServiceProxy.SmsTriggerTemplate.Create(model.Entity)).IsSuccessStatusCode
+                                : (await ApolloServiceProxy.SmsTriggerTemplate.Update(model.Entity)).IsSuccessStatusCode;
 
                             // On failure the error alert is shown, but the list is still reloaded
                             // and the modal closed, so edits that were not saved are lost.
-                            if (!answer.IsSuccessStatusCode)
+                            if (!answer)
                             {
                                 AlertManager.ShowAlert(138, Globalization.Translate("Error"),
                                     Globalization.Translate("UnableToProcess"), Globalization.Translate("Close"),

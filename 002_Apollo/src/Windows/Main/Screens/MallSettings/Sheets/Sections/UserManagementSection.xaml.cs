@@ -435,7 +435,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections {
         /// Only administrators can manage a user's malls; for anyone else the click does nothing.
         /// </summary>
         private async void Malls_OnClick(object sender, RoutedEventArgs ea) {
-            if (State.CurrentUserTokenInfo.Level != UserLevel.Admin)
+            if (State.CurrentUserTokenInfo.Level != UserLevel.Administrator)
                 return;
             var user = (ObservableUser)((MenuItem)sender).DataContext;
             _parentModel.SelectedUser = user;

@@ -7,14 +7,11 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 
 using Models;
-using Utilities;
-using Utilities.Extensions;
 
 using Apollo.Observables;
 
 using static LocalizationService.Globalization;
 
-using static Utilities.Extensions.DesignExtensionFunctions;
 
 using static Apollo.Function;
 using System.Collections.Generic;
@@ -66,7 +63,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
             context.MultiplierIncludedShopsSectionModel.UpToDateNotIncludedShops = context.MultiplierIncludedShopsSectionModel.UpToDateIncludedShops = new ();
 
             // تمام فروشگاه ها
-            var allShopsResult = await Waiter(() => ApolloServiceProxy.Shop.GetList(activenessFilter: ActivenessFilter.OnlyActives , transactionType: (int?)transactionType) , NotIncludingShopsListView);
+            var allShopsResult = await Waiter(() => ApolloServiceProxy.Shop.GetList(activeness: ActivenessFilter.OnlyActives , transactionType: (int?)transactionType) , NotIncludingShopsListView);
             // If the shop request fails, both lists stay empty and no change handler is attached.
             if (allShopsResult.IsSuccessStatusCode is false) return;
             

@@ -59,7 +59,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
             IncludedMultiplierRightColor = System.Windows.Application.Current.Resources["IncludedColorBrush"] as System.Windows.Media.Brush;
 
             // For QR codes the filter box is hidden; it is shown only for shops.
-            if (transactionType == TransactionType.Shop)
+            if (transactionType == TransactionType.Normal)
             {
                 if (Multiplier.AreSelectedShopsIncluded)
                 {

@@ -41,7 +41,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
         private void OnAreSelectedShopsIncludedToPointQuotaClick(object sender, RoutedEventArgs e)
         {
             var model = (DataContext as PointQuotaPageModel);
-            if (model.PointQuotaIncludedShopsSectionModel.TransactionType == TransactionType.Sales)
+            if (model.PointQuotaIncludedShopsSectionModel.TransactionType == TransactionType.All)
                 model.PointQuota.AreSelectedShopsIncluded = !model.PointQuota.AreSelectedShopsIncluded;
             else
                 model.PointQuota.AreSelectedQrCodesIncluded = !model.PointQuota.AreSelectedQrCodesIncluded;
@@ -55,14 +55,14 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
             // server calls run.
             context.PointQuotaIncludedShopsSectionModel.NotIncludingShops = context.PointQuotaIncludedShopsSectionModel.IncludingShops = new System.Collections.ObjectModel.ObservableCollection<ObservableShop>();
             context.PointQuotaIncludedShopsSectionModel.UpToDateNotIncludedShops = context.PointQuotaIncludedShopsSectionModel.UpToDateIncludedShops = new System.Collections.Generic.List<ObservableShop>();
-            var resultNotIncludedBoards = await Function.Waiter(() => Shop.GetList(ActivenessFilter.None, (int)transactionType), NotIncludingShopsListView);
+            var resultNotIncludedBoards = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.All, (int)transactionType), NotIncludingShopsListView);
             // On a failed shop request the lists stay empty and the handler below is not attached.
             if (!resultNotIncludedBoards.IsSuccessStatusCode) return;
-            var notIncludedShops = resultNotIncludedBoards.Result ?? new System.Collections.Generic.List<Shop>();
+            var notIncludedShops = resultNotIncludedBoards.Result ?? new System.Collections.Generic.List<Models.Shop>();
             // A failed included-shop call is not checked; a null result is treated as nothing
             // included.
-            var resultIncludedShops = await Function.Waiter(() => PointQuotaIncludedShop.GetList(context.PointQuota.Id));
-            var pointQuotaIncludedShops = resultIncludedShops.Result ?? new System.Collections.Generic.List<PointQuotaIncludedShop>();
+            var resultIncludedShops = await Function.Waiter(() => ApolloServiceProxy.PointQuotaIncludedShop.GetList(context.PointQuota.Id));
+            var pointQuotaIncludedShops = resultIncludedShops.Result ?? new System.Collections.Generic.List<Models.PointQuotaIncludedShop>();
             var allShops = notIncludedShops.Select(x => new ObservableShop(x)).ToList();
             // Shops are matched by board name, not by id, so two shops sharing a board name land
             // on the same side.

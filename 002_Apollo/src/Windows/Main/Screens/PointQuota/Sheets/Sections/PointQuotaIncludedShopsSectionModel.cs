@@ -44,7 +44,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
 
             // When selected items are included, titles and colours swap so the right list is the
             // included side; the filter box only shows for shops.
-            if (transactionType == TransactionType.Shops)
+            if (transactionType == TransactionType.All)
             {
                 if (PointQuota.AreSelectedShopsIncluded)
                 {

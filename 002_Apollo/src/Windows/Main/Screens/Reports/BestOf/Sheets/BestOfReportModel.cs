@@ -180,12 +180,12 @@ public sealed class BestOfReportModel : ValidatableObservable
             // Passive gives false, Active gives true. Values outside the enum also leave it null.
             switch ((CustomerIsActives)value)
             {
-                case CustomerIsActives.All:
+                case CustomerIsActives.AllMembers:
                     break;
-                case CustomerIsActives.Passive:
+                case CustomerIsActives.OnlyPassiveMembers:
                     customerIsActive = false;
                     break;
-                case CustomerIsActives.Active:
+                case CustomerIsActives.OnlyActiveMembers:
                     customerIsActive = true;
                     break;
             }

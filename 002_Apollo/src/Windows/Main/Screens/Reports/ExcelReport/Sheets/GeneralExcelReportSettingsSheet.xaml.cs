@@ -11,7 +11,7 @@ namespace Apollo.Windows.Main.Screens.Reports.ExcelReport.Sheets
     using ExcelReport;
     using LocalizationService;
     using Models;
-    using PublicBase;
+    using MallAutomaticReportModel = Models.Mall;
 
     /// <summary>
     /// Interaction logic for GeneralExcelReportSettingsSheet.xaml
@@ -100,7 +100,7 @@ namespace Apollo.Windows.Main.Screens.Reports.ExcelReport.Sheets
                     { nameof(MallAutomaticReportModel.AutoReportMemberFilterId),  _generalExcelReportSettingsModel.AutoReportMemberFilterId }
                 };
                 // Requires a current mall to be set; the null-forgiving operator assumes one is.
-                var result = await Mall.Update(State.CurrentMallInfo!.Code, updatedProps);
+                var result = await ApolloServiceProxy.Mall.Update(State.CurrentMallInfo!.Code, updatedProps);
                 if (result.IsSuccessStatusCode)
                     App.GetMainWindow().ShowSaveSuccessAnimation();
                 else

@@ -16,7 +16,6 @@ namespace Apollo.Windows.Main.Screens.Reports.ExcelReport.Sheets
     using ExcelReport;
     using LocalizationService;
     using Models;
-    using PublicBase;
 
     /// <summary>
     /// Interaction logic for GeneralExcelReportSheet.xaml

@@ -153,7 +153,7 @@ namespace Apollo.Windows.Main.Screens.Reports.ReceiptPointsReport.Sheets
         public ReportReceiptPointsSheet()
         {
             SheetName = LocalizationService.Globalization.Translate("ReceiptPointsReport");
-            SheetId = ApolloServiceProxy.Constants.TabIdentifierReportReceiptPoints;
+            SheetId = Constants.TabIdentifierReportReceiptPoints;
             IsClosable = false;
 
             // Both extra actions share one dialog, told apart by their translated action name, so
@@ -357,7 +357,7 @@ namespace Apollo.Windows.Main.Screens.Reports.ReceiptPointsReport.Sheets
             var campaignResult = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.All);
             // A failed campaign request yields an empty list, so it is handled the same as having
             // no matching campaigns.
-            var campaigns = campaignResult.IsSuccessStatusCode ? new ObservableCollection<ObservableCampaign>(campaignResult.Result.Where(x => x.Type == (int)CampaignType.Program || x.Type == (int)CampaignType.Item).Select(x => new ObservableCampaign(x))) : new ObservableCollection<ObservableCampaign>(new List<ObservableCampaign>());
+            var campaigns = campaignResult.IsSuccessStatusCode ? new ObservableCollection<ObservableCampaign>(campaignResult.Result.Where(x => x.Type == (int)CampaignType.Points || x.Type == (int)CampaignType.Gift).Select(x => new ObservableCampaign(x))) : new ObservableCollection<ObservableCampaign>(new List<ObservableCampaign>());
 
             if (!campaigns.Any())
             {

@@ -10,7 +10,7 @@ using LocalizationService;
 using Apollo.NavigationBases;
 using Apollo.Observables;
 using Apollo.User_Controls;
-using Function = Apollo.Helpers.Function;
+using Function = Apollo.Function;
 using System.Net;
 using Apollo.Windows.Main.Screens.Information;
 using Apollo.Windows.Main.Screens.Information.Sheets;
@@ -18,6 +18,8 @@ using Apollo.Windows.Main.Screens.Information.Sheets.Member;
 
 namespace Apollo.Windows.Main.Screens.Reports.SurveyReport.Sheets
 {
+    using Survey = ApolloServiceProxy.Survey;
+
     public partial class SurveyReportSheet : Sheet, ISavable
     {
         private SurveyReportModel _surveyReportModel;

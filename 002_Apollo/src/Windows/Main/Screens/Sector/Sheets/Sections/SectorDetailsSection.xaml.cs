@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Apollo.Windows.Main.Base;
 using Apollo.Windows.Main.Screens.Sector.Sheets.Sections;
 using LocalizationService;
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Apollo.User_Controls.Interfaces;
 
 namespace Apollo.Windows.Main.Screens.Shops.Sheets.Sections
 {

@@ -35,7 +35,7 @@ namespace Apollo.Windows.Main.Screens.Survey.Sheets.Sections
         private async System.Threading.Tasks.Task InitSurveyQuestions()
         {
             var surveyQuestions = await Function.Waiter(() => ApolloServiceProxy.SurveyQuestion.GetSurveyQuestionList(
-                    _parentModel.Survey.Id),
+                    _parentModel.Survey.Id, (DateTime?)null),
                 LwQuestions, LwOptions);
 
             var newQuestions = surveyQuestions.IsSuccessStatusCode

@@ -1,7 +1,6 @@
 using Apollo.Observables;
 using Apollo.User_Controls;
 using Models;
-using Models.Administrative;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -9,7 +9,6 @@ using System.Windows.Controls.Primitives;
 using Apollo.Helpers;
 using Apollo.Observables;
 using Apollo.User_Controls;
-using Apollo.Windows.Main.Screens.Requirements;
 using Models;
 
 namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
@@ -214,9 +213,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 			sp.Children.Add(textBox);
 
 			AlertManager.ShowAlert(210,
-				$"{(((MemberPageModel)DataContext).FilteredActiveReceipts.CurrentPageElements?.Count(r => r.IsSelected == true) ?? 0)} {LocalizationService.Globalization.Translate("xReceiptWillBeCanceled")}", content: sp, cancelText: LocalizationService.Globalization.Translate("Cancel"), okText: LocalizationService.Globalization.Translate("ContinueToCancel"), noHandler: n => { }, yesHandler: p => SelectedReceiptRevoking(textBox.Text),
-				okButtonIsVisible: true, cancelButtonIsVisible: true,
-				supportMessage: new SupportInformationMessage("DontForgetToRevokeTheCoupon"));
+				$"{(((MemberPageModel)DataContext).FilteredActiveReceipts.CurrentPageElements?.Count(r => r.IsSelected == true) ?? 0)} {LocalizationService.Globalization.Translate("xReceiptWillBeCanceled")}", details: sp, negativeActionName: LocalizationService.Globalization.Translate("Cancel"), positiveActionName: LocalizationService.Globalization.Translate("ContinueToCancel"), negativeAction: n => { }, positiveAction: p => SelectedReceiptRevoking(textBox.Text),
+				autoCloseAfterPositiveAction: true, autoCloseAfterNegativeAction: true,
+				footerContent: new SupportInformationMessage("DontForgetToRevokeTheCoupon"));
 		}
 
 		/// <summary>
@@ -249,7 +248,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 						// raises its own prompt, but only when that campaign has
 						// PromptForCouponVoid set. Each prompt shows the point count as a positive
 						// number.
-						var lotteryCampaignPoints = campaignPointResponse.Result.Where(x => x.Type == CampaignTypes.Lottery && x.Points < 0);
+						var lotteryCampaignPoints = campaignPointResponse.Result.Where(x => x.Type == (int)CampaignType.Lottery && x.Points < 0);
 
 						foreach (var lotteryCampaignPoint in lotteryCampaignPoints)
 						{
@@ -289,7 +288,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 				};
 				// The Sentry report is fire-and-forget. A failure during revoke is only reported
 				// and is not shown to the user.
-				_ = RavenClientProxy.Sentry.CaptureExceptionAsync(e, dict, State.CurrentMallInfo.Code);
+				RavenClientProxy.Sentry.CaptureExceptionAsync(e, dict, State.CurrentMallInfo.Code);
 			}
 
 		}

@@ -23,8 +23,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
     {
         private MemberPageModel _memberPageModel;
         private ObservableCoupon _selectedCoupon;
-        private List<Campaign> _campaigns;
-        private Campaign _selectedCampaign;
+        private List<Models.Campaign> _campaigns;
+        private Models.Campaign _selectedCampaign;
 
         public MemberCampaignSection()
         {
@@ -90,7 +90,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
         private async Task ActiveCouponsLoader(int campaignId)
         {
-            var resultCoupon = await Function.Waiter(() => Coupon.GetActiveList(
+            var resultCoupon = await Function.Waiter(() => ApolloServiceProxy.Coupon.GetActiveList(
                 _memberPageModel.Member.MobilePhone,
                 campaignId), GivenCouponsListView);
 
@@ -109,7 +109,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
         private async Task UnUsedCampaignCodesLoader(int campaignId)
         {
-            var resultCampaignCode = await Function.Waiter(() => CampaignCode.GetList(campaignId,
+            var resultCampaignCode = await Function.Waiter(() => ApolloServiceProxy.CampaignCode.GetList(campaignId,
                 _memberPageModel.Member.MobilePhone), GivenCouponsListView);
 
             if (!resultCampaignCode.IsSuccessStatusCode)
@@ -131,14 +131,14 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 ? Visibility.Visible
                 : Visibility.Collapsed;
 
-            var cpResult = await Function.Waiter(() => CampaignPoint.GetList(_memberPageModel.Member.MobilePhone,
+            var cpResult = await Function.Waiter(() => ApolloServiceProxy.CampaignPoint.GetList(_memberPageModel.Member.MobilePhone,
                 _memberPageModel.IsOldCampaignsCheck), CampaignPointsListView);
             // Current campaigns are fetched as in-progress. Old campaigns are fetched without an
             // activeness filter and filtered further down.
             var campResult = !_memberPageModel.IsOldCampaignsCheck
-                ? await Function.Waiter(() => Campaign.GetList(Activeness.InProgress),
+                ? await Function.Waiter(() => ApolloServiceProxy.Campaign.GetList(Activeness.OnlyActives),
                     CampaignPointsListView)
-                : await Function.Waiter(() => Campaign.GetList(Activeness.IrrelevantDescending),
+                : await Function.Waiter(() => ApolloServiceProxy.Campaign.GetList(Activeness.All),
                     CampaignPointsListView);
 
             if (!cpResult.IsSuccessStatusCode || !campResult.IsSuccessStatusCode)
@@ -459,7 +459,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             if (selectedCampaignPoint == null) return;
             try
             {
-                var cpResult = await Coupon.GiveGift(receivableGift.GiftId, _memberPageModel.Member.MobilePhone);
+                var cpResult = await ApolloServiceProxy.Coupon.GiveGift(receivableGift.GiftId, _memberPageModel.Member.MobilePhone);
                 switch (cpResult.StatusCode)
                 {
                     case HttpStatusCode.BadRequest:
@@ -495,13 +495,13 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 var coupon = new ObservableCoupon(cpResult.Result);
                 // The print record is written before the actual print, so every issued coupon has
                 // a print history entry even if printing fails.
-                await CouponPrint.Create(new CouponPrint()
+                await ApolloServiceProxy.CouponPrint.Create(new Models.CouponPrint()
                 {
                     CouponNumber = coupon.CouponNumber,
                     GiftId = coupon.GiftId
                 });
                 var campaign = _campaigns?.FirstOrDefault(x => x.Id == selectedCampaignPoint.CampaignId);
-                var willCouponPrint = await Gift.Get(receivableGift.GiftId);
+                var willCouponPrint = await ApolloServiceProxy.Gift.Get(receivableGift.GiftId);
                 if (willCouponPrint.Result.CouponPrintingConfirmation)
                 {
                     await CouponPrintHelper.CouponPrint(coupon, _memberPageModel.Member,
@@ -555,7 +555,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             {
                 if (selectedCampaignPoint != null)
                 {
-                    await CouponPrint.Create(new CouponPrint()
+                    await ApolloServiceProxy.CouponPrint.Create(new Models.CouponPrint()
                     {
                         CouponNumber = couponNumber,
                         GiftId = giftId
@@ -563,7 +563,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
                     // Only the campaign and coupon number are filled in. CouponPrintHelper is
                     // given this minimal coupon for a reprint.
-                    var observableCoupon = new ObservableCoupon(new Coupon
+                    var observableCoupon = new ObservableCoupon(new Models.Coupon
                     {
                         CampaignId = selectedCampaignPoint.CampaignId,
                         CouponNumber = couponNumber
@@ -607,14 +607,14 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 Text = serialNumber + " " + LocalizationService.Globalization.Translate("xCouponWillBeCanceled") + " \n"
             });
 
-            var templateResult = await SmsTriggerTemplate.GetList(true);
+            var templateResult = await ApolloServiceProxy.SmsTriggerTemplate.GetList(true);
             if (templateResult.IsSuccessStatusCode && templateResult.Result != null)
             {
                 // The SMS notice appears only if a coupon-revoke SMS template includes the revoke
                 // description placeholder, because the text typed here will then reach the member.
                 if (templateResult.Result.Any(x =>
-                    x.TriggerTypeId == (int) TriggerType.CouponRevoke &&
-                    x.TemplateContent.Contains(string.Format("@[{0}]", TriggerPlaceholder.CouponRevokeDescription))))
+                    x.TriggerTypeId == (int) SmsTriggerType.RevokingACoupon &&
+                    x.TemplateContent.Contains(string.Format("@[{0}]", TriggerPlaceholder.RevokingDescription))))
                 {
                     sp.Children.Add(new Label
                         {Content = LocalizationService.Globalization.Translate("SmsSendingAlertForDescription")});
@@ -640,7 +640,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             _memberPageModel.ReceivableGifts = new List<ObservableReceivableGift>();
 
             var receivableGifts = await Function.Waiter(() =>
-                ReceivableGift.GetList(campaignId, _memberPageModel.Member.MobilePhone), ReceivableGiftsListView);
+                ApolloServiceProxy.ReceivableGift.GetList(campaignId, _memberPageModel.Member.MobilePhone), ReceivableGiftsListView);
 
             _memberPageModel.ReceivableGifts = receivableGifts.IsSuccessStatusCode
                 ? receivableGifts.Result
@@ -655,7 +655,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
         private async Task ManualGainsLoader(int campaignId)
         {
             var manualGainsResult =
-                await Function.Waiter(() => ManualGain.Get(_memberPageModel.Member.MobilePhone, campaignId),
+                await Function.Waiter(() => ApolloServiceProxy.ManualGain.Get(_memberPageModel.Member.MobilePhone, campaignId),
                     ManualGainsListView);
 
             if (!manualGainsResult.IsSuccessStatusCode)
@@ -680,7 +680,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             var historyResult =
                 await Function.Waiter(
-                    () => CampaignPoint.GetPointHistory(campaignId, _memberPageModel.Member.MobilePhone),
+                    () => ApolloServiceProxy.CampaignPoint.GetPointHistory(campaignId, _memberPageModel.Member.MobilePhone),
                     PointHistoryItemControl);
 
             if (!historyResult.IsSuccessStatusCode || historyResult.Result == null) return;
@@ -690,7 +690,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
         private async Task RevokedCouponsLoader(int campaignId)
         {
-            var resultCoupon = await Function.Waiter(() => Coupon.GetRevokedList(
+            var resultCoupon = await Function.Waiter(() => ApolloServiceProxy.Coupon.GetRevokedList(
                 _memberPageModel.Member.MobilePhone,
                 campaignId), RevokedCouponsListView);
 
@@ -726,13 +726,13 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     return;
                 }
 
-                var couponResult = await Coupon.GetByGiftId(couponNumber, giftId);
+                var couponResult = await ApolloServiceProxy.Coupon.GetByGiftId(couponNumber, giftId);
 
                 if (!couponResult.IsSuccessStatusCode) return;
                 GivenCouponsListView.IsEnabled = false;
                 _selectedCoupon = new ObservableCoupon(couponResult.Result);
 
-                var ret = await CouponRevoke.Create(new CouponRevoke()
+                var ret = await ApolloServiceProxy.CouponRevoke.Create(new Models.CouponRevoke()
                 {
                     Coupon = _selectedCoupon.Entity,
                     Description = desc
@@ -750,7 +750,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     throw new Exception($"Kupon iptal ederken oluşan hata. Response: {ret.StatusCode}");
                 }
 
-                await CouponPrint.Create(new CouponPrint()
+                await ApolloServiceProxy.CouponPrint.Create(new Models.CouponPrint()
                 {
                     CouponNumber = _selectedCoupon.CouponNumber,
                     GiftId = _selectedCoupon.GiftId
@@ -836,7 +836,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // campaign type or the data calls for it.
                 _memberPageModel.GiftAvailableCountGridViewColumnWidth = 0;
                 _memberPageModel.CustomSerialNumberGridViewColumnWidth = 0;
-                var extrasResult = await Campaign.GetExtraPointsData(campaignId,
+                var extrasResult = await ApolloServiceProxy.Campaign.GetExtraPointsData(campaignId,
                     _memberPageModel.Member.MobilePhone);
                 _memberPageModel.ExtraPointsDataList = extrasResult.Result;
                 // Revoked entries are left out of the total. DefaultIfEmpty makes an empty list
@@ -879,9 +879,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
                 // Manual gains are hidden for lottery campaigns unless the user is an admin, and
                 // for code-based or receipt-based earning.
-                if ((selectedPoint.Type == 0 && State.CurrentUserTokenInfo.Level != UserLevel.Admin) ||
-                    selectedPoint.PointGainingKinds == (int) LimitType.CampaignCode ||
-                    selectedPoint.PointGainingKinds == (int) PointGainingTypes.Receipt)
+                if ((selectedPoint.Type == 0 && State.CurrentUserTokenInfo.Level != UserLevel.Administrator) ||
+                    selectedPoint.PointGainingKinds == (int) PointGainingKinds.Code ||
+                    selectedPoint.PointGainingKinds == (int) PointGainingKinds.Receipt)
                 {
                     ManuelGainsTab.Visibility = Visibility.Collapsed;
                     GiveManuelGainsButton.Visibility = Visibility.Collapsed;
@@ -922,11 +922,11 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
         {
             // Recalculation is only for admins, and only when the member page has no unsaved
             // changes.
-            if (_memberPageModel.IsChanged || State.CurrentUserTokenInfo.Level != UserLevel.Admin) return;
+            if (_memberPageModel.IsChanged || State.CurrentUserTokenInfo.Level != UserLevel.Administrator) return;
 
             var campaignId = ((ObservableCampaignPoint) ((MenuItem) sender).DataContext)?.CampaignId;
             if (!campaignId.HasValue) return;
-            var campResult = await Campaign.GetById(campaignId.Value);
+            var campResult = await ApolloServiceProxy.Campaign.GetById(campaignId.Value);
             RecalculateGains(new ObservableCampaign(campResult.Result), _memberPageModel.Member.MobilePhone);
         }
 
@@ -947,7 +947,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             if (_memberPageModel.SelectedCampaignPoint == null) return;
             // This matches the tab's visibility rule: only admins may give manual gains on lottery
             // campaigns.
-            if (_memberPageModel.SelectedCampaignPoint.Type == 0 && State.CurrentUserTokenInfo.Level != UserLevel.Admin)
+            if (_memberPageModel.SelectedCampaignPoint.Type == 0 && State.CurrentUserTokenInfo.Level != UserLevel.Administrator)
                 return;
 
             Context.MemberManuelGainModel.Description = string.Empty;
@@ -1043,7 +1043,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 LocalizationService.Globalization.Translate("GiveManualGains") + " ( " +
                 _memberPageModel.SelectedCampaignPoint.CampaignName + " )",
                 stackPanel,
-                new AlertAction(LocalizationService.Globalization.Translate("Close"),
+                new[] { new AlertAction(LocalizationService.Globalization.Translate("Close"),
                     p => { },
                     true),
                 new AlertAction(
@@ -1069,7 +1069,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                             p.Close();
                             await CampaignPointsLoader(_memberPageModel.SelectedCampaignPoint.CampaignId);
                         }
-                    }, false));
+                    }, false) });
         }
 
         private void OnGiveManualCodeClick(object sender, RoutedEventArgs e)
@@ -1081,9 +1081,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             // Codes can be given only on campaigns that earn by campaign code or by lottery
             // campaign code.
-            if (_memberPageModel.SelectedCampaignPoint?.PointGainingKinds != (int) LimitType.CampaignCode &&
+            if (_memberPageModel.SelectedCampaignPoint?.PointGainingKinds != (int) PointGainingKinds.Code &&
                 _memberPageModel.SelectedCampaignPoint?.PointGainingKinds !=
-                (int) PointGainingTypes.LotteryCampaignCode)
+                (int) PointGainingKinds.LotteryCampaignCode)
             {
                 return;
             }
@@ -1119,15 +1119,15 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             AlertManager.ShowAlert(223, LocalizationService.Globalization.Translate("GiveManualCode") + " ( " +
                                       _memberPageModel.SelectedCampaignPoint.CampaignName + " )",
                 stackPanel,
-                new AlertAction(LocalizationService.Globalization.Translate("Close"),
+                new[] { new AlertAction(LocalizationService.Globalization.Translate("Close"),
                     p => { },
                     true),
                 new AlertAction(LocalizationService.Globalization.Translate("GiveManualCode"),
                     async p =>
                     {
-                        var result = await Member.SetCampaignCodeToMember(Context.Member.MobilePhone,
+                        var result = await ApolloServiceProxy.Member.SetCampaignCodeToMember(Context.Member.MobilePhone,
                             Context.SelectedCampaignPoint.CampaignId,
-                            new CampaignCode() {Code = astCode.Text});
+                            new Models.CampaignCode() {Code = astCode.Text});
 
                         // Status codes not listed here leave the dialog open with no message.
                         switch (result.StatusCode)
@@ -1158,7 +1158,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                                     s => { });
                                 break;
                         }
-                    }, false));
+                    }, false) });
         }
 
         /// <summary>
@@ -1252,7 +1252,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             if (selectedCampaignPoint != null)
             {
-                var observableCoupon = new ObservableCoupon(new Coupon
+                var observableCoupon = new ObservableCoupon(new Models.Coupon
                 {
                     CampaignId = selectedCampaignPoint.CampaignId,
                     CouponNumber = serialNumber
@@ -1270,7 +1270,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             var couponNumber = (int) button.CommandParameter;
             var giftId = (int) button.Tag;
-            var couponPrintListResult = await CouponPrint.GetList(couponNumber, giftId);
+            var couponPrintListResult = await ApolloServiceProxy.CouponPrint.GetList(couponNumber, giftId);
             if (couponPrintListResult.IsSuccessStatusCode)
             {
                 var stackPanel = new StackPanel();
@@ -1419,7 +1419,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         startDate = startDatePicker.Value ?? campaign.BeginDateTime;
                         endDate = endDatePicker.Value ?? campaign.EndDateTime;
 
-                        var rcgResult = await ReceiptCampaignGain.ReCalculate(campaign.Id,
+                        var rcgResult = await ApolloServiceProxy.ReceiptCampaignGain.ReCalculate(campaign.Id,
                             mobilePhone,
                             startDate,
                             endDate,
@@ -1515,7 +1515,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
         {
             var mi = (MenuItem) sender;
             var campaignId = ((ObservableCampaignPoint) mi.DataContext).CampaignId;
-            var campResult = await Campaign.GetById(campaignId);
+            var campResult = await ApolloServiceProxy.Campaign.GetById(campaignId);
             var campaign = campResult.Result;
 
             var items = new CustomModelContentItem[]

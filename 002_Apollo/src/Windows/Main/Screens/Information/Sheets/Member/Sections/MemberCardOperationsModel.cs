@@ -143,7 +143,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 };
                 // Reporting is not awaited, so a slow or failing report never delays the false
                 // result.
-                _ = Sentry.CaptureExceptionAsync(exception, extras, State.CurrentMallInfo.Code);
+                Sentry.CaptureExceptionAsync(exception, extras, State.CurrentMallInfo.Code);
                 return false;
             }
         }
@@ -177,7 +177,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     ["NewCardNumber"] = member.CardNumber,
                     ["ActiveScreen"] = NavigationManager.GetActiveScreen().ScreenName,
                 };
-                _ = Sentry.CaptureExceptionAsync(exception, extras, State.CurrentMallInfo.Code);
+                Sentry.CaptureExceptionAsync(exception, extras, State.CurrentMallInfo.Code);
                 return false;
             }
         }

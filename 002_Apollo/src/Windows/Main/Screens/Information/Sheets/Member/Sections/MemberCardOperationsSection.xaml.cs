@@ -146,13 +146,13 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         // For a member just registered, the mall's setting picks which screen
                         // follows issuing the card; any other value leaves navigation as it is.
                         if (_parentModel.MemberSheetModel.IsNewMember)
-                            switch ((Models.MallWhichScreenWillBeDisplayedAfterRegistration?)State.CurrentMallInfo.WhichScreenWillBeDisplayedAfterRegistration)
+                            switch ((Models.WhichScreenWillBeDisplayedAfterRegistration?)State.CurrentMallInfo.WhichScreenWillBeDisplayedAfterRegistration)
                             {
-                                case Models.MallWhichScreenWillBeDisplayedAfterRegistration.PointFund:
+                                case Models.WhichScreenWillBeDisplayedAfterRegistration.Campaign:
                                     SetNavigation(_parentModel.MemberSheetModel.CampaignStatusNavigationItem);
                                     break;
 
-                                case Models.MallWhichScreenWillBeDisplayedAfterRegistration.ReceiptEntry:
+                                case Models.WhichScreenWillBeDisplayedAfterRegistration.NewReceipt:
                                     SetNavigation(_parentModel.MemberSheetModel.NewReceiptsNavigationItem);
                                     break;
                             }

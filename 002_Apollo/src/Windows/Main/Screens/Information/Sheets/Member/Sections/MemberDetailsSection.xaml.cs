@@ -100,7 +100,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             _memberPageModel.IsOmegaUser = State.CurrentUserTokenInfo.Level == UserLevel.Omega;
             
-            FieldSetting fieldSettings = State.CurrentMallInfo?.FieldSetting;
+            Models.FieldSetting fieldSettings = State.CurrentMallInfo?.FieldSetting;
             // Without mall field settings the panels keep their previous children and are not
             // cleared.
             if (fieldSettings == null) return;

@@ -15,9 +15,7 @@ using System.Windows.Threading;
 using Microsoft.Expression.Interactivity.Core;
 using Xceed.Wpf.Toolkit;
 using Apollo.Helpers;
-using Apollo.Helpers.ImageProcessing;
 using Apollo.Observables;
-using Apollo.UIControls;
 using Apollo.User_Controls;
 using Models;
 using ApolloServiceProxy;
@@ -320,7 +318,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         return false;
                     }
 
-                    var queryResult = await ApolloServiceProxy.Receipt.GetTotalCount(_parentModel.Member.MobilePhone, NewReceipt.ShopBoardName, createdDateTime: NewReceipt.ReceiptDateTime.Date);
+                    var queryResult = await ApolloServiceProxy.Receipt.GetTotalCount(_parentModel.Member.MobilePhone, NewReceipt.ShopBoardName, startDate: NewReceipt.ReceiptDateTime.Date, endDate: NewReceipt.ReceiptDateTime.Date);
                     if (!queryResult.IsSuccessStatusCode)
                     {
                         AlertManager.ShowAlert(-1, Globalization.Translate("Warning"),
@@ -344,7 +342,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // "save anyway" prompt appears only when the combined count hits the threshold
                 // exactly. With the default of 5, a member with 4 stored receipts for the shop
                 // that day plus 1 pending gets the prompt, and 6 in total does not.
-                var result_GetTotalCount = await ApolloServiceProxy.Receipt.GetTotalCount(NewReceipt.MobilePhone, NewReceipt.ShopBoardName, createdDateTime: NewReceipt.ReceiptDateTime.Date);
+                var result_GetTotalCount = await ApolloServiceProxy.Receipt.GetTotalCount(NewReceipt.MobilePhone, NewReceipt.ShopBoardName, startDate: NewReceipt.ReceiptDateTime.Date, endDate: NewReceipt.ReceiptDateTime.Date);
                 // The pending count here filters by shop only, not by receipt date, unlike the
                 // daily-limit check above. Pending receipts from other days for the same shop
                 // still add to the total.
@@ -378,7 +376,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     return result;
                 }
 
-                var campaignsQuery = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.Active);
+                var campaignsQuery = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.OnlyActives);
                 var removeCampaignNames = new List<string>();
 
                 if (campaignsQuery.IsSuccessStatusCode && campaignsQuery.Result != null)
@@ -488,7 +486,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                                           $"{Globalization.Translate("Amount")}: {newReceipt.Amount}";
 
                             _receiptPopupCheck = true;
-                            this.AlertManager.ShowAlert(-1, Globalization.Translate("Warning"), message,
+                            AlertManager.ShowAlert(-1, Globalization.Translate("Warning"), message,
                                 Globalization.Translate("Ok"),
                                 async n =>
                                 {
@@ -555,7 +553,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 MallCode = State.CurrentMallInfo.Code,
                 MobilePhone = mobilePhone,
                 ClientId = Guid.NewGuid(),
-                Tags = new List<Tag>()
+                Tags = new List<Models.Tag>()
             };
 
             NewReceipt = new ObservableReceipt(receipt);
@@ -815,7 +813,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         {
                             if (((CheckBox)sender).IsChecked.Value == true)
                             {
-                                NewReceipt.Tags.Add(new Tag() { Id = tag.Id, Name = tag.Name, Color = tag.Color });
+                                NewReceipt.Tags.Add(new Models.Tag() { Id = tag.Id, Name = tag.Name, Color = tag.Color });
                             }
                         }
                     };
@@ -846,7 +844,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             {
                 // The image list is reset for this form; ValidateReceipt requires at least one
                 // image.
-                NewReceipt.Images = new List<ReceiptImage>();
+                NewReceipt.Images = new List<Models.ReceiptImage>();
                 var wrapper = new StackPanel();
                 stack.Children.Add(wrapper);
                 var fileMb = new MaterialBox { Header =Globalization.Translate("ReceiptImages") };
@@ -884,7 +882,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     loadedSelector.BrowseButton.IsEnabled = false;
                     loadedSelector.BrowseButton.Content = "";
 
-                    NewReceipt.Images.Add(new ReceiptImage { VisualId = loadedSelector.VisualId.Value });
+                    NewReceipt.Images.Add(new Models.ReceiptImage { VisualId = loadedSelector.VisualId.Value });
                     NewReceipt.NumberOfImages = NewReceipt.Images.Count;
                     labelMsg.Visibility = NewReceipt.NumberOfImages > 0 ? Visibility.Collapsed : Visibility.Visible;
 
@@ -930,7 +928,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             }
 
 
-            var activeCampaigns = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.Active);
+            var activeCampaigns = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.OnlyActives);
 
             // Personnel members are blocked only when every active campaign disallows mall
             // personnel. If the campaign list is empty, All is true and they are blocked too.
@@ -948,7 +946,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                                 {
                                     b.Close();
                                 }, true)
-                            }, width: 500d);
+                            }, animationSpeed: 500d);
                         return;
                     }
                 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Apollo.Document.Order;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using ApolloServiceProxy;
@@ -87,7 +86,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 {
                     var response =
                         await Function.Waiter(
-                            () => global::ApolloServiceProxy.Tag.GetListByTo(TagTypes.ReceiptTag.ToString()), PendingReceipts4Register);
+                            () => global::ApolloServiceProxy.Tag.GetListByTo(TagTypes.Receipt.ToString()), PendingReceipts4Register);
                     // A failed request leaves ReceiptTags null, so it is requested again on the
                     // next load.
                     if (response.IsSuccessStatusCode)
@@ -105,7 +104,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
         private void OnClearAllNewReceipts(object sender, RoutedEventArgs e)
         {
-            AlertManager.ShowAlert(AlertIcon.Warning, Globalization.Translate("Warning"), Globalization.Translate("UnsavedReceiptsDeleteConfirm"), Globalization.Translate("Cancel"), Globalization.Translate("Ok"), n => { }, p =>
+            AlertManager.ShowAlert(AlertManager.AlertType.Warning, Globalization.Translate("Warning"), Globalization.Translate("UnsavedReceiptsDeleteConfirm"), Globalization.Translate("Cancel"), Globalization.Translate("Ok"), n => { }, p =>
             {
                 Context.MemberNewReceiptModel.NewReceipts.Clear();
             }, true, true);
@@ -113,7 +112,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
         private void OnClearSelectedNewReceipts(object sender, RoutedEventArgs e)
         {
-            AlertManager.ShowAlert(AlertIcon.Warning, Globalization.Translate("Warning"), $"({Context.MemberNewReceiptModel.SelectedNewReceiptsCount}) {Globalization.Translate("SelectedUnsavedReceiptsDeleteConfirm")}", Globalization.Translate("Cancel"), Globalization.Translate("Ok"), n => { }, p =>
+            AlertManager.ShowAlert(AlertManager.AlertType.Warning, Globalization.Translate("Warning"), $"({Context.MemberNewReceiptModel.SelectedNewReceiptsCount}) {Globalization.Translate("SelectedUnsavedReceiptsDeleteConfirm")}", Globalization.Translate("Cancel"), Globalization.Translate("Ok"), n => { }, p =>
             {
                 // Removes one selected receipt per pass, searching again each time, so the
                 // collection is never changed while it is being enumerated.
@@ -165,7 +164,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
 
 
-            AlertManager.ShowAlert(AlertIcon.Warning, $"{Globalization.Translate("ReceiptImages")} - {receipt.ShopBoardName}", stackPanel, Globalization.Translate("Close"), n => { }, true);
+            AlertManager.ShowAlert(AlertManager.AlertType.Warning, $"{Globalization.Translate("ReceiptImages")} - {receipt.ShopBoardName}", stackPanel, Globalization.Translate("Close"), n => { }, true);
 
         }
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Apollo.Observables;
 using ApolloServiceProxy;
-using Interfaces.Members;
 using Models;
 
 namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections

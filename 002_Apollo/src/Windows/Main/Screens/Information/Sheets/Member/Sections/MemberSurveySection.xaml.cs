@@ -9,7 +9,6 @@ using Apollo.Observables;
 using ApolloServiceProxy;
 using LocalizationService;
 using Models;
-using Utility;
 
 namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 {
@@ -37,8 +36,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             // survey.
             if (_parentModel.ActiveSurveys != null)  return;
 
-            var activeData = await Function.Waiter(() => global::ApolloServiceProxy.Survey.GetSurveyList(ActivenessFilter.Active, _parentModel.Member.MobilePhone));
-            var passiveData = await Function.Waiter(() => global::ApolloServiceProxy.Survey.GetSurveyList(ActivenessFilter.Passive, _parentModel.Member.MobilePhone), PassiveSurveys);
+            var activeData = await Function.Waiter(() => global::ApolloServiceProxy.Survey.GetSurveyList(ActivenessFilter.OnlyActives, _parentModel.Member.MobilePhone));
+            var passiveData = await Function.Waiter(() => global::ApolloServiceProxy.Survey.GetSurveyList(ActivenessFilter.OnlyPassives, _parentModel.Member.MobilePhone), PassiveSurveys);
 
             var actives = activeData.IsSuccessStatusCode ? new ObservableCollection<ObservableSurvey>(activeData.Result.Select(x => new ObservableSurvey(x)).OrderBy(x=>x.Title)) : new ObservableCollection<ObservableSurvey>();
             var passives = passiveData.IsSuccessStatusCode ? new ObservableCollection<ObservableSurvey>(passiveData.Result.Select(x => new ObservableSurvey(x)).OrderBy(x=>x.Title)) : new ObservableCollection<ObservableSurvey>();

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using ApolloServiceProxy;
 using Apollo.Behaviours;
-using Apollo.Controller;
 using Apollo.Observables;
 using Apollo.User_Controls;
 using Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections;

@@ -46,10 +46,10 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             
             var contentItems = new[]
             {
-                new CustomModelContentItem(nameof(troyTerminal.ShopNumber), CustomModelContentItemType.TextBox, MaxLength: 50),
-                new CustomModelContentItem(nameof(troyTerminal.TerminalNumber), CustomModelContentItemType.TextBox, MaxLength: 250),
-                new CustomModelContentItem(nameof(troyTerminal.Description), CustomModelContentItemType.TextBox, MaxLength: 500),
-                new CustomModelContentItem(nameof(troyTerminal.Bank), CustomModelContentItemType.TextBox, MaxLength: 50)
+                new CustomModelContentItem(nameof(troyTerminal.ShopNumber), CustomModelContentItemType.TextBox, maxLength: 50),
+                new CustomModelContentItem(nameof(troyTerminal.TerminalNumber), CustomModelContentItemType.TextBox, maxLength: 250),
+                new CustomModelContentItem(nameof(troyTerminal.Description), CustomModelContentItemType.TextBox, maxLength: 500),
+                new CustomModelContentItem(nameof(troyTerminal.Bank), CustomModelContentItemType.TextBox, maxLength: 50)
             };
 
             var stackPanel = CustomModalContentFactory<TroyTerminal>.Create(troyTerminal, contentItems);
