@@ -9,5 +9,6 @@ namespace Apollo
         public const int General = 0, Error = 0, EditPageMissingData = 0, ContentPageSheetSaveChanges = 0,
             ContentCategoriesCouldNotBeLoaded = 0, ContentPageDataCouldNotBeLoaded = 0;
         public const int ChangesSavedButNotAttachedGifts = 0, DeleteCampaignGift = 0, AddQuickQuota = 0, ScreenShot = 0, Ticket = 0;
+        public const int DuplicateExistingReportMailNewsName = 0, InvalidReportMailNews = 0;
     }
 }

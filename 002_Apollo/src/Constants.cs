@@ -85,14 +85,5 @@ namespace Apollo
         public static string UpdatePath = "https://dc1.service.example/download/client";
 
         public static string PlaceHolder = "XXX";
-
-        /// <summary>
-        /// Codes the report mail news sheet shows on its alerts. None carries a number of its own,
-        /// so each is 0 and the alert shows no code.
-        /// </summary>
-        public static class AlertNumber
-        {
-            public const int DuplicateExistingReportMailNewsName = 0, InvalidReportMailNews = 0;
-        }
     }
 }

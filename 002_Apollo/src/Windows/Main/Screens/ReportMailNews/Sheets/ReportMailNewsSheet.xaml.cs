@@ -140,7 +140,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                 string originalName = _reportMailNewsPageModel.ReportMailNews.GetOriginalValue("Name")?.ToString();
                 string captionText = Globalization.Translate("ExistRecord") + ". " +
                                      Globalization.Translate("OpenRespectiveRecord");
-                AlertManager.ShowAlert(code: Constants.AlertNumber.DuplicateExistingReportMailNewsName,
+                AlertManager.ShowAlert(code: AlertIdentifiers.DuplicateExistingReportMailNewsName,
                                        headerText: Globalization.Translate("Warning"),
                                        details: captionText,
                                        negativeActionName: Globalization.Translate("Cancel"),
@@ -189,7 +189,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
         {
             if (_reportMailNewsPageModel.ReportMailNews != null && _reportMailNewsPageModel.ReportMailNews.HasErrors)
             {
-                AlertManager.ShowAlert(code: Constants.AlertNumber.InvalidReportMailNews,
+                AlertManager.ShowAlert(code: AlertIdentifiers.InvalidReportMailNews,
                                        headerText: Globalization.Translate("Warning"),
                                        details: Globalization.Translate("MissingOrIncorrectData") + "\r\n" +
                                                 Globalization.Translate("FieldValidError"),
