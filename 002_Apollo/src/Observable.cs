@@ -10,7 +10,8 @@ namespace Apollo
     /// <summary>
     /// Bindable wrapper over an entity. A shallow copy of the entity taken at construction (and
     /// again by AcceptChanges) is the saved state: the entity's public read-write properties that
-    /// differ from it are the changed properties, and RevertChanges copies it back.
+    /// differ from it are the changed properties, and RevertChanges copies it back. The entity is
+    /// validated once when wrapped, so HasErrors holds before any property is touched.
     /// </summary>
     public abstract class Observable<T> : ValidatableObservable, IPropertyChangeTracker
     {
@@ -29,6 +30,7 @@ namespace Apollo
         {
             Entity = entity;
             _original = Copy(entity);
+            Validate();
         }
 
         public T Entity { get; }

@@ -455,7 +455,7 @@ namespace Models
                 Dictionary<int, Dictionary<string, string>> triggerPlaceholders = new()
                 {
                     {
-                        (int)Models.SmsTriggerType.SmsVerificationCodeRequest, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.ClickToDigitalPermit, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -473,7 +473,7 @@ namespace Models
                     }
                     ,
                     {
-                        (int)Models.SmsTriggerType.ForgottenPasswordRequest, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.PendingReceiptComplete, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -576,7 +576,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.SendDynamicText, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.PendingReceiptApproved, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),
@@ -592,7 +592,7 @@ namespace Models
                         }.ToDictionary(x => x.Key, y => "[" + y.Name + "]")
                     },
                     {
-                        (int)Models.SmsTriggerType.AddReceipt, new MultiLanguageDictionaryEntry[]
+                        (int)Models.SmsTriggerType.RevokingAReceipt, new MultiLanguageDictionaryEntry[]
                         {
                             new(TriggerPlaceholder.MobilePhone.ToString()),
                             new(TriggerPlaceholder.Name.ToString()),

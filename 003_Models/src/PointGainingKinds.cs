@@ -15,7 +15,6 @@ namespace Models
         Receipt = 1,
         ManualGain = 2,
         Code = 4,
-        LotteryCampaignCode = 8,
         ReceiptBasedAccumulativeMultiple = 16,
         ReceiptBasedMaxIncQuestionQuantityMultiple = 32,
         Kilometer = 64,

@@ -14,10 +14,6 @@ namespace Models
         PendingReceiptReject = 5,
         PendingReceiptApproved = 9,
         ClickToDigitalPermit = 4,
-        RevokingAReceipt = 8,
-        SmsVerificationCodeRequest = 10,
-        ForgottenPasswordRequest = 11,
-        SendDynamicText = 12,
-        AddReceipt = 13
+        RevokingAReceipt = 8
     }
 }

@@ -1,7 +1,7 @@
 namespace Models
 {
     /// <summary>
-    /// All is 1000, well outside the other kinds, which run from 0 to 5.
+    /// All is 1000, well outside the other kinds, which run from 0 to 3.
     /// </summary>
     public enum TransactionType
     {
@@ -9,8 +9,6 @@ namespace Models
         CheckIn = 1,
         SocialMedia = 2,
         QrCode = 3,
-        SkyLounge = 4,
-        Printer = 5,
         All = 1000
     }
 }

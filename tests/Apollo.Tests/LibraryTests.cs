@@ -13,7 +13,7 @@ namespace Apollo.Tests
     {
         private const string Fallback = @"[
             {""cultureCode"":""en-US"",""name"":""Save"",""value"":""Save""},
-            {""cultureCode"":""en-US"",""name"":""Cancel"",""value"":""Cancel""},
+            {""cultureCode"":""en-US"",""name"":""Cancel"",""value"":""Abort""},
             {""cultureCode"":""tr-TR"",""name"":""Save"",""value"":""Kaydet""}]";
 
         [Fact]
@@ -23,7 +23,7 @@ namespace Apollo.Tests
             await Globalization.InitializeAsync(Fallback);
 
             Assert.Equal("Kaydet", " Save ".Translate("tr-TR"));
-            Assert.Equal("Cancel", "Cancel".Translate("tr-TR"));
+            Assert.Equal("Abort", "Cancel".Translate("tr-TR"));
             Assert.Equal("Unknown", "Unknown".Translate("tr-TR"));
             Assert.Equal("Save", "Save".Translate("de-DE"));
         }
@@ -74,6 +74,17 @@ namespace Apollo.Tests
                 Assert.NotEqual(value, OmegaEncoder.Encrypt(value));
                 Assert.Equal(value, OmegaEncoder.Decrypt(OmegaEncoder.Encrypt(value)));
             }
+        }
+    }
+
+    public class DictionariesTests
+    {
+        [Fact]
+        public void EverySmsTriggerTypeThePickerOffersHasItsPlaceholders()
+        {
+            var placeholders = Models.Dictionaries.Instance.SmsTriggerPlaceholders;
+
+            Assert.All(Models.Dictionaries.Instance.SmsTriggerType, x => Assert.True(placeholders.ContainsKey((int)x.Value), x.Key));
         }
     }
 }

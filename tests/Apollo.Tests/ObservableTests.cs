@@ -47,5 +47,14 @@ namespace Apollo.Tests
             Assert.False(tag.HasErrors);
             Assert.Null(tag.GetErrors("Name"));
         }
+
+        [Fact]
+        public void AFreshWrapperOfAnEntityMissingARequiredFieldHasErrors()
+        {
+            var tag = new ObservableTag(new Models.Tag { Name = "" });
+
+            Assert.True(tag.HasErrors);
+            Assert.Contains("Name", tag.ErrorFieldNames);
+        }
     }
 }

@@ -272,7 +272,7 @@ namespace Apollo.Helpers
                                 actionName: Globalization.Translate("Ok"),
                                 action: x => { });
                         }
-                    });
+                    }, autoCloseAfterPositiveAction: false);
             }
             catch
             {

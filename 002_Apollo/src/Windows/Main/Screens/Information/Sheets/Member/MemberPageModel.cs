@@ -172,11 +172,11 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
             get => _filteredActiveReceipts;
             set
             {
-                // Receipts from shops whose transaction type is not SkyLounge get their translated
+                // Receipts from shops whose transaction type is not Normal get their translated
                 // transaction type appended to the shop name, e.g. "ShopA [Translated type]". The
                 // name is rewritten in place, so assigning the same element objects again appends
                 // the suffix again. AllShops must be set before this setter runs.
-                foreach (var receipt in value.CurrentPageElements?.Where(x => AllShops.Any(y => y.TransactionTypeEnum != TransactionType.SkyLounge && y.BoardName == x.Value.ShopBoardName)) ?? Enumerable.Empty<Selectable<ObservableReceipt>>())
+                foreach (var receipt in value.CurrentPageElements?.Where(x => AllShops.Any(y => y.TransactionTypeEnum != TransactionType.Normal && y.BoardName == x.Value.ShopBoardName)) ?? Enumerable.Empty<Selectable<ObservableReceipt>>())
                 {
                     var shop = AllShops?.FirstOrDefault(x => x.BoardName == receipt.Value.ShopBoardName);
                     receipt.Value.ShopBoardName = receipt.Value.ShopBoardName + " [" + (shop == null ? null : Globalization.Translate(shop.TransactionTypeEnum.ToString())) + "]";
@@ -585,17 +585,17 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
             {
                 // Same in-place shop name suffix as for active receipts, but based on Shops rather
                 // than AllShops, so Shops must be set first.
-                foreach (var selectable in value.Where(x => Shops.Any(y => y.TransactionTypeEnum != TransactionType.SkyLounge && y.BoardName == x.ShopBoardName)))
+                foreach (var selectable in value.Where(x => Shops.Any(y => y.TransactionTypeEnum != TransactionType.Normal && y.BoardName == x.ShopBoardName)))
                 {
                     var shop = Shops.FirstOrDefault(x => x.BoardName == selectable.ShopBoardName);
                     selectable.ShopBoardName = selectable.ShopBoardName + " [" + (shop == null ? null : Globalization.Translate(shop.TransactionTypeEnum.ToString())) + "]";
                 }
 
                 _revokedReceipts = value;
-                // The revoked total sums only receipts from SkyLounge shops. This check has to run
+                // The revoked total sums only receipts from Normal shops. This check has to run
                 // after the suffix step, since suffixed names no longer match BoardName. An empty
                 // list gives 0.
-                RevokedReceiptsTotal = _revokedReceipts.Where(x => Shops.Any(y => y.TransactionTypeEnum == TransactionType.SkyLounge && y.BoardName == x.ShopBoardName)).Select(r => r.Amount).DefaultIfEmpty().Sum();
+                RevokedReceiptsTotal = _revokedReceipts.Where(x => Shops.Any(y => y.TransactionTypeEnum == TransactionType.Normal && y.BoardName == x.ShopBoardName)).Select(r => r.Amount).DefaultIfEmpty().Sum();
                 OnPropertyChanged(nameof(RevokedReceiptsTotalVisibility));
                 this.OnPropertyChanged(nameof(RevokedReceipts));
             }
@@ -1092,11 +1092,11 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
         {
             if (this._filteredActiveReceipts == null) return;
 
-            // Only selected receipts on the current page from SkyLounge shops count toward the
+            // Only selected receipts on the current page from Normal shops count toward the
             // selected total, the same rule as the revoked total. The count above includes every
             // selected receipt.
             this.SelectedActiveReceiptsTotal = this._filteredActiveReceipts.CurrentPageElements?
-                .Where(r => r.IsSelected == true && AllShops.Any(y => y.TransactionTypeEnum == TransactionType.SkyLounge && y.BoardName == r.Value.ShopBoardName))
+                .Where(r => r.IsSelected == true && AllShops.Any(y => y.TransactionTypeEnum == TransactionType.Normal && y.BoardName == r.Value.ShopBoardName))
                 .Sum(r => r.Value.Amount) ?? 0m;
         }
         public ScanSnapManager ActiveScanSnapManager;

@@ -1079,11 +1079,10 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 _memberPageModel.SelectedCampaignPoint = _memberPageModel.CampaignPoints[0];
             }
 
-            // Codes can be given only on campaigns that earn by campaign code or by lottery
-            // campaign code.
+            // Codes can be given only on campaigns that earn by code, or by receipt and code.
             if (_memberPageModel.SelectedCampaignPoint?.PointGainingKinds != (int) PointGainingKinds.Code &&
                 _memberPageModel.SelectedCampaignPoint?.PointGainingKinds !=
-                (int) PointGainingKinds.LotteryCampaignCode)
+                (int) (PointGainingKinds.Receipt | PointGainingKinds.Code))
             {
                 return;
             }
