@@ -48,13 +48,16 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         public TreeViewItem ActiveTreeViewItem { get; set; }
         /// <summary>
-        /// The save button always shows the save text. Values assigned to IconText are ignored.
+        /// The save button shows the add text on the Tags, Occupation and Member Type sections,
+        /// where it adds an entry, and the save text elsewhere. Values assigned to IconText are
+        /// ignored.
         /// </summary>
         public string IconText
         {
             get
             {
-                return PublicBase.ActionButtonTextSave;
+                return Equals(ActiveTreeViewItem, TagsNavigationItem) || Equals(ActiveTreeViewItem, OccupationNavigationItem) || Equals(ActiveTreeViewItem, MemberTypeNavigationItem)
+                    ? PublicBase.ActionButtonTextAddNew : PublicBase.ActionButtonTextSave;
             }
             set
             {
@@ -114,6 +117,10 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         public void OnSaveClick()
         {
+            // On the list sections the button adds an entry: the modals take null as "add".
+            if (Equals(ActiveTreeViewItem, TagsNavigationItem)) { _mallSettingsModel.OpenTagModalCommand.Execute(null); return; }
+            if (Equals(ActiveTreeViewItem, OccupationNavigationItem)) { _mallSettingsModel.OpenOccupationModalCommand.Execute(null); return; }
+            if (Equals(ActiveTreeViewItem, MemberTypeNavigationItem)) { _mallSettingsModel.OpenMemberTypeModalCommand.Execute(null); return; }
             Save(() =>
             {
                 App.GetMainWindow().ShowSaveSuccessAnimation();
@@ -315,6 +322,9 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                 CatchmentSectionPage.RefreshData();
                 ActiveTreeViewItem = ToVisible(DetailsPane, CatchmentSectionPage, treeViewItem);
             }
+            // The screen sets the button's text only when a sheet is selected, so a change of
+            // section sets it here.
+            App.GetMainWindow().SaveIcon.Text = IconText;
         }
 
 
