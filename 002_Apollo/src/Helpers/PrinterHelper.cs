@@ -14,7 +14,7 @@ namespace Apollo.Helpers
         public static void SendPrinter(Visual visual, string printerName, PageOrientation orientation)
         {
             var printServer = new LocalPrintServer();
-            var queue = printServer.GetPrintQueues().FirstOrDefault(q => q.FullName == printerName)
+            var queue = printServer.GetPrintQueues(new[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections }).FirstOrDefault(q => q.FullName == printerName)
                         ?? LocalPrintServer.GetDefaultPrintQueue();
 
             var printDialog = new PrintDialog { PrintQueue = queue };

@@ -1,10 +1,12 @@
+using Apollo.Helpers;
 using Apollo.Observables;
 using System.Windows;
 
 namespace Apollo.PrintLayouts
 {
     /// <summary>
-    /// The member card as it is printed: name, surname and card number.
+    /// The member card as it is printed: name, surname and card number, placed by the card
+    /// printer's margins and font size saved at login.
     /// </summary>
     public partial class CardLayout : Window
     {
@@ -12,6 +14,9 @@ namespace Apollo.PrintLayouts
         {
             InitializeComponent();
             DataContext = card;
+            // The 165, 40 and 18 defaults are those Login saves when no value is given.
+            CardPanel.Margin = new Thickness(double.Parse(RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "LeftMargin") ?? "40"), double.Parse(RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "TopMargin") ?? "165"), 0, 0);
+            FontSize = double.Parse(RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "FontSize") ?? "18");
         }
     }
 

@@ -415,7 +415,7 @@ namespace Apollo.Windows.Login
                 // string if none is installed.
                 RegistryHelper.DefaultCouponPrinter = LoginModel.SettingsModel.DefaultCouponPrinter.Name ?? LoginModel.SettingsModel.Printers.FirstOrDefault() ?? string.Empty;
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "Name", LoginModel.SettingsModel.DefaultCardPrinter.Name ?? LoginModel.SettingsModel.Printers.FirstOrDefault() ?? string.Empty);
-                // The 165, 40 and 18 defaults must stay the same as those in SetCardPrinterTab.
+                // The 165, 40 and 18 defaults must stay the same as those in SetCardPrinterTab and CardLayout.
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "TopMargin", LoginModel.SettingsModel.DefaultCardPrinter.TopMargin ?? "165");
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "LeftMargin", LoginModel.SettingsModel.DefaultCardPrinter.LeftMargin ?? "40");
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "FontSize", LoginModel.SettingsModel.DefaultCardPrinter.FontSize ?? "18");

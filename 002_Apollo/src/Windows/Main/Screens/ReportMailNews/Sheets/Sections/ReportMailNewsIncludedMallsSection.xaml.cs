@@ -18,7 +18,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets.Sections
         }
 
         /// <summary>
-        /// The right-hand list shows Including, so a double-click there moves the right-hand
+        /// The right-hand list shows IncludingMalls, so a double-click there moves the right-hand
         /// selection to the left list.
         /// </summary>
         private void OnDblClickMoveToLeft(object sender, MouseButtonEventArgs e)
@@ -28,7 +28,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets.Sections
         }
         
         /// <summary>
-        /// A double-click on the left list (NotIncluded) moves the left-hand selection to the right
+        /// A double-click on the left list (NotIncludingMalls) moves the left-hand selection to the right
         /// list.
         /// </summary>
         private void OnDblClickMoveToRight(object sender, MouseButtonEventArgs e)
