@@ -119,6 +119,12 @@ namespace ApolloServiceProxy
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
 
+        public static async Task<ApiResult<bool>> Delete(string boardName)
+        {
+            var response = await HttpBase.DeleteRaw("shop/?id=" + boardName.ToUrlString());
+            return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
+        }
+
         /// <summary>
         /// Reads from the sector route, filtered by shop, rather than from a shop route.
         /// </summary>

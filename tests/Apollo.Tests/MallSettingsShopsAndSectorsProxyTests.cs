@@ -145,5 +145,14 @@ namespace Apollo.Tests
             Assert.True(Ok(await Report.ShopExcelReport("a@b.c")));
             Assert.Equal("GET /api/report/shopexcellist/?recipients=a%40b.c", api.Server.LastRequest);
         }
+
+        [Fact]
+        public async Task ShopDeletedByItsBoardName()
+        {
+            Ok(await Shop.Create(new[] { new Models.Shop { BoardName = "B9" } }));
+            Assert.True(Ok(await Shop.Delete("B9")));
+            Assert.Equal("DELETE /api/shop/?id=B9", api.Server.LastRequest);
+            Assert.Equal(HttpStatusCode.NotFound, (await Shop.Get("B9")).StatusCode);
+        }
     }
 }

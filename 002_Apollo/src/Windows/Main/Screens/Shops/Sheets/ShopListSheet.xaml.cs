@@ -222,7 +222,25 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
 
         private void OnDeleteClick(object sender, RoutedEventArgs e)
         {
-
+            var item = _shopListModel.SelectedShop = (ObservableShop) ((MenuItem) sender).DataContext;
+            AlertManager.ShowAlert(176,
+                LocalizationService.Globalization.Translate("Warning"),
+                LocalizationService.Globalization.Translate("AreYouSureDelete"),
+                LocalizationService.Globalization.Translate("Delete"),
+                LocalizationService.Globalization.Translate("Cancel"),
+                async o =>
+                {
+                    var actionResult = await ApolloServiceProxy.Shop.Delete(item.BoardName);
+                    if (actionResult.HasError)
+                        AlertManager.ShowAlert(-1,
+                            LocalizationService.Globalization.Translate("Warning"),
+                            $"{LocalizationService.Globalization.Translate("AnErrorOccurred")},{LocalizationService.Globalization.Translate("TryAgainLater")}",
+                            LocalizationService.Globalization.Translate("Ok"),
+                            a => { a.Close(); });
+                    // The list reloads after the delete whether or not it succeeded.
+                    LoadShopList();
+                },
+                c => { c.Close(); }, true);
         }
 
         private void OnEditClick(object sender, RoutedEventArgs e)

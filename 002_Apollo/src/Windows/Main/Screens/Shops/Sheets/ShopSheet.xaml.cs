@@ -82,9 +82,8 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
 
                 SetEventListeners();
 
-                // This compares against ContentPageNewTabIdentifier rather than
-                // ShopNewTabIdentifier, so the result depends on how those two constants relate.
-                ChangeNavigationLinksActiveness(SheetId != Constants.ContentPageNewTabIdentifier);
+                // Images stay disabled on a shop that is not saved yet.
+                ChangeNavigationLinksActiveness(SheetId != Constants.ShopNewTabIdentifier);
 
             }));
         }
