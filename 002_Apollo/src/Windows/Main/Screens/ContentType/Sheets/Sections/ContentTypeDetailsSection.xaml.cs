@@ -8,11 +8,11 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets.Sections
     public partial class ContentTypeDetailsSection : Sheet
       {
         /// <summary>
-        /// Fields are bound OneWay to ContentType, so this sheet only displays the values.
+        /// Name, Description and tags are edited here; Id and the created fields are shown read-only.
         /// </summary>
         public ContentTypeDetailsSection()
           {
-            // InitializeComponent builds the read-only fields defined in the markup.
+            // InitializeComponent builds the fields defined in the markup.
             InitializeComponent();
           }
       }

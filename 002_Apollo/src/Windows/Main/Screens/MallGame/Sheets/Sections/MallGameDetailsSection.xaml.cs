@@ -10,7 +10,7 @@ namespace Apollo.Windows.Main.Screens.MallGame.Sheets.Sections
     public partial class MallGameDetailsSection : Sheet
     {
         /// <summary>
-        /// Code-behind only; the three MaterialBox fields are declared in the XAML and bound
+        /// Code-behind only; the MaterialBox fields are declared in the XAML and bound
         /// through the sheet's DataContext.
         /// </summary>
         public MallGameDetailsSection()
