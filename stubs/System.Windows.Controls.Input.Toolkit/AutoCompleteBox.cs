@@ -41,6 +41,10 @@ namespace System.Windows.Controls
                 new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
                     (d, e) => ((AutoCompleteBox)d).OnSelectedItemChanged()));
 
+        public static readonly DependencyProperty ItemFilterProperty =
+            DependencyProperty.Register(nameof(ItemFilter), typeof(AutoCompleteFilterPredicate<object>), typeof(AutoCompleteBox),
+                new PropertyMetadata(null, (d, e) => ((AutoCompleteBox)d).FilterMode = AutoCompleteFilterMode.Custom));
+
         private const string TemplateXaml =
             "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'>" +
             "<Grid><TextBox x:Name='Text' VerticalContentAlignment='Center'/>" +
@@ -56,7 +60,6 @@ namespace System.Windows.Controls
         private ListBox _list;
         private string _text = string.Empty;
         private bool _isDropDownOpen;
-        private AutoCompleteFilterPredicate<object> _itemFilter;
 
         // Set while the control changes Text or SelectedItem to match the other, so that the
         // change does not start a search or undo what was typed.
@@ -118,12 +121,8 @@ namespace System.Windows.Controls
         /// <summary>Setting a filter switches FilterMode to Custom.</summary>
         public AutoCompleteFilterPredicate<object> ItemFilter
         {
-            get => _itemFilter;
-            set
-            {
-                _itemFilter = value;
-                FilterMode = AutoCompleteFilterMode.Custom;
-            }
+            get => (AutoCompleteFilterPredicate<object>)GetValue(ItemFilterProperty);
+            set => SetValue(ItemFilterProperty, value);
         }
 
         public bool IsDropDownOpen
