@@ -4,6 +4,7 @@ namespace Apollo.User_Controls
 {
     /// <summary>
     /// Компонент постраничного вывода информации.
+    /// Its DataContext is the paged collection (an IPagedCollection) whose pages it turns.
     /// </summary>
     [UsedImplicitly]
     public partial class Paging

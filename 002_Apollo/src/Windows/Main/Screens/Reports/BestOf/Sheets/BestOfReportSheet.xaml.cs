@@ -279,7 +279,7 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
             customerResult = await Function.Waiter(() => Report.MembersOfTopReport(selectedBestOfGroup.ToString(), topReportFilterParameter), CustomerReportResult);
             var reportTopCustomers = customerResult.Result.Select(x => new ObservableReportTopWithCustomers(x));
 
-            _bestOfReportModel.ReportTopCustomers = new ObservablePagedCollection<ObservableReportTopWithCustomers>(reportTopCustomers, totalCount);
+            _bestOfReportModel.ReportTopCustomers = new ObservablePagedCollection<ObservableReportTopWithCustomers>(reportTopCustomers, totalCount, 10);
             // The Next and Previous commands capture the filter object by reference. A later
             // change to shops, days or the group selection therefore also changes the pages they
             // fetch.
