@@ -1094,10 +1094,16 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                                 return;
                             }
                         }
+                        else if (selectedReceiptRejectReason.IsChanged)
+                        {
+                            // An edited reason is sent by ReceiptRejectReasonUpdate, which reloads
+                            // the list itself.
+                            ReceiptRejectReasonUpdate(selectedReceiptRejectReason);
+                            return;
+                        }
 
-                        // Only new reasons are sent from this dialog; existing ones go through
-                        // ReceiptRejectReasonUpdate. The reload is async void and is not awaited,
-                        // so the success animation can show before the list is refreshed.
+                        // The reload is async void and is not awaited, so the success animation
+                        // can show before the list is refreshed.
                         InitReceiptRejectReason();
 
                         ShowSaveSuccessAnimation();

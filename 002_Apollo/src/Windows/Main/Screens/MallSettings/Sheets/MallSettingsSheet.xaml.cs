@@ -48,15 +48,15 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         public TreeViewItem ActiveTreeViewItem { get; set; }
         /// <summary>
-        /// The save button shows the add text on the Tags, Occupation and Member Type sections,
-        /// where it adds an entry, and the save text elsewhere. Values assigned to IconText are
-        /// ignored.
+        /// The save button shows the add text on the Tags, Occupation, Receipt Reject Reason and
+        /// Member Type sections, where it adds an entry, and the save text elsewhere. Values
+        /// assigned to IconText are ignored.
         /// </summary>
         public string IconText
         {
             get
             {
-                return Equals(ActiveTreeViewItem, TagsNavigationItem) || Equals(ActiveTreeViewItem, OccupationNavigationItem) || Equals(ActiveTreeViewItem, MemberTypeNavigationItem)
+                return Equals(ActiveTreeViewItem, TagsNavigationItem) || Equals(ActiveTreeViewItem, OccupationNavigationItem) || Equals(ActiveTreeViewItem, ReceiptRejectReasonNavigationItem) || Equals(ActiveTreeViewItem, MemberTypeNavigationItem)
                     ? PublicBase.ActionButtonTextAddNew : PublicBase.ActionButtonTextSave;
             }
             set
@@ -120,6 +120,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             // On the list sections the button adds an entry: the modals take null as "add".
             if (Equals(ActiveTreeViewItem, TagsNavigationItem)) { _mallSettingsModel.OpenTagModalCommand.Execute(null); return; }
             if (Equals(ActiveTreeViewItem, OccupationNavigationItem)) { _mallSettingsModel.OpenOccupationModalCommand.Execute(null); return; }
+            if (Equals(ActiveTreeViewItem, ReceiptRejectReasonNavigationItem)) { _mallSettingsModel.OpenReceiptRejectReasonModalCommand.Execute(null); return; }
             if (Equals(ActiveTreeViewItem, MemberTypeNavigationItem)) { _mallSettingsModel.OpenMemberTypeModalCommand.Execute(null); return; }
             Save(() =>
             {
