@@ -37,14 +37,14 @@ namespace Apollo.Observables {
                 // Equals Skip; a result of 0 on page 1 is raised to 1 by the NumberOfLeft setter.
                 NumberOfLeft = Take * CurrentPage - Take;
                 Next.Execute(x);
-            }, obj => obj.CurrentPage * countOfPerPage < TotalCount);
+            }, obj => obj != null && obj.CurrentPage * countOfPerPage < TotalCount);
 
             PreviousEx = new RelayCommand<IPagedCollection>(x => {
                 CurrentPage = x.CurrentPage - 1;
                 Skip = (CurrentPage - 1) * Take;
                 NumberOfLeft = Take * CurrentPage - Take;
                 Previous.Execute(x);
-            }, obj => obj.CurrentPage > 1);
+            }, obj => obj != null && obj.CurrentPage > 1);
         }
         /// <summary>
         /// Wraps an already-fetched page; totalCount is the count across all pages, used to enable
