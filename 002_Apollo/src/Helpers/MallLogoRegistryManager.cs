@@ -1,5 +1,3 @@
-using Microsoft.Win32;
-
 namespace Apollo.Helpers
 {
     /// <summary>
@@ -8,17 +6,10 @@ namespace Apollo.Helpers
     /// </summary>
     public static class MallLogoRegistryManager
     {
-        private const string SubKey = @"Software\QUANODOR.Apollo";
-        private const string ValueName = "MallLogo";
-
         /// <summary>
         /// Null when no logo has been stored.
         /// </summary>
-        public static byte[] GetRegistryBytes()
-        {
-            using var key = Registry.CurrentUser.OpenSubKey(SubKey);
-            return key?.GetValue(ValueName) as byte[];
-        }
+        public static byte[] GetRegistryBytes() => RegistryHelper.MallLogo;
 
         /// <summary>
         /// Downloads the visual and stores its bytes. A mall without a logo, or a logo that could
@@ -27,9 +18,7 @@ namespace Apollo.Helpers
         public static async void SetRegistryBytes(int? visualId)
         {
             var bytes = visualId.HasValue ? (await ApolloServiceProxy.Content.GetBytes(visualId.Value)).Result : null;
-            using var key = Registry.CurrentUser.CreateSubKey(SubKey);
-            if (bytes == null) key.DeleteValue(ValueName, false);
-            else key.SetValue(ValueName, bytes, RegistryValueKind.Binary);
+            RegistryHelper.MallLogo = bytes;
         }
     }
 }

@@ -38,6 +38,23 @@ namespace Apollo.Helpers
         }
 
         /// <summary>
+        /// The current mall's logo as raw image bytes; null when none is stored.
+        /// </summary>
+        public static byte[] MallLogo
+        {
+            get => ReadRaw(ProgramKey, nameof(MallLogo)) as byte[];
+            set => WriteValue(ProgramKey, nameof(MallLogo), value);
+        }
+
+        /// <summary>
+        /// The card layout values of the card printer's sub key; the defaults apply until Login
+        /// saves them.
+        /// </summary>
+        public static string CardPrinterTopMargin => ReadValue(ProgramKey + @"\DefaultCardPrinter", "TopMargin") ?? "165";
+        public static string CardPrinterLeftMargin => ReadValue(ProgramKey + @"\DefaultCardPrinter", "LeftMargin") ?? "40";
+        public static string CardPrinterFontSize => ReadValue(ProgramKey + @"\DefaultCardPrinter", "FontSize") ?? "18";
+
+        /// <summary>
         /// The system proxy as set in Windows' Internet settings, usually "host:port".
         /// </summary>
         public static string WindowsProxy
@@ -52,16 +69,19 @@ namespace Apollo.Helpers
         /// <summary>
         /// Null when the key or the value is missing.
         /// </summary>
-        public static string ReadValue(string subKey, string name)
+        public static string ReadValue(string subKey, string name) => ReadRaw(subKey, name)?.ToString();
+
+        private static object ReadRaw(string subKey, string name)
         {
             using var key = Registry.CurrentUser.OpenSubKey(@"Software\" + subKey);
-            return key?.GetValue(name)?.ToString();
+            return key?.GetValue(name);
         }
 
         /// <summary>
         /// Creates the key when missing; a null value deletes the value, so it reads back as null.
+        /// A byte array is stored as binary.
         /// </summary>
-        public static void WriteValue(string subKey, string name, string value)
+        public static void WriteValue(string subKey, string name, object value)
         {
             using var key = Registry.CurrentUser.CreateSubKey(@"Software\" + subKey);
             if (value == null) key.DeleteValue(name, false);

@@ -14,11 +14,9 @@ namespace Apollo.PrintLayouts
         {
             InitializeComponent();
             DataContext = card;
-            // The 165, 40 and 18 defaults are those Login saves when no value is given.
-            const string cardPrinterKey = @"QUANODOR.Apollo\DefaultCardPrinter";
-            CardPanel.Margin = new Thickness(double.Parse(RegistryHelper.ReadValue(cardPrinterKey, "LeftMargin") ?? "40"),
-                double.Parse(RegistryHelper.ReadValue(cardPrinterKey, "TopMargin") ?? "165"), 0, 0);
-            FontSize = double.Parse(RegistryHelper.ReadValue(cardPrinterKey, "FontSize") ?? "18");
+            CardPanel.Margin = new Thickness(double.Parse(RegistryHelper.CardPrinterLeftMargin),
+                double.Parse(RegistryHelper.CardPrinterTopMargin), 0, 0);
+            FontSize = double.Parse(RegistryHelper.CardPrinterFontSize);
         }
     }
 

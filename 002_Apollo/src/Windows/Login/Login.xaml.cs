@@ -415,7 +415,7 @@ namespace Apollo.Windows.Login
                 // string if none is installed.
                 RegistryHelper.DefaultCouponPrinter = LoginModel.SettingsModel.DefaultCouponPrinter.Name ?? LoginModel.SettingsModel.Printers.FirstOrDefault() ?? string.Empty;
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "Name", LoginModel.SettingsModel.DefaultCardPrinter.Name ?? LoginModel.SettingsModel.Printers.FirstOrDefault() ?? string.Empty);
-                // The 165, 40 and 18 defaults must stay the same as those in SetCardPrinterTab and CardLayout.
+                // The 165, 40 and 18 defaults must stay the same as those in RegistryHelper.
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "TopMargin", LoginModel.SettingsModel.DefaultCardPrinter.TopMargin ?? "165");
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "LeftMargin", LoginModel.SettingsModel.DefaultCardPrinter.LeftMargin ?? "40");
                 RegistryHelper.WriteValue(@"QUANODOR.Apollo\DefaultCardPrinter", "FontSize", LoginModel.SettingsModel.DefaultCardPrinter.FontSize ?? "18");
@@ -447,9 +447,9 @@ namespace Apollo.Windows.Login
         {
             LoginModel.SettingsModel.DefaultCardPrinter.Name = RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "Name");
             // Card layout defaults apply when no value has been stored yet.
-            LoginModel.SettingsModel.DefaultCardPrinter.TopMargin = RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "TopMargin") ?? "165";
-            LoginModel.SettingsModel.DefaultCardPrinter.LeftMargin = RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "LeftMargin") ?? "40";
-            LoginModel.SettingsModel.DefaultCardPrinter.FontSize = RegistryHelper.ReadValue(@"QUANODOR.Apollo\DefaultCardPrinter", "FontSize") ?? "18";
+            LoginModel.SettingsModel.DefaultCardPrinter.TopMargin = RegistryHelper.CardPrinterTopMargin;
+            LoginModel.SettingsModel.DefaultCardPrinter.LeftMargin = RegistryHelper.CardPrinterLeftMargin;
+            LoginModel.SettingsModel.DefaultCardPrinter.FontSize = RegistryHelper.CardPrinterFontSize;
         }
 
         private void SetProxyTab()
