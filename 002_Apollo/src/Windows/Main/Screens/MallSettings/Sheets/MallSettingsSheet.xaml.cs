@@ -56,13 +56,23 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
         {
             get
             {
-                return Equals(ActiveTreeViewItem, TagsNavigationItem) || Equals(ActiveTreeViewItem, OccupationNavigationItem) || Equals(ActiveTreeViewItem, ReceiptRejectReasonNavigationItem) || Equals(ActiveTreeViewItem, MemberTypeNavigationItem)
-                    ? PublicBase.ActionButtonTextAddNew : PublicBase.ActionButtonTextSave;
+                return ActiveSectionAddCommand != null ? PublicBase.ActionButtonTextAddNew : PublicBase.ActionButtonTextSave;
             }
             set
             {
             }
         }
+
+        /// <summary>
+        /// The command that opens the add modal of the active list section, or null on any other
+        /// section.
+        /// </summary>
+        private ICommand ActiveSectionAddCommand =>
+            Equals(ActiveTreeViewItem, TagsNavigationItem) ? _mallSettingsModel.OpenTagModalCommand
+            : Equals(ActiveTreeViewItem, OccupationNavigationItem) ? _mallSettingsModel.OpenOccupationModalCommand
+            : Equals(ActiveTreeViewItem, ReceiptRejectReasonNavigationItem) ? _mallSettingsModel.OpenReceiptRejectReasonModalCommand
+            : Equals(ActiveTreeViewItem, MemberTypeNavigationItem) ? _mallSettingsModel.OpenMemberTypeModalCommand
+            : null;
 
         public bool CheckIsChangeData(TreeViewItem treeViewItem)
         {
@@ -118,10 +128,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
         public void OnSaveClick()
         {
             // On the list sections the button adds an entry: the modals take null as "add".
-            if (Equals(ActiveTreeViewItem, TagsNavigationItem)) { _mallSettingsModel.OpenTagModalCommand.Execute(null); return; }
-            if (Equals(ActiveTreeViewItem, OccupationNavigationItem)) { _mallSettingsModel.OpenOccupationModalCommand.Execute(null); return; }
-            if (Equals(ActiveTreeViewItem, ReceiptRejectReasonNavigationItem)) { _mallSettingsModel.OpenReceiptRejectReasonModalCommand.Execute(null); return; }
-            if (Equals(ActiveTreeViewItem, MemberTypeNavigationItem)) { _mallSettingsModel.OpenMemberTypeModalCommand.Execute(null); return; }
+            if (ActiveSectionAddCommand is { } add) { add.Execute(null); return; }
             Save(() =>
             {
                 App.GetMainWindow().ShowSaveSuccessAnimation();

@@ -1080,9 +1080,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             }
 
             // Codes can be given only on campaigns that earn by code, or by receipt and code.
-            if (_memberPageModel.SelectedCampaignPoint?.PointGainingKinds != (int) PointGainingKinds.Code &&
-                _memberPageModel.SelectedCampaignPoint?.PointGainingKinds !=
-                (int) (PointGainingKinds.Receipt | PointGainingKinds.Code))
+            if (!_memberPageModel.IsCodeCampaign)
             {
                 return;
             }
