@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using System;
+using System.Buffers.Text;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,9 +29,6 @@ namespace ApolloApi
     public class Upload
     {
         public int Id { get; set; }
-        public string Path { get; set; }
-        public string Name { get; set; }
-        public string FileName { get; set; }
         public string ContentType { get; set; }
         public byte[] Bytes { get; set; }
     }
@@ -42,8 +40,6 @@ namespace ApolloApi
         private readonly Dictionary<string, List<JsonObject>> collections = new Dictionary<string, List<JsonObject>>();
         private readonly Dictionary<string, long> counters = new Dictionary<string, long>();
         private readonly Dictionary<int, Upload> uploads = new Dictionary<int, Upload>();
-
-        public int Port { get; }
 
         /// <summary>
         /// What the proxy's base path should be set to, e.g. http://127.0.0.1:5099/api.
@@ -71,8 +67,7 @@ namespace ApolloApi
             app = builder.Build();
             app.Run(Handle);
             app.StartAsync().GetAwaiter().GetResult();
-            Port = new Uri(app.Urls.First()).Port;
-            BaseUrl = $"http://127.0.0.1:{Port}/api";
+            BaseUrl = $"http://127.0.0.1:{new Uri(app.Urls.First()).Port}/api";
         }
 
         /// <summary>
@@ -163,7 +158,7 @@ namespace ApolloApi
                 Upload upload;
                 lock (gate)
                 {
-                    upload = new Upload { Id = uploads.Count + 1, Path = path, Name = part.Name, FileName = part.FileName, ContentType = part.ContentType, Bytes = stream.ToArray() };
+                    upload = new Upload { Id = uploads.Count + 1, ContentType = part.ContentType, Bytes = stream.ToArray() };
                     uploads[upload.Id] = upload;
                     LastUpload = upload;
                 }
@@ -227,7 +222,7 @@ namespace ApolloApi
                         {
                             foreach (var field in fields)
                             {
-                                string name = target.Select(p => p.Key).FirstOrDefault(k => k.Equals(field.Key, StringComparison.OrdinalIgnoreCase)) ?? field.Key;
+                                string name = FieldName(target, field.Key) ?? field.Key;
                                 target[name] = field.Value?.DeepClone();
                             }
                             answer = target.DeepClone();
@@ -299,26 +294,32 @@ namespace ApolloApi
         private static bool Matches(JsonObject doc, IQueryCollection query) =>
             query.Where(q => q.Key != "id" && !q.Key.StartsWith('$') && !string.IsNullOrEmpty(q.Value)).All(q =>
             {
-                JsonNode value = doc.FirstOrDefault(p => p.Key.Equals(q.Key, StringComparison.OrdinalIgnoreCase)).Value;
-                string text = value == null ? null : value.GetValueKind() == JsonValueKind.String ? value.GetValue<string>() : value.ToJsonString();
+                string text = Text(doc.FirstOrDefault(p => p.Key.Equals(q.Key, StringComparison.OrdinalIgnoreCase)).Value);
                 return text == null || string.Equals(text, q.Value, StringComparison.OrdinalIgnoreCase);
             });
 
         /// <summary>
         /// The id property is "Id" in any casing, else "Key" (the containers are keyed by Guid).
         /// </summary>
-        private static string IdName(JsonObject doc) =>
-            doc.Select(p => p.Key).FirstOrDefault(k => k.Equals("id", StringComparison.OrdinalIgnoreCase))
-            ?? doc.Select(p => p.Key).FirstOrDefault(k => k.Equals("key", StringComparison.OrdinalIgnoreCase));
+        private static string IdName(JsonObject doc) => FieldName(doc, "id") ?? FieldName(doc, "key");
 
         private static string IdOf(JsonObject doc)
         {
             string name = IdName(doc);
-            JsonNode value = name == null ? null : doc[name];
-            if (value == null)
-                return null;
-            return value.GetValueKind() == JsonValueKind.String ? value.GetValue<string>() : value.ToJsonString();
+            return name == null ? null : Text(doc[name]);
         }
+
+        /// <summary>
+        /// The document's own spelling of a field name, matched in any casing; null when missing.
+        /// </summary>
+        private static string FieldName(JsonObject doc, string name) =>
+            doc.Select(p => p.Key).FirstOrDefault(k => k.Equals(name, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>
+        /// A string value as it is, any other value as its JSON text; null for null.
+        /// </summary>
+        private static string Text(JsonNode value) =>
+            value == null ? null : value.GetValueKind() == JsonValueKind.String ? value.GetValue<string>() : value.ToJsonString();
 
         /// <summary>
         /// Fills in a missing, zero, null or empty-Guid id (ints count up per collection; Guid ids
@@ -385,9 +386,7 @@ namespace ApolloApi
                 return null;
             try
             {
-                string payload = parts[1].Replace('-', '+').Replace('_', '/');
-                payload += new string('=', (4 - payload.Length % 4) % 4);
-                return JsonNode.Parse(Convert.FromBase64String(payload)) as JsonObject;
+                return JsonNode.Parse(Base64Url.DecodeFromChars(parts[1])) as JsonObject;
             }
             catch (Exception)
             {
@@ -405,7 +404,7 @@ namespace ApolloApi
             claims["TokenGuid"] = Guid.NewGuid().ToString();
             claims["iat"] = now;
             claims["exp"] = now + 24 * 3600;
-            static string Part(string json) => Convert.ToBase64String(Encoding.UTF8.GetBytes(json)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            static string Part(string json) => Base64Url.EncodeToString(Encoding.UTF8.GetBytes(json));
             return Part("{\"alg\":\"none\",\"typ\":\"JWT\"}") + "." + Part(claims.ToJsonString()) + ".";
         }
     }

@@ -12,7 +12,6 @@ namespace Microsoft.Expression.Interactivity.Layout
 {
     public enum FluidMoveScope
     {
-        Self,
         Children
     }
 
@@ -36,8 +35,6 @@ namespace Microsoft.Expression.Interactivity.Layout
 
         private IEnumerable<UIElement> Targets()
         {
-            if (AppliesTo == FluidMoveScope.Self) return new[] { AssociatedObject };
-
             return Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(AssociatedObject))
                 .Select(i => VisualTreeHelper.GetChild(AssociatedObject, i)).OfType<UIElement>();
         }

@@ -16,21 +16,20 @@ namespace SharpRaven
             Dsn = dsn;
         }
 
-        public string Dsn { get; }
+        private string Dsn { get; }
 
-        public List<Breadcrumb> Trails { get; } = new List<Breadcrumb>();
+        private List<Breadcrumb> Trails { get; } = new List<Breadcrumb>();
 
-        public string Capture(SentryEvent @event)
+        public void Capture(SentryEvent @event)
         {
-            @event.Breadcrumbs = new List<Breadcrumb>(Trails);
             lock (Sent)
                 Sent.Add((Dsn, @event));
-            return @event.EventId;
         }
 
-        public Task<string> CaptureAsync(SentryEvent @event)
+        public Task CaptureAsync(SentryEvent @event)
         {
-            return Task.FromResult(Capture(@event));
+            Capture(@event);
+            return Task.CompletedTask;
         }
 
         public void AddTrail(Breadcrumb breadcrumb)

@@ -13,22 +13,10 @@ namespace SharpRaven.Data
 
         public Exception Exception { get; }
 
-        public string EventId { get; } = Guid.NewGuid().ToString("N");
-
         public IDictionary<string, string> Tags { get; set; } = new Dictionary<string, string>();
-
-        public IList<Breadcrumb> Breadcrumbs { get; set; }
     }
 
     public class Breadcrumb
     {
-        public Breadcrumb(string category)
-        {
-            Category = category;
-        }
-
-        public string Category { get; }
-
-        public string Message { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Extended WPF Toolkit's DateTimePicker and DateTimeFormat, which NuGet does not
 // serve here. Only what 002_Apollo sets: Format (ShortDate or Custom with FormatString),
-// TimePickerVisibility, TimePickerAllowSpin and AutoCloseCalendar, with Value, Minimum, Maximum
-// and the spin settings from UpDownBase. A text box shows the value in the format; the drop-down
+// TimePickerVisibility, TimePickerAllowSpin (only kept, as the spin settings of UpDownBase) and
+// AutoCloseCalendar, with Value, Minimum and Maximum from UpDownBase. A text box shows the value in the format; the drop-down
 // holds a plain WPF Calendar and a time box.
 using System;
 using System.Globalization;
@@ -69,9 +69,6 @@ namespace Xceed.Wpf.Toolkit
             _timeBox.PreviewKeyDown += (s, e) =>
             {
                 if (e.Key == Key.Enter) CommitTime();
-                if (!TimePickerAllowSpin || (e.Key != Key.Up && e.Key != Key.Down)) return;
-                Value = (Value ?? DateTime.Today).AddMinutes(e.Key == Key.Up ? 1 : -1);
-                e.Handled = true;
             };
         }
 
@@ -105,8 +102,7 @@ namespace Xceed.Wpf.Toolkit
             set => _timeBox.Visibility = value;
         }
 
-        /// <summary>Whether the arrow keys in the time box step the value by a minute.</summary>
-        public bool TimePickerAllowSpin { get; set; } = true;
+        public bool TimePickerAllowSpin { get; set; }
 
         private static DateTimeFormatInfo Culture => CultureInfo.CurrentCulture.DateTimeFormat;
 
@@ -138,12 +134,6 @@ namespace Xceed.Wpf.Toolkit
                 : !PatternHasTime ? parsed.Date + current.TimeOfDay
                 : parsed;
             return true;
-        }
-
-        protected override DateTime? Step(int direction)
-        {
-            var current = Value ?? DateTime.Today;
-            return PatternHasTime ? current.AddMinutes(direction) : current.AddDays(direction);
         }
 
         protected override void ShowValue()

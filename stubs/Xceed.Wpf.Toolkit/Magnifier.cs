@@ -1,6 +1,6 @@
 // Stand-in for the Extended WPF Toolkit's Magnifier, FrameType and MagnifierManager, which NuGet
-// does not serve here. Only what 002_Apollo uses: FrameType, Radius (the size of a Circle frame),
-// Target, ZoomFactor (the share of the frame's size that is shown enlarged to fill it, so 0.4 is
+// does not serve here. Only what 002_Apollo uses: FrameType (always Rectangle), Radius (set,
+// but a Rectangle frame takes Width and Height), Target, ZoomFactor (the share of the frame's size that is shown enlarged to fill it, so 0.4 is
 // 2.5 times) and MagnifierManager.SetMagnifier. While the mouse is over the element, the
 // magnifier sits on it in the adorner layer, centred on the mouse, drawing the Target part
 // beneath it through a VisualBrush.
@@ -14,7 +14,6 @@ namespace Xceed.Wpf.Toolkit
 {
     public enum FrameType
     {
-        Circle,
         Rectangle
     }
 
@@ -38,21 +37,14 @@ namespace Xceed.Wpf.Toolkit
             _brush.Viewbox = new Rect(center.X - view.Width / 2, center.Y - view.Height / 2, view.Width, view.Height);
         }
 
-        /// <summary>A Circle is as wide as its diameter; a Rectangle takes Width and Height.</summary>
-        private Size FrameSize => FrameType == FrameType.Circle
-            ? new Size(2 * Radius, 2 * Radius)
-            : new Size(double.IsNaN(Width) ? ActualWidth : Width, double.IsNaN(Height) ? ActualHeight : Height);
+        private Size FrameSize => new Size(double.IsNaN(Width) ? ActualWidth : Width, double.IsNaN(Height) ? ActualHeight : Height);
 
         protected override Size MeasureOverride(Size constraint) => FrameSize;
 
         protected override void OnRender(DrawingContext drawingContext)
         {
             var pen = BorderBrush == null ? null : new Pen(BorderBrush, BorderThickness.Left);
-            var frame = new Rect(RenderSize);
-            if (FrameType == FrameType.Circle)
-                drawingContext.DrawEllipse(_brush, pen, new Point(frame.Width / 2, frame.Height / 2), frame.Width / 2, frame.Height / 2);
-            else
-                drawingContext.DrawRectangle(_brush, pen, frame);
+            drawingContext.DrawRectangle(_brush, pen, new Rect(RenderSize));
         }
     }
 
@@ -65,7 +57,7 @@ namespace Xceed.Wpf.Toolkit
         private static readonly DependencyProperty AdornerProperty =
             DependencyProperty.RegisterAttached("Adorner", typeof(MagnifierAdorner), typeof(MagnifierManager));
 
-        /// <summary>Shows the magnifier over the element while the mouse is on it; null removes it.</summary>
+        /// <summary>Shows the magnifier over the element while the mouse is on it.</summary>
         public static void SetMagnifier(UIElement element, Magnifier value) => element.SetValue(MagnifierProperty, value);
 
         private static void OnMagnifierChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -77,12 +69,6 @@ namespace Xceed.Wpf.Toolkit
                 element.MouseEnter += OnMouse;
                 element.MouseMove += OnMouse;
                 element.MouseLeave += OnMouse;
-            }
-            else if (e.NewValue == null)
-            {
-                element.MouseEnter -= OnMouse;
-                element.MouseMove -= OnMouse;
-                element.MouseLeave -= OnMouse;
             }
         }
 

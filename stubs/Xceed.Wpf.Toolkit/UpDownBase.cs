@@ -1,12 +1,12 @@
 // Stand-in for the Extended WPF Toolkit's UpDownBase<T> (Xceed.Wpf.Toolkit.Primitives), which
 // NuGet does not serve here. Only what 002_Apollo uses through DateTimePicker: Value (and
 // ValueProperty, which callers bind), Minimum, Maximum, AllowSpin, ShowButtonSpinner and
-// TextAlignment. Built from a plain TextBox and two RepeatButtons; a subclass says how a value
-// is written, read back and stepped.
+// TextAlignment. Every picker the program makes turns spinning off, so AllowSpin and
+// ShowButtonSpinner are only kept. Built from a plain TextBox; a subclass says how a value is
+// written and read back.
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 namespace Xceed.Wpf.Toolkit.Primitives
@@ -19,7 +19,6 @@ namespace Xceed.Wpf.Toolkit.Primitives
                     (d, e) => ((UpDownBase<T>)d).ShowValue(),
                     (d, v) => ((UpDownBase<T>)d).Clamp((T)v)));
 
-        private readonly StackPanel _spinner;
         private T _minimum;
         private T _maximum;
 
@@ -27,29 +26,13 @@ namespace Xceed.Wpf.Toolkit.Primitives
         {
             IsTabStop = false;
 
-            var up = new RepeatButton { Content = "▴", Focusable = false, Padding = new Thickness(3, 0, 3, 0) };
-            var down = new RepeatButton { Content = "▾", Focusable = false, Padding = new Thickness(3, 0, 3, 0) };
-            up.Click += (s, e) => Spin(1);
-            down.Click += (s, e) => Spin(-1);
-            _spinner = new StackPanel { Children = { up, down } };
-            DockPanel.SetDock(_spinner, Dock.Right);
-
             TextBox.PreviewKeyDown += (s, e) =>
             {
                 if (e.Key == Key.Enter) CommitText();
-                if (!AllowSpin || (e.Key != Key.Up && e.Key != Key.Down)) return;
-                Spin(e.Key == Key.Up ? 1 : -1);
-                e.Handled = true;
-            };
-            TextBox.MouseWheel += (s, e) =>
-            {
-                if (!AllowSpin || !TextBox.IsKeyboardFocusWithin) return;
-                Spin(e.Delta > 0 ? 1 : -1);
-                e.Handled = true;
             };
             TextBox.LostKeyboardFocus += (s, e) => CommitText();
 
-            Root = new DockPanel { Children = { _spinner, TextBox } };
+            Root = new DockPanel { Children = { TextBox } };
             Content = Root;
         }
 
@@ -85,14 +68,9 @@ namespace Xceed.Wpf.Toolkit.Primitives
             }
         }
 
-        /// <summary>Whether the arrow keys, the mouse wheel and the spinner buttons step the value.</summary>
-        public bool AllowSpin { get; set; } = true;
+        public bool AllowSpin { get; set; }
 
-        public bool ShowButtonSpinner
-        {
-            get => _spinner.Visibility == Visibility.Visible;
-            set => _spinner.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
-        }
+        public bool ShowButtonSpinner { get; set; }
 
         public TextAlignment TextAlignment
         {
@@ -104,9 +82,6 @@ namespace Xceed.Wpf.Toolkit.Primitives
 
         /// <summary>False when the text is not a value; the shown text then goes back to Value.</summary>
         protected abstract bool TryParseText(string text, out T value);
-
-        /// <summary>The value one step up (+1) or down (-1) from Value.</summary>
-        protected abstract T Step(int direction);
 
         protected virtual void ShowValue() => TextBox.Text = FormatValue(Value);
 
@@ -120,13 +95,6 @@ namespace Xceed.Wpf.Toolkit.Primitives
         {
             if (TryParseText(TextBox.Text, out var value)) Value = value;
             ShowValue();
-        }
-
-        private void Spin(int direction)
-        {
-            if (!AllowSpin) return;
-            CommitText();
-            Value = Step(direction);
         }
 
         private T Clamp(T value)

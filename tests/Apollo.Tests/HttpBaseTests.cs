@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Text;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -158,10 +159,9 @@ namespace Apollo.Tests
         private static string WithExpiry(string jwt, TimeSpan left)
         {
             string[] parts = jwt.Split('.');
-            string payload = parts[1].Replace('-', '+').Replace('_', '/');
-            var claims = JsonNode.Parse(Convert.FromBase64String(payload + new string('=', (4 - payload.Length % 4) % 4)));
+            var claims = JsonNode.Parse(Base64Url.DecodeFromChars(parts[1]));
             claims["exp"] = DateTimeOffset.UtcNow.Add(left).ToUnixTimeSeconds();
-            parts[1] = Convert.ToBase64String(Encoding.UTF8.GetBytes(claims.ToJsonString())).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            parts[1] = Base64Url.EncodeToString(Encoding.UTF8.GetBytes(claims.ToJsonString()));
             return string.Join(".", parts);
         }
     }
