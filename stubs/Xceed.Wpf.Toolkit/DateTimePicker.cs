@@ -57,7 +57,7 @@ namespace Xceed.Wpf.Toolkit
             };
             _popup.Closed += (s, e) => open.IsHitTestVisible = true;
             Root.Children.Insert(0, open);
-            Root.Children.Add(_popup);
+            Root.Children.Insert(0, _popup);
 
             _calendar.SelectedDatesChanged += (s, e) =>
             {
