@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -88,7 +89,14 @@ namespace Apollo.Behaviours
             {
                 if (Keyboard.IsKeyDown(Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt))
                 {
-                    Clipboard.SetText(((TextBlock) textBlock).Text);
+                    try
+                    {
+                        Clipboard.SetText(((TextBlock) textBlock).Text);
+                    }
+                    catch (ExternalException)
+                    {
+                        return;
+                    }
                     await ShowTipAsync();
                 }
             }
