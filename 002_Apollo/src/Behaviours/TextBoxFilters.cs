@@ -40,7 +40,7 @@ namespace Apollo.Behaviours
             {
                 // Removes earlier handlers before adding them again, so a repeated set does not
                 // double the filtering. Removing a handler that was never added is harmless.
-                tb.TextChanged -= OnTextChanged;
+                tb.PreviewTextInput -= OnTextInput;
                 tb.TextChanged -= OnTextChanged;
                 DataObject.RemovePastingHandler(tb, TextBoxPasting);
             }
@@ -49,8 +49,13 @@ namespace Apollo.Behaviours
                 // ignored
             }
 
-            // The PreviewTextInput handler is never removed first, so it builds up, though running
-            // it twice gives the same result.
+            // A value of "false" in any case leaves the handlers removed, turning the filter off.
+            var value = args.NewValue as string;
+            if (value == null || string.Equals(value, "false", StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+
             tb.PreviewTextInput += OnTextInput;
             tb.TextChanged += OnTextChanged;
             DataObject.AddPastingHandler(tb, TextBoxPasting);
