@@ -81,11 +81,10 @@ namespace Apollo.Helpers
                                                         negativeAction: x => { },
                                                         positiveAction: async x =>
                                                         {
-                                                            // A reprint always goes through as a normal print,
-                                                            // because isRevoke is not passed and so defaults to
-                                                            // false.
+                                                            // A reprint repeats the same kind of print, because
+                                                            // isRevoke is passed on.
                                                             await CouponPrint(coupon, member, selectedCampaignPoint,
-                                                                              campaign);
+                                                                              campaign, isRevoke);
                                                         });
                 }
                 finally
@@ -164,7 +163,7 @@ namespace Apollo.Helpers
                               Number = serialNumber,
                               FooterImageURI = couponData.FooterImageURI,
                               CouponVisualId = couponData.CouponVisualId,
-                              ShowPointDetailsWhenPrinting = campaignPoint.ShowPointDetailsWhenPrinting,
+                              ShowPointDetailsWhenPrinting = campaignPoint?.ShowPointDetailsWhenPrinting ?? false,
                               PreviousPoint = couponData.RemainingPoints + couponData.Points,
                               UsedPoint = couponData.Points,
                               RemainingPoint = couponData.RemainingPoints,
