@@ -47,7 +47,9 @@ namespace Apollo.Helpers
                     materialBox.SetBinding(MaterialBox.SelectedValueProperty,
                                            new Binding(customModelContentItem.PropertyName)
                                            {
-                                               Mode = BindingMode.TwoWay,
+                                               Mode = customModelContentItem.Type == CustomModelContentItemType.Label
+                                                          ? BindingMode.OneWay
+                                                          : BindingMode.TwoWay,
                                                UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged
                                            });
                 }
@@ -68,7 +70,7 @@ namespace Apollo.Helpers
                             label.SetBinding(Label.ContentProperty,
                                              new Binding(customModelContentItem.PropertyName)
                                              {
-                                                 Mode                = BindingMode.TwoWay,
+                                                 Mode                = BindingMode.OneWay,
                                                  UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged
                                              });
                         }
