@@ -222,9 +222,9 @@ namespace Apollo.Helpers
                             // shown again if the request fails.
                             p.Visibility = Visibility.Collapsed;
                             var toast = ToastNotifyManager.ShowToastInformationNotify(LocalizationService.Globalization.Translate("ProcessingInProgress"), null);
-                            // default(T) is null for reference types, so the fallback to the type
-                            // name is used as the path in that case.
-                            ApiResult<List<T>> resp = await HttpBase.Post<List<T>>(default(T)?.BulkInsertPath() ?? typeof(T).Name, Items, false);
+                            // The first item supplies the path; the type name is used when it
+                            // gives none.
+                            ApiResult<List<T>> resp = await HttpBase.Post<List<T>>(Items[0]?.BulkInsertPath() ?? typeof(T).Name, Items, false);
                             toast.Close(true);
                             if (resp.IsSuccessStatusCode)
                             {
@@ -319,19 +319,19 @@ namespace Apollo.Helpers
                 }
                 else if (propertyInfo.PropertyType == typeof(int) || propertyInfo.PropertyType == typeof(int?))
                 {
-                    var allNumeric = rowList.All(row => int.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
+                    var allNumeric = rowList.All(row => (propertyInfo.PropertyType == typeof(int?) && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || int.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
                     errorLists.Add(field, allNumeric);
                 }
                 else if (propertyInfo.PropertyType == typeof(DateTime) || propertyInfo.PropertyType == typeof(DateTime?))
                 {
                     // TryParse here uses the current culture, not the Turkish culture used for
                     // lower-casing.
-                    var allDateTime = rowList.All(row => DateTime.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
+                    var allDateTime = rowList.All(row => (propertyInfo.PropertyType == typeof(DateTime?) && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || DateTime.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
                     errorLists.Add(field, allDateTime);
                 }
                 else if (propertyInfo.PropertyType == typeof(decimal) || propertyInfo.PropertyType == (typeof(decimal?)))
                 {
-                    var allDecimal = rowList.All(row => decimal.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
+                    var allDecimal = rowList.All(row => (propertyInfo.PropertyType == typeof(decimal?) && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || decimal.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
                     errorLists.Add(field, allDecimal);
                 }
                 else
@@ -375,6 +375,7 @@ namespace Apollo.Helpers
         private static void PropertiesInitialize(Panel propertiesContainer)
         {
             propertiesContainer.Children.Clear();
+            FixedValues.Clear();
 
             foreach (var propertyInfo in GetFieldListForTarget())
             {
