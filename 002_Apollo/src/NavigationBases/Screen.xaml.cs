@@ -177,8 +177,10 @@ namespace Apollo.NavigationBases
             _sheets.Remove(sheet);
             SheetPresenterGrid.Children.Remove(sheet);
             // Removing before activating means the first remaining sheet becomes active; if none
-            // remain, First throws.
-            SetActiveSheet(_sheets.First());
+            // remain, no sheet is activated.
+            var nextSheet = _sheets.FirstOrDefault();
+            if (nextSheet != null)
+                SetActiveSheet(nextSheet);
             GC.Collect();
             GC.WaitForPendingFinalizers();
             GC.Collect();
