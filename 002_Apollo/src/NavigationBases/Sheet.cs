@@ -209,6 +209,23 @@ namespace Apollo.NavigationBases
                 _warningMessages.Add(new Tuple<int, Border>(id, warningMessageBorder));
                 dataObject.PropertyChanged += OnPropertyChanged;
                 NavigationManager.ActiveSheetChanged += OnActiveSheetChanged;
+                var detached = false;
+                Unloaded += (s, e) =>
+                {
+                    if (detached) return;
+                    detached = true;
+                    dataObject.PropertyChanged -= OnPropertyChanged;
+                    NavigationManager.ActiveSheetChanged -= OnActiveSheetChanged;
+                    warningMessageBorder.Visibility = Visibility.Collapsed;
+                };
+                Loaded += (s, e) =>
+                {
+                    if (!detached) return;
+                    detached = false;
+                    dataObject.PropertyChanged += OnPropertyChanged;
+                    NavigationManager.ActiveSheetChanged += OnActiveSheetChanged;
+                    OnPropertyChanged(dataObject, new PropertyChangedEventArgs(null));
+                };
             }
         }
 
