@@ -667,8 +667,13 @@ namespace Apollo.Observables
                     var value = typeof(ObservableMember).GetProperty(fieldName)?.GetValue(this);
                     try
                     {
-                        // If list is not empty, no need to check for anything else
-                        if (value is string == false && value is System.Collections.IEnumerable && ((System.Collections.IList)value).Count > 0) continue;
+                        // Lists are checked by count only: an empty list is missing, a non-empty one needs no other check
+                        if (value is string == false && value is System.Collections.IEnumerable)
+                        {
+                            if (((System.Collections.IList)value).Count == 0)
+                                AddToErrors(fieldName, new List<string> { "RequiredField" });
+                            continue;
+                        }
                         // If field is form number, we don't need to check for empty string and set form number check box to true when changed.
                         if (fieldName.Equals("FormNumber"))
                         {
