@@ -12,22 +12,24 @@ namespace Apollo.Observables
     public class ObservableReportTop : Observable<ReportTop>
     {
         /// <summary>
-        /// Static, so every instance shares it; the last instance built with a grouping decides how
-        /// all rows translate their group names.
+        /// Static, so every instance shares it; the last instance built with a grouping decides the
+        /// grouping taken by rows built later without one.
         /// </summary>
         private static BestOfGroup ReportGroup { get; set; }
+        private BestOfGroup _reportGroup;
         /// <summary>
         /// This constructor leaves ReportGroup as whatever was last set, so GroupName follows the
         /// previous grouping.
         /// </summary>
         public ObservableReportTop(ReportTop entity) : base(entity)
         {
-
+            _reportGroup = ReportGroup;
         }
 
         public ObservableReportTop(ReportTop entity, BestOfGroup bestOfGroup) : base(entity)
         {
             ReportGroup = bestOfGroup;
+            _reportGroup = bestOfGroup;
         }
         public decimal AverageReceiptSpending
         {
@@ -56,7 +58,7 @@ namespace Apollo.Observables
                 var cultureInfo = Thread.CurrentThread.CurrentCulture;
                 // A null name becomes the translated "Undefined" before the grouping switch runs.
                 string localizedString = Entity.GroupName ?? Globalization.Translate("Undefined");
-                switch (ReportGroup)
+                switch (_reportGroup)
                 {
                     case BestOfGroup.BySpendingRange:
                     case BestOfGroup.TopCities:
@@ -67,8 +69,9 @@ namespace Apollo.Observables
                     case BestOfGroup.TopWeekDays:
                         {
                             // Expects an English day name such as "Monday". A null name has
-                            // already become the translated "Undefined" by this point, which would
-                            // make Enum.Parse throw here.
+                            // already become the translated "Undefined" by this point and is kept
+                            // as it is.
+                            if (Entity.GroupName == null) break;
                             DayOfWeek day = (DayOfWeek)Enum.Parse(typeof(DayOfWeek), localizedString);
                             // Uses the current thread culture, so the day name follows the user's
                             // locale.
