@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.Globalization;
 using System.Threading;
 
 namespace Apollo.Observables
@@ -262,8 +263,9 @@ namespace Apollo.Observables
                 // text the getter would produce counts as unchanged.
                 if (Equals((Entity.AnswersOfPercent / 100).ToString("P", Thread.CurrentThread.CurrentCulture), value)) return;
                 // decimal.Parse uses the current culture and throws on null or on text it cannot
-                // read, such as a trailing percent sign.
-                Entity.AnswersOfPercent = decimal.Parse(value);
+                // read; the culture's percent symbol is removed first so the getter's text parses.
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Entity.AnswersOfPercent = decimal.Parse(value?.Replace(culture.NumberFormat.PercentSymbol, string.Empty).Trim(), NumberStyles.Number, culture);
                 OnPropertyChanged();
             }
         }
