@@ -152,8 +152,8 @@ namespace Apollo.Observables
         /// </summary>
         public Color? ChoiceColor
         {
-            // An empty or null stored colour makes ColorConverter throw, not return null.
-            get => (Color?)(ColorConverter.ConvertFromString(Entity.ChoiceColor));
+            // An empty or null stored colour reads back as null.
+            get => string.IsNullOrEmpty(Entity.ChoiceColor) ? null : (Color?)(ColorConverter.ConvertFromString(Entity.ChoiceColor));
             set
             {
                 var convertToString = "";
