@@ -53,9 +53,9 @@ namespace Apollo.PrintLayouts
                 return;
             }
 
-            // A non-empty address takes priority and replaces any bytes passed to the constructor.
+            // A non-blank address takes priority and replaces any bytes passed to the constructor.
             // The download blocks until it finishes, and a failed download throws here.
-            if (!String.IsNullOrEmpty(this._couponPrintObject.FooterImageURI))
+            if (!String.IsNullOrWhiteSpace(this._couponPrintObject.FooterImageURI))
             {
                 using (HttpClient client = new HttpClient())
                 {
