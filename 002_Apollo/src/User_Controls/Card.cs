@@ -117,13 +117,14 @@ namespace Apollo.User_Controls
         }
 
         /// <summary>
-        /// Typed as string while the property is registered as Brush; the title block binds to the
-        /// dependency property, not this wrapper.
+        /// Typed as string while the property is registered as Brush, so the wrapper converts to
+        /// and from a brush; the title block binds to the dependency property, not this wrapper.
         /// </summary>
         public string TitleBackground
         {
-            get => (string) GetValue(TitleBackgroundProperty);
-            set => SetValue(TitleBackgroundProperty, value);
+            get => GetValue(TitleBackgroundProperty)?.ToString();
+            set => SetValue(TitleBackgroundProperty,
+                value == null ? null : new BrushConverter().ConvertFromString(value));
         }
 
         public static readonly DependencyProperty HeaderForegroundProperty = DependencyProperty.Register("HeaderForeground",
