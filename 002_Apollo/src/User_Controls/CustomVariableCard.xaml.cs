@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace Apollo.User_Controls
 {
@@ -131,12 +132,12 @@ namespace Apollo.User_Controls
         }
 
         /// <summary>
-        /// This runs before the edited cell is committed to the item, so the JSON written here can
-        /// still hold the old cell value.
+        /// This runs before the edited cell is committed to the item, so the JSON is written once
+        /// the dispatcher has let the commit finish.
         /// </summary>
         private void OnCellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            KeyValueJson = JsonConvert.SerializeObject(Items);
+            Dispatcher.InvokeAsync(() => KeyValueJson = JsonConvert.SerializeObject(Items), DispatcherPriority.Background);
         }
     }
 }
