@@ -41,7 +41,16 @@ namespace Apollo.User_Controls
         private static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             var view = (DecimalBox)dependencyObject;
-            if (view.Value is null) return;
+            if (view.Value is null)
+            {
+                view._leftDigit.TextChanged -= view._textBoxes_TextChanged;
+                view._rightDigit.TextChanged -= view._textBoxes_TextChanged;
+                view._leftDigit.Text = string.Empty;
+                view._rightDigit.Text = string.Empty;
+                view._leftDigit.TextChanged += view._textBoxes_TextChanged;
+                view._rightDigit.TextChanged += view._textBoxes_TextChanged;
+                return;
+            }
             // Two fraction digits are used when RightDigits is unset, and the fraction box length
             // is capped to match.
             var digit = view.RightDigits ?? 2;
@@ -50,11 +59,9 @@ namespace Apollo.User_Controls
 
             var value = view.Value.Value;
             var trunc = decimal.Truncate(value);
-            // The fraction is read from the raw decimal bits: the low 32-bit word of the mantissa
-            // scaled by 10^(digit - scale) and padded to digit places. For 3.5 with digit 2:
-            // fraction 0.5 has mantissa 5, scale 1, so 5 * 10^1 = 50, giving "50". Mantissas above
-            // 32 bits are not covered by the low word.
-            var fractionalPart = decimal.Truncate((decimal.GetBits(value - trunc)[0]) * (decimal)Math.Pow(10, digit - BitConverter.GetBytes(decimal.GetBits(value - trunc)[3])[2])).ToString(String.Join("", Enumerable.Repeat("0", digit)));
+            // The fraction magnitude is scaled by 10^digit, truncated and padded to digit places.
+            // For 3.5 with digit 2: fraction 0.5 * 10^2 = 50, giving "50".
+            var fractionalPart = decimal.Truncate(Math.Abs(value - trunc) * (decimal)Math.Pow(10, digit)).ToString(String.Join("", Enumerable.Repeat("0", digit)));
 
             view._leftDigit.Text = trunc.ToString(CultureInfo.InvariantCulture);
             // Trailing zeros are trimmed so "50" shows as "5", and an all-zero fraction shows as a
