@@ -77,8 +77,9 @@ namespace Apollo.User_Controls
                 // The scale is set before SetValue because the change callback resets it anyway; a
                 // non-null id collapses the browse button horizontally.
                 BrowseTranslate.ScaleX = value.HasValue ? 0 : 1;
+                var oldId = VisualId;
                 SetValue(VisualIdProperty, value);
-                OnVisualIdChanged(new VisualIdChangedArgs(VisualId, value, DataContext));
+                OnVisualIdChanged(new VisualIdChangedArgs(oldId, value, DataContext));
             }
 
         }
