@@ -247,7 +247,7 @@ namespace Apollo.User_Controls
                 _maximumPropertyLength = maxLengthAttribute.Length;
             }
 
-            OnSelectedValueTextLengthChanged(SelectedValue);
+            OnSelectedValueTextLengthChanged(GetValue(SelectedValueProperty));
         }
 
         private void MaterialBox_LostFocus(object sender, RoutedEventArgs e)
