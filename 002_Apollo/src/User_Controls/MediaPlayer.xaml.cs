@@ -15,12 +15,12 @@ namespace Apollo.User_Controls
         /// <summary>
         ///     The is playing
         /// </summary>
-        private static bool _isPlaying;
+        private bool _isPlaying;
         /// <summary>
-        /// These fields are static, so the play state and title are shared by every open player
-        /// window.
+        /// These fields are per instance, so each open player window keeps its own play state and
+        /// title.
         /// </summary>
-        private static string _title;
+        private string _title;
 
         /// <summary>
         ///     Initializes a new instance of the <see cref="MediaPlayer" /> class.
@@ -131,9 +131,11 @@ namespace Apollo.User_Controls
 
         public VimeoUriCreator(string url)
         {
-            // The video id is taken as the last path segment; a trailing slash or query string in
-            // the URL ends up in the id.
+            // The video id is taken as the last path segment, after removing any query string,
+            // fragment and trailing slash.
             var videoId = url
+                          .Split(new[] { '?', '#' })[0]
+                          .TrimEnd('/')
                           .Split(new[] { '/' })
                           .Last();
             _configUrl = "https://player.vimeo.com/video/" + videoId + "/config";
