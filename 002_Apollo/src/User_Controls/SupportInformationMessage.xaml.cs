@@ -111,6 +111,7 @@ namespace Apollo.User_Controls
 
             uc.MessageTextBlock.Text = translate;
             uc.IconTextBlock.Text = uc.IconText;
+            uc.Visibility = Visibility.Visible;
         }
 
         /// <summary>
