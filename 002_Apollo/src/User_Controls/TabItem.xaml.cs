@@ -146,11 +146,11 @@ namespace Apollo.User_Controls
         }
 
         /// <summary>
-        /// Closes directly, without the unsaved-changes prompt that OnCloseTab shows.
+        /// Closes through OnCloseTab, with its unsaved-changes prompt.
         /// </summary>
         private void CloseThisTab(object sender, RoutedEventArgs e)
         {
-            NavigationManager.GetActiveScreen()?.CloseSheet(UniqueValue);
+            OnCloseTab();
         }
 
         private void CloseOtherTabs(object sender, RoutedEventArgs e)
