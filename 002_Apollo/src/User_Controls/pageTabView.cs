@@ -26,6 +26,7 @@ namespace Apollo.User_Controls
 
         private readonly Grid _activeTabContainer;
         private readonly StackPanel _tabsContainerPanel;
+        private ObservableCollection<PageTabViewItem> _subscribedTabs;
 
         private static SolidColorBrush _transparentBrush;
 
@@ -81,7 +82,12 @@ namespace Apollo.User_Controls
             // before the assignment below. Otherwise the initial collection would never report its
             // changes to UpdateView.
             System.ComponentModel.DependencyPropertyDescriptor.FromProperty(TabsProperty, typeof(PageTabView))
-                ?.AddValueChanged(this, (a, b) => Tabs.CollectionChanged += (sender, args) => UpdateView());
+                ?.AddValueChanged(this, (a, b) =>
+                {
+                    if (_subscribedTabs != null) _subscribedTabs.CollectionChanged -= OnTabsCollectionChanged;
+                    _subscribedTabs = Tabs;
+                    if (_subscribedTabs != null) _subscribedTabs.CollectionChanged += OnTabsCollectionChanged;
+                });
 
             // SetValue is used instead of the setter, so UpdateView does not run for the empty
             // initial collection.
@@ -117,6 +123,9 @@ namespace Apollo.User_Controls
         #endregion
 
         #region private Methods and Variables
+
+        private void OnTabsCollectionChanged(object sender,
+            System.Collections.Specialized.NotifyCollectionChangedEventArgs args) => UpdateView();
 
         private void UpdateView()
         {
