@@ -199,7 +199,7 @@ namespace Apollo.Windows.Main
                     .Replace("https:", "wss:")
                     .Replace("/api", "");
                 _pendingReceiptListener = new WebSocketListener(wsBasePath + "/PendingReceiptInvokeHub?access_token=" + State.CurrentMallInfo.Code);
-                _pendingReceiptListener.MessageReceived += (s, e) =>
+                _pendingReceiptListener.MessageReceived += (s, e) => Application.Current.Dispatcher.Invoke(() =>
                 {
                     if (NavigationManager.GetActiveSheet().SheetId.Equals(Constants.PendingReceiptListTabIdentifier))
                     {
@@ -219,7 +219,7 @@ namespace Apollo.Windows.Main
                                 }), null);
                         });
                     }
-                };
+                });
                 // When the socket gives up, the last id is seeded only if none has been seen yet,
                 // then the one-minute polling timer takes over. The timer starts nowhere else.
                 _pendingReceiptListener.ConnectionFailed += async (object s, EventArgs e) =>
