@@ -345,6 +345,16 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                     currentCampaign.Name = tb.Text.Length == 0 ? currentCampaign.Name : tb.Text;
 
                     ApiResult<IEnumerable<CampaignModel>> campaigns = await ApolloServiceProxy.Campaign.GetList(ActivenessFilter.All);
+                    if (!campaigns.IsSuccessStatusCode)
+                    {
+                        AlertManager.ShowAlert(141,
+                            LocalizationService.Globalization.Translate("Warning"),
+                            LocalizationService.Globalization.Translate("CampaignsCanNotBeLoaded") ?? "",
+                            LocalizationService.Globalization.Translate("Cancel") ?? "",
+                            close => { },
+                            true, null);
+                        return;
+                    }
                     // Each entry whose name equals the current candidate, ignoring case in the
                     // current culture, replaces the name with the source name plus the
                     // "CampaignCopy" text numbered by copyNumber. For example, from "Summer", a
@@ -377,7 +387,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                     if (isGiftsIncluded.IsChecked == true)
                     {
                         ApiResult<IEnumerable<GiftModel>> gifts = await ApolloServiceProxy.Gift.GetListWithStock(_campaignListModel.SelectedCampaign.Id, ActivenessFilter.All);
-                        foreach (GiftModel gift in gifts.Result)
+                        foreach (GiftModel gift in gifts.IsSuccessStatusCode ? gifts.Result : Enumerable.Empty<GiftModel>())
                         {
                             // Each gift is pointed at the new campaign and created on its own
                             // call. That way a single failure is counted instead of failing the
