@@ -621,7 +621,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                     if (_campaign.PointGainingKinds == PointGainingKinds.ReceiptBasedAccumulativeMultiple || _campaign.PointGainingKinds == PointGainingKinds.ReceiptBasedMaxIncQuestionQuantityMultiple)
                     {
                         var multipliersResponse = await ApolloServiceProxy.Multiplier.GetList(_campaign.Id);
-                        if (multipliersResponse.IsSuccessStatusCode)
+                        if (multipliersResponse.IsSuccessStatusCode && multipliersResponse.Result?.Any() == true)
                         {
                             // The alert does not block. This method returns true straight away,
                             // and the actual campaign update only happens if the user presses
@@ -664,10 +664,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                             return true;
                         }
 
-                        // Reached only when the multiplier lookup did not succeed. Point quotas
-                        // are checked the same way.
+                        // Reached when the multiplier lookup did not succeed or found none. Point
+                        // quotas are checked the same way.
                         var pointQuotasResponse = await ApolloServiceProxy.PointQuota.GetList(_campaign.Id);
-                        if (pointQuotasResponse.IsSuccessStatusCode)
+                        if (pointQuotasResponse.IsSuccessStatusCode && pointQuotasResponse.Result?.Any() == true)
                         {
                             AlertManager.ShowAlert(
                                 144,
