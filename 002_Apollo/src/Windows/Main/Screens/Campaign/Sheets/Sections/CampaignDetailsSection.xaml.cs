@@ -38,6 +38,17 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                 // new.
                 model = new ObservableCampaignPointLevel(new CampaignPointLevel { Id = Guid.Empty });
             }
+            else
+            {
+                // An existing tier is edited as a copy; Save writes the values back to the
+                // selected tier.
+                var source = model;
+                model = new ObservableCampaignPointLevel(new CampaignPointLevel { Id = Guid.Empty });
+                model.Id = source.Id;
+                model.StartAmount = source.StartAmount;
+                model.EndAmount = source.EndAmount;
+                model.Point = source.Point;
+            }
 
             var panel = new StackPanel { Margin = new Thickness(0), DataContext = model };
 
