@@ -163,22 +163,22 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
             if (!string.IsNullOrWhiteSpace(val))  
             {  
                 // The first non-blank search stores the full list by reference, then shows a
-                // filtered copy. Sector names are matched with a case-sensitive prefix check, but
+                // filtered copy. Sector names are matched with a lowercased prefix check, and
                 // board names with a lowercased substring check.
                 if (!_savedIncludingShops.Any()) 
                 {
                     _savedIncludingShops = _includingShops;
                     IncludingShops = new ObservableCollection<ObservableShop>(_includingShops.Where(i => i.BoardName.ToLower().Contains(val) || 
-                                                       i.SectorNames != null && i.SectorNames.Any(x => x.StartsWith(val))));  
+                                                       i.SectorNames != null && i.SectorNames.Any(x => x.ToLower().StartsWith(val))));  
                 }
                 else
                 {
                     // Later searches merge the stored list with the visible one, so items moved in
                     // during filtering are kept. Entries whose board name now sits on the other
                     // side are dropped, so moves made while filtering still hold.
-                    _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops));
+                    _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops).Where(s => !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
                     IncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || 
-                                                                                                               s.SectorNames != null && s.SectorNames.Any(x => x.StartsWith(val))) && 
+                                                                                                               s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val))) && 
                                                                                                               !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
                 }
                
@@ -204,13 +204,13 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                 {
                     _savedNotIncludingShops = _notIncludingShops;
                     NotIncludingShops = new ObservableCollection<ObservableShop>(_notIncludingShops.Where(i => i.BoardName.ToLower().Contains(val) || 
-                                                       i.SectorNames != null && i.SectorNames.Any(x => x.StartsWith(val))));  
+                                                       i.SectorNames != null && i.SectorNames.Any(x => x.ToLower().StartsWith(val))));  
                 }
                 else
                 {
                     _savedNotIncludingShops = new ObservableCollection<ObservableShop>(_savedNotIncludingShops.Union(_notIncludingShops));
                     NotIncludingShops = new ObservableCollection<ObservableShop>(_savedNotIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || 
-                                                                                                                  s.SectorNames != null && s.SectorNames.Any(x => x.StartsWith(val))) && 
+                                                                                                                  s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val))) && 
                                                                                                                  !_includingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
                 }
                
