@@ -210,8 +210,8 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                 _contentPageListModel.ContentCategories = new(_contentPageListModel.SourceContentCategories.OrderByDescending(x => x.Name));
                 _contentPageListModel.SourceContentCategories = new();
 
-                modelTypeCollection.ExceptBy(_contentPageListModel.ContentTypes, x => x.Id).ToList().ForEach(x => _contentPageListModel.ContentTypes.Add(x));
-                models.ExceptBy(_contentPageListModel.ContentCategories, x => x.Id).ToList().ForEach(x => _contentPageListModel.ContentCategories.Add(x));
+                modelTypeCollection.ExceptBy(_contentPageListModel.ContentTypes.Select(c => c.Id), x => x.Id).ToList().ForEach(x => _contentPageListModel.ContentTypes.Add(x));
+                models.ExceptBy(_contentPageListModel.ContentCategories.Select(c => c.Id), x => x.Id).ToList().ForEach(x => _contentPageListModel.ContentCategories.Add(x));
 
                 await ContentPageLoader(_contentPageListModel.SelectedContentCategory);
 
