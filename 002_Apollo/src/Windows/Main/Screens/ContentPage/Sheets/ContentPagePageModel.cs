@@ -198,6 +198,7 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
         public async Task<bool> OnUpdate()
         {
             bool changesSaved = true;
+            bool pageEditsPending = ContentPage.IsChanged;
             // A page whose CreatedDateTime is among the changed properties is never sent, and its
             // other edits stay pending.
             if (ContentPage.IsChanged && !ContentPage.ChangedProperties.Contains(nameof(ContentPage.CreatedDateTime)))
@@ -206,6 +207,19 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                 if (ret.IsSuccessStatusCode)
                 {
                     ContentPage.AcceptChanges();
+                    changesSaved = false;
+                    pageEditsPending = false;
+                }
+                else
+                {
+                    AlertManager.ShowAlert(AlertIdentifiers.Error,
+                        LocalizationService.Globalization.Translate("Error"),
+                        LocalizationService.Globalization.Translate("AnErrorOccurred"),
+                        LocalizationService.Globalization.Translate("Close"),
+                        delegate(AlertControl p)
+                        {
+                            // ignored
+                        });
                     changesSaved = false;
                 }
             }
@@ -224,16 +238,19 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                             {
                                 // ignored
                             });
-
-                    // Changes are accepted even when the image update failed; the alert is the
-                    // only trace, and the edit is no longer shown as unsaved.
-                    pageImage.AcceptChanges();
+                    else
+                        // Changes are accepted only when the image update succeeded; a failed
+                        // edit stays shown as unsaved.
+                        pageImage.AcceptChanges();
                     changesSaved = false;
                 }
 
-                // Page changes are accepted here too, even if the page update above was skipped or
-                // failed.
-                ContentPage.AcceptChanges();
+                // Page changes are accepted here too, unless page edits are still unsent; then
+                // only the images' CreatedDateTime stamp is taken back, so the next save sends them.
+                if (!pageEditsPending)
+                    ContentPage.AcceptChanges();
+                else
+                    ContentPage.CreatedDateTime = (DateTime)ContentPage.GetOriginalValue(nameof(ContentPage.CreatedDateTime));
             }
 
             if (SelectedShopsIsChanged)
@@ -241,9 +258,10 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                 if (!(await ApolloServiceProxy.ContentPageIncludedShop.Create(_contentPage.Entity.Id,
                     SelectedShops.Select(x => x.Key))).IsSuccessStatusCode)
                     changesSaved = false;
-                // Cleared whether or not the call succeeded, so a failed shop update is not
+                // Cleared only when the call succeeded, so a failed shop update is
                 // retried on the next save.
-                SelectedShopsIsChanged = false;
+                else
+                    SelectedShopsIsChanged = false;
             }
 
             return changesSaved;
