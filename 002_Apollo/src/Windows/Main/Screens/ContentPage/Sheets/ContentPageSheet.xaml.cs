@@ -59,13 +59,19 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
 
             Dispatcher.BeginInvoke(new System.Action(async () =>
             {
-                await ViewModelInitializer(contentPage);
-                SetEventListeners();
-
-                // New pages keep Images disabled, since images need a saved page Id; after saving,
-                // the sheet is reopened with a real Id.
-                ChangeNavigationLinksActiveness(true && SheetId != Constants.ContentPageNewTabIdentifier);
+                await LoadAsync(contentPage);
             }));
+        }
+
+        private async Task LoadAsync(ObservableContentPage contentPage)
+        {
+            await ViewModelInitializer(contentPage);
+            if (_contentPagePageModel?.ContentPage == null) return;
+            SetEventListeners();
+
+            // New pages keep Images disabled, since images need a saved page Id; after saving,
+            // the sheet is reopened with a real Id.
+            ChangeNavigationLinksActiveness(true && SheetId != Constants.ContentPageNewTabIdentifier);
         }
 
         public string IconText
@@ -177,9 +183,9 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                     LocalizationService.Globalization.Translate("MissingOrIncorrectData") + "\r\n" + LocalizationService.Globalization.Translate("FieldValidError"), LocalizationService.Globalization.Translate("Ok"), p =>
                     {
                     });
-                // Jumps to Information, where the invalid fields are. This goes through
-                // SetNavigation, so the unsaved-changes prompt can appear here too.
-                SetNavigation(InformationNavigationItem);
+                // Jumps to Information, where the invalid fields are, without going through
+                // SetNavigation, so the unsaved-changes prompt does not appear here.
+                ActiveTreeViewItem = ToVisible(DetailsPane, InformationPage, InformationNavigationItem);
             }
             else
             {
@@ -334,8 +340,8 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                 {
                     a.Close();
                     // A retry restarts loading from the start without awaiting it, and
-                    // SetEventListeners is then called only by the first, failed run.
-                    _ = ViewModelInitializer(contentPage);
+                    // SetEventListeners is then called by the run that loads the page.
+                    _ = LoadAsync(contentPage);
                 }, true, true);
                 return;
             }
@@ -377,7 +383,7 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                     AlertManager.ShowAlert(AlertIdentifiers.ContentPageDataCouldNotBeLoaded, LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("ContentPageCanNotBeLoaded"), LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Retry"), delegate (AlertControl a) { NavigationManager.GetActiveScreen().CloseSheet(SheetId); a.Close(); }, delegate (AlertControl a)
                     {
                         a.Close();
-                        _ = ViewModelInitializer(contentPage);
+                        _ = LoadAsync(contentPage);
                     }, true, true);
                     return;
                 }
