@@ -187,10 +187,11 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets.Sections
                                                             .Select(x => new
                                                                            MultipleSelectionBoxItem(x.Id
                                                                                                .ToString(), x.Name, x.Color)));
-        // Every change to the selection rebuilds model.Tags in full. Guid.Parse throws if a key is
-        // not a Guid string, and a missing colour becomes default.
+        // Every change to the selection rebuilds the edited tag list in full. Guid.Parse throws if
+        // a key is not a Guid string, and a missing colour becomes default.
+        var editedTags = model.Tags;
         SelectedTags.CollectionChanged +=
-          (sender, args) => model.Tags = new ObservableList<Tag>(SelectedTags
+          (sender, args) => editedTags = new ObservableList<Tag>(SelectedTags
                                                                    .Select(x => new
                                                                                   Tag()
                                                                                   {
@@ -241,7 +242,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets.Sections
                                                                    Name           = nameTextBox.Text,
                                                                    Description    = descriptionTextBox.Text,
                                                                    MallCode       = State.CurrentMallInfo.Code,
-                                                                   Tags = model.Tags.ToList(),
+                                                                   Tags = editedTags.ToList(),
                                                                  });
 
                                  // Invalid input shows a warning and returns without closing the
@@ -314,6 +315,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets.Sections
                                      // update fails.
                                      cat.Name = nameTextBox.Text;
                                      cat.Description = descriptionTextBox.Text;
+                                     cat.Tags = editedTags;
 
                                      // The category's previous name goes with the update; it falls
                                      // back to the current name when no original is recorded.
