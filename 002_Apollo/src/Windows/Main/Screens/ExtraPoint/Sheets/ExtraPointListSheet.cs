@@ -246,7 +246,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
 
             // Both sides go through ComparableSituation before the ordinal substring match, so
             // matching follows that normalisation and not raw case.
-            var result = _extraPointListModel.ExtraPoints.Where(x => x.Name.ComparableSituation().IndexOf(model.ExtraPointSearchString.ComparableSituation(), StringComparison.Ordinal) != -1).ToList();
+            var result = (_extraPointListModel.ExtraPoints ?? new List<ObservableExtraPoint>()).Where(x => x.Name.ComparableSituation().IndexOf(model.ExtraPointSearchString.ComparableSituation(), StringComparison.Ordinal) != -1).ToList();
             
             model.SearchResults = result;
 
