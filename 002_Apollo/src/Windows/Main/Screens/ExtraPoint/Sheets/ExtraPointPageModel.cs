@@ -117,6 +117,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
         public async Task<bool> OnUpdate()
         {
             var isAllOk = false;
+            var isRuleUpdateFailed = false;
 
             // The rule is sent only when it has changes, so an edit that touches only shops skips
             // this call.
@@ -126,6 +127,8 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
 
                 if (extraPointResult.IsSuccessStatusCode)
                     isAllOk = true;
+                else
+                    isRuleUpdateFailed = true;
             }
 
             if (ExtraPointIncludedShopsSectionModel is not null && ExtraPointIncludedShopsSectionModel.IsCollectionChanged)
@@ -142,13 +145,14 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
                 ExtraPointIncludedShopsSectionModel.UpToDateIncludedShops = ExtraPointIncludedShopsSectionModel.IncludingShops.Select(x=> new ObservableShop(x.Entity)).ToList();
                 ExtraPointIncludedShopsSectionModel.UpToDateNotIncludedShops = ExtraPointIncludedShopsSectionModel.NotIncludingShops.Select(x=> new ObservableShop(x.Entity)).ToList();
                 ExtraPointIncludedShopsSectionModel.IsCollectionChanged = false;
-                ExtraPoint.AcceptChanges();
+                if (!isRuleUpdateFailed)
+                    ExtraPoint.AcceptChanges();
                 isAllOk = true;
             }
 
             // AcceptChanges runs again after the shop branch has already called it. Any success
-            // clears the tracked changes for the rule.
-            if (isAllOk)
+            // clears the tracked changes for the rule, unless the rule update itself failed.
+            if (isAllOk && !isRuleUpdateFailed)
                 ExtraPoint.AcceptChanges();
             
             return isAllOk;
