@@ -76,6 +76,8 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
             var extraPointIncludedShopsApiRes = await Function.Waiter(() => ApolloServiceProxy.ExtraPointIncludedShop.GetList(context.ExtraPoint.Id),
                 Array.Empty<UIElement>());
 
+            if (!extraPointIncludedShopsApiRes.IsSuccessStatusCode) return;
+
             IEnumerable<Models.ExtraPointIncludedShop>
                 extraPointIncludedShops = extraPointIncludedShopsApiRes.Result ?? new List<Models.ExtraPointIncludedShop>();
 
