@@ -152,8 +152,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
         /// matches. Later searches union that snapshot with the current list, so shops moved in
         /// while filtering are kept. Clearing the search restores the union and empties the
         /// snapshot. A shop matches when its board name contains the text, ignoring case, or when a
-        /// sector name starts with the text; the sector test is case-sensitive against the
-        /// lowercased input.
+        /// sector name starts with the text, also ignoring case.
         /// </summary>
         private void SearchInIncludingShops(string val)
         {
@@ -168,7 +167,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
                         new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(
                             System.Linq.Enumerable.Where(_includingShops,
                                 i => i.BoardName.ToLower().Contains(val) ||
-                                     (i.SectorNames != null && System.Linq.Enumerable.Any(i.SectorNames, x => x.StartsWith(val)))));
+                                     (i.SectorNames != null && System.Linq.Enumerable.Any(i.SectorNames, x => x.ToLower().StartsWith(val)))));
                 }
                 else
                 {
@@ -179,7 +178,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
                     IncludingShops =
                         new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(
                             System.Linq.Enumerable.Where(_savedIncludingShops, s =>
-                                (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && System.Linq.Enumerable.Any(s.SectorNames, x => x.StartsWith(val)))) &&
+                                (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && System.Linq.Enumerable.Any(s.SectorNames, x => x.ToLower().StartsWith(val)))) &&
                                 !System.Linq.Enumerable.Contains(System.Linq.Enumerable.Select(_notIncludingShops, n => n.BoardName.ToLower()), s.BoardName.ToLower())));
                 }
             }
@@ -212,7 +211,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
                         new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(
                             System.Linq.Enumerable.Where(_notIncludingShops,
                                 i => i.BoardName.ToLower().Contains(val) ||
-                                     (i.SectorNames != null && System.Linq.Enumerable.Any(i.SectorNames, x => x.StartsWith(val)))));
+                                     (i.SectorNames != null && System.Linq.Enumerable.Any(i.SectorNames, x => x.ToLower().StartsWith(val)))));
                 }
                 else
                 {
@@ -221,7 +220,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
                     NotIncludingShops =
                         new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(
                             System.Linq.Enumerable.Where(_savedNotIncludingShops, s =>
-                                (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && System.Linq.Enumerable.Any(s.SectorNames, x => x.StartsWith(val)))) &&
+                                (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && System.Linq.Enumerable.Any(s.SectorNames, x => x.ToLower().StartsWith(val)))) &&
                                 !System.Linq.Enumerable.Contains(System.Linq.Enumerable.Select(_includingShops, n => n.BoardName.ToLower()), s.BoardName.ToLower())));
                 }
             }
