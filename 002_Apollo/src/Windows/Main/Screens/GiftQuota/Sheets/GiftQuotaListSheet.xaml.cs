@@ -73,7 +73,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 					Campaigns = campaigns
 				};
 				// Null when the service returned no campaigns; the refresh handler below then
-				// dereferences SelectedCampaign, so a search edit needs a selected campaign.
+				// skips the reload until a campaign is selected.
 				_giftQuotaListModel.SelectedCampaign = _giftQuotaListModel.Campaigns.FirstOrDefault();
 
 				DataContext = _giftQuotaListModel;
@@ -88,7 +88,10 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 					    args.PropertyName.Equals("SearchQuotaNameText") ||
 					    args.PropertyName.Equals("SearchDateValue"))
 					{
-						await GetQuotaGifts(_giftQuotaListModel.SelectedCampaign!.Id);
+						if (_giftQuotaListModel.SelectedCampaign != null)
+						{
+							await GetQuotaGifts(_giftQuotaListModel.SelectedCampaign.Id);
+						}
 					}
 				};
 			}
