@@ -146,7 +146,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 
                         // Gifts already in the quota are removed by Id from the campaign list, so
                         // no gift shows on both sides. A failed request leaves that list empty.
-                        _giftQuotaPageModel.NotIncludingQuotaGifts = campaignGifts.IsSuccessStatusCode
+                        _giftQuotaPageModel.NotIncludingQuotaGifts = campaignGifts.IsSuccessStatusCode && quotaGiftGifts.IsSuccessStatusCode
                             ? new ObservableCollection<ObservableGift>(campaignGifts.Result.ExceptBy(quotaGiftGifts.Result, x => x.Id).Select(x => new ObservableGift(x)))
                             : new ObservableCollection<ObservableGift>();
 
@@ -277,7 +277,7 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
             var campaignGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListWithStock(_giftQuotaPageModel.QuotaGift.CampaignId, ActivenessFilter.All), QuotaGiftsItemPage.NotIncludingQuotaGiftsListView);
             var quotaGiftGifts = await Function.Waiter(() => ApolloServiceProxy.Gift.GetListByQuotaGiftId(_giftQuotaPageModel.QuotaGift.Id), QuotaGiftsItemPage.IncludingQuotaGiftsListView);
 
-            _giftQuotaPageModel.NotIncludingQuotaGifts = campaignGifts.IsSuccessStatusCode
+            _giftQuotaPageModel.NotIncludingQuotaGifts = campaignGifts.IsSuccessStatusCode && quotaGiftGifts.IsSuccessStatusCode
                     ? new ObservableCollection<ObservableGift>(campaignGifts.Result.ExceptBy(quotaGiftGifts.Result, x => x.Id).Select(x => new ObservableGift(x)))
                     : new ObservableCollection<ObservableGift>();
 
@@ -389,11 +389,11 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
             // the same page.
             if (object.Equals(treeViewItem.Header, InformationNavigationItem.Header))
             {
-                ActiveTreeViewItem = ToVisible(DetailsPane, InformationPage, treeViewItem);
+                ActiveTreeViewItem = ToVisible(DetailsPane, InformationPage, InformationNavigationItem);
             }
             else if (object.Equals(treeViewItem.Header, QuotaGiftItemsNavigationItem.Header))
             {
-                ActiveTreeViewItem = ToVisible(DetailsPane, QuotaGiftsItemPage, treeViewItem);
+                ActiveTreeViewItem = ToVisible(DetailsPane, QuotaGiftsItemPage, QuotaGiftItemsNavigationItem);
             }
         }
 
