@@ -681,9 +681,9 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                     actionName: LocalizationService.Globalization.Translate("Ok"),
                     action: (ok) =>
                     {
-                        // When the save fails, closing the alert clears the visual on the selected
+                        // When the save fails, closing the alert clears the visual on this row's
                         // gift.
-                        _giftListModel.SelectedGift.VisualId = null;
+                        observableGift.VisualId = null;
                     }
                 );
             }
