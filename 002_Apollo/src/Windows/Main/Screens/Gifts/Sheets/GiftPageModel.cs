@@ -438,6 +438,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                     Gift.AcceptChanges();
                     return true;
                 }
+                return false;
             }
 
 
@@ -446,8 +447,8 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
             if (GiftImages.Any(x => x.IsChanged))
             {
-                // Images are updated one at a time. A failed update shows an alert, but the image
-                // is still marked as accepted and the method still returns true.
+                // Images are updated one at a time. A failed update shows an alert, leaves that
+                // image unaccepted and makes the method return false.
                 foreach (var pageImage in GiftImages.Where(x => x.IsChanged))
                 {
                     var result = await ApolloServiceProxy.GiftImage.Update(pageImage.Entity);
@@ -457,6 +458,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                         Globalization.Translate("Error"),
                         Globalization.Translate("AnErrorOccurred"),
                         Globalization.Translate("Close"), (_ => { }), true);
+                        return false;
                     }
 
                     pageImage.AcceptChanges();
