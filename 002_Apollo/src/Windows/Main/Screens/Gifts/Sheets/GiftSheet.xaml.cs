@@ -86,11 +86,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
         // stock, serials, hours and images need a saved Id.
         Dispatcher.BeginInvoke(new Action(async () =>
         {
-            await ViewModelInitializer(gift);
-
-            SetEventListeners();
-
-            ChangeNavigationLinksActiveness(SheetId != Constants.GiftNewTabIdentifier);
+            await InitializeSheet(gift);
         }), Array.Empty<object>());
     }
 
@@ -134,6 +130,20 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
             CreatedDateTime = DateTime.Now,
             Points = 1
         });
+    }
+
+    private async Task InitializeSheet(ObservableGift gift)
+    {
+        await ViewModelInitializer(gift);
+
+        if (_giftPageModel?.Gift is null || _giftPageModel.SelectedTags is null)
+        {
+            return;
+        }
+
+        SetEventListeners();
+
+        ChangeNavigationLinksActiveness(SheetId != Constants.GiftNewTabIdentifier);
     }
 
     /// <summary>
@@ -182,12 +192,15 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                 new AlertAction(LocalizationService.Globalization.Translate("DiscardChanges"),
                     p =>
                     {
-                        // Discard assumes GiftImages is not null. IsChanged is cleared after each
+                        // Discard skips images when GiftImages is null. IsChanged is cleared after each
                         // revert so the item is not flagged as dirty again.
-                        foreach (var giftImage in _giftPageModel.GiftImages)
+                        if (_giftPageModel.GiftImages != null)
                         {
-                            giftImage.RevertChanges();
-                            giftImage.IsChanged = false;
+                            foreach (var giftImage in _giftPageModel.GiftImages)
+                            {
+                                giftImage.RevertChanges();
+                                giftImage.IsChanged = false;
+                            }
                         }
 
                         // IsChanged is cleared before RevertChanges.
@@ -565,7 +578,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                 a =>
                 {
                     a.Close();
-                    _ = ViewModelInitializer(gift);
+                    _ = InitializeSheet(gift);
                 },
                 true,
                 true);
@@ -604,7 +617,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                     a =>
                     {
                         a.Close();
-                        _ = ViewModelInitializer(gift);
+                        _ = InitializeSheet(gift);
                     },
                     true,
                     true);
@@ -635,7 +648,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                     a =>
                     {
                         a.Close();
-                        _ = ViewModelInitializer(gift);
+                        _ = InitializeSheet(gift);
                     },
                     true,
                     true);
