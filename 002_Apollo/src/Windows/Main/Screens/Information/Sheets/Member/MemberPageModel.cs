@@ -929,7 +929,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
                             });
                     }
 
-                    await ApolloServiceProxy.Survey.CreateAnswers(
+                    var surveyResult = await ApolloServiceProxy.Survey.CreateAnswers(
                                 observableSurveyOptions
                                 .Select(x => x.SurveyAnswer)
                                 .Select(x => x.Entity)
@@ -937,6 +937,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
 
                     // The flag is reset only after the answers were sent, so a failed send leaves
                     // it set for the next update.
+                    if (!surveyResult.IsSuccessStatusCode)
+                        return false;
                     SurveyChanged = false;
                 }
 
