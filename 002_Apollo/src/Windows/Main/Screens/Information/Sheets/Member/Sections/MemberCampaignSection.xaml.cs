@@ -215,7 +215,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         // list's selection handler. AutoCloseMemberPageAfterCouponPrint is read
                         // right after it, so the order of these two lines matters.
                         _memberPageModel.SelectedCampaignPoint = lotteryCampaign;
-                        if (_selectedCampaign.AutoCloseMemberPageAfterCouponPrint) isAutoCloseSheet = true;
+                        if (_selectedCampaign?.AutoCloseMemberPageAfterCouponPrint == true) isAutoCloseSheet = true;
 
                         var receivableGifts =
                             await
@@ -520,7 +520,10 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     return;
                 }
 
-                await RefreshData(selectedCampaignPoint.CampaignId);
+                if (!_memberPageModel.AutoPrintLotteryCoupons)
+                {
+                    await RefreshData(selectedCampaignPoint.CampaignId);
+                }
             }
             catch (Exception exception)
             {
@@ -842,10 +845,10 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // Revoked entries are left out of the total. DefaultIfEmpty makes an empty list
                 // sum to 0.
                 _memberPageModel.ExtraPointsDataTotal = _memberPageModel.ExtraPointsDataList
-                    .Where(x => !x.IsRevoked)
+                    ?.Where(x => !x.IsRevoked)
                     .Select(x => x.Points)
                     .DefaultIfEmpty()
-                    .Sum();
+                    .Sum() ?? 0;
 
                 if (_selectedCampaign?.Type == 1 || _selectedCampaign?.Type == 2)
                 {
@@ -1203,6 +1206,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         {
                             alertControl.Close();
                             result = await Context.MemberManuelGainModel.GiveManualGain();
+                            if (result)
                             AlertManager.ShowAlert(228,
                                 LocalizationService.Globalization.Translate("Successfully"),
                                 LocalizationService.Globalization.Translate("SavingIsSuccessful"),
@@ -1218,6 +1222,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
                 setValue = await Context.MemberManuelGainModel.GiveManualGain();
                 result = setValue;
+                if (setValue)
                 AlertManager.ShowAlert(228,
                     LocalizationService.Globalization.Translate("Successfully"),
                     LocalizationService.Globalization.Translate("SavingIsSuccessful"),
