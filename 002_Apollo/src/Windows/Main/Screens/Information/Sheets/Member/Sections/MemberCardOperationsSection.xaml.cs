@@ -184,11 +184,11 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             }
             catch (Exception)
             {
-                // The retry action runs after finally has closed the window, so a reprint uses the
-                // already closed layout.
+                // The retry action runs after finally has closed the window, so a reprint builds a
+                // new layout.
                 AlertManager.ShowAlert(0, Globalization.Translate("Error"), Globalization.Translate("PrintingError") ?? "",
                     Globalization.Translate("Cancel"), Globalization.Translate("TryReprinting"),
-                    n => { }, p => PrinterHelper.SendPrinter(win, printerName, PageOrientation.Landscape));
+                    n => { }, p => OnPrintTheCardClick(sender, e));
             }
             finally
             {
