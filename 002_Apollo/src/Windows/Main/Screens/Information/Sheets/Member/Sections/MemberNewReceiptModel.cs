@@ -407,6 +407,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // The receipt is added before the warn-amount check below. When the amount is over
                 // the shop's warn limit, the receipt may already be in NewReceipts, yet the method
                 // still returns false.
+                _receiptPopupCheck = false;
                 result = await AddNewReceipt(member, NewReceipt, alertControl);
 
                 if (SelectedNewReceiptShop.WarnReceiptAmount != null && SelectedNewReceiptShop.WarnReceiptAmount > 0 && NewReceipt.Amount > SelectedNewReceiptShop.WarnReceiptAmount)
@@ -435,7 +436,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 }
             }
 
-            RefreshNewReceipt(member.MobilePhone);
+            if (result || NewReceipt == null || !member.IsActive)
+                RefreshNewReceipt(member.MobilePhone);
 
             return result;
         }
