@@ -284,7 +284,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
 
       if (model.SearchResults.Any())
       {
-        model.SelectedMember = members.FirstOrDefault();
+        model.SelectedMember = model.SearchResults.FirstOrDefault();
         GridSearchResults.SelectedIndex = 0;
       }
 
