@@ -152,6 +152,10 @@ namespace Apollo.Windows.Main.Screens.MallGame.Sheets
                 model.SelectedMallGame = result.FirstOrDefault();
                 GridSearchResults.SelectedIndex = 0;
             }
+            else
+            {
+                model.SelectedMallGame = null;
+            }
         }
 
         private async void SearchBoxOnPreviewKeyDown(object sender, KeyEventArgs e)
