@@ -167,6 +167,11 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             _mallSettingsModel = (MallSettingsModel)this.DataContext;
             _mallSettingsModel.Mall = mall;
             _mallSettingsModel.MallDetailsModel = new MallDetailsModel(mall);
+            mall.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(mall.IsChanged))
+                    this.IsDataDirty = mall.IsChanged;
+            };
         }
         private async Task<bool> SaveInner()
         {
