@@ -461,9 +461,9 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
         /// <summary>
         /// Fills the not-included list for the current selection and leaves out any county or
-        /// district name that already appears among AllIncludingLocations for the catchment type.
-        /// For example, with counties A, B and C and an area already holding B, the list shows A
-        /// and C.
+        /// district that already appears among AllIncludingLocations for the catchment type, matched
+        /// with its city (and county). For example, with counties A, B and C and an area already
+        /// holding B, the list shows A and C.
         /// </summary>
         public void InitLocations()
         {
@@ -479,7 +479,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                 // County areas list counties of the selected city; any other type lists districts
                 // of the selected county.
                 SelectedLocationsModel.NotIncludingLocations = new ObservableCollection<CatchmentAreaLocation>(LocationCountyList.Where(x =>
-                        SelectedLocationsModel.AllIncludingLocations.All(y => y.CountyName != x.Name))
+                        SelectedLocationsModel.AllIncludingLocations.All(y => y.CountyName != x.Name || y.CityName != x.CityName))
                     .Select(x => new CatchmentAreaLocation
                     {
                         CatchmentAreaId = CatchmentArea.Id,
@@ -493,7 +493,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             else
             {
                 SelectedLocationsModel.NotIncludingLocations = new ObservableCollection<CatchmentAreaLocation>(LocationDistricts.Where(x =>
-                        SelectedLocationsModel.AllIncludingLocations.All(y => y.DistrictName != x.Name))
+                        SelectedLocationsModel.AllIncludingLocations.All(y => y.DistrictName != x.Name || y.CountyName != x.CountyName || y.CityName != x.CityName))
                     .Select(x => new CatchmentAreaLocation
                     {
                         CatchmentAreaId = CatchmentArea.Id,
