@@ -110,6 +110,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
                             UnusedFields = new ObservableCollection<FieldSettingsField>(_savedUnusedFields.Where(s=>
                                 !LeftColumnFields.Concat(_rightColumnFields).Select(lr=>lr.Name).Contains(s.Name)));
+                            UnusedFields.CollectionChanged += Fields_CollectionChanged;
                             // The visible list was built from a new collection, so clearing the
                             // saved one does not empty what is shown. The empty saved list then
                             // marks "no filter active" for the next search.
@@ -147,6 +148,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                             
                             LeftColumnFields = new ObservableCollection<FieldSettingsField>(_savedLeftColumnFields.Where(s=>
                                 !UnusedFields.Concat(_rightColumnFields).Select(ur=>ur.Name).Contains(s.Name)));
+                            LeftColumnFields.CollectionChanged += Fields_CollectionChanged;
 
                             _savedLeftColumnFields.Clear();
                         }
@@ -182,6 +184,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                             
                             RightColumnFields = new ObservableCollection<FieldSettingsField>(_savedRightColumnFields.Where(s=>
                                 !UnusedFields.Concat(_leftColumnFields).Select(ul=>ul.Name).Contains(s.Name)));
+                            RightColumnFields.CollectionChanged += Fields_CollectionChanged;
                             _savedRightColumnFields.Clear();
                         }
                     }
@@ -976,6 +979,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                     
                     // Assigning the template reloads all three lists and clears the search. The
                     // fields looked up below are therefore the fresh objects.
+                    ControlFilterBeforeSave();
                     var fieldSetting = FieldSettingsFieldObjectsToFieldSetting();
                     SelectedFieldSetting = fieldSetting;
                     var nullFields = UnusedFields.FirstOrDefault(x => x.Name == "CityName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "CityName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "CityName");
