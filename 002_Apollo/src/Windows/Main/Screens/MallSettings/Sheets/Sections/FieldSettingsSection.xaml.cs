@@ -50,7 +50,7 @@ public partial class FieldSettingsSection : Sheet {
             if (collection != null) {
                 var overObject = e.Data.GetData("OverObject") as FieldSettingsField;
                 // The unused list ignores drop position and always appends at the end.
-                if (overObject == null || data.Column == 0) collection.Add(data);
+                if (overObject == null || data.Column == 0 || collection.IndexOf(overObject) < 0) collection.Add(data);
                 else if (e.Data.GetData("OverObjectPosition") as string == "Top") collection.Insert(collection.IndexOf(overObject), data);
                 else collection.Insert(collection.IndexOf(overObject) + 1, data);
             }
