@@ -505,8 +505,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                             var response = await ApolloServiceProxy.Message.Update(model.Entity);
                             isProcessSuccess = response.IsSuccessStatusCode;
                         }
-                        // The error alert does not stop the flow: the list is reloaded and the
-                        // dialog closed even when the save failed, so unsaved edits are lost.
+                        // On failure the error alert is shown and the dialog stays open with the
+                        // entered data so the save can be retried.
                         if (!isProcessSuccess)
                         {
                             AlertManager.ShowAlert(138,
@@ -516,6 +516,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                                 {
                                     return;
                                 });
+                            return;
                         }
 
                         // Reload comes before Close so the list reflects the server state when the
