@@ -389,9 +389,9 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                             model.ToValue = null;
                         }
 
-                        // Create for a record built in this modal, Update otherwise. The list is
-                        // reloaded and the modal closed even after a failure, so unsaved edits are
-                        // lost after the error alert.
+                        // Create for a record built in this modal, Update otherwise. After a
+                        // failure the modal stays open with the entered edits after the error
+                        // alert.
                         var success = isNewRecord
                             ? (await ApolloServiceProxy.PushNotificationTriggerTemplate.Create(model.Entity)).IsSuccessStatusCode
                             : (await ApolloServiceProxy.PushNotificationTriggerTemplate.Update(model.Entity)).IsSuccessStatusCode;
@@ -399,6 +399,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                         if (!success)
                         {
                             AlertManager.ShowAlert(138, Globalization.Translate("Error"), Globalization.Translate("UnableToProcess"), Globalization.Translate("Close"), x => { }, true);
+
+                            return;
                         }
 
                         await InitData();
