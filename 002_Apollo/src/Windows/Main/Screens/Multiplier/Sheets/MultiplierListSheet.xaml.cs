@@ -70,7 +70,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
         private void ShowNewMultiplierTab()
         {
             // With no campaigns a new multiplier has nothing to belong to, so nothing opens.
-            if (_multiplierListModel.Campaigns.Count == 0)
+            if (_multiplierListModel == null || _multiplierListModel.Campaigns.Count == 0)
                 return;
             
             // Falls back to the first listed campaign when none is selected.
