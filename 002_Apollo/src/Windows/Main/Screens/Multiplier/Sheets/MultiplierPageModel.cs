@@ -130,7 +130,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
         {
             var result = await MultiplierService.Create(_multiplier.Entity);
 
-            if (result.StatusCode == HttpStatusCode.BadRequest)
+            if (!result.IsSuccessStatusCode)
                 AlertManager.ShowAlert(
                     code: AlertIdentifiers.General,
                     headerText: Globalization.Translate("Warning"),
@@ -193,8 +193,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                 MultiplierIncludedShopsSectionModel.UpToDateNotIncludedShops = MultiplierIncludedShopsSectionModel.NotIncludingShops.Select(x => new ObservableShop(x.Entity)).ToList();
                 
                 MultiplierIncludedShopsSectionModel.IsCollectionChanged = false;
-                Multiplier.AcceptChanges();
-                result = true;
+                result = result || !Multiplier.IsChanged;
             }
 
             // Accepting changes only on success keeps IsChanged set, so a failed save is retried
