@@ -71,7 +71,9 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
 
             // فروشگاه های واردشده به تنظیمات تخفیف هدیه
             var multiplierIncludedShopsResult = await Waiter(() => ApolloServiceProxy.MultiplierIncludedShop.GetList(context.Multiplier.Id));
-            // A failed or empty result for included shops counts as none included, so every active
+            // If the included shops request fails, both lists stay empty and no change handler is attached.
+            if (multiplierIncludedShopsResult.IsSuccessStatusCode is false) return;
+            // An empty result for included shops counts as none included, so every active
             // shop lands in the excluded list.
             var multiplierIncludedShops = multiplierIncludedShopsResult.Result ?? new List<Models.MultiplierIncludedShop>();
 
