@@ -174,7 +174,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
                 // The search text keeps its original case for display. Matching uses the lowered
                 // copy, which is passed on to both lists.
                 _searchString = value;
-                // Board names are lowered before Contains. Sector names are compared as stored
+                // Board names are lowered before Contains. Sector names are lowered and compared
                 // with StartsWith, so sectors match by prefix only.
                 value = value.ToLower();
 
@@ -198,7 +198,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
                     _savedIncludingShops = _includingShops;
                     IncludingShops = new ObservableCollection<ObservableShop>(
                         _includingShops.Where(i => i.BoardName.ToLower().Contains(val) ||
-                                                   i.SectorNames != null && i.SectorNames.Any(x=> x.StartsWith(val))));
+                                                   i.SectorNames != null && i.SectorNames.Any(x=> x.ToLower().StartsWith(val))));
                 }
                 else
                 {
@@ -213,7 +213,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
                     IncludingShops = new ObservableCollection<ObservableShop>
                         (_savedIncludingShops.Where(s =>
                             (s.BoardName.ToLower().Contains(val) ||
-                             s.SectorNames != null && s.SectorNames.Any(x=> x.StartsWith(val)))
+                             s.SectorNames != null && s.SectorNames.Any(x=> x.ToLower().StartsWith(val)))
                              &&
                              !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())
                             ));
@@ -254,7 +254,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
                     _savedNotIncludingShops = _notIncludingShops;
                     
                     NotIncludingShops = new ObservableCollection<ObservableShop>(_notIncludingShops.Where(i => i.BoardName.ToLower().Contains(val)
-                                                                                                || i.SectorNames != null && i.SectorNames.Any(x=> x.StartsWith(val))));
+                                                                                                || i.SectorNames != null && i.SectorNames.Any(x=> x.ToLower().StartsWith(val))));
 
                     
                 }
@@ -267,7 +267,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
                     NotIncludingShops = new ObservableCollection<ObservableShop>
                     (_savedNotIncludingShops.Where(s =>
                         (s.BoardName.ToLower().Contains(val) ||
-                        s.SectorNames != null && s.SectorNames.Any(x=> x.StartsWith(val)))
+                        s.SectorNames != null && s.SectorNames.Any(x=> x.ToLower().StartsWith(val)))
                          &&
                         !_includingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())
                     ));
