@@ -431,7 +431,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 ShowButtonSpinner = false,
                 Format = DateTimeFormat.ShortDate,
                 Maximum = new DateTime(dtReceiptDate.AddYears(1).Year,
-                dtReceiptDate.Month, dtReceiptDate.Day, 23, 59, 59, dtReceiptDate.Kind),
+                dtReceiptDate.AddYears(1).Month, dtReceiptDate.AddYears(1).Day, 23, 59, 59, dtReceiptDate.Kind),
                 Minimum = new DateTime(2009, 01, 01, 00, 00, 00),
             };
             mpReceiptDate.Content = receiptDate;
@@ -460,7 +460,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 Format = DateTimeFormat.Custom,
                 FormatString = "HH:mm",
                 Maximum = new DateTime(dtReceiptDate.AddYears(1).Year,
-                    dtReceiptDate.Month, dtReceiptDate.Day, 23, 59, 59, dtReceiptDate.Kind),
+                    dtReceiptDate.AddYears(1).Month, dtReceiptDate.AddYears(1).Day, 23, 59, 59, dtReceiptDate.Kind),
                 Minimum = new DateTime(2009, 01, 01, 00, 00, 00),
             };
             mpReceiptTime.Content = receiptTime;
@@ -1331,8 +1331,8 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             _skip = 0;
             _take = 15;
             var result = await Function.Waiter(() => ApolloServiceProxy.PendingReceipt.GetRejectedList(_skip, _take), RejectedListGrid);
-            // A failed fetch gives an empty first page, but the paging commands below read
-            // pageResult.Result without a null check.
+            // A failed fetch gives an empty first page, and the paging commands below do the
+            // same for a failed page request.
             var list = result.Result?.Select(x => new ObservablePendingReceipt(x)) ?? new List<ObservablePendingReceipt>();
             _pendingReceiptListModel.RejectedPendingReceipts = new ObservablePagedCollection<ObservablePendingReceipt>(list, _rejectedReceiptTotalCount, 15);
             _pendingReceiptListModel.CurrentPendingReceipts = _pendingReceiptListModel.RejectedPendingReceipts.CurrentPageElements;
@@ -1343,7 +1343,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             {
                 _skip = y.Skip;
                 var pageResult = await Function.Waiter(() => ApolloServiceProxy.PendingReceipt.GetRejectedList(_skip, _take), RejectedListGrid);
-                var pageList = new ObservableCollection<ObservablePendingReceipt>(pageResult.Result.Select(x => new ObservablePendingReceipt(x)));
+                var pageList = new ObservableCollection<ObservablePendingReceipt>(pageResult.Result?.Select(x => new ObservablePendingReceipt(x)) ?? Enumerable.Empty<ObservablePendingReceipt>());
                 _pendingReceiptListModel.CurrentPendingReceipts = pageList;
                 _pendingReceiptListModel.RejectedPendingReceipts.CurrentPageElements = pageList;
             });
@@ -1351,7 +1351,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             {
                 _skip = y.Skip;
                 var pageResult = await Function.Waiter(() => ApolloServiceProxy.PendingReceipt.GetRejectedList(_skip, _take), RejectedListGrid);
-                var pageList = new ObservableCollection<ObservablePendingReceipt>(pageResult.Result.Select(x => new ObservablePendingReceipt(x)));
+                var pageList = new ObservableCollection<ObservablePendingReceipt>(pageResult.Result?.Select(x => new ObservablePendingReceipt(x)) ?? Enumerable.Empty<ObservablePendingReceipt>());
                 _pendingReceiptListModel.CurrentPendingReceipts = pageList;
                 _pendingReceiptListModel.RejectedPendingReceipts.CurrentPageElements = pageList;
             });
