@@ -56,7 +56,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
         {
             get => _searchResults;
             // TableInfoVisibility depends on SearchResults, so both notify on every set. It shows
-            // the not-found text only when results are non-empty.
+            // the not-found text only when results are null or empty.
             set
             {
                 _searchResults = value;
@@ -69,7 +69,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
         public ObservablePointQuota SelectedPointQuota { get; set; }
 
         public Visibility TableInfoVisibility => SearchResults == null || !SearchResults.Any()
-            ? Visibility.Collapsed
-            : Visibility.Visible;
+            ? Visibility.Visible
+            : Visibility.Collapsed;
     }
 }
