@@ -149,18 +149,20 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
         /// <summary>
         /// The quota itself is sent only when it has changed. Shop inclusions are sent separately
         /// when their collection has changed. A failed shop call returns false at once, even if the
-        /// quota update succeeded. A failed quota update alone still returns true when the shops
+        /// quota update succeeded. A failed quota update returns false, even if the shops
         /// saved.
         /// </summary>
         public async Task<bool> OnUpdate()
         {
             bool isSuccessful = false;
+            bool isQuotaFailed = false;
             if (PointQuota.IsChanged)
             {
                 ApiResult<bool> pointQuotaResult =
                     await ApolloServiceProxy.PointQuota.Update(_pointQuota.Entity);
 
                 if (pointQuotaResult.IsSuccessStatusCode) isSuccessful = true;
+                else isQuotaFailed = true;
             }
 
             if (PointQuotaIncludedShopsSectionModel != null &&
@@ -188,8 +190,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                     PointQuotaIncludedShopsSectionModel.NotIncludingShops.Select(x => new ObservableShop(x.Entity))
                         .ToList();
                 (PointQuotaIncludedShopsSectionModel).IsCollectionChanged = false;
-                this.PointQuota.AcceptChanges();
-                isSuccessful = true;
+                isSuccessful = !isQuotaFailed;
             }
 
             if (isSuccessful)
