@@ -20,6 +20,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
     public partial class PointQuotaSheet : Sheet, ISavable, IParentSheet
     {
         PointQuotaPageModel _pointQuotaPageModel;
+        private TreeViewItem _initialSection;
 
         public string IconText
         {
@@ -63,13 +64,21 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
             // SelectedTags.
             Dispatcher.BeginInvoke(new Action(async () =>
             {
-                await ViewModelInitializer(pointQuota);
-                SetEventListeners();
-                SetNavigation(activeSection ?? InformationNavigationItem);
-                // Shop and QR code sections stay disabled for a new quota, since they depend on a
-                // saved quota id; they are enabled only once the sheet is showing an existing one.
-                ChangeNavigationLinksActiveness(SheetId != Constants.PointQuotaNewTabIdentifier);
+                await InitializeSheet(pointQuota);
             }));
+            _initialSection = activeSection;
+        }
+
+        private async Task InitializeSheet(ObservablePointQuota pointQuota)
+        {
+            await ViewModelInitializer(pointQuota);
+            if (_pointQuotaPageModel?.PointQuota == null)
+                return;
+            SetEventListeners();
+            SetNavigation(_initialSection ?? InformationNavigationItem);
+            // Shop and QR code sections stay disabled for a new quota, since they depend on a
+            // saved quota id; they are enabled only once the sheet is showing an existing one.
+            ChangeNavigationLinksActiveness(SheetId != Constants.PointQuotaNewTabIdentifier);
         }
 
         /// <summary>
@@ -151,9 +160,9 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                         p =>
                         {
                             // Only the shop collections are restored from their up-to-date copies
-                            // here, and only when the shops section is active; the quota
+                            // here, and only when the shops or QR code section is active; the quota
                             // properties are reverted in every case.
-                            if (Equals(ActiveTreeViewItem, IncludedShopsNavigationItem))
+                            if (Equals(ActiveTreeViewItem, IncludedShopsNavigationItem) || Equals(ActiveTreeViewItem, IncludedQrCodesNavigationItem))
                             {
                                 var pointQuotaIncludedShopsSectionModel = _pointQuotaPageModel.PointQuotaIncludedShopsSectionModel;
                                 pointQuotaIncludedShopsSectionModel.NotIncludingShops =
@@ -261,8 +270,9 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                     // now that the quota exists.
                     NavigationManager.GetActiveScreen().CloseSheet(Constants.PointQuotaNewTabIdentifier);
 
-                    NavigationManager.SetActiveSheet<PointQuotaSheet>(
-                        new PointQuotaSheet(pointQuota, IncludedShopsNavigationItem));
+                    var newSheet = new PointQuotaSheet(pointQuota);
+                    newSheet._initialSection = newSheet.IncludedShopsNavigationItem;
+                    NavigationManager.SetActiveSheet<PointQuotaSheet>(newSheet);
                 }
                 else
                 {
@@ -470,7 +480,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                         // Retry restarts the whole initialisation, including the member filter
                         // load; the returned task is discarded, so errors from it are not observed
                         // here.
-                        _ = ViewModelInitializer(pointQuota);
+                        _ = InitializeSheet(pointQuota);
                     });
 
                 return;
@@ -512,7 +522,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                         a =>
                         {
                             a.Close();
-                            _ = ViewModelInitializer(pointQuota);
+                            _ = InitializeSheet(pointQuota);
                         });
 
                     return;
