@@ -164,9 +164,9 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
                     // The first filter keeps the live list itself as the saved copy, so shops
                     // moved before the first search stay in it.
                     _savedIncludingShops = _includingShops;
-                    // Board names are matched anywhere, lower-cased; sector names only by prefix
-                    // and without lower-casing, so "Food" does not match the search "food".
-                    IncludingShops = new ObservableCollection<ObservableShop>(_includingShops.Where(i => i.BoardName.ToLower().Contains(val) || (i.SectorNames != null && i.SectorNames.Any(x => x.StartsWith(val)))));
+                    // Board names are matched anywhere, lower-cased; sector names only by prefix,
+                    // also lower-cased.
+                    IncludingShops = new ObservableCollection<ObservableShop>(_includingShops.Where(i => i.BoardName.ToLower().Contains(val) || (i.SectorNames != null && i.SectorNames.Any(x => x.ToLower().StartsWith(val)))));
                     return;
                 }
 
@@ -175,7 +175,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
                 _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops));
                 // Items now in the other list are left out by lower-cased board name, so a shop
                 // moved across while filtered does not come back on this side.
-                IncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && s.SectorNames.Any(x => x.StartsWith(val))))
+                IncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val))))
                                                                                                             && !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
             }
             else
@@ -200,12 +200,12 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
                 if (!_savedNotIncludingShops.Any())
                 {
                     _savedNotIncludingShops = _notIncludingShops;
-                    NotIncludingShops = new ObservableCollection<ObservableShop>(_notIncludingShops.Where(i => i.BoardName.ToLower().Contains(val) || (i.SectorNames != null && i.SectorNames.Any(x => x.StartsWith(val)))));
+                    NotIncludingShops = new ObservableCollection<ObservableShop>(_notIncludingShops.Where(i => i.BoardName.ToLower().Contains(val) || (i.SectorNames != null && i.SectorNames.Any(x => x.ToLower().StartsWith(val)))));
                     return;
                 }
 
                 _savedNotIncludingShops = new ObservableCollection<ObservableShop>(_savedNotIncludingShops.Union(_notIncludingShops));
-                NotIncludingShops = new ObservableCollection<ObservableShop>(_savedNotIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && s.SectorNames.Any(x => x.StartsWith(val))))
+                NotIncludingShops = new ObservableCollection<ObservableShop>(_savedNotIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val))))
                                                                                                             && !_includingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
             }
             else
