@@ -95,8 +95,8 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
 
         /// <summary>
         /// Returns null when the name is empty, longer than 50 characters, or unchanged from the
-        /// loaded value. Otherwise it returns the fetched record, and a non-null result makes the
-        /// caller warn about a duplicate.
+        /// loaded value, or when the fetched record is the one being edited. Otherwise it returns
+        /// the fetched record, and a non-null result makes the caller warn about a duplicate.
         /// </summary>
         public async Task<Models.ReportMailNews> NamePropertyChanged()
         {
@@ -113,7 +113,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
             ApiResult<Models.ReportMailNews> result =
                 await ApolloServiceProxy.ReportMailNews.Get(_reportMailNewsPageModel.ReportMailNews.Id);
 
-            if (!result.IsSuccessStatusCode)
+            if (!result.IsSuccessStatusCode || Equals(result.Result?.Id, _reportMailNewsPageModel.ReportMailNews.Id))
             {
                 return null;
             }
