@@ -262,7 +262,8 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
             // The member paging reads and writes the shared filter object. GetMembers and
             // GroupNameFilter must be set before each member request. The ranking request and the
             // group Excel export reset them, and they would otherwise carry over.
-            _bestOfReportModel.TopReportFilterParameter.GroupNameFilter = _bestOfReportModel.SelectedReportTop?.GroupNameOriginal;
+            var groupNameFilter = _bestOfReportModel.SelectedReportTop?.GroupNameOriginal;
+            _bestOfReportModel.TopReportFilterParameter.GroupNameFilter = groupNameFilter;
             var topReportFilterParameter = _bestOfReportModel.TopReportFilterParameter;
 
             topReportFilterParameter.Take = null;
@@ -270,6 +271,11 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
             // comes back and its count becomes the pager total. The second call then loads only
             // the first page.
             var customerResult = await Function.Waiter(() => Report.MembersOfTopReport(selectedBestOfGroup.ToString(), topReportFilterParameter), CustomerReportResult);
+            if (!customerResult.IsSuccessStatusCode)
+            {
+                _bestOfReportModel.ReportTopCustomers = new ObservablePagedCollection<ObservableReportTopWithCustomers>(20);
+                return;
+            }
             var totalCount = customerResult.Result.Count();
 
             // Page size is 10. With 35 members the pager gets a total of 35 and the first page
@@ -277,16 +283,25 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
             topReportFilterParameter.Skip = 0;
             topReportFilterParameter.Take = 10;
             customerResult = await Function.Waiter(() => Report.MembersOfTopReport(selectedBestOfGroup.ToString(), topReportFilterParameter), CustomerReportResult);
+            if (!customerResult.IsSuccessStatusCode)
+            {
+                _bestOfReportModel.ReportTopCustomers = new ObservablePagedCollection<ObservableReportTopWithCustomers>(20);
+                return;
+            }
             var reportTopCustomers = customerResult.Result.Select(x => new ObservableReportTopWithCustomers(x));
 
             _bestOfReportModel.ReportTopCustomers = new ObservablePagedCollection<ObservableReportTopWithCustomers>(reportTopCustomers, totalCount, 10);
             // The Next and Previous commands capture the filter object by reference. A later
-            // change to shops, days or the group selection therefore also changes the pages they
+            // change to shops or days therefore also changes the pages they
             // fetch.
             _bestOfReportModel.ReportTopCustomers.Next = new RelayCommand<IPagedCollection>(async y =>
             {
+                topReportFilterParameter.GetMembers = true;
+                topReportFilterParameter.GroupNameFilter = groupNameFilter;
+                topReportFilterParameter.Take = 10;
                 topReportFilterParameter.Skip = y.Skip;
                 customerResult = await Function.Waiter(() => Report.MembersOfTopReport(selectedBestOfGroup.ToString(), topReportFilterParameter), CustomerReportResult);
+                if (!customerResult.IsSuccessStatusCode) { return; }
 
                 _bestOfReportModel.ReportTopCustomers.CurrentPageElements = new ObservableCollection<ObservableReportTopWithCustomers>(
                     customerResult.Result.Select(x => new ObservableReportTopWithCustomers(x))
@@ -295,8 +310,12 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
 
             _bestOfReportModel.ReportTopCustomers.Previous = new RelayCommand<IPagedCollection>(async y =>
             {
+                topReportFilterParameter.GetMembers = true;
+                topReportFilterParameter.GroupNameFilter = groupNameFilter;
+                topReportFilterParameter.Take = 10;
                 topReportFilterParameter.Skip = y.Skip;
                 customerResult = await Function.Waiter(() => Report.MembersOfTopReport(selectedBestOfGroup.ToString(), topReportFilterParameter), CustomerReportResult);
+                if (!customerResult.IsSuccessStatusCode) { return; }
                 _bestOfReportModel.ReportTopCustomers.CurrentPageElements = new ObservableCollection<ObservableReportTopWithCustomers>(
                     customerResult.Result.Select(x => new ObservableReportTopWithCustomers(x))
                 );
