@@ -422,6 +422,14 @@ namespace Apollo.Windows.Main.Screens.Reports.ReceiptPointsReport.Sheets
             {
                 var reportResultInitial = await Report.GetList(_reportReceiptPointsModel.SelectedCampaignId, _reportReceiptPointsModel.StartDate, _reportReceiptPointsModel.EndDate, mobilePhones: _reportReceiptPointsModel.MobilePhones);
 
+                if (!reportResultInitial.IsSuccessStatusCode)
+                {
+                    AlertManager.ShowAlert(0, LocalizationService.Globalization.Translate("Error"),
+                        LocalizationService.Globalization.Translate("UnableToProcess"),
+                        LocalizationService.Globalization.Translate("Close"), p => { });
+                    return;
+                }
+
                 // The total row count comes from the complete unpaged list; with 95 rows and a
                 // page size of 20 the collection has five pages.
                 var totalCount = reportResultInitial.Result.Count();
@@ -447,7 +455,7 @@ namespace Apollo.Windows.Main.Screens.Reports.ReceiptPointsReport.Sheets
                     _reportReceiptPointsModel.Skip = y.Skip;
                     reportResult = await Function.Waiter(() => Report.GetList(_reportReceiptPointsModel.SelectedCampaignId, _reportReceiptPointsModel.StartDate, _reportReceiptPointsModel.EndDate, _reportReceiptPointsModel.Skip, _reportReceiptPointsModel.Take, mobilePhones: _reportReceiptPointsModel.MobilePhones));
                     _reportReceiptPointsModel.ReportReceiptPointses.CurrentPageElements =
-                        new ObservableCollection<ObservableReportReceiptPoints>(reportResult.Result.Select(x => new ObservableReportReceiptPoints(x)));
+                        new ObservableCollection<ObservableReportReceiptPoints>(reportResult.IsSuccessStatusCode ? reportResult.Result.Select(x => new ObservableReportReceiptPoints(x)) : new List<ObservableReportReceiptPoints>());
                 });
 
                 _reportReceiptPointsModel.ReportReceiptPointses.Previous = new RelayCommand<IPagedCollection>(async y =>
@@ -455,7 +463,7 @@ namespace Apollo.Windows.Main.Screens.Reports.ReceiptPointsReport.Sheets
                     _reportReceiptPointsModel.Skip = y.Skip;
                     reportResult = await Function.Waiter(() => Report.GetList(_reportReceiptPointsModel.SelectedCampaignId, _reportReceiptPointsModel.StartDate, _reportReceiptPointsModel.EndDate, _reportReceiptPointsModel.Skip, _reportReceiptPointsModel.Take, mobilePhones: _reportReceiptPointsModel.MobilePhones));
                     _reportReceiptPointsModel.ReportReceiptPointses.CurrentPageElements =
-                        new ObservableCollection<ObservableReportReceiptPoints>(reportResult.Result.Select(x => new ObservableReportReceiptPoints(x)));
+                        new ObservableCollection<ObservableReportReceiptPoints>(reportResult.IsSuccessStatusCode ? reportResult.Result.Select(x => new ObservableReportReceiptPoints(x)) : new List<ObservableReportReceiptPoints>());
                 });
 
             }
