@@ -227,6 +227,10 @@ namespace Apollo.Windows.Main.Screens.Reports.SurveyReport.Sheets
             // built with that same 25. Changing one of these sizes without the others puts the
             // paging out of step.
             var result = await Function.Waiter(() => Survey.GetSurveyAnswersByOptionId(_surveyReportModel.SelectedSurvey.Id, _surveyReportModel.SelectedSurveyOption.Id, startDate, endDate, skip, 25), SurveyAnswersListView);
+            if (!result.IsSuccessStatusCode || result.Result == null)
+            {
+                return;
+            }
             var models = result.Result.Select(x => new ObservableSurveyAnswer(x));
             _surveyReportModel.SurveyAnswers = new ObservablePagedCollection<ObservableSurveyAnswer>(models, count, 25);
             // Next and Previous capture startDate and endDate from the moment the option was
@@ -239,12 +243,20 @@ namespace Apollo.Windows.Main.Screens.Reports.SurveyReport.Sheets
                 // stay the same.
                 var skip = y.Skip;
                 var result = await Function.Waiter(() => Survey.GetSurveyAnswersByOptionId(_surveyReportModel.SelectedSurvey.Id, _surveyReportModel.SelectedSurveyOption.Id, startDate, endDate, skip, 25), SurveyAnswersListView);
+                if (!result.IsSuccessStatusCode || result.Result == null)
+                {
+                    return;
+                }
                 _surveyReportModel.SurveyAnswers.CurrentPageElements = new System.Collections.ObjectModel.ObservableCollection<ObservableSurveyAnswer>(result.Result.Select(x => new ObservableSurveyAnswer(x)));
             });
             _surveyReportModel.SurveyAnswers.Previous = new RelayCommand<IPagedCollection>(async (y) =>
             {
                 var skip = y.Skip;
                 var result = await Function.Waiter(() => Survey.GetSurveyAnswersByOptionId(_surveyReportModel.SelectedSurvey.Id, _surveyReportModel.SelectedSurveyOption.Id, startDate, endDate, skip, 25), SurveyAnswersListView);
+                if (!result.IsSuccessStatusCode || result.Result == null)
+                {
+                    return;
+                }
                 _surveyReportModel.SurveyAnswers.CurrentPageElements = new System.Collections.ObjectModel.ObservableCollection<ObservableSurveyAnswer>(result.Result.Select(x => new ObservableSurveyAnswer(x)));
             });
         }
@@ -326,6 +338,10 @@ namespace Apollo.Windows.Main.Screens.Reports.SurveyReport.Sheets
             // CommandParameter, then opens the member's basic information sheet on the information
             // screen.
             var result = await Member.GetByMobilePhone(((Button)sender).CommandParameter.ToString());
+            if (!result.IsSuccessStatusCode || result.Result == null)
+            {
+                return;
+            }
             ObservableMember member = new ObservableMember(result.Result);
             // Closes this sheet first only when its id is the member-new tab id.
             if (SheetId == Constants.MemberNewTabIdentifier)
