@@ -118,6 +118,7 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
         public async Task<bool> OnUpdate()
         {
             var result = false;
+            var fieldUpdateFailed = false;
 
             if (Sector.IsChanged)
             {
@@ -130,6 +131,8 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
                     Sector.AcceptChanges();
                     result = true;
                 }
+                else
+                    fieldUpdateFailed = true;
             }
 
             if (SectorIncludedShopsSectionModel.IsCollectionChanged)
@@ -153,7 +156,8 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
                 SectorIncludedShopsSectionModel.UpToDateIncludedShops = SectorIncludedShopsSectionModel.IncludingShops.Select(x => new ObservableShop(x.Entity)).ToList();
                 SectorIncludedShopsSectionModel.UpToDateNotIncludedShops = SectorIncludedShopsSectionModel.NotIncludingShops.Select(x => new ObservableShop(x.Entity)).ToList();
                 SectorIncludedShopsSectionModel.IsCollectionChanged = false;
-                Sector.AcceptChanges();
+                if (!fieldUpdateFailed)
+                    Sector.AcceptChanges();
                 result = true;
             }
             
