@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -355,8 +356,8 @@ public partial class SectorSheet : ISavable, IParentSheet
 
         DataContext = _sectorPageModel;
 
-        // This task is awaited only until its inner asynchronous lambda hits its first await. Tags
-        // can therefore arrive after this method returns.
+        // This task runs on the current synchronization context and is awaited until its inner
+        // asynchronous lambda completes. Tags are therefore loaded before this method returns.
         await Task.Factory.StartNew(async () =>
         {
             var tagsResult = await ApolloServiceProxy.Tag.GetListByTo(Models.TagTypes.Sector.ToString());
@@ -370,7 +371,7 @@ public partial class SectorSheet : ISavable, IParentSheet
                         .Select(x => new MultipleSelectionBoxItem(x.Id.ToString(), x.Name, x.Color)));
                 }
             }
-        });
+        }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
     }
 
     #region Navigation movements
