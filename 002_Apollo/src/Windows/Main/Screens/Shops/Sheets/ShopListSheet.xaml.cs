@@ -187,8 +187,9 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                     else
                     {
                         AlertManager.ShowAlert(-1, LocalizationService.Globalization.Translate("Error"), LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("Ok"), _ => { });
-                        // On failure the list is reloaded from the server, so the grid goes back
-                        // to the stored value instead of keeping the rejected edit.
+                        // On failure the search is cleared and the list is reloaded from the server,
+                        // so the grid goes back to the stored value instead of keeping the rejected edit.
+                        _shopListModel.SearchString = string.Empty;
                         LoadShopList();
                     }
 
