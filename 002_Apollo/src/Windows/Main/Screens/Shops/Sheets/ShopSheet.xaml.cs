@@ -104,6 +104,10 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
         /// </summary>
         public async void OnSaveClick()
         {
+            if (_shopPageModel == null)
+            {
+                return;
+            }
             // Uses the board name the model recorded as original, falling back to the current one,
             // so either alert action can restore it.
             string originalBoardName = _shopPageModel.Shop.GetOriginalValue("BoardName")?.ToString() ?? _shopPageModel.Shop.BoardName;
@@ -367,6 +371,7 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                     if (shop.Tags.Any())
                     {
                         _shopPageModel.SelectedTags = new ObservableList<MultipleSelectionBoxItem>(shop.Tags.Select(x => new MultipleSelectionBoxItem(x.Id.ToString(), x.Name, x.Color)));
+                        _shopPageModel.SelectedTags.CollectionChanged += (s, e) => shop.IsChanged = true;
                     }
                 }
             });
