@@ -143,6 +143,9 @@ namespace Apollo.Windows.Main.Screens.Survey.Sheets.Sections
             // without asking or calling the service.
             if (optionId <= 0)
             {
+                var surveyOptions = _parentModel.QuestionAndOptionsModel.SelectedQuestion.SurveyOptions;
+                surveyOptions.Remove(_parentModel.QuestionAndOptionsModel.SelectedOption);
+                _parentModel.QuestionAndOptionsModel.SelectedQuestion.SurveyOptions = surveyOptions;
                 _parentModel.QuestionAndOptionsModel.SurveyOptions.Remove(
                     _parentModel.QuestionAndOptionsModel.SelectedOption);
                 return;
