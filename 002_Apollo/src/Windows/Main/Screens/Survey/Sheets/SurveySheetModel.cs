@@ -101,9 +101,12 @@ namespace Apollo.Windows.Main.Screens.Survey.Sheets
                     // which also alters the in-memory question.
                     question.SurveyOptions = question.SurveyOptions.Where(x => !x?.HasErrors ?? false).ToList();
                 }
-                // The result of the question save is not checked, so this method still returns
-                // true if it fails.
-                await ApolloServiceProxy.SurveyQuestion.CreateAndUpdate(questions.Select(x => x.Entity));
+                // A failed question save returns false and leaves the survey marked as changed.
+                var questionResp = await ApolloServiceProxy.SurveyQuestion.CreateAndUpdate(questions.Select(x => x.Entity));
+                if (!questionResp.IsSuccessStatusCode)
+                {
+                    return false;
+                }
             }
 
             // Marks the survey unchanged so the next update skips the survey call unless it is
