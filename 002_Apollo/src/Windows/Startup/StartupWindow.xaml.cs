@@ -56,10 +56,10 @@ namespace Apollo.Windows.Startup
                         // Progress callbacks may arrive off the UI thread, so text updates are
                         // posted to the captured context. Download fills 0–90%: 50 * 0.009 = 0.45,
                         // shown as "%45".
-                        await mgr.DownloadReleases(updateInfo.ReleasesToApply, progress => context.Post(state => Progress.Text = ((int)state * 0.009).ToString("%##"), progress)).ConfigureAwait(false);
+                        await mgr.DownloadReleases(updateInfo.ReleasesToApply, progress => context.Post(state => Progress.Text = ((int)state * 0.009).ToString("%##"), progress));
                         await Task.Delay(500);
                         // Applying fills the last 10%: 100 * 0.001 + 0.9 = 1.0, shown as "%100".
-                        await mgr.ApplyReleases(updateInfo, progress => context.Post(state => Progress.Text = ((int)state * 0.001 + 0.9).ToString("%##"), progress)).ConfigureAwait(false);
+                        await mgr.ApplyReleases(updateInfo, progress => context.Post(state => Progress.Text = ((int)state * 0.001 + 0.9).ToString("%##"), progress));
                         App.ResetMainWindow();
                     }
                 }
@@ -132,6 +132,12 @@ namespace Apollo.Windows.Startup
             catch (InvalidDataException exception)
             {
                 MessageBox.Show("Unable to access server.", Constants.Application, MessageBoxButton.OK, MessageBoxImage.Warning);
+                Close();
+                RavenClientProxy.Sentry.CaptureException(exception, null, "StartupWindow");
+            }
+            catch (Exception exception)
+            {
+                new Login.Login().Show();
                 Close();
                 RavenClientProxy.Sentry.CaptureException(exception, null, "StartupWindow");
             }
