@@ -125,7 +125,7 @@ namespace Models
         {
             // Properties never reported through OnPropertyChanging have no original value and are
             // not tracked.
-            if (e != null &&
+            if (e != null && e.PropertyName != null &&
                 !string.Equals(e.PropertyName, nameof(IsChanged), StringComparison.Ordinal) &&
                 !string.Equals(e.PropertyName, nameof(ChangedFields), StringComparison.Ordinal) &&
                 _originalValueDictionary.ContainsKey(e.PropertyName))
