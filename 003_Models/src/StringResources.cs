@@ -30,7 +30,7 @@ namespace Models
         /// </summary>
         public static string MessageServiceAddress => $"http://{Environment.GetEnvironmentVariable("MESSAGE_SENDER_HOST") ?? "localhost"}:8443";
         public static string Dc => Environment.GetEnvironmentVariable("DC");
-        public static string JwtSecurityKey => Environment.GetEnvironmentVariable("JWT_SECURITY_KEY") ?? "secretSecretSecretSecretSecretSecretSecretSecretSecretSecret";
+        public static string JwtSecurityKey => Environment.GetEnvironmentVariable("JWT_SECURITY_KEY") ?? throw new InvalidOperationException("JWT_SECURITY_KEY environment variable is not set.");
         /// <summary>
         /// Job states that count as not yet finished.
         /// </summary>
