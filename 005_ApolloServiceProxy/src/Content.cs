@@ -55,21 +55,16 @@ namespace ApolloServiceProxy
                 // limits pass through unchanged.
                 if (originalImageSize.Width > 2592 || originalImageSize.Height > 1944)
                 {
-                    // Landscape images bound the width to 2592. Portrait and square images bound
-                    // to 1944.
-                    var maxSize = originalImageSize.Width > originalImageSize.Height ? 2592 : 1944;
+                    // The width is bounded to 2592 and the height to 1944, whatever the orientation.
                     //resize image
                     var newWidthHeight = new List<float>
                     {
-                        (float)maxSize / originalImageSize.Width, (float)maxSize / originalImageSize.Height
+                        2592f / originalImageSize.Width, 1944f / originalImageSize.Height
                     };
-                    // Example for landscape: 4000x3000 gives ratios 0.648 and 0.864; taking the
-                    // min gives 0.648, so the result is 2592x1944. For portrait, 3000x4000 gives
-                    // ratios 0.648 and 0.486; taking the max gives 0.648, so the result is
-                    // 1944x2592.
-                    float scaleFactor = originalImageSize.Width > originalImageSize.Height
-                        ? newWidthHeight.Min()
-                        : newWidthHeight.Max();
+                    // Example for landscape: 4000x3000 gives ratios 0.648 and 0.648, so the result
+                    // is 2592x1944. For portrait, 3000x4000 gives ratios 0.864 and 0.486; taking
+                    // the min gives 0.486, so the result is 1458x1944.
+                    float scaleFactor = newWidthHeight.Min();
                     // Flooring can make each side up to one pixel smaller than the exact product.
                     Size newSize = new Size((int)Math.Floor(originalImageSize.Width * scaleFactor),
                         (int)Math.Floor(originalImageSize.Height * scaleFactor));
@@ -105,7 +100,7 @@ namespace ApolloServiceProxy
             using (MemoryStream memoryStream = new MemoryStream(dataBytes))
             {
                 Image image = Image.FromStream(memoryStream);
-                using (Image image2 = image.GetThumbnailImage(size.Width, size.Height, null, IntPtr.Zero))
+                using (Image image2 = new Bitmap(image, size))
                 {
                     MemoryStream memoryStream2 = new MemoryStream();
                     // RawFormat comes from the source image, so the output keeps its original

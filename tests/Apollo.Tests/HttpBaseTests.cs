@@ -146,6 +146,13 @@ namespace Apollo.Tests
                 using (var sent = Image.FromStream(new MemoryStream(upload.Bytes)))
                     Assert.Equal((2592, 1728), (sent.Width, sent.Height));
                 Assert.Equal(upload.Bytes, ApiFixture.Ok(await Content.GetBytes(id)));
+
+                // A tall image is shrunk to 1944 high, not enlarged.
+                using (var bitmap = new Bitmap(1000, 3888))
+                    bitmap.Save(file, ImageFormat.Png);
+                ApiFixture.Ok(await Content.Upload(file));
+                using (var sent = Image.FromStream(new MemoryStream(api.Server.LastUpload.Bytes)))
+                    Assert.Equal((500, 1944), (sent.Width, sent.Height));
             }
             finally
             {
