@@ -40,10 +40,10 @@ namespace ApolloServiceProxy
                                                        + "approvedBy=" + approvedBy + "&"
                                                        + "createdBy=" + createdBy + "&"
                                                        + "revokedBy=" + revokedBy + "&"
-                                                       + $"createdDateTimeStart={createdDateTimeStart}&"
-                                                       + $"createdDateTimeEnd={createdDateTimeEnd}&"
-                                                       + $"approvedDateTimeStart={approvedDateTimeStart}&"
-                                                       + $"approvedDateTimeEnd={approvedDateTimeEnd}");
+                                                       + $"createdDateTimeStart={createdDateTimeStart.ToUrlString()}&"
+                                                       + $"createdDateTimeEnd={createdDateTimeEnd.ToUrlString()}&"
+                                                       + $"approvedDateTimeStart={approvedDateTimeStart.ToUrlString()}&"
+                                                       + $"approvedDateTimeEnd={approvedDateTimeEnd.ToUrlString()}");
         }
 
         /// <summary>
@@ -102,9 +102,9 @@ namespace ApolloServiceProxy
         /// <returns>List of coupons that is revoked</returns>
         public static async Task<ApiResult<List<Models.Coupon>>> Withdraw(string mobilePhone, int campaignId, string description)
         {
-            // The description is placed unencoded in the query string. The empty list is only a
+            // The description is placed encoded in the query string. The empty list is only a
             // body, and the server answers with the revoked coupons.
-            return await HttpBase.Post<List<Models.Coupon>>($"member/{mobilePhone}/action/CouponWithdraw?campaignId={campaignId}&description={description}",
+            return await HttpBase.Post<List<Models.Coupon>>($"member/{mobilePhone}/action/CouponWithdraw?campaignId={campaignId}&description={description.ToUrlString()}",
                 new List<Models.Coupon>());
         }
     }
