@@ -84,9 +84,9 @@ namespace ApolloServiceProxy
         /// <returns></returns>
         public static async Task<ApiResult<bool>> Test(int emailProviderId, string to)
         {
-            // An empty object is posted because the request needs a body; the recipients go
-            // unescaped in the query string, so a list with '&' or spaces is cut short.
-            var response = await HttpBase.PostRaw($"EmailProvider/{emailProviderId}?testRecipients={to}", new { });
+            // An empty object is posted because the request needs a body; the recipients are
+            // escaped into the query string.
+            var response = await HttpBase.PostRaw($"EmailProvider/{emailProviderId}?testRecipients={to.ToUrlString()}", new { });
 
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }

@@ -92,7 +92,7 @@ namespace Apollo.Tests
             api.Server.Seed("EmailProvider", new Models.EmailProvider { Id = 7001 });
             Assert.Contains(Ok(await EmailProvider.GetList()), p => p.Id == 7001);
             Assert.True(Ok(await EmailProvider.Test(7001, "a@b.c")));
-            Assert.Equal("POST /api/EmailProvider/7001/?testRecipients=a@b.c", api.Server.LastRequest);
+            Assert.Equal("POST /api/EmailProvider/7001/?testRecipients=a%40b.c", api.Server.LastRequest);
 
             api.Server.Seed("PendingReceipt/RejectReason", new Models.PendingReceiptRejectReason { RejectReason = "Torn" });
             Assert.Contains(Ok(await PendingReceipt.GetRejectReasonList()), r => r.RejectReason == "Torn");
