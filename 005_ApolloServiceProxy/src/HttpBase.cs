@@ -79,20 +79,20 @@ namespace ApolloServiceProxy
             var dictionary = entity as IDictionary;
             if (dictionary != null)
             {
-                // Only dictionaries whose second generic argument is DateTime are rewritten; the
-                // cast below then assumes int keys.
+                // Only dictionaries whose second generic argument is DateTime are rewritten; keys
+                // of any type are handled through the non-generic dictionary.
                 if (dictionary.GetType().GetGenericArguments()[1] != typeof(DateTime))
                 {
                     return;
                 }
-                var valueDictionary = (Dictionary<int, DateTime>)entity;
+                var valueDictionary = dictionary;
                 // The keys are copied first because assigning through the indexer while
                 // enumerating Keys would invalidate the enumerator.
-                var aa = valueDictionary.Keys.ToList();
+                var aa = valueDictionary.Keys.Cast<object>().ToList();
 
-                foreach (int key in aa)
+                foreach (object key in aa)
                 {
-                    var dateTime = valueDictionary[key];
+                    var dateTime = (DateTime)valueDictionary[key];
                     valueDictionary[key] = FixTimeTimeZone(dateTime);
                 }
             }
@@ -111,10 +111,10 @@ namespace ApolloServiceProxy
                 }
                 else
                 {
-                    type.GetFields().Where(f => f.FieldType == typeof(DateTime)).ToList()
+                    type.GetFields().Where(f => f.FieldType == typeof(DateTime) && !f.IsStatic && !f.IsInitOnly).ToList()
                    .ForEach(x => x.SetValue(entity, FixTimeTimeZone((DateTime)x.GetValue(entity))));
 
-                    type.GetProperties().Where(p => p.PropertyType == typeof(DateTime)).ToList()
+                    type.GetProperties().Where(p => p.PropertyType == typeof(DateTime) && p.CanWrite && p.GetIndexParameters().Length == 0).ToList()
                    .ForEach(x => x.SetValue(entity, FixTimeTimeZone((DateTime)x.GetValue(entity))));
 
                     // Recursion only follows property types that are nested types, so DateTimes
@@ -141,20 +141,11 @@ namespace ApolloServiceProxy
 
         /// <summary>
         /// Serializes the entity as UTF-8 JSON and sends it with the chosen verb. Extra headers are
-        /// added to the shared client's DefaultRequestHeaders, so they persist for later calls on
-        /// that client; a key already present keeps its old value.
+        /// added to this request only and take precedence over the client's default headers.
         /// </summary>
         private static async Task<HttpResponseMessage> SendEntity(SendType type, string path, object entity, bool withoutMallCode = false, Dictionary<string, string> headers = null)
         {
             HttpClient client = HttpClientFactory.Get(withoutMallCode);
-
-            if (headers is { } && headers.Any())
-            {
-                foreach (var header in headers.Where(header => !client.DefaultRequestHeaders.Contains(header.Key)))
-                {
-                    client.DefaultRequestHeaders.Add(header.Key, new List<string>() { header.Value });
-                }
-            }
 
             // Runs before serialization so the rewritten DateTime values are the ones sent.
             FixDateTime(entity);
@@ -172,20 +163,20 @@ namespace ApolloServiceProxy
                 switch (type)
                 {
                     case SendType.HttpPost:
-                        response = await client.PostAsync(correctPath, content);
+                        response = await SendWithHeaders(client, HttpMethod.Post, correctPath, content, headers);
                         break;
 
                     case SendType.HttpPut:
-                        response = await client.PutAsync(correctPath, content);
+                        response = await SendWithHeaders(client, HttpMethod.Put, correctPath, content, headers);
                         break;
 
                     case SendType.HttpPatch:
-                        response = await client.PatchAsync(correctPath, content);
+                        response = await SendWithHeaders(client, new HttpMethod("PATCH"), correctPath, content, headers);
                         break;
 
                     // DELETE sends no body, so the serialized content is ignored for this verb.
                     case SendType.HttpDelete:
-                        response = await client.DeleteAsync(correctPath);
+                        response = await SendWithHeaders(client, HttpMethod.Delete, correctPath, null, headers);
                         break;
 
                     default:
@@ -197,6 +188,15 @@ namespace ApolloServiceProxy
 
                 return response;
             }
+        }
+
+        private static Task<HttpResponseMessage> SendWithHeaders(HttpClient client, HttpMethod method, string path, HttpContent content, Dictionary<string, string> headers)
+        {
+            var request = new HttpRequestMessage(method, path) { Content = content };
+            if (headers is { })
+                foreach (var header in headers)
+                    request.Headers.Add(header.Key, header.Value);
+            return client.SendAsync(request);
         }
 
         /// <summary>
