@@ -46,7 +46,7 @@ namespace ApolloServiceProxy
 
         public static async Task<ApiResult<Models.PendingReceipt>> GetByMobilePhone(string mobilePhone)
         {
-            return await HttpBase.Get<Models.PendingReceipt>($"PendingReceipt/?mobilePhone={mobilePhone}");
+            return await HttpBase.Get<Models.PendingReceipt>($"PendingReceipt/?mobilePhone={mobilePhone.ToUrlString()}");
         }
 
         /// <summary>
@@ -59,9 +59,9 @@ namespace ApolloServiceProxy
 
         public static async Task<ApiResult<bool>> Reject(int pendingReceiptId, string reason, string description, bool? andDelete = false)
         {
-            // reason and description are inserted without encoding; andDelete is written as
+            // reason and description are URL-encoded; andDelete is written as
             // "True", "False" or an empty value when null.
-            var response = await HttpBase.PostRaw($"PendingReceipt/{pendingReceiptId}?reason={reason}&description={description}&andDelete={andDelete}", new object());
+            var response = await HttpBase.PostRaw($"PendingReceipt/{pendingReceiptId}?reason={reason.ToUrlString()}&description={description.ToUrlString()}&andDelete={andDelete}", new object());
 
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }

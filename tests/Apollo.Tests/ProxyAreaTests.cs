@@ -203,6 +203,8 @@ namespace Apollo.Tests
             Assert.Equal(40m, Ok(await PendingReceipt.GetById(pending.Id)).Amount);
             Assert.True(Ok(await PendingReceipt.Unlock(pending.Id)));
             Assert.True(Ok(await PendingReceipt.Reject(pending.Id, "Blurry", "Photo unreadable")));
+            Assert.True(Ok(await PendingReceipt.Reject(pending.Id, "Blurry", "Receipt #2 unreadable", true)));
+            Assert.EndsWith("&andDelete=True", api.Server.LastRequest);
             Assert.True((await PendingReceipt.Approve(pending)).IsSuccessStatusCode);
 
             var reasons = Ok(await PendingReceipt.CreateReceiptRejectReason(new[] { new Models.PendingReceiptRejectReason { RejectReason = "Blurry" } }));
