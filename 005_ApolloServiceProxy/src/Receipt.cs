@@ -123,7 +123,7 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<bool>> Revoke(string revokeDescription, IEnumerable<Models.Receipt> receipts)
         {
-            HttpResponseMessage res = await HttpBase.PostRaw<IEnumerable<Models.Receipt>>("receipt/revoke?revokeDescription=" + revokeDescription, receipts);
+            HttpResponseMessage res = await HttpBase.PostRaw<IEnumerable<Models.Receipt>>("receipt/revoke?revokeDescription=" + revokeDescription.ToUrlString(), receipts);
             return new ApiResult<bool>(res.IsSuccessStatusCode, res.StatusCode, res.IsSuccessStatusCode);
         }
     }

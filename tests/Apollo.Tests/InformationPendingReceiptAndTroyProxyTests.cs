@@ -94,6 +94,8 @@ namespace Apollo.Tests
             var receipt = new Models.Receipt { Id = 3101, MobilePhone = "5550302", Number = "R-31" };
             Assert.True(Ok(await Receipt.Revoke("Mistyped", new[] { receipt })));
             Assert.Equal("POST /api/receipt/revoke/?revokeDescription=Mistyped", api.Server.LastRequest);
+            Assert.True(Ok(await Receipt.Revoke("Same as R-30 & R-29", new[] { receipt })));
+            Assert.Equal("POST /api/receipt/revoke/?revokeDescription=Same%20as%20R-30%20%26%20R-29", api.Server.LastRequest);
             Assert.True(Ok(await ReceiptImage.Create(new[] { new Models.ReceiptImage { ReceiptId = 3101, VisualId = 6 } })));
         }
 
