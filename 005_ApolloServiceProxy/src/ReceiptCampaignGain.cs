@@ -21,7 +21,7 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<string>> ReCalculate(int campaignId, string mobilePhone, DateTime? startDate, DateTime? endDate, bool allReceiptReCalculate, bool extraPointsRecalculate)
         {
-            return await HttpBase.Get<string>($"receiptcampaigngain/recalculate/?campaignId={campaignId}&mobilePhone={mobilePhone}&startDate={startDate.ToUrlString()}&endDate={endDate.ToUrlString()}&allReceiptReCalculate={allReceiptReCalculate}&extraPointsRecalculate={extraPointsRecalculate}");
+            return await HttpBase.Get<string>($"receiptcampaigngain/recalculate/?campaignId={campaignId}&mobilePhone={mobilePhone.ToUrlString()}&startDate={startDate.ToUrlString()}&endDate={endDate.ToUrlString()}&allReceiptReCalculate={allReceiptReCalculate}&extraPointsRecalculate={extraPointsRecalculate}");
         }
     }
 }
