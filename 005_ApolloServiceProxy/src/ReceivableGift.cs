@@ -17,7 +17,7 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<IEnumerable<Models.ReceivableGift>>> GetList(int campaignId, string mobilePhone)
         {
-            return await HttpBase.Get<IEnumerable<Models.ReceivableGift>>($"receivablegift/{campaignId}/?mobilePhone={mobilePhone}");
+            return await HttpBase.Get<IEnumerable<Models.ReceivableGift>>($"receivablegift/{campaignId}/?mobilePhone={mobilePhone.ToUrlString()}");
         }
     }
 }
