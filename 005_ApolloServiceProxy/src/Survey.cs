@@ -6,7 +6,7 @@ namespace ApolloServiceProxy
     using Models;
 
     /// <summary>
-    /// Survey access with an optional mobile phone filter. The phone is concatenated as given, and
+    /// Survey access with an optional mobile phone filter. The phone is escaped into the query, and
     /// null becomes an empty value.
     /// </summary>
     public static class Survey
@@ -19,13 +19,13 @@ namespace ApolloServiceProxy
                 case ActivenessFilter.All:
                     // The All branch uses "survey?" while the filtered branches use "survey/?".
                     // isActive is sent empty to mean no filter.
-                    return await HttpBase.Get<IEnumerable<Models.Survey>>("survey?mobilePhone=" + mobilePhone + "&isActive=");
+                    return await HttpBase.Get<IEnumerable<Models.Survey>>("survey?mobilePhone=" + mobilePhone.ToUrlString() + "&isActive=");
                 case ActivenessFilter.OnlyActives:
                     return await HttpBase.Get<IEnumerable<Models.Survey>>(
-                               "survey/?isActive=true&mobilePhone=" + mobilePhone);
+                               "survey/?isActive=true&mobilePhone=" + mobilePhone.ToUrlString());
                 case ActivenessFilter.OnlyPassives:
                     return await HttpBase.Get<IEnumerable<Models.Survey>>(
-                               "survey/?isActive=false&mobilePhone=" + mobilePhone);
+                               "survey/?isActive=false&mobilePhone=" + mobilePhone.ToUrlString());
                 default:
                     // Only the three filter values are handled; anything else throws before a
                     // request.
@@ -56,7 +56,7 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<bool>> CreateAnswers(IList<Models.SurveyAnswer> surveyAnswers, int surveyId, string mobilePhone)
         {
-            ApiResult<IList<Models.SurveyAnswer>> result = await HttpBase.Post($"survey/{surveyId}/?mobilePhone={mobilePhone}", surveyAnswers);
+            ApiResult<IList<Models.SurveyAnswer>> result = await HttpBase.Post($"survey/{surveyId}/?mobilePhone={mobilePhone.ToUrlString()}", surveyAnswers);
             return new ApiResult<bool>(result.IsSuccessStatusCode, result.StatusCode, result.IsSuccessStatusCode);
         }
 
@@ -65,7 +65,7 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<Models.Survey>> Get(int id, string mobilePhone = null)
         {
-            return await HttpBase.Get<Models.Survey>($"survey/{id}?mobilePhone={mobilePhone}");
+            return await HttpBase.Get<Models.Survey>($"survey/{id}?mobilePhone={mobilePhone.ToUrlString()}");
         }
 
         public static async Task<ApiResult<bool>> Update(Models.Survey survey)
@@ -90,11 +90,11 @@ namespace ApolloServiceProxy
 
         /// <summary>
         /// Posts to the existing survey's id with the new title. The empty object only supplies a
-        /// body, and the title goes unescaped into the query.
+        /// body, and the title goes escaped into the query.
         /// </summary>
         public static async Task<ApiResult<bool>> Clone(int id, string title)
         {
-            var response = await HttpBase.PostRaw($"survey/{id}?title={title}", new object());
+            var response = await HttpBase.PostRaw($"survey/{id}?title={title.ToUrlString()}", new object());
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
     }

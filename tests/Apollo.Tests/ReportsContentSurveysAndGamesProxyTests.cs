@@ -67,6 +67,8 @@ namespace Apollo.Tests
             Assert.Contains(Ok(await Survey.GetSurveyList()), s => s.Id == survey.Id);
             Assert.True(Ok(await Survey.Clone(survey.Id, "Parking2")));
             Assert.Equal($"POST /api/survey/{survey.Id}/?title=Parking2", api.Server.LastRequest);
+            Assert.True(Ok(await Survey.Clone(survey.Id, "Parking #2")));
+            Assert.Equal($"POST /api/survey/{survey.Id}/?title=Parking%20%232", api.Server.LastRequest);
 
             // Questions are read under their survey's id.
             api.Server.Seed("surveyquestion/9001", new Models.SurveyQuestion { Id = 9050, SurveyId = 9001, Title = "Where?", SurveyOptions = new List<Models.SurveyOption> { new Models.SurveyOption { Title = "P1" } } });
