@@ -15,7 +15,7 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<IEnumerable<Models.SurveyQuestion>>> GetSurveyQuestionList(int surveyId, string mobilePhone = null, DateTime? startDate = null, DateTime? endDate = null, bool includeAnswers = true)
         {
-	        return await HttpBase.Get<IEnumerable<Models.SurveyQuestion>>($"surveyquestion/{surveyId}?mobilePhone={mobilePhone}&startDate={startDate.ToUrlString()}&endDate={endDate.ToUrlString()}&includeAnswers={includeAnswers}");
+	        return await HttpBase.Get<IEnumerable<Models.SurveyQuestion>>($"surveyquestion/{surveyId}?mobilePhone={mobilePhone.ToUrlString()}&startDate={startDate.ToUrlString()}&endDate={endDate.ToUrlString()}&includeAnswers={includeAnswers}");
         }
 
         /// <summary>
