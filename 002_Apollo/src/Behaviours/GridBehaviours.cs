@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -74,7 +75,14 @@ namespace Apollo.Behaviours
                     // skipped.
                     if (cellContent is TextBlock activeCell)
                     {
-                        Clipboard.SetText(activeCell.Text);
+                        try
+                        {
+                            Clipboard.SetText(activeCell.Text);
+                        }
+                        catch (ExternalException)
+                        {
+                            return;
+                        }
                         await ShowTip();
                     }
                 }
@@ -84,7 +92,14 @@ namespace Apollo.Behaviours
                     var selectedValue = listView.SelectedValue?.ToString();
                     if (selectedValue != null)
                     {
-                        Clipboard.SetText(selectedValue);
+                        try
+                        {
+                            Clipboard.SetText(selectedValue);
+                        }
+                        catch (ExternalException)
+                        {
+                            return;
+                        }
                         await ShowTip();
                     }
                 }
