@@ -172,8 +172,9 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
                 else
                 {
                     // Union removes duplicates by reference, so a shop that was both saved and is
-                    // now shown appears once.
-                    _savedIncludingShops = new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(System.Linq.Enumerable.Union(_savedIncludingShops, _includingShops));
+                    // now shown appears once. Shops now on the other side are dropped, so moves
+                    // made while filtering still hold.
+                    _savedIncludingShops = new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(System.Linq.Enumerable.Where(System.Linq.Enumerable.Union(_savedIncludingShops, _includingShops), s => !System.Linq.Enumerable.Contains(System.Linq.Enumerable.Select(_notIncludingShops, n => n.BoardName.ToLower()), s.BoardName.ToLower())));
 
                     IncludingShops =
                         new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(
