@@ -76,9 +76,11 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
 
             IEnumerable<Shop> shops = shopsResult.Result ?? new List<Shop>();  
 
-            // A failed or empty campaign lookup counts as no included shops, so every shop lands
-            // on the left.
+            // If the campaign lookup fails, both lists stay empty too. An empty one counts as no
+            // included shops, so every shop lands on the left.
             ApiResult<IEnumerable<CampaignIncludedShop>> campaignIncludedShopsResult = await Function.Waiter(() => ApolloServiceProxy.CampaignIncludedShop.GetList(context.Campaign.Id), IncludingQuotaGiftsListView);  
+            if (!campaignIncludedShopsResult.IsSuccessStatusCode)  
+                return;  
             IEnumerable<CampaignIncludedShop> campaignIncludedShops = campaignIncludedShopsResult.Result ?? new List<CampaignIncludedShop>();  
 
             List<ObservableShop> allShops =  
