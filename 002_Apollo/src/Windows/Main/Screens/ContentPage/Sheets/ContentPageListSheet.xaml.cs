@@ -287,7 +287,7 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                 // Matches by substring after both sides go through ComparableSituation, using an
                 // ordinal comparison. The filter always runs over the full ContentPages list,
                 // never over the previous results.
-                var searchResult = _contentPageListModel.ContentPages
+                var searchResult = (_contentPageListModel.ContentPages ?? new List<ObservableContentPage>())
                    .Where(x => x.Title.ComparableSituation().IndexOf(model.ContentPageSearchString.ComparableSituation(), StringComparison.Ordinal) != -1)
                    .ToList();
 
