@@ -172,9 +172,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                                      if (!createResult.IsSuccessStatusCode)
                                      {
                                          AlertManager.ShowAlert(138, Globalization.Translate("Error"), Globalization.Translate("UnableToProcess"), Globalization.Translate("Close"), x => { });
+                                         return;
                                      }
-                                     // The lists are reloaded and the dialog closed even when
-                                     // create fails, after the error alert.
                                      await InitData();
                                      p.Close();
                                  }, false)
