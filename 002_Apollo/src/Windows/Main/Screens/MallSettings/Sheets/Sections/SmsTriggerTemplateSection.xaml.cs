@@ -477,13 +477,14 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                                 ? (await ApolloServiceProxy.SmsTriggerTemplate.Create(model.Entity)).IsSuccessStatusCode
                                 : (await ApolloServiceProxy.SmsTriggerTemplate.Update(model.Entity)).IsSuccessStatusCode;
 
-                            // On failure the error alert is shown, but the list is still reloaded
-                            // and the modal closed, so edits that were not saved are lost.
+                            // On failure the error alert is shown and the modal stays open with
+                            // the entered edits.
                             if (!answer)
                             {
                                 AlertManager.ShowAlert(138, Globalization.Translate("Error"),
                                     Globalization.Translate("UnableToProcess"), Globalization.Translate("Close"),
                                     x => { }, true, null);
+                                return;
                             }
                             await InitData();
                             p.Close();
