@@ -55,7 +55,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
 
         private void ShowNewPointQuotaTab()
         {
-            if (_pointQuotaListModel.SelectedCampaign != null)
+            if (_pointQuotaListModel?.SelectedCampaign != null)
             {
                 NavigationManager.SetActiveSheet(new PointQuotaSheet(_pointQuotaListModel.SelectedCampaign));
             }
