@@ -127,13 +127,13 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
 
 
         /// <summary>
-        /// A BadRequest shows an error alert, yet the reminder alert still follows. On any failure
+        /// Any failure shows an error alert, yet the reminder alert still follows. On any failure
         /// the returned wrapper holds a null entity.
         /// </summary>
         public async Task<ObservablePointQuota> OnSave()
         {
             ApiResult<Models.PointQuota> pointQuotaResult = await ApolloServiceProxy.PointQuota.Create(_pointQuota.Entity);
-            if (pointQuotaResult.StatusCode == System.Net.HttpStatusCode.BadRequest)
+            if (!pointQuotaResult.IsSuccessStatusCode)
             {
                 AlertManager.ShowAlert(0,LocalizationService.Globalization.Translate("Warning"), LocalizationService.Globalization.Translate("AnErrorOccurred") + " " +
                               LocalizationService.Globalization.Translate("TryAgainLater"),
