@@ -59,9 +59,10 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
             // On a failed shop request the lists stay empty and the handler below is not attached.
             if (!resultNotIncludedBoards.IsSuccessStatusCode) return;
             var notIncludedShops = resultNotIncludedBoards.Result ?? new System.Collections.Generic.List<Models.Shop>();
-            // A failed included-shop call is not checked; a null result is treated as nothing
-            // included.
+            // A failed included-shop call leaves the lists empty too; a null result is treated as
+            // nothing included.
             var resultIncludedShops = await Function.Waiter(() => ApolloServiceProxy.PointQuotaIncludedShop.GetList(context.PointQuota.Id));
+            if (!resultIncludedShops.IsSuccessStatusCode) return;
             var pointQuotaIncludedShops = resultIncludedShops.Result ?? new System.Collections.Generic.List<Models.PointQuotaIncludedShop>();
             var allShops = notIncludedShops.Select(x => new ObservableShop(x)).ToList();
             // Shops are matched by board name, not by id, so two shops sharing a board name land
