@@ -25,6 +25,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
     public partial class MultiplierSheet : Sheet,ISavable ,IParentSheet
     {
         private MultiplierPageModel _multiplierPageModel;
+        private TreeViewItem _initialSection;
 
         public TreeViewItem ActiveTreeViewItem { get; set; }
 
@@ -61,17 +62,24 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
             // runs in order: data, listeners, the first section, and last the link state.
             Dispatcher.BeginInvoke(new Action(async () =>
             {
-                await ViewModelInitializer(multiplier);
-                
-                SetEventListeners();
-
-                SetNavigation(activeSection ?? InformationNavigationItem);
-
-                // The Shops and QR Codes links stay disabled for a multiplier that has not been
-                // saved yet. They are enabled only when the sheet is not the new-multiplier tab.
-                ChangeNavigationLinksActiveness(SheetId != Constants.MultiplierNewTabIdentifier);
-
+                await InitializeSheet(multiplier);
             }));
+            _initialSection = activeSection;
+        }
+
+        private async Task InitializeSheet(ObservableMultiplier multiplier)
+        {
+            await ViewModelInitializer(multiplier);
+            if (_multiplierPageModel?.Multiplier == null)
+                return;
+
+            SetEventListeners();
+
+            SetNavigation(_initialSection ?? InformationNavigationItem);
+
+            // The Shops and QR Codes links stay disabled for a multiplier that has not been
+            // saved yet. They are enabled only when the sheet is not the new-multiplier tab.
+            ChangeNavigationLinksActiveness(SheetId != Constants.MultiplierNewTabIdentifier);
         }
 
         public string IconText
@@ -170,7 +178,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                     }),
                     new AlertAction(Globalization.Translate("DiscardChanges"), p =>
                     {
-                        if (Equals(ActiveTreeViewItem, IncludedShopsNavigationItem))
+                        if (Equals(ActiveTreeViewItem, IncludedShopsNavigationItem) || Equals(ActiveTreeViewItem, IncludedQrCodesNavigationItem))
                         {
                             var model = _multiplierPageModel
                                 .MultiplierIncludedShopsSectionModel;
@@ -294,7 +302,9 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                     // saved record. That sheet opens on Shops, because the section links are now
                     // available.
                     NavigationManager.GetActiveScreen().CloseSheet(Constants.MultiplierNewTabIdentifier);
-                    NavigationManager.SetActiveSheet<MultiplierSheet>(new MultiplierSheet(newMultiplier, IncludedShopsNavigationItem));
+                    var newSheet = new MultiplierSheet(newMultiplier);
+                    newSheet._initialSection = newSheet.IncludedShopsNavigationItem;
+                    NavigationManager.SetActiveSheet<MultiplierSheet>(newSheet);
                 }
                 else
                 {
@@ -474,9 +484,8 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                 var singleApiResult = await ApolloServiceProxy.Multiplier.Get(multiplier.Id);
                 if (!singleApiResult.IsSuccessStatusCode)
                 {
-                    // Cancel closes this sheet, and Retry runs the whole initializer again.
-                    // Returning here leaves the page model without a multiplier and the listeners
-                    // unset.
+                    // Cancel closes this sheet, and Retry runs the whole initialisation again,
+                    // listeners included.
                     AlertManager.ShowAlert(278, Globalization.Translate("AnErrorOccurred"), Globalization.Translate("MultiplierCanNotBeLoaded"),
                         Globalization.Translate("Cancel"), Globalization.Translate("Retry"), a =>
                         {
@@ -485,7 +494,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                         }, a =>
                         {
                             a.Close();
-                            _ = ViewModelInitializer(multiplier);
+                            _ = InitializeSheet(multiplier);
                         }, true, true);
                     return;
                 }
@@ -510,7 +519,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                         }, a =>
                         {
                             a.Close();
-                            _ = ViewModelInitializer(multiplier);
+                            _ = InitializeSheet(multiplier);
                         }, true, true);
                     return;
                 }
