@@ -23,6 +23,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
     /// call runs, so every reader checks it for null first.
     /// </summary>
     private ExtraPointPageModel _extraPointPageModel;
+    private TreeViewItem _initialSection;
 
     public TreeViewItem ActiveTreeViewItem { get; set; }
 
@@ -61,13 +62,21 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
         // service calls finish. SheetId is compared after the await, once loading is done.
         _ = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(async () =>
         {
-            await ViewModelInitializer(extraPoint);
-            SetEventListeners();
-
-            SetNavigation(activeSection ?? InformationNavigationItem);
-
-            ChangeNavigationLinksActiveness(SheetId != Constants.ExtraPointNewTabIdentifier);
+            await InitializeSheet(extraPoint);
         }));
+        _initialSection = activeSection;
+    }
+
+    private async Task InitializeSheet(ObservableExtraPoint extraPoint)
+    {
+        await ViewModelInitializer(extraPoint);
+        if (_extraPointPageModel?.ExtraPoint == null)
+            return;
+        SetEventListeners();
+
+        SetNavigation(_initialSection ?? InformationNavigationItem);
+
+        ChangeNavigationLinksActiveness(SheetId != Constants.ExtraPointNewTabIdentifier);
     }
 
     public string IconText
@@ -260,7 +269,9 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                 }
 
                 NavigationManager.GetActiveScreen().CloseSheet(Constants.ExtraPointNewTabIdentifier);
-                NavigationManager.SetActiveSheet(new ExtraPointSheet(result, IncludedShopsNavigationItem));
+                var newSheet = new ExtraPointSheet(result);
+                newSheet._initialSection = newSheet.IncludedShopsNavigationItem;
+                NavigationManager.SetActiveSheet(newSheet);
             }
             else
             {
@@ -410,13 +421,11 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                     }, alert =>
                     {
                         alert.Close();
-                        // Retry runs the whole initialisation again. The callers' follow-up steps,
-                        // the event listeners and navigation, do not run again.
-                        _ = ViewModelInitializer(extraPoint);
+                        // Retry runs the whole initialisation again, listeners included.
+                        _ = InitializeSheet(extraPoint);
                     });
 
-                // Returning early leaves ExtraPoint unset. The continuation in the constructor
-                // still runs afterwards.
+                // Returning early leaves ExtraPoint unset, so the listeners wait for the retry.
                 return;
             }
 
@@ -444,7 +453,7 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                     }, alert =>
                     {
                         alert.Close();
-                        _ = ViewModelInitializer(extraPoint);
+                        _ = InitializeSheet(extraPoint);
                     });
 
                 return;
