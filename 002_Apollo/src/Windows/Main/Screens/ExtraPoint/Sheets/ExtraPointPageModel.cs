@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Net;
 
 namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
 {
@@ -89,13 +88,13 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets
 
         /// <summary>
         /// Creates the rule. The gift-store reminder is shown after every call, including after the
-        /// bad-request warning.
+        /// error warning.
         /// </summary>
         public async Task<ObservableExtraPoint> OnSave()
         {
             var respond = await ApolloServiceProxy.ExtraPoint.Create(_extraPoint.Entity);
 
-            if(respond.StatusCode == HttpStatusCode.BadRequest)
+            if(!respond.IsSuccessStatusCode)
             {
                 AlertManager.ShowAlert(AlertManager.AlertType.Warning, LocalizationService.Globalization.Translate("Warning"),
                     LocalizationService.Globalization.Translate("AnErrorOccurred") + " " + LocalizationService.Globalization.Translate("TryAgainLater"),
