@@ -74,9 +74,8 @@ namespace ApolloServiceProxy
         /// <returns></returns>
         public static async Task<ApiResult<bool>> SendMail(int giftId, string recipients)
         {
-            // Recipients are put into the query unescaped, and an empty object is posted as the
-            // body.
-            var response = await HttpBase.PostRaw($"giftcustomserialnumber/{giftId}/sendMail?recipients={recipients}", new { });
+            // Recipients are escaped into the query, and an empty object is posted as the body.
+            var response = await HttpBase.PostRaw($"giftcustomserialnumber/{giftId}/sendMail?recipients={recipients.ToUrlString()}", new { });
 
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
