@@ -115,10 +115,9 @@ namespace ApolloServiceProxy
         /// <param name="recipients">Recipients comma limited apply gift</param>
         public static async Task<ApiResult<bool>> LotteryRequest(int id,string recipients)
         {
-            // The recipients text is placed unencoded in the query string, so commas and other
-            // characters reach the server exactly as given. The empty object is there only to give
-            // the POST a body.
-            var responseMessage = await HttpBase.PostRaw($"campaign/{id}/action/lotteryResult?recipients={recipients}", new object());
+            // The recipients text is escaped into the query string, so the server reads it exactly
+            // as given. The empty object is there only to give the POST a body.
+            var responseMessage = await HttpBase.PostRaw($"campaign/{id}/action/lotteryResult?recipients={recipients.ToUrlString()}", new object());
             return new ApiResult<bool>(responseMessage.IsSuccessStatusCode, responseMessage.StatusCode, responseMessage.IsSuccessStatusCode);
         }
         /// <summary>
