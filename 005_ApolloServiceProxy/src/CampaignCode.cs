@@ -55,7 +55,7 @@ namespace ApolloServiceProxy
         {
             // Both the count and the recipients travel in the query string; the empty object is
             // sent only so the POST has a body. The path uses "campaignCode" with this casing.
-            return await HttpBase.Post<bool>($"campaignCode/generate/{id}?recipients={recipients}&numberOfCreation={numberOfCreation}",
+            return await HttpBase.Post<bool>($"campaignCode/generate/{id}?recipients={recipients.ToUrlString()}&numberOfCreation={numberOfCreation}",
                 new object());
         }
     }
