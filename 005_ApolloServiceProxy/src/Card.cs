@@ -41,9 +41,8 @@ namespace ApolloServiceProxy
         public static async Task<ApiResult<bool>> CardCancellation(string cardNumber, string mobilePhone, string description)
         {
             // Cancellation is sent as a GET on the same "card/" route, told apart by its
-            // parameters. The description text is not URL-encoded, so spaces and "&" reach the URL
-            // unchanged.
-            var response=await HttpBase.GetRaw("card/?cardNumber=" + cardNumber + "&mobilePhone=" + mobilePhone + "&description=" + description);
+            // parameters. The description text is URL-encoded.
+            var response=await HttpBase.GetRaw("card/?cardNumber=" + cardNumber + "&mobilePhone=" + mobilePhone + "&description=" + description.ToUrlString());
             return new ApiResult<bool>(response.IsSuccessStatusCode,response.StatusCode,response.IsSuccessStatusCode);
         }
         
