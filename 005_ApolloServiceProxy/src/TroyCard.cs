@@ -42,9 +42,8 @@ namespace ApolloServiceProxy
         /// <returns></returns>
         public static async Task<ApiResult<string>> LostOrStolenCard(string cardNumber, string newCardNumber, string mobilePhone, string description)
         {
-            // The description is added to the query without being escaped, so spaces and '&' in
-            // free text are not sent as they were typed.
-            var response = await HttpBase.PutRaw("troyCard/" + mobilePhone + "?cardNumber=" + cardNumber + "&newCardNumber=" + newCardNumber + "&description=" + description, new { });
+            // The description is escaped into the query, so free text is sent as it was typed.
+            var response = await HttpBase.PutRaw("troyCard/" + mobilePhone + "?cardNumber=" + cardNumber + "&newCardNumber=" + newCardNumber + "&description=" + description.ToUrlString(), new { });
             var result = (await response.Content.ReadAsStringAsync()).Trim('\"');
             return new ApiResult<string>(result, response.StatusCode, response.IsSuccessStatusCode);
         }
