@@ -6,192 +6,229 @@ using LocalizationService;
 using Models;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
-using Xceed.Wpf.Toolkit;
-using MessageBox = System.Windows.MessageBox;
+using System.Windows.Data;
 
 namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 {
-    public partial class CatchmentDetailSection : NavigationBases.Sheet, NavigationBases.ISavable
+    /// <summary>
+    /// Shared state for the District and County tabs; both lists bind SelectedCatchment, so
+    /// selecting in one tab replaces the selection from the other.
+    /// </summary>
+    public class CatchmentSectionPageModel : Models.Observable
     {
-        /// <summary>
-        /// The sheet title is "&lt;translated type&gt;/&lt;name&gt;", for example "District/North";
-        /// the Name handler in SetEventListeners rebuilds it in the same form.
-        /// </summary>
-        public CatchmentDetailSection(ObservableCatchmentArea catchmentArea) : this(catchmentArea, $"{Globalization.Translate(catchmentArea.CatchmentType)}/{catchmentArea.Name}")
-        {
-        }
+        private ObservableCollection<ObservableCatchmentArea> _districtCatchments;
+        private ObservableCollection<ObservableCatchmentArea> _countyCatchments;
+        private ObservableCatchmentArea _selectedCatchment;
 
-        private CatchmentDetailSection(ObservableCatchmentArea catchmentArea, string sheetName)
+        public ObservableCollection<ObservableCatchmentArea> DistrictCatchments
         {
-            SheetName = sheetName;
-            // SheetId is the catchment type, not the area, so two areas of the same type open
-            // under the same id.
-            SheetId = catchmentArea.CatchmentType;
-            InitializeComponent();
-            
-            // ViewModel setup and listeners are deferred to the dispatcher, so they run after the
-            // constructor returns; until then _catchmentAreaPageModel is null and the double-click
-            // and save handlers must not be reached.
-            Dispatcher?.BeginInvoke(new Action(() =>
+            get => _districtCatchments;
+            set
             {
-                ViewModelInitializer(catchmentArea);
-                SetEventListeners();
-            }));
-        }
-
-        private CatchmentAreaPageModel _catchmentAreaPageModel;
-
-        /// <summary>
-        /// The setter is empty on purpose, so the text always stays the save label.
-        /// </summary>
-        public string IconText
-        {
-            get => PublicBase.ActionButtonTextSave;
-            set { }
-        }
-
-        private void OnDblClickMoveToLeft(object sender, MouseButtonEventArgs e)
-        {
-            _catchmentAreaPageModel.SelectedLocationsModel.MoveSelectedToLeft
-                .Execute(_catchmentAreaPageModel.SelectedLocationsModel.SelectedRight);
-        }
-
-        private void OnDblClickMoveToRight(object sender, MouseButtonEventArgs e)
-        {
-            _catchmentAreaPageModel.SelectedLocationsModel.MoveSelectedToRight
-                .Execute(_catchmentAreaPageModel.SelectedLocationsModel.SelectedLeft);
-        }
-
-        public void OnSaveClick()
-        {
-            Save();
-        }
-
-        /// <summary>
-        /// Validation errors stop the save before any service call; successAction runs only when
-        /// SaveInner reports success.
-        /// </summary>
-        private async void Save(Action successAction = null)
-        {
-            if (_catchmentAreaPageModel.CatchmentArea != null && _catchmentAreaPageModel.CatchmentArea.HasErrors)
-            {
-                AlertManager.ShowAlert(151, Globalization.Translate("Warning"),
-                    Globalization.Translate("MissingOrIncorrectData") + "\r\n" + Globalization.Translate("FieldValidError"),
-                    Globalization.Translate("Ok"), _ => {});
-                
-                return;
-            }
-
-            if (await SaveInner())
-            {
-                successAction?.Invoke();
+                _districtCatchments = value;
+                OnPropertyChanged("DistrictCatchments");
             }
         }
+
         
-        /// <summary>
-        /// Returns false on any failed update. The error alert shows only when there are unsaved
-        /// changes, so a failed update with nothing dirty fails silently.
-        /// </summary>
-        private async Task<bool> SaveInner()
+        public ObservableCollection<ObservableCatchmentArea> CountyCatchments
         {
-            App.GetMainWindow().ShowLoading();
-            try
+            get => _countyCatchments;
+            set
             {
-                var result = await _catchmentAreaPageModel.OnUpdate();
-                if (result == false && IsDataDirty)
-                {
-                    AlertManager.ShowAlert(-1, Globalization.Translate("Warning"),
-                        Globalization.Translate("AnErrorOccurred") + " " +
-                        Globalization.Translate("TryAgainLater"),
-                        Globalization.Translate("Ok"), _ => { });
-
-                    return false;
-                }
-                else if (result == false)
-                {
-                    return false;
-                }
-
-                App.GetMainWindow().ShowSaveSuccessAnimation();
-                return true;
-            }
-            finally
-            {
-                App.GetMainWindow().HideLoading();
+                _countyCatchments = value;
+                OnPropertyChanged("CountyCatchments");
             }
         }
 
-        /// <summary>
-        /// Must run after ViewModelInitializer, because it reads the page model's CatchmentArea.
-        /// </summary>
-        public void SetEventListeners()
+        public ObservableCatchmentArea SelectedCatchment
         {
-            var catchmentManager = _catchmentAreaPageModel;
-            var catchmentArea = catchmentManager.CatchmentArea;
-            catchmentArea.PropertyChanged += (s, e) =>
+            get => _selectedCatchment;
+            set
             {
-                switch (e.PropertyName)
-                {
-                    // IsDataDirty mirrors the area's change flag, which SaveInner uses to decide
-                    // whether to show the error alert.
-                    case nameof(catchmentArea.IsChanged):
-                        IsDataDirty = catchmentArea.IsChanged;
-                        break;
-                    case nameof(catchmentArea.Name):
-                        // The title update is marshalled to the dispatcher because PropertyChanged
-                        // may be raised off the UI thread.
-                        Dispatcher?.BeginInvoke(new Action(delegate { SheetName = Globalization.Translate(catchmentArea.CatchmentType) + "/" + catchmentArea.Name; }));
-                        break;
-                }
-            };
+                _selectedCatchment = value;
+                OnPropertyChanged("SelectedCatchment");
+            }
         }
 
-        public void ViewModelInitializer(ObservableCatchmentArea catchmentArea)
+        public System.Windows.Input.ICommand OpenCatchmentModalCommand { get; set; }
+
+        public string SelectedTabName { get; set; }
+    }
+
+    public partial class CatchmentSection : Apollo.NavigationBases.Sheet
+    {
+        MallSettingsModel _parentModel;
+        CatchmentSectionPageModel _model;
+
+        public CatchmentSection()
         {
-            _catchmentAreaPageModel = new CatchmentAreaPageModel(catchmentArea);
-            DataContext = _catchmentAreaPageModel;
-
-            // Unsubscribing first keeps a repeated call on the same model from attaching the
-            // handler twice.
-            _catchmentAreaPageModel.SelectedLocationsModel.PropertyChanged -= OnSelectedLocationsModelOnPropertyChanged;
-            _catchmentAreaPageModel.SelectedLocationsModel.PropertyChanged += OnSelectedLocationsModelOnPropertyChanged;
+            InitializeComponent();
         }
 
-        void OnSelectedLocationsModelOnPropertyChanged(object s, System.ComponentModel.PropertyChangedEventArgs e)
-        {
-            // Moving locations between the lists changes no field of the area itself, so touching
-            // UpdatedDateTime marks the area as modified.
-            if (e.PropertyName == nameof(_catchmentAreaPageModel.SelectedLocationsModel.IsCollectionChanged)
-                && _catchmentAreaPageModel.SelectedLocationsModel.IsCollectionChanged)
-                _catchmentAreaPageModel.CatchmentArea.UpdatedDateTime = DateTime.Now;
-        }
 
         /// <summary>
-        /// On focus loss, free text is snapped to the first entry that starts with it, ignoring
-        /// case in the current culture. If nothing matches, both Text and SelectedItem become null.
-        /// The lookup only works when ItemsSource is a List&lt;string&gt;.
+        /// DataContext must already be a MallSettingsModel; this cast throws otherwise.
         /// </summary>
-        private void OnAutoCompleteLostFocus(object sender, RoutedEventArgs e)
+        public async void RefreshData()
         {
-            AutoCompleteBox autoCompleteControl = (AutoCompleteBox)sender;
+            _parentModel = (MallSettingsModel)DataContext;
+            _model = _parentModel.CatchmentSectionPageModel;
+            _model.OpenCatchmentModalCommand = new RelayCommand<ObservableCatchmentArea>(OpenModal);
+            // The selected tab is compared by translated header text, so this string must match
+            // the one OpenModal tests.
+            _model.SelectedTabName = Globalization.Translate("District");
 
-            var datasource = autoCompleteControl.ItemsSource as List<string>;
+            await InitData();
+        }
 
-            if (string.IsNullOrEmpty(autoCompleteControl.Text))
+        private async Task InitData()
+        {
+            // The lists are reset to empty first, so a failed fetch leaves empty lists rather than
+            // stale ones.
+            _model.DistrictCatchments = new ObservableCollection<ObservableCatchmentArea>();
+            _model.CountyCatchments = new ObservableCollection<ObservableCatchmentArea>();
+
+            var result = await ApolloServiceProxy.CatchmentArea.GetList();
+            if (result.IsSuccessStatusCode)
             {
-                autoCompleteControl.SelectedItem = null;
+                var catchmentList = result.Result.ToList();
+                _model.DistrictCatchments = new ObservableCollection<ObservableCatchmentArea>(catchmentList
+                        .Where(x => x.CatchmentType == CatchmentType.District.ToString()).Select(x => new ObservableCatchmentArea(x)));
+
+                _model.CountyCatchments = new ObservableCollection<ObservableCatchmentArea>(catchmentList
+                        .Where(x => x.CatchmentType == CatchmentType.County.ToString()).Select(x => new ObservableCatchmentArea(x)));
+
+                // Null when there are no district areas.
+                _model.SelectedCatchment = _model.DistrictCatchments.FirstOrDefault();
+            }    
+        }
+
+
+        /// <summary>
+        /// A non-null model opens the detail sheet for that area; null starts creating a new area
+        /// of the current tab's type.
+        /// </summary>
+        private void OpenModal(ObservableCatchmentArea model)
+        {
+            if (model != null)
+            {
+                NavigationManager.GetActiveScreen()?.SetActiveSheet<CatchmentDetailSection>(new CatchmentDetailSection(model));
                 return;
             }
 
-            var searchText = datasource?.FirstOrDefault(x => x.StartsWith(autoCompleteControl.Text, true, System.Globalization.CultureInfo.CurrentCulture));
+            // Any tab whose translated name is not District is treated as County.
+            var catchmentType = _model.SelectedTabName == Globalization.Translate("District") ? CatchmentType.District.ToString() : CatchmentType.County.ToString();
+            var countMap = new Dictionary<string, int>
+            {
+                {CatchmentType.District.ToString(), _model.DistrictCatchments.Count},
+                {CatchmentType.County.ToString(), _model.CountyCatchments.Count}
+            };
+            
+            // The default name numbers from the tab's current count, for example 3 districts give
+            // "CatchmentArea - 4". Deleted areas or duplicate names are not taken into account.
+            model = new ObservableCatchmentArea(new Models.CatchmentArea
+            {
+                Name = $"{Globalization.Translate("CatchmentArea")} - {countMap[catchmentType] + 1}",
+                CatchmentType = catchmentType,
+            });
+            var contentPanel = new StackPanel() { Margin = new Thickness(0), DataContext = model };
+            var textBox = new MaterialBox
+            {
+                Header = Globalization.Translate("Name")
+            };
+            // The same Name is bound on both the MaterialBox and the inner text box. Updating on
+            // every keystroke keeps model.Name current when Save is pressed.
+            textBox.SetBinding(MaterialBox.SelectedValueProperty, new Binding("Name"));
+            contentPanel.Children.Add(textBox);
 
-            autoCompleteControl.SelectedItem = searchText;
-            autoCompleteControl.Text = searchText;
+            var innerTextBox = new Xceed.Wpf.Toolkit.AutoSelectTextBox
+                { AutoSelectBehavior = Xceed.Wpf.Toolkit.AutoSelectBehavior.OnFocus};
+            textBox.Content = innerTextBox;
+            innerTextBox.SetBinding(TextBox.TextProperty,
+                new Binding("Name") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+
+            AlertManager.ShowAlert(272,
+                             $"{Globalization.Translate("Add")} > {Globalization.Translate(model.CatchmentType)}",
+                             contentPanel,
+                             new[]
+                             {
+                                 new AlertAction(Globalization.Translate("Close"), p => { }, true),
+                                 new AlertAction(Globalization.Translate("Save"), async p =>
+                                 {
+                                     // An empty name blocks the create call and keeps the dialog
+                                     // open.
+                                     if (string.IsNullOrEmpty(model.Name) || string.IsNullOrEmpty(model.CatchmentType))
+                                     {
+                                         AlertManager.ShowAlert(178, Globalization.Translate("Warning"), Globalization.Translate("MissingOrIncorrectData") ?? "", Globalization.Translate("Close"), x => { });
+                                         return;
+                                     }
+                                     var createResult = await ApolloServiceProxy.CatchmentArea.Create(new[] { model.Entity });
+                                     if (!createResult.IsSuccessStatusCode)
+                                     {
+                                         AlertManager.ShowAlert(138, Globalization.Translate("Error"), Globalization.Translate("UnableToProcess"), Globalization.Translate("Close"), x => { });
+                                         return;
+                                     }
+                                     await InitData();
+                                     p.Close();
+                                 }, false)
+                             }, 70);
+        }
+
+        private void MenuEditItem_Click(object sender, RoutedEventArgs e)
+        {
+            // The menu item inherits the list row's DataContext, so that row's area is the target.
+            var catchment = (ObservableCatchmentArea)((MenuItem)sender).DataContext;
+            _model.SelectedCatchment = catchment;
+            _model.OpenCatchmentModalCommand.Execute(catchment);
+        }
+
+        private void MenuIDeleteItem_Click(object sender, RoutedEventArgs e)
+        {
+            var control = (MenuItem)sender;
+            var item = (ObservableCatchmentArea) control.DataContext;
+            AlertManager.ShowAlert(176,
+                Globalization.Translate("Warning"),
+                Globalization.Translate("AreYouSureDelete"),
+                Globalization.Translate("Cancel"),
+                Globalization.Translate("Delete"),
+                cancel => { },
+                async delete =>
+                {
+                    var result = await ApolloServiceProxy.CatchmentArea.Delete(item.Id);
+                    if (!result.IsSuccessStatusCode)
+                    {
+                        AlertManager.ShowAlert(-1, Globalization.Translate("Error"),
+                            Globalization.Translate("AnErrorOccurred") + " " +
+                            Globalization.Translate("UnableToProcess"),
+                            Globalization.Translate("Ok"), ok => { });
+
+                        return;
+                    }
+                    // The success animation and reload happen only after a successful delete; on
+                    // failure the list is left unchanged.
+                    App.GetMainWindow().ShowSaveSuccessAnimation();
+                    await InitData();
+                });
+        }
+
+        /// <summary>
+        /// Re-reads DataContext here because this handler can fire before RefreshData has run.
+        /// </summary>
+        private void TextBlock_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            _parentModel = (MallSettingsModel)DataContext;
+            _parentModel.OpenMemberTypeContextMenuItemsCommand.Execute(sender);
+        }
+
+        private void AddButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            _model.OpenCatchmentModalCommand.Execute(null);
         }
     }
 }
