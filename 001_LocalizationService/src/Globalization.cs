@@ -36,7 +36,7 @@ namespace LocalizationService {
             try {
                 await InitializeAsync();
             } catch(Exception) {
-                var result = DeserializeFromStringAsync<IList<LocalizationEntry>>(jsonString);
+                var result = DeserializeFromString<IList<LocalizationEntry>>(jsonString);
 
                 // DeserializeObject returns null for a null or "null" input, so both null and an
                 // empty list are rejected.
@@ -148,7 +148,7 @@ namespace LocalizationService {
             }
         }
 
-        private static T DeserializeFromStringAsync<T>(string jsonString) {
+        private static T DeserializeFromString<T>(string jsonString) {
             return JsonConvert.DeserializeObject<T>(jsonString);
         }
 
