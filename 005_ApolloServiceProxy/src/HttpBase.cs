@@ -88,9 +88,9 @@ namespace ApolloServiceProxy
                 var valueDictionary = dictionary;
                 // The keys are copied first because assigning through the indexer while
                 // enumerating Keys would invalidate the enumerator.
-                var aa = valueDictionary.Keys.Cast<object>().ToList();
+                var keys = valueDictionary.Keys.Cast<object>().ToList();
 
-                foreach (object key in aa)
+                foreach (object key in keys)
                 {
                     var dateTime = (DateTime)valueDictionary[key];
                     valueDictionary[key] = FixTimeTimeZone(dateTime);
@@ -102,10 +102,10 @@ namespace ApolloServiceProxy
                 // boxed char has no DateTime members.
                 if (entity is IEnumerable entityEnumerable)
                 {
-                    var aa = entityEnumerable.GetEnumerator();
-                    while (aa.MoveNext())
+                    var enumerator = entityEnumerable.GetEnumerator();
+                    while (enumerator.MoveNext())
                     {
-                        var currentObj = aa.Current;
+                        var currentObj = enumerator.Current;
                         FixDateTime(currentObj);
                     }
                 }
