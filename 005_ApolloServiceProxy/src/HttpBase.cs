@@ -271,20 +271,20 @@ namespace ApolloServiceProxy
         /// </summary>
         private static async Task<ApiResult<T>> DeserializeAsResponse<T>(HttpResponseMessage response)
         {
-            string readAsStringAsync = await response.Content?.ReadAsStringAsync();
+            string responseBody = await response.Content?.ReadAsStringAsync();
             // Trimming quotes turns a JSON string reply such as "\"expired\"" into expired for the
             // message.
-            string str = readAsStringAsync?.Trim('"');
+            string str = responseBody?.Trim('"');
             try
             {
-                if (response.StatusCode == HttpStatusCode.NotFound || readAsStringAsync == null)
+                if (response.StatusCode == HttpStatusCode.NotFound || responseBody == null)
                 {
                     return new ApiResult<T>(default(T), response.StatusCode, response.IsSuccessStatusCode, null);
                 }
 
-                return string.IsNullOrEmpty(readAsStringAsync) || !response.IsSuccessStatusCode
+                return string.IsNullOrEmpty(responseBody) || !response.IsSuccessStatusCode
                     ? new ApiResult<T>(default(T), response.StatusCode, response.IsSuccessStatusCode, str)
-                    : new ApiResult<T>(JsonConvert.DeserializeObject<T>(readAsStringAsync, new JsonSerializerSettings
+                    : new ApiResult<T>(JsonConvert.DeserializeObject<T>(responseBody, new JsonSerializerSettings
                     {
                         DateFormatHandling = DateFormatHandling.IsoDateFormat,
                         DateTimeZoneHandling = DateTimeZoneHandling.Utc
