@@ -236,8 +236,7 @@ namespace ApolloServiceProxy
 
         public static async Task<HttpResponseMessage> PostRaw<T>(string path, T entity)
         {
-            var response = await SendEntity(SendType.HttpPost, path, entity);
-            return response;
+            return await SendEntity(SendType.HttpPost, path, entity);
         }
 
         /// <summary>
