@@ -106,9 +106,9 @@ namespace ApolloServiceProxy
 
                 // Any success status from the external page counts as the proxy working; redirects
                 // are followed by the handler by default.
-                HttpResponseMessage t = await httpClient.GetAsync("https://google.com");
+                HttpResponseMessage response = await httpClient.GetAsync("https://google.com");
 
-                return t.IsSuccessStatusCode;
+                return response.IsSuccessStatusCode;
             }
             catch (Exception)
             {
