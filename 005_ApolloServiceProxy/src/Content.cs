@@ -57,14 +57,14 @@ namespace ApolloServiceProxy
                 {
                     // The width is bounded to 2592 and the height to 1944, whatever the orientation.
                     //resize image
-                    var newWidthHeight = new List<float>
+                    var scaleRatios = new List<float>
                     {
                         2592f / originalImageSize.Width, 1944f / originalImageSize.Height
                     };
                     // Example for landscape: 4000x3000 gives ratios 0.648 and 0.648, so the result
                     // is 2592x1944. For portrait, 3000x4000 gives ratios 0.864 and 0.486; taking
                     // the min gives 0.486, so the result is 1458x1944.
-                    float scaleFactor = newWidthHeight.Min();
+                    float scaleFactor = scaleRatios.Min();
                     // Flooring can make each side up to one pixel smaller than the exact product.
                     Size newSize = new Size((int)Math.Floor(originalImageSize.Width * scaleFactor),
                         (int)Math.Floor(originalImageSize.Height * scaleFactor));
@@ -100,14 +100,14 @@ namespace ApolloServiceProxy
             using (MemoryStream memoryStream = new MemoryStream(dataBytes))
             {
                 Image image = Image.FromStream(memoryStream);
-                using (Image image2 = new Bitmap(image, size))
+                using (Image resizedImage = new Bitmap(image, size))
                 {
-                    MemoryStream memoryStream2 = new MemoryStream();
+                    MemoryStream resizedStream = new MemoryStream();
                     // RawFormat comes from the source image, so the output keeps its original
                     // encoding.
-                    image2.Save(memoryStream2, image.RawFormat);
+                    resizedImage.Save(resizedStream, image.RawFormat);
 
-                    return memoryStream2.ToArray();
+                    return resizedStream.ToArray();
                 }
             }
         }
