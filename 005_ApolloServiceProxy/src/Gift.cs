@@ -42,19 +42,19 @@ namespace ApolloServiceProxy
         public static async Task<ApiResult<IEnumerable<Models.Gift>>> GetListWithStock(int campaignId, ActivenessFilter activeness = ActivenessFilter.All)
         {
             // All three filters share this base; only the isActive value differs.
-            var addressModal = $"gift/?campaignId={campaignId}";
+            var baseAddress = $"gift/?campaignId={campaignId}";
 
             switch (activeness)
             {
                 case ActivenessFilter.All:
                     // An empty isActive value asks for gifts of every status.
-                    return await HttpBase.Get<IEnumerable<Models.Gift>>(addressModal + "&isActive=");
+                    return await HttpBase.Get<IEnumerable<Models.Gift>>(baseAddress + "&isActive=");
 
                 case ActivenessFilter.OnlyActives:
-                    return await HttpBase.Get<IEnumerable<Models.Gift>>(addressModal + "&isActive=true");
+                    return await HttpBase.Get<IEnumerable<Models.Gift>>(baseAddress + "&isActive=true");
 
                 case ActivenessFilter.OnlyPassives:
-                    return await HttpBase.Get<IEnumerable<Models.Gift>>(addressModal + "&isActive=false");
+                    return await HttpBase.Get<IEnumerable<Models.Gift>>(baseAddress + "&isActive=false");
 
                 default:
                     // An undefined enum value cast into ActivenessFilter throws here instead of
