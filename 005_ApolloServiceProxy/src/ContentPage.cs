@@ -50,21 +50,21 @@ namespace ApolloServiceProxy
         /// <summary>
         ///   Creates new content page with given content page information
         /// </summary>
-        /// <param name="quotaGift">ContentPage object containing new content page information</param>
+        /// <param name="contentPage">ContentPage object containing new content page information</param>
         /// <returns>Newly created content page object</returns>
-        public static async Task<ApiResult<Models.ContentPage>> Create(Models.ContentPage quotaGift)
+        public static async Task<ApiResult<Models.ContentPage>> Create(Models.ContentPage contentPage)
         {
             // The returned page includes the fields the server fills in.
-            return await HttpBase.Post<Models.ContentPage>("contentpage", quotaGift);
+            return await HttpBase.Post<Models.ContentPage>("contentpage", contentPage);
         } 
         /// <summary>
         /// Updates content page with given content page information
         /// </summary>
-        /// <param name="quotaGift">ContentPage object containing updated content page information</param>
-        public static async Task<ApiResult<bool>> Update(Models.ContentPage quotaGift)
+        /// <param name="contentPage">ContentPage object containing updated content page information</param>
+        public static async Task<ApiResult<bool>> Update(Models.ContentPage contentPage)
         {
             // A full replace. The page's identity is inside the model.
-            var putRaw =await HttpBase.PutRaw("contentpage",quotaGift);
+            var putRaw =await HttpBase.PutRaw("contentpage",contentPage);
             return new ApiResult<bool>(putRaw.IsSuccessStatusCode,putRaw.StatusCode,putRaw.IsSuccessStatusCode);
         } 
         /// <summary>
