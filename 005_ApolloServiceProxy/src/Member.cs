@@ -58,10 +58,10 @@ namespace ApolloServiceProxy
         /// The HEAD response body is ignored: the bool is true exactly when the status code is a
         /// success, so any failure, not only a missing member, reads as false.
         /// </summary>
-        public static async Task<ApiResult<bool>> IsExists(string id, string ex = null)
+        public static async Task<ApiResult<bool>> IsExists(string id, string excludedMobilePhone = null)
         {
-            // ex is inserted unencoded; when null the query ends as "?ex=".
-            var response = await HttpBase.HeadRaw($"member/{id}?ex={ex}");
+            // excludedMobilePhone is inserted unencoded; when null the query ends as "?ex=".
+            var response = await HttpBase.HeadRaw($"member/{id}?ex={excludedMobilePhone}");
 
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
