@@ -368,7 +368,7 @@ namespace Models
         {
             get
             {
-                List<NameValue> nationalityDictionary = new();
+                List<NameValue> nationalityList = new();
                 foreach (var culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
                 {
                     RegionInfo region = new(culture.Name);
@@ -377,13 +377,13 @@ namespace Models
                     // DisplayName. When two cultures share a region, the first culture in
                     // enumeration order decides which text is shown. This check is linear, so the
                     // loop as a whole is quadratic in the number of regions.
-                    if (nationalityDictionary.All(x => x.Value != region.EnglishName))
-                        nationalityDictionary.Add(new NameValue(region.DisplayName, region.EnglishName));
+                    if (nationalityList.All(x => x.Value != region.EnglishName))
+                        nationalityList.Add(new NameValue(region.DisplayName, region.EnglishName));
                 }
 
                 // Sorted by DisplayName, which depends on the UI culture, so the order can differ
                 // from Nationality.
-                return nationalityDictionary.OrderBy(x => x.Name).ToList();
+                return nationalityList.OrderBy(x => x.Name).ToList();
             }
         }
 
