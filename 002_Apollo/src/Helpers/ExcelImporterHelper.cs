@@ -346,8 +346,8 @@ namespace Apollo.Helpers
                     if (propertyInfo.CustomAttributes.Any(a => a.AttributeType == typeof(ExcelImportNotNullAttribute)))
                     {
 
-                        var dk = rowList.All(row => !string.IsNullOrEmpty(row[field].Value.ToString().ToLower(culture).Trim()));
-                        errorLists[field] = dk;
+                        var allFilled = rowList.All(row => !string.IsNullOrEmpty(row[field].Value.ToString().ToLower(culture).Trim()));
+                        errorLists[field] = allFilled;
                     }
                 }
 
@@ -355,13 +355,13 @@ namespace Apollo.Helpers
                 {
                     if (propertyInfo.CustomAttributes.Any(a => a.AttributeType == typeof(System.ComponentModel.DataAnnotations.KeyAttribute)))
                     {
-                        // Despite the name, this value is true only when no value appears twice.
+                        // True only when no value appears twice.
                         // For example, values A, B and A give false.
-                        var allDuplicates = !rowList.GroupBy(row => row[field].Value)
+                        var noDuplicates = !rowList.GroupBy(row => row[field].Value)
                            .Select(x => x.Count() > 1).Any(x => x);
 
-                        var dk = rowList.All(row => !string.IsNullOrEmpty(row[field].Value.ToString().ToLower(culture).Trim()));
-                        errorLists[field] = allDuplicates && dk;
+                        var allFilled = rowList.All(row => !string.IsNullOrEmpty(row[field].Value.ToString().ToLower(culture).Trim()));
+                        errorLists[field] = noDuplicates && allFilled;
                     }
                 }
             }
