@@ -141,7 +141,7 @@ namespace Apollo.User_Controls
             // non-numeric one throws FormatException.
             var eachStarValues = EachStarValue.Split(',').Select(int.Parse).ToArray();
 
-            foreach (var colors in eachStarValues)
+            foreach (var starValue in eachStarValues)
             {
                 // A star is highlighted when Value is at least its number. With the default
                 // "1,2,3,4,5" and Value 3, three stars use SelectionBrush and two use Foreground.
@@ -152,9 +152,9 @@ namespace Apollo.User_Controls
                 {
                     Text = StarChar.ToString(),
                     FontSize = FontSize,
-                    Tag = colors,
+                    Tag = starValue,
                     Margin = ItemMargin,
-                    Foreground = Value < colors ? Foreground : SelectionBrush,
+                    Foreground = Value < starValue ? Foreground : SelectionBrush,
                     RenderTransform = new ScaleTransform(1, 1, FontSize / 2d, FontSize / 2d)
                 };
                 textBlock.MouseEnter += (sender, args) =>
