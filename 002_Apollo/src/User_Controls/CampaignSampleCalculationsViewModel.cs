@@ -71,16 +71,16 @@ namespace Apollo.User_Controls
 
             // d is the sample amount; b marks rows where a receipt from the earlier period is also
             // counted.
-            Func<decimal, bool, decimal> alogorithm = (d, b) =>
+            Func<decimal, bool, decimal> calculateCouponCount = (d, b) =>
             {
                 // Amounts outside the min/max range, or below 0.1, earn nothing.
                 if (!IsInMaxMinValue(d) || d < 0.1m) return 0;
                 // With gains limited to the active period, b zeroes the earlier part so only
-                // hashToUse counts.
+                // currentAmount counts.
                 var amountToUseForOnlySameDay = Campaign.CalculateGainsInOnlyActivePeriod && b ? 0 : d;
                 var amount = Math.Min(amountToUseForOnlySameDay, Campaign.ReceiptUpperLimit ?? decimal.MaxValue);
                 // Both parts are capped at ReceiptUpperLimit when one is set.
-                var hashToUse = Math.Min(d, Campaign.ReceiptUpperLimit ?? decimal.MaxValue);
+                var currentAmount = Math.Min(d, Campaign.ReceiptUpperLimit ?? decimal.MaxValue);
 
                 int gainCouponCount;
 
@@ -89,15 +89,15 @@ namespace Apollo.User_Controls
                     case PointGainType.Rational:
                         // Pooling before division lets partial amounts combine: with pointCost 10,
                         // 5+5 earns 1, while separate division earns 0.
-                        if ((TimePeriod)Campaign.Period == TimePeriod.OnePeriod || !b) gainCouponCount = (int)((amount + hashToUse) / pointCost);
-                        else gainCouponCount = (int)(amount / pointCost) + (int)(hashToUse / pointCost);
+                        if ((TimePeriod)Campaign.Period == TimePeriod.OnePeriod || !b) gainCouponCount = (int)((amount + currentAmount) / pointCost);
+                        else gainCouponCount = (int)(amount / pointCost) + (int)(currentAmount / pointCost);
                         break;
                     case PointGainType.IntegerRational:
-                        gainCouponCount = (int)(amount / pointCost) + (int)(hashToUse / pointCost);
+                        gainCouponCount = (int)(amount / pointCost) + (int)(currentAmount / pointCost);
                         break;
                     default:
                         // Other gain types award at most one coupon per part, so 0 to 2 in total.
-                        gainCouponCount = (amount >= pointCost ? 1 : 0) + (hashToUse >= pointCost ? 1 : 0);
+                        gainCouponCount = (amount >= pointCost ? 1 : 0) + (currentAmount >= pointCost ? 1 : 0);
                         break;
                 }
 
@@ -106,25 +106,25 @@ namespace Apollo.User_Controls
 
             FirstGridItems = new List<CalculationSample>
             {
-                new CalculationSample(pointCost / 2, pointCost / 2, () => (int)(alogorithm.Invoke(pointCost / 2, false))),
-                new CalculationSample(pointCost, pointCost, () => (int)alogorithm.Invoke(pointCost, false)),
+                new CalculationSample(pointCost / 2, pointCost / 2, () => (int)(calculateCouponCount.Invoke(pointCost / 2, false))),
+                new CalculationSample(pointCost, pointCost, () => (int)calculateCouponCount.Invoke(pointCost, false)),
             };
             SecondGridItems = new List<CalculationSample>
             {
-                new CalculationSample(pointCost / 2, pointCost / 2, () => (int)alogorithm.Invoke(pointCost / 2, true)),
-                new CalculationSample(pointCost, pointCost, () => (int)alogorithm.Invoke(pointCost, true)),
-                new CalculationSample(pointCost * 1.5m, pointCost * 1.5m, () => (int)alogorithm.Invoke(pointCost * 1.5m, true)),
-                new CalculationSample(pointCost * 2, pointCost * 2, () => (int)alogorithm.Invoke(pointCost * 2, true)),
+                new CalculationSample(pointCost / 2, pointCost / 2, () => (int)calculateCouponCount.Invoke(pointCost / 2, true)),
+                new CalculationSample(pointCost, pointCost, () => (int)calculateCouponCount.Invoke(pointCost, true)),
+                new CalculationSample(pointCost * 1.5m, pointCost * 1.5m, () => (int)calculateCouponCount.Invoke(pointCost * 1.5m, true)),
+                new CalculationSample(pointCost * 2, pointCost * 2, () => (int)calculateCouponCount.Invoke(pointCost * 2, true)),
             };
 
             // With a limit set, an extra row at twice the limit shows the cap: limit 100 gives a
             // 200 sample capped to 100 per part.
             if (Campaign.ReceiptUpperLimit != null)
             {
-                var commander = Campaign.ReceiptUpperLimit.Value;
+                var upperLimit = Campaign.ReceiptUpperLimit.Value;
                 SecondGridItems = SecondGridItems.Concat(new[]
                 {
-                    new CalculationSample(commander * 2, commander * 2, () => (int) alogorithm.Invoke(commander * 2, true))
+                    new CalculationSample(upperLimit * 2, upperLimit * 2, () => (int) calculateCouponCount.Invoke(upperLimit * 2, true))
                 });
             };
         }
