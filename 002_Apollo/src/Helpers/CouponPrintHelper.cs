@@ -390,7 +390,7 @@ namespace Apollo.Helpers
                     var length = end - start;
                     // Digits between "[" and "]" are read as a number. For example, "[Today+15]"
                     // gives 15 and "[Today+1a2]" gives 12.
-                    var date = val.Skip(start)
+                    var dayOffset = val.Skip(start)
                                   .Take(length)
                                   .Where(char.IsNumber)
                                   .Select(c => int.Parse(c.ToString()))
@@ -399,7 +399,7 @@ namespace Apollo.Helpers
                     // The token and its closing bracket are replaced by the shifted date, and the
                     // text around it is kept.
                     val = val.Substring(0, start) +
-                          couponData.CreatedDateTime.AddDays(date).ToShortDateString() +
+                          couponData.CreatedDateTime.AddDays(dayOffset).ToShortDateString() +
                           val.Substring(end + 1, val.Length - end - 1);
                 }
             }
