@@ -187,10 +187,10 @@ namespace Apollo
                                 {
                                     try
                                     {
-                                        var exString = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(ex));
-                                        var enex = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(webEx));
+                                        var exBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(ex));
+                                        var webExBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(webEx));
                                         var stackTextBox = new TextBox
-                                            {Text = Convert.ToBase64String(exString) + " " + Environment.NewLine + " " + Environment.NewLine + " " + Convert.ToBase64String(enex)};
+                                            {Text = Convert.ToBase64String(exBytes) + " " + Environment.NewLine + " " + Environment.NewLine + " " + Convert.ToBase64String(webExBytes)};
 
                                         ErrorAlertControl = AlertManager.ShowAlert(AlertManager.AlertType.Panel,
                                             Globalization.Translate("Detail"), stackTextBox,
@@ -218,14 +218,14 @@ namespace Apollo
                         }
                         using (StreamWriter sw = new StreamWriter(directory + Helpers.InvalidCharacterHelper.Replace(DateTime.Now.ToString("O")) + ".txt", true))
                         {
-                            var exString = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(ex));
-                            var enex = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(webEx));
-                            sw.WriteLine(Convert.ToBase64String(exString));
+                            var exBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(ex));
+                            var webExBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(webEx));
+                            sw.WriteLine(Convert.ToBase64String(exBytes));
                             sw.WriteLine(Environment.NewLine);
                             sw.WriteLine("###########");
                             sw.WriteLine("###########");
                             sw.WriteLine(Environment.NewLine);
-                            sw.WriteLine(Convert.ToBase64String(enex));
+                            sw.WriteLine(Convert.ToBase64String(webExBytes));
                         }
                     }
                     catch (Exception exx)
