@@ -222,9 +222,9 @@ namespace Apollo.NavigationBases
             {
                 // The limit counts sheets of the same runtime type: an 11th sheet of one type is
                 // refused with a warning, and the active sheet stays as it was.
-                var sendersCount = _sheets.Count(x => x.GetType() == sheet.GetType());
+                var sameTypeSheetCount = _sheets.Count(x => x.GetType() == sheet.GetType());
 
-                if (sendersCount >= 10)
+                if (sameTypeSheetCount >= 10)
                 {
                     AlertManager.ShowAlert(111, LocalizationService.Globalization.Translate("Warning"), LocalizationService.Globalization.Translate("MaxNumberOfWindow"), LocalizationService.Globalization.Translate("Ok"), ok => {}, true);
                     return (T) _activeSheet;
