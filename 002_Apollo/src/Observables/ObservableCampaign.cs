@@ -172,8 +172,8 @@ namespace Apollo.Observables
                 // DateTime.Now is local time, so the result depends on the machine clock and time
                 // zone. The value is computed on each read and no change notification is ever
                 // raised for it.
-                var times = DateTime.Now;
-                return times > BeginDateTime && times < EndDateTime;
+                var now = DateTime.Now;
+                return now > BeginDateTime && now < EndDateTime;
             }
         }
 

@@ -28,15 +28,15 @@ namespace Apollo.Observables
             {
                 // Commas and semicolons are removed before storing; for example "Cafe, Bar;"
                 // becomes "Cafe Bar". Null and empty values are stored unchanged.
-                var value2 = !string.IsNullOrEmpty(value) ? string.Concat(value.Where(x => !x.Equals(',') && !x.Equals(';'))) : value;
+                var cleanedValue = !string.IsNullOrEmpty(value) ? string.Concat(value.Where(x => !x.Equals(',') && !x.Equals(';'))) : value;
                 // The comparison uses the cleaned value, so typing only an extra comma counts as
                 // no change.
-                if (object.Equals(Entity.BoardName, value2)) return;
-                Entity.BoardName = value2;
+                if (object.Equals(Entity.BoardName, cleanedValue)) return;
+                Entity.BoardName = cleanedValue;
                 // Unless the shop is a QR code shop, CompanyName follows the cleaned board name,
                 // which raises its own change notice before the one for BoardName.
                 if (TransactionTypeEnum != Models.TransactionType.QrCode)
-                    CompanyName = value2;
+                    CompanyName = cleanedValue;
                 OnPropertyChanged();
             }
         }
@@ -137,11 +137,11 @@ namespace Apollo.Observables
             {
                 // Only digits are kept; for example "+90 (212) 555-01" becomes "9021255501". A
                 // null value throws here.
-                var value2 = string.Concat(value.Where(char.IsDigit));
+                var digitsOnly = string.Concat(value.Where(char.IsDigit));
                 // The comparison uses the digits-only value, so changing only the punctuation
                 // raises no notice.
-                if (object.Equals(Entity.Phone, value2)) return;
-                Entity.Phone = value2;
+                if (object.Equals(Entity.Phone, digitsOnly)) return;
+                Entity.Phone = digitsOnly;
                 OnPropertyChanged();
             }
         }

@@ -156,17 +156,17 @@ namespace Apollo.Observables
             get => string.IsNullOrEmpty(Entity.ChoiceColor) ? null : (Color?)(ColorConverter.ConvertFromString(Entity.ChoiceColor));
             set
             {
-                var convertToString = "";
+                var hexColor = "";
                 if (value != null)
                 {
                     // Written as #RRGGBB, so alpha is dropped; opaque red stores "#FF0000" and
                     // reads back as alpha 255. A null colour stores an empty string.
-                    convertToString =
+                    hexColor =
                         $"#{value.Value.R:X2}{value.Value.G:X2}{value.Value.B:X2}";
                 }
 
-                if (Equals(Entity.ChoiceColor, convertToString)) return;
-                Entity.ChoiceColor = convertToString;
+                if (Equals(Entity.ChoiceColor, hexColor)) return;
+                Entity.ChoiceColor = hexColor;
                 OnPropertyChanged();
             }
         }
