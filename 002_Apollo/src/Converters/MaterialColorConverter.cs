@@ -20,10 +20,10 @@ namespace Apollo.Converters
 
             var materialColorId = (int) value;
             // An id that is not in the dictionary list also gets the fallback colour.
-            var firstOrDefault = Dictionaries.MaterialColorList.FirstOrDefault(x => x.Id == materialColorId);
-            if (firstOrDefault != null)
+            var materialColor = Dictionaries.MaterialColorList.FirstOrDefault(x => x.Id == materialColorId);
+            if (materialColor != null)
             {
-                return firstOrDefault.Color;
+                return materialColor.Color;
             }
 
             return "#FF9800";

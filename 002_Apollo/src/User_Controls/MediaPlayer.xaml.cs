@@ -166,8 +166,8 @@ namespace Apollo.User_Controls
 
         private String bestQualityUriString(Response objectResponse)
         {
-            var requestURL = objectResponse.request;
-            var urlArray = requestURL.files.progressive;
+            var request = objectResponse.request;
+            var urlArray = request.files.progressive;
             String originalURL = null;
             const string expectedQuality = "720p";
             // Returns the first 720p stream; without one, it falls back to the last entry in the
