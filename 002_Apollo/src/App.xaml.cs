@@ -127,10 +127,10 @@ namespace Apollo
 
             if (proxyStatus != "0")
             {
-                var proxyServer = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Server")?.ToString();
-                var proxyPort = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Port")?.ToString();
-                var proxyUsername = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Username")?.ToString();
-                var proxyPassword = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Password")?.ToString();
+                var proxyServer = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Server");
+                var proxyPort = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Port");
+                var proxyUsername = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Username");
+                var proxyPassword = Helpers.RegistryHelper.ReadValue("QUANODOR.Apollo\\Proxy", "Password");
 
                 if (proxyStatus == "2")
                 {
@@ -266,7 +266,7 @@ namespace Apollo
                     if (updated)
                     {
                         if (cancelClicked)
-                            ResetMainWindow(((TokenInfo)State.CurrentUserTokenInfo).MallCode);
+                            ResetMainWindow(State.CurrentUserTokenInfo.MallCode);
 
                         var placeHolder = Constants.PlaceHolder;
                         ToastNotifyManager.ShowToastDingNotify(
@@ -283,7 +283,7 @@ namespace Apollo
                                         .Translate("UpdateRestartMessage")
                                         .Replace(placeHolder, checkUpdatePeriod.ToString()));
                                 },
-                                update => { ResetMainWindow(((TokenInfo)State.CurrentUserTokenInfo).MallCode); }, true)), null);
+                                update => { ResetMainWindow(State.CurrentUserTokenInfo.MallCode); }, true)), null);
                     }
                 }
                 catch (Exception ex)

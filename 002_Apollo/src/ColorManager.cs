@@ -420,7 +420,7 @@ namespace Apollo
             // same colours this one would.
             ColorManager cm = new ColorManager();
 
-            cm.ChangeResources(primaryColor.ToString(), secondaryColor.ToString());
+            cm.ChangeResources(primaryColor, secondaryColor);
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Apollo.Behaviours
                 {
                     try
                     {
-                        Clipboard.SetText(((TextBlock) textBlock).Text);
+                        Clipboard.SetText(textBlock.Text);
                     }
                     catch (ExternalException)
                     {

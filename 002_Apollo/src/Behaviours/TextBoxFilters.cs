@@ -84,7 +84,7 @@ namespace Apollo.Behaviours
 
         private static bool Clean(TextBox tb, out string clean)
         {
-            var filter = ((DependencyObject) tb).GetValue(IsPositiveIntegerFilterProperty).ToString();
+            var filter = tb.GetValue(IsPositiveIntegerFilterProperty).ToString();
             var text = tb.Text;
             // A filter value of "0" keeps leading zeros. Otherwise they are trimmed, so "007"
             // becomes "7" and "0" becomes empty.
