@@ -259,8 +259,7 @@ namespace Apollo.User_Controls
         {
             var uploadResult = await Function.Waiter(async () =>
             {
-                var uploadResult = await ApolloServiceProxy.Content.Upload(filename);
-                return uploadResult;
+                return await ApolloServiceProxy.Content.Upload(filename);
             }, Container);
 
             if (uploadResult.IsSuccessStatusCode)
