@@ -679,7 +679,7 @@ namespace Apollo.Observables
 
             // Type 3 together with PointCalculationType 0 is rejected. The error is attached to
             // Type, so it appears on the type field.
-            if (Type == 3 && PointCalculationType == 0)
+            if (Type == (int)CampaignType.Ranking && PointCalculationType == (int)Models.PointCalculationType.Advanced)
             {
                 AddToErrors(nameof(Type), new[]
                 {

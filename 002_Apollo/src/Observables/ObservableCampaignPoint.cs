@@ -137,7 +137,7 @@ namespace Apollo.Observables
         /// Derived from Type, so it raises no change notice of its own; a binding to it does not
         /// refresh when Type changes.
         /// </summary>
-        public bool IsPointCampaign => Type == 2;
+        public bool IsPointCampaign => Type == (int)CampaignType.Points;
 
         /// <summary>
         /// Only true when the campaign is a point campaign, whatever the entity flag holds; it also

@@ -381,7 +381,7 @@ namespace Apollo.Observables
         {
             get
             {
-                return Entity.Type == 0 ? Visibility.Visible : Visibility.Collapsed;
+                return Entity.Type == (int)ExtraPointType.DifferentShops ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
@@ -397,7 +397,7 @@ namespace Apollo.Observables
             // while this one writes.
             lock (Lock)
             {
-                if (Type == 1)
+                if (Type == (int)ExtraPointType.MemberFilter)
                 {
                     // Flags a custom rule (Type 1) with no filter; for example Type 1 with a null
                     // MemberFilterId records RequiredField.

@@ -320,7 +320,7 @@ namespace Apollo.Observables
 				
 				switch (value)
 				{
-					case 1:
+					case (int)Models.ExpirationType.RalativeDay:
 					{
 						// Counts from yesterday, so a date three days ahead gives 4, which equals
 						// the number of days including today.
@@ -328,7 +328,7 @@ namespace Apollo.Observables
 							ExpirationDay = date.Subtract(DateTime.Now.AddDays(-1)).Days.ToString();
 						break;
 					}
-					case 2:
+					case (int)Models.ExpirationType.ExactDay:
 					{
 						// A day count of 10 becomes the date ten days from now; text that is not
 						// an integer is left unchanged.
@@ -350,7 +350,7 @@ namespace Apollo.Observables
 		{
 			// Date-typed expiry is always shown as yyyy.MM.d; if the stored text does not parse,
 			// it is returned as stored.
-			get => ExpirationType == 2 && DateTime.TryParse(Entity.ExpirationDay, out var result)
+			get => ExpirationType == (int)Models.ExpirationType.ExactDay && DateTime.TryParse(Entity.ExpirationDay, out var result)
 				? result.ToString("yyyy.MM.d")
 				: Entity.ExpirationDay;
 			set
@@ -358,7 +358,7 @@ namespace Apollo.Observables
 				if (Equals(Entity.ExpirationDay, value))
 					return;
 
-				if (ExpirationType == 2)
+				if (ExpirationType == (int)Models.ExpirationType.ExactDay)
 				{
 					// Tries M/d/yyyy first, taking only the part before the first space so that a
 					// trailing time is dropped; for example "3/7/2024 12:00:00 AM" is stored as
@@ -654,7 +654,7 @@ namespace Apollo.Observables
 			// Errors are added under the shared Lock used by the base class.
 			lock (Lock)
 			{
-				if (Type == 1 && TroyGainType == 0)
+				if (Type == (int)GiftType.Troy && TroyGainType == (int)GiftTroyGainType.MarketPrice)
 				{
 					// A null MarketPrice counts as 0, so it fails the same way as zero or a
 					// negative price.
