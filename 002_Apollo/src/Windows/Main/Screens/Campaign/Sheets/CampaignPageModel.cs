@@ -589,10 +589,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             // Quota gifts take priority over every other change. When any are new (Id 0) or
             // edited, only they are sent, and the method returns without saving campaign, image or
             // shop changes in the same call.
-            var towUpdateValues = ObservableQuotaGifts?.Where(x => x.IsChanged || x.Id == 0)?.ToList();
-            if (towUpdateValues != null && towUpdateValues.Any())
+            var quotaGiftsToSave = ObservableQuotaGifts?.Where(x => x.IsChanged || x.Id == 0)?.ToList();
+            if (quotaGiftsToSave != null && quotaGiftsToSave.Any())
             {
-                var quotaGiftCreateResponse = await ApolloServiceProxy.QuotaGift.CreateOrUpdate(towUpdateValues.Select(x => x.Entity).ToList());
+                var quotaGiftCreateResponse = await ApolloServiceProxy.QuotaGift.CreateOrUpdate(quotaGiftsToSave.Select(x => x.Entity).ToList());
                 if (!quotaGiftCreateResponse.IsSuccessStatusCode) return false;
                 // The list is replaced rather than cleared, so the saved entries are no longer
                 // seen as pending on the next call.
@@ -640,10 +640,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                                 {
                                     // Existing multipliers are deleted first. If that fails, the
                                     // update is abandoned and the campaign stays unsaved.
-                                    var responcneForDelete =
+                                    var deleteResponse =
                                         await ApolloServiceProxy.Multiplier.DeleteAll(_campaign.Id);
 
-                                    if (!responcneForDelete.IsSuccessStatusCode)
+                                    if (!deleteResponse.IsSuccessStatusCode)
                                     {
                                         AlertManager.ShowAlert(
                                             -1,
@@ -683,10 +683,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                                 {
                                     // Mirrors the multiplier branch: delete every point quota,
                                     // then rerun the update only on success.
-                                    var responcneForDelete =
+                                    var deleteResponse =
                                         await ApolloServiceProxy.PointQuota.DeleteAll(_campaign.Id);
 
-                                    if (!responcneForDelete.IsSuccessStatusCode)
+                                    if (!deleteResponse.IsSuccessStatusCode)
                                     {
                                         AlertManager.ShowAlert(
                                             -1,

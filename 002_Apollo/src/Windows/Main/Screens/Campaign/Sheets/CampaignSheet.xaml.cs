@@ -304,23 +304,23 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             // A WPF element can have only one logical parent. The content is therefore detached
             // from its layout before it is put into the panel. Its DataContext is copied first,
             // because the content no longer inherits it once it is detached.
-            var innerContnet = (ContentControl)couponLayout.Content;
-            innerContnet.DataContext = couponLayout.DataContext;
+            var innerContent = (ContentControl)couponLayout.Content;
+            innerContent.DataContext = couponLayout.DataContext;
             couponLayout.Content = null;
-            screenPanel.Children.Add(innerContnet);
+            screenPanel.Children.Add(innerContent);
             // Each gift selection rebuilds the coupon and replaces the shown content. It also
             // reassigns the captured gift and couponLayout that the action buttons read.
             giftComboBox.SelectionChanged += async (o, args) =>
             {
                 var comboBox = (ComboBox)o;
 
-                screenPanel.Children.Remove(innerContnet);
+                screenPanel.Children.Remove(innerContent);
                 gift = (ObservableGift)comboBox.SelectedItem;
                 couponLayout = await CouponLayout(campaign, gift, sampleMember, sampleCampaignPoint);
-                innerContnet = (ContentControl)couponLayout.Content;
-                innerContnet.DataContext = couponLayout.DataContext;
+                innerContent = (ContentControl)couponLayout.Content;
+                innerContent.DataContext = couponLayout.DataContext;
                 couponLayout.Content = null;
-                screenPanel.Children.Add(innerContnet);
+                screenPanel.Children.Add(innerContent);
             };
 
             var actions = new List<AlertAction>()
@@ -440,7 +440,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         /// <summary>
         /// Period choices without Daily. They are used when the gain type is Rational.
         /// </summary>
-        private readonly IEnumerable<MultiLanguageDictionaryEntry> _periodTimeSourceWithOutNone =
+        private readonly IEnumerable<MultiLanguageDictionaryEntry> _periodTimeSourceWithOutDaily =
             Enum.GetValues(typeof(TimePeriod))
                 .Cast<TimePeriod>()
                 .Where(q => q != TimePeriod.Daily)
@@ -459,7 +459,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         /// <summary>
         /// Campaign type choices with Points left out.
         /// </summary>
-        private readonly IEnumerable<MultiLanguageDictionaryEntry> _campaignTypeSourceWithOutLottery =
+        private readonly IEnumerable<MultiLanguageDictionaryEntry> _campaignTypeSourceWithOutPoints =
             Enum.GetValues(typeof(CampaignType))
                 .Cast<CampaignType>()
                 .Where(q => q != CampaignType.Points)
@@ -501,7 +501,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 // with at least one gift cannot switch to Ranking.
                 if (count > 1 && campaign.Type == (int)CampaignType.Points)
                 {
-                    this._campaignPageModel.CampaignTypeSource = _campaignTypeSourceWithOutLottery;
+                    this._campaignPageModel.CampaignTypeSource = _campaignTypeSourceWithOutPoints;
                 }
                 else if (count >= 1 && campaign.Type != (int)CampaignType.Points)
                 {
@@ -781,11 +781,11 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
         private async Task<bool> SaveInner()
         {
             App.GetMainWindow().ShowLoading();
-            var ob = _campaignPageModel.Campaign;
+            var campaign = _campaignPageModel.Campaign;
             // For every gain type other than Rational, the minimum amount is raised to at least the
             // point cost. For example, with a point cost of 100 and a minimum of 40, the minimum
             // becomes 100.
-            ob.MinimumAmount = ob.MinimumAmount < ob.PointCost && ob.GainType != (int)PointGainType.Rational ? ob.PointCost : ob.MinimumAmount;
+            campaign.MinimumAmount = campaign.MinimumAmount < campaign.PointCost && campaign.GainType != (int)PointGainType.Rational ? campaign.PointCost : campaign.MinimumAmount;
             try
             {
                 if (SheetId == Constants.CampaignNewTabIdentifier)
@@ -909,7 +909,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         {
                             // With Rational, Daily is taken out of the period choices. The receipt
                             // availability box is hidden while the period is None.
-                            this._campaignPageModel.PeriodTimeSource = this._periodTimeSourceWithOutNone;
+                            this._campaignPageModel.PeriodTimeSource = this._periodTimeSourceWithOutDaily;
                             context.MboxPeriodVisibility = Visibility.Visible;
                             context.MboxReceiptAvailabilityVisibility = campaign.Period == (int)TimePeriod.None ? Visibility.Collapsed : Visibility.Visible;
                             context.ReceiptAvailabilities = data.ReceiptAvailability.Where(c => (int)c.Value == (int)TimePeriod.None || (int)c.Value == campaign.Period);
@@ -960,13 +960,13 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
 
                         break;
                     case nameof(campaign.Period):
-                        var temp = context.SelectedReceiptAvailability;
+                        var previousReceiptAvailability = context.SelectedReceiptAvailability;
                         if (campaign.GainType == (int)PointGainType.Rational)
                         {
                             context.ReceiptAvailabilities = data.ReceiptAvailability.Where(c => (int)c.Value == 4 || (int)c.Value == campaign.Period);
                             // A None selection stays None. Any other selection moves to the first
                             // entry of the filtered list.
-                            context.SelectedReceiptAvailability = temp != (int)TimePeriod.None ? (int)context.ReceiptAvailabilities.First().Value : (int)TimePeriod.None;
+                            context.SelectedReceiptAvailability = previousReceiptAvailability != (int)TimePeriod.None ? (int)context.ReceiptAvailabilities.First().Value : (int)TimePeriod.None;
                         }
 
                         context.MboxReceiptAvailabilityVisibility = campaign.Period == (int)TimePeriod.None && campaign.GainType == (int)PointGainType.Rational ? Visibility.Collapsed : Visibility.Visible;

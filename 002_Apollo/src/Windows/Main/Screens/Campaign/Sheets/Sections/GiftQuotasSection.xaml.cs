@@ -313,8 +313,8 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
         {
             // Each slider step moves the window by ten days. For example, a value of 2 starts the
             // window at the campaign begin date plus 20 days.
-            var k = _parentModel.QuotaRangeValue * 10;
-            _parentModel.QuotaRangeStart = _parentModel.Campaign.BeginDateTime.AddDays(k);
+            var dayOffset = _parentModel.QuotaRangeValue * 10;
+            _parentModel.QuotaRangeStart = _parentModel.Campaign.BeginDateTime.AddDays(dayOffset);
             // The window spans ten inclusive days (start plus 9). It is cut off at the campaign
             // end date, so the last window can be shorter.
             _parentModel.QuotaRangeEnd = _parentModel.QuotaRangeStart.AddDays(9) > _parentModel.Campaign.EndDateTime ? _parentModel.Campaign.EndDateTime : _parentModel.QuotaRangeStart.AddDays(9);

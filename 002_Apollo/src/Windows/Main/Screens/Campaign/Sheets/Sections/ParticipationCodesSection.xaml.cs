@@ -93,13 +93,12 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
             stackPanel.Children.Add(numberBox);
 
             // This is the Cancel button's action, so it does nothing and the dialog simply closes.
-            void YesAction(AlertControl a)
+            void CancelAction(AlertControl a)
             {
             }
 
-            // Named NoAction because the second button, GenerateAndSend, maps to it; it does the
-            // generation work.
-            async void NoAction(AlertControl a)
+            // The second button, GenerateAndSend, maps to this action; it does the generation work.
+            async void GenerateAndSendAction(AlertControl a)
             {
                 // Checks for blank input first, so the validator never sees an empty recipient
                 // list.
@@ -126,10 +125,10 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                     return;
                 }
 
-                int x;
+                int numberOfCreations;
                 // Only checks that the text is an integer, so zero, negative and very large counts
                 // reach the server unchanged.
-                if (!int.TryParse(txtNumberOfCreations.Text, out x))
+                if (!int.TryParse(txtNumberOfCreations.Text, out numberOfCreations))
                 {
                     AlertManager.ShowAlert(170, LocalizationService.Globalization.Translate("Error"),
                         LocalizationService.Globalization.Translate("MissingOrIncorrectData"),
@@ -140,7 +139,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                 try
                 {
                     var result = await ApolloServiceProxy.CampaignCode.Generate(_parentModel.Campaign.Id,
-                        txtRecipientEMails.Text, x);
+                        txtRecipientEMails.Text, numberOfCreations);
                     // Only 202 Accepted counts as success: the server queues generation and
                     // e-mailing, so any other status, 200 included, shows the error alert.
                     if (result.StatusCode == HttpStatusCode.Accepted)
@@ -166,7 +165,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
 
             AlertManager.ShowAlert(292, LocalizationService.Globalization.Translate("GenerateDynamicCode"),
                 stackPanel, LocalizationService.Globalization.Translate("Cancel"),
-                LocalizationService.Globalization.Translate("GenerateAndSend"), YesAction, NoAction, true, true);
+                LocalizationService.Globalization.Translate("GenerateAndSend"), CancelAction, GenerateAndSendAction, true, true);
         }
     }
 }
