@@ -10,7 +10,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 {
     public class ContentTypeListModel : Models.Observable, IListableModel
     {
-        private string _contentPageSearchString;
+        private string _contentTypeSearchString;
 
         private IList<Apollo.Observables.ObservableContentType> _searchResults;
 
@@ -18,10 +18,10 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
         public string ContentTypeSearchString
         {
-            get { return _contentPageSearchString; }
+            get { return _contentTypeSearchString; }
             set
             {
-                _contentPageSearchString = value;
+                _contentTypeSearchString = value;
                 OnPropertyChanged("ContentTypeSearchString");
             }
         }

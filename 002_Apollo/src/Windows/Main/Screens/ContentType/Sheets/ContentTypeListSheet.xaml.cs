@@ -19,7 +19,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
         /// </summary>
         private readonly ConcurrentQueue<bool> _isLoading = new ConcurrentQueue<bool>();
 
-        private ContentTypeListModel _contentPageListModel;
+        private ContentTypeListModel _contentTypeListModel;
 
         public ContentTypeListSheet()
         {
@@ -58,7 +58,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
         private void GridSearchResultsOnPreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            _contentPageListModel.OpenSelectedItemInNewTab();
+            _contentTypeListModel.OpenSelectedItemInNewTab();
         }
 
         /// <summary>
@@ -79,12 +79,12 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
             // ContentTypes and SearchResults start as the same list instance; filtering assigns
             // new lists to SearchResults and leaves ContentTypes as the full source.
-            _contentPageListModel = new ContentTypeListModel
+            _contentTypeListModel = new ContentTypeListModel
             {
                 ContentTypes = data,
                 SearchResults = data
             };
-            DataContext = _contentPageListModel;
+            DataContext = _contentTypeListModel;
 
             SetEventListeners();
         }
@@ -108,8 +108,8 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             var mi = (MenuItem)sender;
             // The menu item inherits the row's DataContext, so the clicked row becomes the
             // selection before it is opened.
-            _contentPageListModel.SelectedContentType = (ObservableContentType)mi.DataContext;
-            _contentPageListModel.OpenSelectedItemInNewTab();
+            _contentTypeListModel.SelectedContentType = (ObservableContentType)mi.DataContext;
+            _contentTypeListModel.OpenSelectedItemInNewTab();
         }
 
         #endregion
@@ -123,11 +123,11 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             // returns so unrelated property changes also clear it.
             _isLoading.TryDequeue(out var isLoadingValue);
             if (!(sender is ContentTypeListModel model)) return;
-            if (e.PropertyName != nameof(_contentPageListModel.ContentTypeSearchString)) return;
+            if (e.PropertyName != nameof(_contentTypeListModel.ContentTypeSearchString)) return;
 
             if (string.IsNullOrWhiteSpace(model.ContentTypeSearchString))
             {
-                model.SearchResults = _contentPageListModel.SearchResults;
+                model.SearchResults = _contentTypeListModel.SearchResults;
             }
 
             // Re-queued here and not removed until the next property change, so the Return
@@ -138,13 +138,13 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             // Blank or whitespace input shows the full list and changes no selection.
             if (string.IsNullOrWhiteSpace(model.ContentTypeSearchString))
             {
-                model.SearchResults = _contentPageListModel.ContentTypes;
+                model.SearchResults = _contentTypeListModel.ContentTypes;
                 return;
             }
             
             // Both sides are normalised by ComparableSituation and then matched ordinally as a
             // substring, e.g. "art" matches "Article".
-            var searchResult = _contentPageListModel.ContentTypes.Where(x =>
+            var searchResult = _contentTypeListModel.ContentTypes.Where(x =>
                         x.Name.ComparableSituation().IndexOf(
                             model.ContentTypeSearchString.ComparableSituation(),
                             System.StringComparison.Ordinal) != -1)
@@ -171,7 +171,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             {
                 if (textBox != null && string.IsNullOrWhiteSpace(textBox.Text))
                 {
-                    var selectedContent = _contentPageListModel?.SelectedContentType;
+                    var selectedContent = _contentTypeListModel?.SelectedContentType;
                     if (selectedContent != null)
                         NavigationManager.SetActiveSheet<ContentTypeSheet>(new ContentTypeSheet(selectedContent));
                     else
@@ -186,15 +186,15 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
                         while (!_isLoading.IsEmpty)
                             System.Threading.Thread.Sleep(100);
                     });
-                    _contentPageListModel.OpenSelectedItemInNewTab();
+                    _contentTypeListModel.OpenSelectedItemInNewTab();
                     if (textBox != null)
                         textBox.Text = string.Empty;
                 }
             }
             else if (e.Key == Key.Up || e.Key == Key.Down)
             {
-                if (_contentPageListModel.SearchResults != null &&
-                    _contentPageListModel.SearchResults.Any())
+                if (_contentTypeListModel.SearchResults != null &&
+                    _contentTypeListModel.SearchResults.Any())
                 {
                     var index = GridSearchResults.SelectedIndex;
                     switch (e.Key)
@@ -210,7 +210,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
                     // Arrow keys wrap around: Up from index 0 goes to Count - 1, Down from the
                     // last item goes to 0. An unselected list (-1) goes to 0 on Down and to -2 on
                     // Up, which also wraps to the last item.
-                    var maxIndex = _contentPageListModel.SearchResults.Count;
+                    var maxIndex = _contentTypeListModel.SearchResults.Count;
                     if (index < 0) index = maxIndex - 1;
                     else if (index >= maxIndex) index = 0;
                     GridSearchResults.SelectedIndex = index;
@@ -223,7 +223,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
         private void SetEventListeners()
         {
-            _contentPageListModel.PropertyChanged += OnContentTypeListModelPropertyChanged;
+            _contentTypeListModel.PropertyChanged += OnContentTypeListModelPropertyChanged;
             Loaded += (s, e) =>
             {
                 SearchBox.Focus();
@@ -235,7 +235,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
                 // again; clearing the string also restores the full list.
                 Dispatcher.BeginInvoke(new System.Action(() =>
                 {
-                    _contentPageListModel.ContentTypeSearchString = "";
+                    _contentTypeListModel.ContentTypeSearchString = "";
                     SearchBox.Focus();
                 }), System.Windows.Threading.DispatcherPriority.Render);
             };

@@ -17,7 +17,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
     public class ContentTypePageModel : Observable, ISavableModel<ObservableContentType>
     {
         private ObservableCollection<ObservableContentCategory> _contentCategories;
-        private ObservableContentType _contentPage;
+        private ObservableContentType _contentType;
         private bool _isNewContentType;
         private bool _isNotNewContentType;
         private string _imageUri;
@@ -47,10 +47,10 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
         public ObservableContentType ContentType
         {
-            get => _contentPage;
+            get => _contentType;
             set
             {
-                _contentPage = value;
+                _contentType = value;
                 OnPropertyChanged("ContentType");
             }
         }
@@ -124,7 +124,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
         public async Task<ObservableContentType> OnSave()
         {
-            var response = await ApolloServiceProxy.ContentType.Create(_contentPage.Entity);
+            var response = await ApolloServiceProxy.ContentType.Create(_contentType.Entity);
             // BadRequest and Conflict each show their own alert; any other failure just returns
             // null without an alert.
             if (response.StatusCode == HttpStatusCode.BadRequest)
@@ -159,7 +159,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             {
                 // The name before the edit identifies the record on the server, so a rename
                 // addresses the existing entry.
-                var response = await ApolloServiceProxy.ContentType.Update(_contentPage.GetOriginalValue(nameof(Models.ContentType.Name)).ToString(), _contentPage.Entity);
+                var response = await ApolloServiceProxy.ContentType.Update(_contentType.GetOriginalValue(nameof(Models.ContentType.Name)).ToString(), _contentType.Entity);
 
                 if (response.StatusCode == HttpStatusCode.Conflict)
                 {

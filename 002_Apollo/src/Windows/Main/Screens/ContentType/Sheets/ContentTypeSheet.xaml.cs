@@ -189,9 +189,9 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
 
         public void SetEventListeners()
         {
-            var contentPage = _contentTypePageModel.ContentType;
+            var contentType = _contentTypePageModel.ContentType;
 
-            if (contentPage == null) return;
+            if (contentType == null) return;
             _contentTypePageModel.PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName == nameof(_contentTypePageModel.ImageUri) &&
@@ -205,24 +205,24 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             // prompt also cover tags. This binds to the list instance set during initialisation.
             _contentTypePageModel.SelectedTags.CollectionChanged += (s, e) =>
             {
-                contentPage.IsChanged = true;
+                contentType.IsChanged = true;
             };
 
-            contentPage.PropertyChanged += (s, e) =>
+            contentType.PropertyChanged += (s, e) =>
             {
                 switch (e.PropertyName)
                 {
-                    case nameof(contentPage.IsChanged):
-                        IsDataDirty = contentPage.IsChanged;
+                    case nameof(contentType.IsChanged):
+                        IsDataDirty = contentType.IsChanged;
                         break;
-                    case nameof(contentPage.Name):
+                    case nameof(contentType.Name):
                         if (SheetId != Constants.ContentTypeNewTabIdentifier)
                         {
                             // Tab title follows the typed name only for saved types; the new-item
                             // tab keeps its fixed title.
                             Dispatcher.BeginInvoke(new System.Action(() =>
                             {
-                                SheetName = contentPage.Name?.ToUpper() ?? "";
+                                SheetName = contentType.Name?.ToUpper() ?? "";
                             }));
                         }
 
@@ -252,7 +252,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             }
         }
 
-        public async Task ViewModelInitializer(ObservableContentType contentPage)
+        public async Task ViewModelInitializer(ObservableContentType contentType)
         {
             // The model comes from the XAML DataContext, not from a new instance.
             _contentTypePageModel = (ContentTypePageModel)DataContext;
@@ -262,7 +262,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             {
                 // Existing types are loaded fresh from the server, not taken from the list row
                 // passed in.
-                var result = await ApolloServiceProxy.ContentType.Get(contentPage.Id);
+                var result = await ApolloServiceProxy.ContentType.Get(contentType.Id);
                 if (!result.IsSuccessStatusCode)
                 {
                     AlertManager.ShowAlert(166, LocalizationService.Globalization.Translate("AnErrorOccurred"),
@@ -277,7 +277,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
                             b.Close();
                             // Retry runs the load again without awaiting it; the listeners and
                             // navigation set up after the first call are not repeated.
-                            _ = ViewModelInitializer(contentPage);
+                            _ = ViewModelInitializer(contentType);
                         });
                     return;
                 }
@@ -287,7 +287,7 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets
             }
             else
             {
-                _contentTypePageModel.ContentType = contentPage;
+                _contentTypePageModel.ContentType = contentType;
             }
 
             // Empty lists are set before the tag request so bindings and listeners never see null,

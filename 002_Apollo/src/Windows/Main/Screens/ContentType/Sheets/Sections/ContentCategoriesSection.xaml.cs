@@ -204,12 +204,12 @@ namespace Apollo.Windows.Main.Screens.ContentType.Sheets.Sections
                                                                                       x.Color
                                                                                        .GetValueOrDefault(),
                                                                                   }));
-        var teamsCombobox = new MultipleSelectionBox
+        var tagsSelectionBox = new MultipleSelectionBox
                             {
                               Items          = _parentModel.Tags,
                               SelectedItems  = SelectedTags
                             };
-        materialBoxTags.Content = teamsCombobox;
+        materialBoxTags.Content = tagsSelectionBox;
         stackpanel.Children.Add(materialBoxTags);
 
         // The hidden box carries the Id into the save handler; "0" marks a category not yet
