@@ -372,14 +372,14 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                             newIndex = newIndex + 1;
                             break;
                     }
-                    int itemIndex = _contentPageListModel.SearchResults.Count;
+                    int itemCount = _contentPageListModel.SearchResults.Count;
                     // Wraps around at both ends. With 5 results, Up from index 0 gives -1, which
                     // becomes 4, and Down from 4 gives 5, which becomes 0.
                     if (newIndex < 0)
                     {
-                        newIndex = itemIndex - 1;
+                        newIndex = itemCount - 1;
                     }
-                    else if (newIndex >= itemIndex)
+                    else if (newIndex >= itemCount)
                     {
                         newIndex = 0;
                     }
