@@ -96,11 +96,11 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
             // Reuses an already open sheet for the same quota, found by its generated id, so
             // opening the same quota twice switches to that sheet rather than creating a
             // duplicate.
-            Sheet campaignSheet = NavigationManager.GetSheet(GiftQuotaSheet.GenerateSheetId(SelectedQuota)) ??
+            Sheet sheet = NavigationManager.GetSheet(GiftQuotaSheet.GenerateSheetId(SelectedQuota)) ??
                                   new GiftQuotaSheet(SelectedQuota, Campaigns);
             // The sheet is activated on whichever screen is currently active, not necessarily this
             // list's screen.
-            NavigationManager.GetActiveScreen().SetActiveSheet(campaignSheet);
+            NavigationManager.GetActiveScreen().SetActiveSheet(sheet);
         }
     }
 }

@@ -268,14 +268,14 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 			var menu = (MenuItem)sender;
 			var quotaGift = (ObservableQuotaGift)menu.DataContext;
 
-			void OnProceed(AlertControl _)
+			void OnCancel(AlertControl _)
 			{
 				// not needed
 			}
 
-			// The delete runs in the close callback, which is wired to the second button labelled
-			// "Delete"; the proceed callback, tied to "Cancel", does nothing.
-			async void OnClose(AlertControl _)
+			// The delete runs in the second callback, wired to the button labelled "Delete"; the
+			// first, tied to "Cancel", does nothing.
+			async void OnDelete(AlertControl _)
 			{
 				var result = await ApolloServiceProxy.QuotaGift.Delete(quotaGift.Id);
 				if (!result.IsSuccessStatusCode)
@@ -294,8 +294,8 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
 				LocalizationService.Globalization.Translate("AreYouSureDelete"),
 				LocalizationService.Globalization.Translate("Cancel"),
 				LocalizationService.Globalization.Translate("Delete"),
-				OnProceed,
-				OnClose);
+				OnCancel,
+				OnDelete);
 		}
 	}
 }

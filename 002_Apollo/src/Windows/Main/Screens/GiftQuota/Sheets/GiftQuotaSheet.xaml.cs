@@ -312,43 +312,43 @@ namespace Apollo.Windows.Main.Screens.GiftQuota.Sheets
         public void SetEventListeners()
         {
             GiftQuotaPageModel giftQuotaPageModel = _giftQuotaPageModel;
-            var formSection = _giftQuotaPageModel.QuotaGift;
-            formSection.PropertyChanged += (s, e) =>
+            var quotaGift = _giftQuotaPageModel.QuotaGift;
+            quotaGift.PropertyChanged += (s, e) =>
             {
                 switch (e.PropertyName)
                 {
                     case "IsChanged":
                         {
-                            IsDataDirty = formSection.IsChanged;
+                            IsDataDirty = quotaGift.IsChanged;
                             break;
                         }
 
-                    case nameof(formSection.Name):
+                    case nameof(quotaGift.Name):
                         {
                             if (SheetId != Constants.GiftQuotaNewTabIdentifier)
                             {
                                 Dispatcher.BeginInvoke(new Action(() =>
                                 {
-                                    SheetName = formSection.Name?.ToUpper() ?? "";
+                                    SheetName = quotaGift.Name?.ToUpper() ?? "";
                                 }));
                             }
                             break;
                         }
 
-                    case nameof(formSection.CampaignId):
+                    case nameof(quotaGift.CampaignId):
                         {
                             // First throws if the chosen campaign is not in Campaigns. The dates
                             // are reset to the full campaign span, without the 23:59 end used for
                             // new quotas.
-                            var selectedCampaign = giftQuotaPageModel.Campaigns.First(x => x.Id == formSection.CampaignId);
-                            formSection.StartDateTime = selectedCampaign.BeginDateTime;
-                            formSection.EndDateTime = selectedCampaign.EndDateTime;
+                            var selectedCampaign = giftQuotaPageModel.Campaigns.First(x => x.Id == quotaGift.CampaignId);
+                            quotaGift.StartDateTime = selectedCampaign.BeginDateTime;
+                            quotaGift.EndDateTime = selectedCampaign.EndDateTime;
                             break;
                         }
 
-                    case nameof(formSection.AreSelectedGiftsIncluded):
+                    case nameof(quotaGift.AreSelectedGiftsIncluded):
                         {
-                            if (formSection.AreSelectedGiftsIncluded)
+                            if (quotaGift.AreSelectedGiftsIncluded)
                             {
                                 _giftQuotaPageModel.IncludedGiftLeftTitle = Globalization.Translate("NotIncludingQuotaGifts");
                                 _giftQuotaPageModel.IncludedGiftRightTitle = Globalization.Translate("IncludingQuotaGifts");
