@@ -387,7 +387,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
                 // The selected id is captured before Clear, because clearing the bound collection
                 // can reset SelectedCampaign through the binding.
-                var seledtedCampaignId = _giftListModel.SelectedCampaign?.Id;
+                var selectedCampaignId = _giftListModel.SelectedCampaign?.Id;
 
                 _giftListModel.Campaigns.Clear();
                 foreach (var item in listOfCampaigns)
@@ -396,9 +396,9 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                 // On first load the top campaign is chosen. Afterwards the previous campaign is
                 // kept by id, or the selection becomes null if it no longer exists.
                 // SingleOrDefault assumes campaign ids are unique.
-                _giftListModel.SelectedCampaign = !seledtedCampaignId.HasValue
+                _giftListModel.SelectedCampaign = !selectedCampaignId.HasValue
                     ? _giftListModel.Campaigns.FirstOrDefault()
-                    : _giftListModel.Campaigns.SingleOrDefault(c => c.Id == seledtedCampaignId.Value);
+                    : _giftListModel.Campaigns.SingleOrDefault(c => c.Id == selectedCampaignId.Value);
             }
         }
 

@@ -115,8 +115,8 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
                 _gift = value;
                 // Visibility is worked out from Campaigns at the moment Gift is set. Campaigns
                 // should therefore be assigned first, otherwise the point fields stay collapsed.
-                var currentCampaign = Campaigns?.FirstOrDefault(x => x.Id == _gift?.CampaignId)?.Type;
-                IsPointCampaignVisibility = currentCampaign == (int)CampaignType.Points || currentCampaign == (int)CampaignType.PointTransactionImpact ? Visibility.Visible : Visibility.Collapsed;
+                var currentCampaignType = Campaigns?.FirstOrDefault(x => x.Id == _gift?.CampaignId)?.Type;
+                IsPointCampaignVisibility = currentCampaignType == (int)CampaignType.Points || currentCampaignType == (int)CampaignType.PointTransactionImpact ? Visibility.Visible : Visibility.Collapsed;
                 OnPropertyChanged(nameof(Gift));
             }
         }

@@ -224,8 +224,8 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
             return;
         }
 
-        var id = view.SelectedItem as TreeViewItem;
-        SetNavigation(id);
+        var treeViewItem = view.SelectedItem as TreeViewItem;
+        SetNavigation(treeViewItem);
     }
 
     /// <summary>
@@ -396,23 +396,23 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
                     ? Visibility.Visible
                     : Visibility.Collapsed;
 
-                var result = campaignType == (int)CampaignType.Points
+                var isPointOrFillUp = campaignType == (int)CampaignType.Points
                              || campaignType == (int)CampaignType.FillUp;
 
                 // The gift type can be chosen only for Point or FillUp campaigns that do not give
                 // coupons after a transaction.
-                _giftPageModel.GiftTypeIsVisible = result && campaign != null &&
+                _giftPageModel.GiftTypeIsVisible = isPointOrFillUp && campaign != null &&
                                                    !campaign.IsTheCouponGivingAfterTransactionEnabled
                     ? Visibility.Visible
                     : Visibility.Collapsed;
 
                 // For Point or FillUp campaigns, users who are not Administrator get a locked form.
-                _giftPageModel.LockForInfoUser = result &&
+                _giftPageModel.LockForInfoUser = isPointOrFillUp &&
                                                   State.CurrentUserTokenInfo.Level != UserLevel.Administrator;
 
                 // The System type is only valid under Point or FillUp, so changing the campaign
                 // away from those falls back to Manual.
-                if (!result && _giftPageModel.Gift.Type == (int)GiftType.Troy)
+                if (!isPointOrFillUp && _giftPageModel.Gift.Type == (int)GiftType.Troy)
                 {
                     _giftPageModel.Gift.Type = (int)GiftType.Standard;
                 }
