@@ -414,10 +414,10 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
             if (!extraPointResult.IsSuccessStatusCode)
             {
                 AlertManager.ShowAlert(278, Globalization.Translate("AnErrorOccurred"), Globalization.Translate("ExtraPointCanNotBeLoaded"),
-                    Globalization.Translate("Cancel"), Globalization.Translate("Retry"), _ =>
+                    Globalization.Translate("Cancel"), Globalization.Translate("Retry"), alert =>
                     {
                         NavigationManager.GetActiveScreen().CloseSheet(SheetId);
-                        _.Close();
+                        alert.Close();
                     }, alert =>
                     {
                         alert.Close();
@@ -446,10 +446,10 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
             if (!campaignListResult.IsSuccessStatusCode)
             {
                 AlertManager.ShowAlert(191, Globalization.Translate("AnErrorOccurred"), Globalization.Translate("CampaignsCanNotBeLoaded"),
-                    Globalization.Translate("Cancel"), Globalization.Translate("Retry"), _ =>
+                    Globalization.Translate("Cancel"), Globalization.Translate("Retry"), alert =>
                     {
                         NavigationManager.GetActiveScreen().CloseSheet(SheetId);
-                        _.Close();
+                        alert.Close();
                     }, alert =>
                     {
                         alert.Close();
@@ -475,10 +475,10 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
 
                 if (_extraPointPageModel.Campaigns is null || !_extraPointPageModel.Campaigns.Any())
                 {
-                    AlertManager.ShowAlert(279, Globalization.Translate("Warning"), Globalization.Translate("CampaignCouldNotBeFound"), Globalization.Translate("Ok"), _ =>
+                    AlertManager.ShowAlert(279, Globalization.Translate("Warning"), Globalization.Translate("CampaignCouldNotBeFound"), Globalization.Translate("Ok"), alert =>
                     {
                         NavigationManager.SetActiveScreen<Information.InformationScreen>();
-                        _.Close();
+                        alert.Close();
                     });
 
                     return;
