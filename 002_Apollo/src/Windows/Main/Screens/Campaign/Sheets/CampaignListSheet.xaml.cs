@@ -454,7 +454,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             SetSelectedCampaignWithRightMenu(sender);
             // Only campaigns of Type 0 offer a lottery list. For any other type the menu item does
             // nothing, with no message.
-            if (_campaignListModel.SelectedCampaign.Type != 0)
+            if (_campaignListModel.SelectedCampaign.Type != (int)Models.CampaignType.Lottery)
             {
                 return;
             }

@@ -238,7 +238,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 if (Campaign.GainType != (int)PointGainType.PeriodTransactions)
                     Campaign.Period = value;
                 //calculate all receipt only if receiptAvailability as start date
-                Campaign.CalculateGainsInOnlyActivePeriod = value != 4;
+                Campaign.CalculateGainsInOnlyActivePeriod = value != (int)TimePeriod.OnePeriod;
                 OnPropertyChanged();
             }
         }

@@ -556,7 +556,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                 MallCode = State.CurrentMallInfo.Code,
                 BeginDateTime = DateTime.Now,
                 EndDateTime = DateTime.Now.AddDays(7),
-                Type = 1,
+                Type = (int)CampaignType.Gift,
                 GainType = (int)PointGainType.Rational,
                 Period = (int)TimePeriod.None,
                 CalculateGainsInOnlyActivePeriod = false,
@@ -926,7 +926,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         }
 
                         // Gain type 3 uses point levels instead of a single point cost.
-                        if (campaign.GainType == 3)
+                        if (campaign.GainType == (int)PointGainType.GainLevelsForSingleReceipt)
                         {
                             context.MboxPointCostVisibility = Visibility.Collapsed;
                             context.SpCampaignPointLevelVisibility = Visibility.Visible;
@@ -963,7 +963,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                         var previousReceiptAvailability = context.SelectedReceiptAvailability;
                         if (campaign.GainType == (int)PointGainType.Rational)
                         {
-                            context.ReceiptAvailabilities = data.ReceiptAvailability.Where(c => (int)c.Value == 4 || (int)c.Value == campaign.Period);
+                            context.ReceiptAvailabilities = data.ReceiptAvailability.Where(c => (int)c.Value == (int)TimePeriod.OnePeriod || (int)c.Value == campaign.Period);
                             // A None selection stays None. Any other selection moves to the first
                             // entry of the filtered list.
                             context.SelectedReceiptAvailability = previousReceiptAvailability != (int)TimePeriod.None ? (int)context.ReceiptAvailabilities.First().Value : (int)TimePeriod.None;

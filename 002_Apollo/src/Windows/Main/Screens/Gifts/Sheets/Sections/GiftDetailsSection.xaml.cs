@@ -40,7 +40,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
             // manual.
             model.IsManualActivationEnabled = true;
             model.IsAutomaticActivationEnabled = false;
-            model.Gift.ActivationType = 0;
+            model.Gift.ActivationType = (int)Models.GiftActivationType.Manual;
             model.Gift.ManualActivationStatus = true;
         }
 
@@ -88,13 +88,13 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
             if (model.TroyGiftGainType)
             {
                 model.TroyGiftGainTypeText = Globalization.Translate("SendAllPointsToCard");
-                model.Gift.TroyGainType = 1;
+                model.Gift.TroyGainType = (int)Models.GiftTroyGainType.Points;
                 MBPoints.Visibility = Visibility.Collapsed;
             }
             else
             {
                 model.TroyGiftGainTypeText = Globalization.Translate("SendMarketPriceToCard");
-                model.Gift.TroyGainType = 0;
+                model.Gift.TroyGainType = (int)Models.GiftTroyGainType.MarketPrice;
                 // Keeps Points at least 1; after the reset above it is already 1.
                 model.Gift.Points = model.Gift.Points <= 0 ? 1 : model.Gift.Points;
                 MBPoints.Visibility = Visibility.Visible;
