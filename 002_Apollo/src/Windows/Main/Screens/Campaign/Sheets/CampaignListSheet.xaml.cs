@@ -17,7 +17,6 @@ using ApolloServiceProxy;
 using Xceed.Wpf.Toolkit;
 using CampaignModel = Models.Campaign;
 using GiftModel = Models.Gift;
-using TokenInfo = Models.TokenInfo;
 
 namespace Apollo.Windows.Main.Screens.Campaign.Sheets
 {
@@ -91,7 +90,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             // The sort above puts GroupType first, so each group stays contiguous, with the newest
             // BeginDateTime first and then the name.
             _campaignListModel.CampaignListResults = new ListCollectionView(new ObservableCollection<ObservableCampaign>(campaigns));
-            ((CollectionView)_campaignListModel.CampaignListResults).GroupDescriptions.Add(new PropertyGroupDescription("GroupType"));
+            _campaignListModel.CampaignListResults.GroupDescriptions.Add(new PropertyGroupDescription("GroupType"));
             DataContext = _campaignListModel;
         }
 
@@ -464,7 +463,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             var txtRecipientEMails = new TextBox
             {
                 Height = 68,
-                Text = ((TokenInfo)State.CurrentUserTokenInfo).Email
+                Text = State.CurrentUserTokenInfo.Email
             };
             recipientsBox.Content = txtRecipientEMails;
             panel.Children.Add(recipientsBox);

@@ -176,7 +176,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
 
             // Reuses an already open sheet for this gift when one exists, so the same gift is not
             // opened in two tabs.
-            var sheet = NavigationManager.GetSheet(GiftSheet.GenerateSheetId(SelectedGift)) ?? (Sheet)new GiftSheet(SelectedGift);
+            var sheet = NavigationManager.GetSheet(GiftSheet.GenerateSheetId(SelectedGift)) ?? new GiftSheet(SelectedGift);
             NavigationManager.GetActiveScreen().SetActiveSheet(sheet);
         }
     }
