@@ -685,8 +685,7 @@ public partial class GiftSheet : Sheet, ISavable, IParentSheet
         
         // Gift tags are fetched by their tag type name. If that request fails, both tag lists stay
         // empty.
-        const TagTypes tt = TagTypes.Gift;
-        var tagsResult = await ApolloServiceProxy.Tag.GetListByTo(tt.ToString());
+        var tagsResult = await ApolloServiceProxy.Tag.GetListByTo(TagTypes.Gift.ToString());
 
         if (tagsResult.IsSuccessStatusCode)
         {

@@ -31,8 +31,7 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets.Sections
             ApiResult<IEnumerable<Models.GiftHourlyActive>> hours = await Function.Waiter(() => ApolloServiceProxy.GiftHourlyActive.GetList(_parentModel.Gift.Id), Grid);
             List<Models.GiftHourlyActive> list = hours.IsSuccessStatusCode ? hours.Result.ToList() : new List<Models.GiftHourlyActive>();
 
-            DateTime dateTime = campaign.BeginDateTime;
-            for (DateTime date = dateTime.Date; date <= campaign.EndDateTime.Date; date = date.AddDays(1))
+            for (DateTime date = campaign.BeginDateTime.Date; date <= campaign.EndDateTime.Date; date = date.AddDays(1))
             {
                 ObservableCollection<GiftHourlyActiveColModel> hourList = new ObservableCollection<GiftHourlyActiveColModel>();
 
