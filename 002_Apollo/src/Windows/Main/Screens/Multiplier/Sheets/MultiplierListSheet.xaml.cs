@@ -208,10 +208,10 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
             var searchResults = _multiplierListModel.Multipliers
                 .Where(x =>
                 {
-                    var situation1 = Extensions.ComparableSituation(x.Name);
-                    var situation2 = Extensions.ComparableSituation(model.MultiplierSearchString);
+                    var comparableName = Extensions.ComparableSituation(x.Name);
+                    var comparableSearch = Extensions.ComparableSituation(model.MultiplierSearchString);
 
-                    return situation1.IndexOf(situation2, StringComparison.Ordinal) != -1;
+                    return comparableName.IndexOf(comparableSearch, StringComparison.Ordinal) != -1;
                 }).ToList();
             
             model.SearchResults = searchResults;

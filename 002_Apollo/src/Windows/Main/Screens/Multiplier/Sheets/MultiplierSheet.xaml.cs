@@ -151,10 +151,10 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
             var changed = _multiplierPageModel?.Multiplier != null &&
                           Equals(ActiveTreeViewItem, InformationNavigationItem) &&
                           (_multiplierPageModel.Multiplier.HasErrors || _multiplierPageModel.Multiplier.IsChanged);
-            var shopsItemsTemp = Equals(ActiveTreeViewItem, IncludedShopsNavigationItem);
-            var qrCodesItemsTemp = Equals(ActiveTreeViewItem, IncludedQrCodesNavigationItem);
+            var isShopsSectionOpen = Equals(ActiveTreeViewItem, IncludedShopsNavigationItem);
+            var isQrCodesSectionOpen = Equals(ActiveTreeViewItem, IncludedQrCodesNavigationItem);
             bool shopsItemsChanged = false;
-            if (shopsItemsTemp || qrCodesItemsTemp)
+            if (isShopsSectionOpen || isQrCodesSectionOpen)
             {
                 shopsItemsChanged = _multiplierPageModel?.MultiplierIncludedShopsSectionModel?.IsCollectionChanged ??
                                     false;
@@ -199,11 +199,11 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
 
         private void MouseLeftButtonUpNavigation(object sender, RoutedEventArgs e)
         {
-            var treeViewTemp = sender as TreeView;
-            if (treeViewTemp == null)
+            var treeView = sender as TreeView;
+            if (treeView == null)
                 return;
-            var treeViewItemTemp = treeViewTemp.SelectedItem as TreeViewItem;
-            SetNavigation(treeViewItemTemp);
+            var treeViewItem = treeView.SelectedItem as TreeViewItem;
+            SetNavigation(treeViewItem);
         }
 
         #endregion
