@@ -982,14 +982,14 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         public async void InitOccupation()
         {
-            var groupListResult = await Function.Waiter(ApolloServiceProxy.Occupation.GetList);
+            var occupationListResult = await Function.Waiter(ApolloServiceProxy.Occupation.GetList);
 
             Occupations = new ObservableCollection<ObservableOccupation>();
             // The list is assigned twice, first an empty collection and then the loaded one, so
             // bound views see two PropertyChanged notifications; a failed load leaves an empty
             // list rather than the previous items.
-            Occupations = groupListResult.IsSuccessStatusCode
-                ? new ObservableCollection<ObservableOccupation>(groupListResult.Result.Where(q => q.Name != "-").Select(x => new ObservableOccupation(x))
+            Occupations = occupationListResult.IsSuccessStatusCode
+                ? new ObservableCollection<ObservableOccupation>(occupationListResult.Result.Where(q => q.Name != "-").Select(x => new ObservableOccupation(x))
                     .OrderBy(u => u.CreatedDateTime).ToList())
                 : new ObservableCollection<ObservableOccupation>();
         }
@@ -1113,11 +1113,11 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         public async void InitReceiptRejectReason()
         {
-            var groupListResult = await Function.Waiter(ApolloServiceProxy.PendingReceipt.GetRejectReasonList);
+            var rejectReasonListResult = await Function.Waiter(ApolloServiceProxy.PendingReceipt.GetRejectReasonList);
 
             PendingReceiptRejectReasons = new ObservableCollection<ObservableReceiptRejectReason>();
-            PendingReceiptRejectReasons = groupListResult.IsSuccessStatusCode
-                ? new ObservableCollection<ObservableReceiptRejectReason>(groupListResult.Result.Where(q => q.RejectReason != null).Select(x => new ObservableReceiptRejectReason(x))
+            PendingReceiptRejectReasons = rejectReasonListResult.IsSuccessStatusCode
+                ? new ObservableCollection<ObservableReceiptRejectReason>(rejectReasonListResult.Result.Where(q => q.RejectReason != null).Select(x => new ObservableReceiptRejectReason(x))
                     .OrderBy(u => u.CreatedDateTime).ToList())
                 : new ObservableCollection<ObservableReceiptRejectReason>();
         }
@@ -1401,11 +1401,11 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         public async Task InitMemberTypes()
         {
-            var groupListResult = await Function.Waiter(ApolloServiceProxy.MemberType.GetList);
+            var memberTypeListResult = await Function.Waiter(ApolloServiceProxy.MemberType.GetList);
 
             MemberTypes = new ObservableCollection<ObservableMemberType>();
-            MemberTypes = groupListResult.IsSuccessStatusCode
-                ? new ObservableCollection<ObservableMemberType>(groupListResult.Result.Where(q => q.Name != "-").Select(x => new ObservableMemberType(x))
+            MemberTypes = memberTypeListResult.IsSuccessStatusCode
+                ? new ObservableCollection<ObservableMemberType>(memberTypeListResult.Result.Where(q => q.Name != "-").Select(x => new ObservableMemberType(x))
                     .OrderBy(u => u.CreatedDateTime).ToList())
                 : new ObservableCollection<ObservableMemberType>();
         }

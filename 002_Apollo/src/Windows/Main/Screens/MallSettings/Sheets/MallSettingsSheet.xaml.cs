@@ -377,7 +377,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                        }
                 )
             };
-            var occupationReport = new ExtraAction
+            var occupationImport = new ExtraAction
             {
                 IconText = "\uF257",
                 ActionName = LocalizationService.Globalization.Translate("ExcelImport"),
@@ -407,7 +407,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             if (isVisible && !ExtraActions.Any())
             {
                 ExtraActions.Add(occupationExport);
-                ExtraActions.Add(occupationReport);
+                ExtraActions.Add(occupationImport);
             }
         }
         private async Task ViewModelInitializer(ObservableMall mall)

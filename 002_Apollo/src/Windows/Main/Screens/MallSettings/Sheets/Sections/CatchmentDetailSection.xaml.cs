@@ -188,10 +188,10 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                 return;
             }
 
-            var searchText = datasource?.FirstOrDefault(x => x.StartsWith(autoCompleteControl.Text, true, System.Globalization.CultureInfo.CurrentCulture));
+            var matchedItem = datasource?.FirstOrDefault(x => x.StartsWith(autoCompleteControl.Text, true, System.Globalization.CultureInfo.CurrentCulture));
 
-            autoCompleteControl.SelectedItem = searchText;
-            autoCompleteControl.Text = searchText;
+            autoCompleteControl.SelectedItem = matchedItem;
+            autoCompleteControl.Text = matchedItem;
         }
     }
 }

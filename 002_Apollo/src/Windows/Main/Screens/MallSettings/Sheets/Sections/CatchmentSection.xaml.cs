@@ -138,19 +138,19 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                 CatchmentType = catchmentType,
             });
             var contentPanel = new StackPanel() { Margin = new Thickness(0), DataContext = model };
-            var textBox = new MaterialBox
+            var nameBox = new MaterialBox
             {
                 Header = Globalization.Translate("Name")
             };
             // The same Name is bound on both the MaterialBox and the inner text box. Updating on
             // every keystroke keeps model.Name current when Save is pressed.
-            textBox.SetBinding(MaterialBox.SelectedValueProperty, new Binding("Name"));
-            contentPanel.Children.Add(textBox);
+            nameBox.SetBinding(MaterialBox.SelectedValueProperty, new Binding("Name"));
+            contentPanel.Children.Add(nameBox);
 
-            var innerTextBox = new Xceed.Wpf.Toolkit.AutoSelectTextBox
+            var nameTextBox = new Xceed.Wpf.Toolkit.AutoSelectTextBox
                 { AutoSelectBehavior = Xceed.Wpf.Toolkit.AutoSelectBehavior.OnFocus};
-            textBox.Content = innerTextBox;
-            innerTextBox.SetBinding(TextBox.TextProperty,
+            nameBox.Content = nameTextBox;
+            nameTextBox.SetBinding(TextBox.TextProperty,
                 new Binding("Name") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
             AlertManager.ShowAlert(272,

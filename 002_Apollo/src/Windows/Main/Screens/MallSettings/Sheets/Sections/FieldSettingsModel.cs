@@ -667,7 +667,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             // that of MobilePhone and IsActive, and is not written back on OK.
             var isReadOnly = fieldSettingsField.Name == "CreatedBy" || fieldSettingsField.Name == "CreatedDateTime" || fieldSettingsField.Name == "UpdatedBy" || fieldSettingsField.Name == "UpdatedDateTime";
 
-            var isRequiredVisibility =
+            var isRequiredHidden =
                 fieldSettingsField.Name == "MobilePhone" || fieldSettingsField.Name == "IsActive" || isReadOnly;
 
             var mainPanel = new StackPanel();
@@ -676,7 +676,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             {
                 Header = Globalization.Translate("IsRequired"),
                 Content = isRequiredComboBox,
-                Visibility = isRequiredVisibility ? Visibility.Collapsed : Visibility.Visible
+                Visibility = isRequiredHidden ? Visibility.Collapsed : Visibility.Visible
             });
 
             if (isReadOnly)
@@ -968,7 +968,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                         }
                     }
 
-                    if (!isRequiredVisibility)
+                    if (!isRequiredHidden)
                     {
                         fieldSettingsField.IsRequired = (bool)isRequiredComboBox.SelectedValue;
                     }
@@ -982,9 +982,9 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                     ControlFilterBeforeSave();
                     var fieldSetting = FieldSettingsFieldObjectsToFieldSetting();
                     SelectedFieldSetting = fieldSetting;
-                    var nullFields = UnusedFields.FirstOrDefault(x => x.Name == "CityName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "CityName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "CityName");
-                    var nullFields2 = UnusedFields.FirstOrDefault(x => x.Name == "CountyName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "CountyName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "CountyName");
-                    var nullFields3 = UnusedFields.FirstOrDefault(x => x.Name == "DistrictName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "DistrictName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "DistrictName");
+                    var cityField = UnusedFields.FirstOrDefault(x => x.Name == "CityName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "CityName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "CityName");
+                    var countyField = UnusedFields.FirstOrDefault(x => x.Name == "CountyName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "CountyName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "CountyName");
+                    var districtField = UnusedFields.FirstOrDefault(x => x.Name == "DistrictName") ?? LeftColumnFields.FirstOrDefault(x => x.Name == "DistrictName") ?? RightColumnFields.FirstOrDefault(x => x.Name == "DistrictName");
 
                     // Changing a location level clears the defaults of every level below it, both
                     // on the template and on the reloaded fields. For example, a new country
@@ -993,24 +993,24 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                     {
                         case "CountryName":
                             fieldSetting.CityName_DefaultValue = fieldSetting.CountyName_DefaultValue = fieldSetting.DistrictName_DefaultValue = null;
-                            if (nullFields != null)
-                                nullFields.DefaultValue = null;
-                            if (nullFields2 != null)
-                                nullFields2.DefaultValue = null;
-                            if (nullFields3 != null)
-                                nullFields3.DefaultValue = null;
+                            if (cityField != null)
+                                cityField.DefaultValue = null;
+                            if (countyField != null)
+                                countyField.DefaultValue = null;
+                            if (districtField != null)
+                                districtField.DefaultValue = null;
                             break;
                         case "CityName":
                             fieldSetting.CountyName_DefaultValue = fieldSetting.DistrictName_DefaultValue = null;
-                            if (nullFields2 != null)
-                                nullFields2.DefaultValue = null;
-                            if (nullFields3 != null)
-                                nullFields3.DefaultValue = null;
+                            if (countyField != null)
+                                countyField.DefaultValue = null;
+                            if (districtField != null)
+                                districtField.DefaultValue = null;
                             break;
                         case "CountyName":
                             fieldSetting.DistrictName_DefaultValue = null;
-                            if (nullFields3 != null)
-                                nullFields3.DefaultValue = null;
+                            if (districtField != null)
+                                districtField.DefaultValue = null;
                             break;
                     }
                     

@@ -337,12 +337,12 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             #region Date Panel
 
             // The four channel check boxes are split across two horizontal rows of two.
-            StackPanel datePanel = new StackPanel()
+            StackPanel firstChannelPanel = new StackPanel()
             {
                 Margin = new Thickness(0),
                 Orientation = Orientation.Horizontal
             };
-            StackPanel secondDatePanel = new StackPanel()
+            StackPanel secondChannelPanel = new StackPanel()
             {
                 Margin = new Thickness(0),
                 Orientation = Orientation.Horizontal
@@ -362,7 +362,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             showOnInfoMatBox.Content = showOnInfoCheckBox;
 
-            datePanel.Children.Add(showOnInfoMatBox);
+            firstChannelPanel.Children.Add(showOnInfoMatBox);
             #endregion
 
             #region ShowOnKiosk
@@ -380,7 +380,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             showOnKioskMatBox.Content = showOnKioskCheckBox;
 
-            datePanel.Children.Add(showOnKioskMatBox);
+            firstChannelPanel.Children.Add(showOnKioskMatBox);
             #endregion
 
             #region ShowOnMobile
@@ -399,7 +399,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
             showOnMobileMatBox.Content = showOnMobileCheckBox;
 
-            secondDatePanel.Children.Add(showOnMobileMatBox);
+            secondChannelPanel.Children.Add(showOnMobileMatBox);
             #endregion
 
             #region ShowOnWeb
@@ -418,11 +418,11 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
             showOnWebMatBox.Content = showOnWebCheckBox;
 
-            secondDatePanel.Children.Add(showOnWebMatBox);
+            secondChannelPanel.Children.Add(showOnWebMatBox);
             #endregion
 
-            stackPanel.Children.Add(datePanel);
-            stackPanel.Children.Add(secondDatePanel);
+            stackPanel.Children.Add(firstChannelPanel);
+            stackPanel.Children.Add(secondChannelPanel);
             #endregion
 
             #region ShowOnce Panel

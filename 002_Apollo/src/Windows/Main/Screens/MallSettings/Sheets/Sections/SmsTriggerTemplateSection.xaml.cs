@@ -86,15 +86,15 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
         private async void OnDeleteClick(object sender, RoutedEventArgs e)
         {
-            var member = (sender as MenuItem)?.DataContext as ObservableSmsTriggerTemplate;
-            if (member == null)
+            var template = (sender as MenuItem)?.DataContext as ObservableSmsTriggerTemplate;
+            if (template == null)
             {
                 return;
             }
 
             // The row is selected before the call so the deleted item is the current selection
             // until the list reloads.
-            _parentModel.SelectedSmsTriggerTemplate = member;
+            _parentModel.SelectedSmsTriggerTemplate = template;
             var answer = await ApolloServiceProxy.SmsTriggerTemplate.Delete(_parentModel.SelectedSmsTriggerTemplate.Id);
             if (!answer.IsSuccessStatusCode)
             {
@@ -133,8 +133,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
         /// </summary>
         private async void OpenDetailModal_OnClick(object sender, RoutedEventArgs e)
         {
-            var member = (sender as MenuItem)?.DataContext as ObservableSmsTriggerTemplate;
-            await OpenModal(member);
+            var template = (sender as MenuItem)?.DataContext as ObservableSmsTriggerTemplate;
+            await OpenModal(template);
         }
         /// <summary>
         /// Event handeller for new record button
@@ -549,10 +549,10 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
                     // Name is used as both display and stored value, so templates match
                     // occupations by their name.
-                    var occupations1 = occupations.Result
+                    var occupationsSource = occupations.Result
                         .Select(x => new NameValue(x.Name, x.Name)).ToList();
 
-                    fromValueComboBox.ItemsSource = toValueComboBox.ItemsSource = occupations1;
+                    fromValueComboBox.ItemsSource = toValueComboBox.ItemsSource = occupationsSource;
                     break;
 
                 case "Type":

@@ -449,8 +449,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections {
         /// </summary>
         private async System.Threading.Tasks.Task OpenMallsModal(ObservableUser dataContext)
         {
-            var r = await ApolloServiceProxy.User.GetMalls(_parentModel.SelectedUser.Id);
-            UserMalls = new ObservableCollection<UserMall>(r.Result);
+            var userMallsResult = await ApolloServiceProxy.User.GetMalls(_parentModel.SelectedUser.Id);
+            UserMalls = new ObservableCollection<UserMall>(userMallsResult.Result);
             StackPanel mainVertical = new StackPanel() { Margin = new Thickness(0) };
             StackPanel sp = new StackPanel() { Margin = new Thickness(0), Orientation = Orientation.Horizontal };
             var newMallSp = new StackPanel();
@@ -525,13 +525,13 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections {
                 var result = await ApolloServiceProxy.User.DeleteUserMall((Guid)((TextBlock)sender).Tag);
                 if (result.IsSuccessStatusCode)
                 {
-                    var r2 = await ApolloServiceProxy.User.GetMalls(_parentModel.SelectedUser.Id);
-                    if (r2.IsSuccessStatusCode)
+                    var reloadedUserMalls = await ApolloServiceProxy.User.GetMalls(_parentModel.SelectedUser.Id);
+                    if (reloadedUserMalls.IsSuccessStatusCode)
                     {
                         // After a delete succeeds, the list is reloaded from the server and both
                         // the view and UserMalls are replaced together. If the reload fails, the
                         // old rows stay visible.
-                        listView.ItemsSource = UserMalls = new ObservableCollection<UserMall>(r2.Result);
+                        listView.ItemsSource = UserMalls = new ObservableCollection<UserMall>(reloadedUserMalls.Result);
                     }
                 }
             })));
@@ -559,16 +559,16 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections {
             {
                 if (string.IsNullOrEmpty(acbMall.Text))
                     return;
-                var u = new UserMall() { UserId = dataContext.Id, Username = dataContext.Username, MallCode = acbMall.Text };
-                var result = await ApolloServiceProxy.User.CreateUserMall(u);
+                var userMall = new UserMall() { UserId = dataContext.Id, Username = dataContext.Username, MallCode = acbMall.Text };
+                var result = await ApolloServiceProxy.User.CreateUserMall(userMall);
                 if (result.IsSuccessStatusCode)
                 {
-                    var r2 = await ApolloServiceProxy.User.GetMalls(_parentModel.SelectedUser.Id);
-                    if (r2.IsSuccessStatusCode)
+                    var reloadedUserMalls = await ApolloServiceProxy.User.GetMalls(_parentModel.SelectedUser.Id);
+                    if (reloadedUserMalls.IsSuccessStatusCode)
                     {
                         // UserMalls is replaced so that the mall just added drops out of the next
                         // autocomplete search.
-                        listView.ItemsSource = UserMalls = new ObservableCollection<UserMall>(r2.Result);
+                        listView.ItemsSource = UserMalls = new ObservableCollection<UserMall>(reloadedUserMalls.Result);
                     }
                     // The box is cleared only when the add succeeds, so a failed entry stays in
                     // place to be edited.
