@@ -100,13 +100,13 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
             }
         }
 
-        private int _gridViewColumnWidth;
+        private int _approvalGridViewColumnWidth;
         public int ApprovalGridViewColumnWidth
         {
-            get => _gridViewColumnWidth;
+            get => _approvalGridViewColumnWidth;
             set
             {
-                _gridViewColumnWidth = value;
+                _approvalGridViewColumnWidth = value;
                 OnPropertyChanged(nameof(ApprovalGridViewColumnWidth));
             }
         }
@@ -813,9 +813,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
                                      ? result.Result.FirstOrDefault()?.CampaignId
                                      : this.SelectedCampaignPoint.CampaignId);
                 // Campaigns are listed by name, and within the same name by points, highest first.
-                var campCountlist = result.Result.OrderBy(x => x.CampaignName).ThenByDescending(x => x.Points).ToList();
+                var orderedCampaignPoints = result.Result.OrderBy(x => x.CampaignName).ThenByDescending(x => x.Points).ToList();
 
-                this.CampaignPoints = campCountlist.Select(x => new ObservableCampaignPoint(x)).ToList();
+                this.CampaignPoints = orderedCampaignPoints.Select(x => new ObservableCampaignPoint(x)).ToList();
                 this.SelectedCampaignPoint = this.CampaignPoints.FirstOrDefault(x => x.CampaignId == campaignId);
             }
         }

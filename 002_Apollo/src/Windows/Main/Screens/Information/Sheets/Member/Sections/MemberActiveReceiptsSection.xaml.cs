@@ -18,7 +18,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 		private MemberPageModel _parentModel;
 		private int _skip;
 		private int _take;
-		private int _rejectedReceiptTotalCount;
+		private int _filteredReceiptTotalCount;
 
         public MemberActiveReceiptsSection()
 		{
@@ -115,7 +115,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 			var modelCreatedBy = model.CreatedBy == LocalizationService.Globalization.Translate("PleaseChoose") ? null : model.CreatedBy;
 
 			var totalResponse = await ApolloServiceProxy.Receipt.GetFilteredActiveReceiptCountWithMobilePhone(_parentModel.Member.MobilePhone, model.SelectedTag, model.SelectedShops?.Select(x => x.Value).ToList(), modelCreatedBy, model.ReceiptNumber, model.MinAmount, model.MaxAmount, model.StartDate, model.EndDate);
-			_rejectedReceiptTotalCount = totalResponse.Result;
+			_filteredReceiptTotalCount = totalResponse.Result;
 
 			// Every search restarts at the first page. The count and the first page are fetched as
 			// two separate calls, so the total passed to the paged collection can differ from the
@@ -127,7 +127,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
 			// The page size of 50 here must match _take; the paged collection works out its own
 			// Skip from it, and the Next and Previous handlers read that value back.
-			_parentModel.FilteredActiveReceipts = new ObservablePagedCollection<Selectable<ObservableReceipt>>(receipts, _rejectedReceiptTotalCount, 50);
+			_parentModel.FilteredActiveReceipts = new ObservablePagedCollection<Selectable<ObservableReceipt>>(receipts, _filteredReceiptTotalCount, 50);
 
 			// The page total only counts receipts whose shop board name matches a shop in AllShops
 			// with the Normal transaction type; other receipts on the page add nothing.

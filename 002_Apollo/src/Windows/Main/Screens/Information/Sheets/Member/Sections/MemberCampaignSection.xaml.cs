@@ -118,9 +118,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 return;
             }
 
-            var coupons = resultCampaignCode.Result.OrderByDescending(x => x.CreatedDateTime).ToList();
+            var campaignCodes = resultCampaignCode.Result.OrderByDescending(x => x.CreatedDateTime).ToList();
 
-            _memberPageModel.MemberCampaignCodes = coupons;
+            _memberPageModel.MemberCampaignCodes = campaignCodes;
         }
 
         private async Task CampaignPointsLoader(int? campId = null)
@@ -333,14 +333,14 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // The first row is kept at the top, then an empty ReportMemberPoints row is
                 // inserted, then the rest follow. With rows A, B and C the list becomes A, empty,
                 // B, C.
-                var tempLst = new List<ReportMemberPoints>(rankList.Result.Take(1)) {new ReportMemberPoints()};
+                var rankRows = new List<ReportMemberPoints>(rankList.Result.Take(1)) {new ReportMemberPoints()};
                 foreach (var x in rankList.Result.Skip(1))
                 {
-                    tempLst.Add(x);
+                    rankRows.Add(x);
                 }
 
                 var pointRanks =
-                    tempLst.Select(x => new ObservablePointRank(x, _memberPageModel.Member.MobilePhone));
+                    rankRows.Select(x => new ObservablePointRank(x, _memberPageModel.Member.MobilePhone));
 
                 _memberPageModel.PointRankList = new ObservableCollection<ObservablePointRank>(pointRanks);
                 _memberPageModel.YourRank = _memberPageModel.PointRankList.FirstOrDefault(x => x.IsSelf)?.Ranking ?? "-";
@@ -357,7 +357,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     // leader's total plus one. If there is no first row, the whole difference
                     // falls back to 0, which gives 1.
                     _memberPageModel.NeedPointsToFirst =
-                        (int) (tempLst.FirstOrDefault()?.TotalPoints -
+                        (int) (rankRows.FirstOrDefault()?.TotalPoints -
                                (int.TryParse(_memberPageModel.PointRankList.FirstOrDefault(x => x.IsSelf)?.TotalPoints,
                                    out result)
                                    ? result
@@ -501,8 +501,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     GiftId = coupon.GiftId
                 });
                 var campaign = _campaigns?.FirstOrDefault(x => x.Id == selectedCampaignPoint.CampaignId);
-                var willCouponPrint = await ApolloServiceProxy.Gift.Get(receivableGift.GiftId);
-                if (willCouponPrint.Result.CouponPrintingConfirmation)
+                var giftResult = await ApolloServiceProxy.Gift.Get(receivableGift.GiftId);
+                if (giftResult.Result.CouponPrintingConfirmation)
                 {
                     await CouponPrintHelper.CouponPrint(coupon, _memberPageModel.Member,
                         selectedCampaignPoint, new ObservableCampaign(campaign));
@@ -512,7 +512,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // The sheet auto-closes only on a manual give where a coupon was actually printed.
                 if (!_memberPageModel.AutoPrintLotteryCoupons
                     && _selectedCampaign.AutoCloseMemberPageAfterCouponPrint
-                    && willCouponPrint.Result.CouponPrintingConfirmation)
+                    && giftResult.Result.CouponPrintingConfirmation)
                 {
                     NavigationManager.GetActiveScreen()
                         .CloseSheet(NavigationManager.GetActiveSheet());

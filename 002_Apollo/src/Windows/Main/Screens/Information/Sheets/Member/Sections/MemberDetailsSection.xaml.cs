@@ -376,12 +376,12 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             string boxSearchText = box.SearchText?.TrimStart('+') ?? string.Empty;
 
-            List<CountryCode> customerList = SourceResources.CountryCodeList?.Where(x => 
+            List<CountryCode> countryCodes = SourceResources.CountryCodeList?.Where(x => 
                 x.Iso.StartsWith(boxSearchText, true, CultureInfo.CurrentCulture) ||
                 x.Prefix.StartsWith(boxSearchText, true, CultureInfo.CurrentCulture) ||
                 x.CountryName.StartsWith(boxSearchText, true, CultureInfo.CurrentCulture)).OrderBy(x => x.Prefix).ToList();
 
-            box.ItemsSource = customerList;
+            box.ItemsSource = countryCodes;
             // PopulateComplete must be called after a cancelled Populating, otherwise the
             // drop-down never opens.
             box.PopulateComplete();

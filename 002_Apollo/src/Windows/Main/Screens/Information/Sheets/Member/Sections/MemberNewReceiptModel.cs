@@ -342,11 +342,11 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 // "save anyway" prompt appears only when the combined count hits the threshold
                 // exactly. With the default of 5, a member with 4 stored receipts for the shop
                 // that day plus 1 pending gets the prompt, and 6 in total does not.
-                var result_GetTotalCount = await ApolloServiceProxy.Receipt.GetTotalCount(NewReceipt.MobilePhone, NewReceipt.ShopBoardName, startDate: NewReceipt.ReceiptDateTime.Date, endDate: NewReceipt.ReceiptDateTime.Date);
+                var totalCountResult = await ApolloServiceProxy.Receipt.GetTotalCount(NewReceipt.MobilePhone, NewReceipt.ShopBoardName, startDate: NewReceipt.ReceiptDateTime.Date, endDate: NewReceipt.ReceiptDateTime.Date);
                 // The pending count here filters by shop only, not by receipt date, unlike the
                 // daily-limit check above. Pending receipts from other days for the same shop
                 // still add to the total.
-                var totalCount = result_GetTotalCount.Result + NewReceipts.Count(x => x.Value.ShopBoardName == NewReceipt.ShopBoardName);
+                var totalCount = totalCountResult.Result + NewReceipts.Count(x => x.Value.ShopBoardName == NewReceipt.ShopBoardName);
                 var warnReceiptCount = State.CurrentMallInfo.DefaultWarnReceiptCount ?? 5;
 
                 if (totalCount == warnReceiptCount)
@@ -618,8 +618,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             terminalMb.Content = terminalAst;
             terminalAst.SetBinding(TextBox.TextProperty, new Binding("TerminalNumber") { Mode = BindingMode.TwoWay });
 
-            var mb1 = new MaterialBox { Header = Globalization.Translate("Shop") };
-            mb1.SetBinding(MaterialBox.SelectedValueProperty, new Binding("ShopBoardName"));
+            var mbShop = new MaterialBox { Header = Globalization.Translate("Shop") };
+            mbShop.SetBinding(MaterialBox.SelectedValueProperty, new Binding("ShopBoardName"));
 
             var acbShop = new AutoCompleteBox { ValueMemberPath = "BoardName" };
             acbShop.SetBinding(AutoCompleteBox.ItemsSourceProperty, new Binding("Shops"));
@@ -676,12 +676,12 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     .ToList();
                 sac.PopulateComplete();
             };
-            mb1.Content = acbShop;
+            mbShop.Content = acbShop;
 
             acbShop.DataContext = this;
             acbShop.SetBinding(AutoCompleteBox.SelectedItemProperty, new Binding("SelectedNewReceiptShop") { Mode = BindingMode.TwoWay });
 
-            grd.Children.Add(mb1);
+            grd.Children.Add(mbShop);
             stack.Children.Add(terminalMb);
 
             // Add shop button
@@ -735,21 +735,21 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             stack.Children.Add(mbAmount);
 
             //Number
-            var mb2 = new MaterialBox { Header = Globalization.Translate("Number") };
-            mb2.SetBinding(MaterialBox.SelectedValueProperty, new Binding("Number"));
+            var mbNumber = new MaterialBox { Header = Globalization.Translate("Number") };
+            mbNumber.SetBinding(MaterialBox.SelectedValueProperty, new Binding("Number"));
 
             var number = new Xceed.Wpf.Toolkit.AutoSelectTextBox
             {
                 AutoSelectBehavior = Xceed.Wpf.Toolkit.AutoSelectBehavior.OnFocus
             };
-            mb2.Content = number;
+            mbNumber.Content = number;
             number.SetBinding(TextBox.TextProperty, new Binding("Number") { Mode = BindingMode.TwoWay });
 
-            var mb3 = new MaterialBox
+            var mbReceiptDate = new MaterialBox
             {
                 Header = Globalization.Translate("ReceiptDate"),
             };
-            mb3.SetBinding(MaterialBox.SelectedValueProperty, new Binding("ReceiptDateTime"));
+            mbReceiptDate.SetBinding(MaterialBox.SelectedValueProperty, new Binding("ReceiptDateTime"));
 
             var maxDate = DateTime.Now.AddYears(1);
             var dayPicker = new DateTimePicker
@@ -765,14 +765,14 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 Minimum = new DateTime(2009, 1, 1, 0, 0, 0),
             };
 
-            mb3.Content = dayPicker;
+            mbReceiptDate.Content = dayPicker;
             dayPicker.SetBinding(DateTimePicker.ValueProperty, new Binding("ReceiptDateTime") { Mode = BindingMode.TwoWay });      
 
-            var mb4 = new MaterialBox
+            var mbReceiptHour = new MaterialBox
             {
                 Header = Globalization.Translate("ReceiptHour"),
             };
-            mb4.SetBinding(MaterialBox.SelectedValueProperty, new Binding("ReceiptDateTime"));
+            mbReceiptHour.SetBinding(MaterialBox.SelectedValueProperty, new Binding("ReceiptDateTime"));
 
             var timePicker = new DateTimePicker
             {
@@ -787,13 +787,13 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                 Maximum = new DateTime(maxDate.Year, maxDate.Month, maxDate.Day, 23, 59, 59, maxDate.Kind),
                 Minimum = new DateTime(2009, 1, 1, 0, 0, 0),
             };
-            mb4.Content = timePicker;
+            mbReceiptHour.Content = timePicker;
             timePicker.SetBinding(DateTimePicker.ValueProperty, new Binding("ReceiptDateTime") { Mode = BindingMode.TwoWay });
 
-            stack.Children.Add(mb2);
-            stack.Children.Add(mb3);
+            stack.Children.Add(mbNumber);
+            stack.Children.Add(mbReceiptDate);
                  
-            stack.Children.Add(mb4);
+            stack.Children.Add(mbReceiptHour);
 
             //Tags
             if (_parentModel.ReceiptTags != null && _parentModel.ReceiptTags.Any())

@@ -96,14 +96,14 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             // Expects each tab's content to be a Grid whose first child is the survey ListView.
             var listView = (((((TabItem)e.AddedItems[0]).Content as Grid)?.Children[0]) as ListView);
-            var selectedIndex = listView?.SelectedItem as ObservableSurvey;
+            var selectedSurvey = listView?.SelectedItem as ObservableSurvey;
 
             
             // Keeps the survey already selected in that tab, otherwise falls back to its first
             // item, or to none when the tab is empty.
-            if (selectedIndex != null)
+            if (selectedSurvey != null)
             {
-                _parentModel.SelectedSurvey = selectedIndex;
+                _parentModel.SelectedSurvey = selectedSurvey;
             }
             else
             {
