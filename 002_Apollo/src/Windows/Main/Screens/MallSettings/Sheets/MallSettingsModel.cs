@@ -405,9 +405,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             State.CurrentMallInfo =
                 await Informations.MallInformation.Get(State.CurrentMallInfo.Code);
 
-            // The cast requires GetUserMalls to return a Dictionary<string, string>; any other
-            // type throws InvalidCastException.
-            State.Malls = (Dictionary<string, string>)await ApolloServiceProxy.Mall.GetUserMalls();
+            State.Malls = await ApolloServiceProxy.Mall.GetUserMalls();
 
             return true;
         }

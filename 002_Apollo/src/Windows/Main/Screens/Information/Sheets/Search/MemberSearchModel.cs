@@ -83,10 +83,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
                 memberSheet = new Member.MemberSheet(SelectedMember, section);
             }
 
-            // Throws if the registered sheet is not a Sheet.
-            Sheet sheet = (Sheet)memberSheet;
-
-            NavigationManager.GetActiveScreen().SetActiveSheet(sheet);
+            NavigationManager.GetActiveScreen().SetActiveSheet(memberSheet);
         }
 
     }

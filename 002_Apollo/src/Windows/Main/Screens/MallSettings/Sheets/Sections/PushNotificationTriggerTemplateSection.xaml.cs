@@ -493,7 +493,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                     {
                         // Non-nullable bool gets the plain yes/no list; bool? gets the list that
                         // also allows an empty choice.
-                        IEnumerable<MultiLanguageDictionaryEntry> yesNoDictionary = propertyInfo.PropertyType == typeof(bool) ? dictionaries.YesNo : (IEnumerable<MultiLanguageDictionaryEntry>) dictionaries.NullYesNo;
+                        IEnumerable<MultiLanguageDictionaryEntry> yesNoDictionary = propertyInfo.PropertyType == typeof(bool) ? dictionaries.YesNo : dictionaries.NullYesNo;
                         fromValueComboBox.ItemsSource = toValueComboBox.ItemsSource = yesNoDictionary;
 
                         oldValueMbox.Content = fromValueComboBox;

@@ -35,7 +35,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
             // A ContextMenu takes its DataContext from the element it opens on, so this is the
             // row's reason.
-            ObservableReceiptRejectReason data = (ObservableReceiptRejectReason)((FrameworkElement)(MenuItem)sender).DataContext;
+            ObservableReceiptRejectReason data = (ObservableReceiptRejectReason)((MenuItem)sender).DataContext;
 
             // The selection is set before Execute so the command acts on this reason.
             _parentModel.SelectedPendingReceiptRejectReasons = data;
@@ -47,7 +47,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
         {
             _parentModel = (MallSettingsModel)DataContext;
 
-            ObservableReceiptRejectReason data = (ObservableReceiptRejectReason)((FrameworkElement)(MenuItem)sender).DataContext;
+            ObservableReceiptRejectReason data = (ObservableReceiptRejectReason)((MenuItem)sender).DataContext;
 
             _parentModel.SelectedPendingReceiptRejectReasons = data;
 

@@ -202,7 +202,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
         {
             MenuItem menuItem = sender as MenuItem;
             MemberPageModel context = DataContext as MemberPageModel;
-            ObservableMemberChild selectedItem = (menuItem as FrameworkElement)?.DataContext as ObservableMemberChild;
+            ObservableMemberChild selectedItem = menuItem?.DataContext as ObservableMemberChild;
             var children = context?.Member?.MemberChildren;
             if (menuItem == null || context == null || selectedItem == null || children == null) return;
 
@@ -218,7 +218,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
         {
             var menuItem = (MenuItem) sender;
             MemberPageModel context = (MemberPageModel) DataContext;
-            context.SelectedMemberChild = (ObservableMemberChild) (menuItem as FrameworkElement)?.DataContext;
+            context.SelectedMemberChild = (ObservableMemberChild) menuItem?.DataContext;
             ShowDetailModal(context.SelectedMemberChild);
         }
 

@@ -704,8 +704,8 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                         var result = await ApolloServiceProxy.Shop.GetList(ActivenessFilter.All);
                         if (result.IsSuccessStatusCode)
                         {
-                            _parentModel.AllShops = result.Result.Select(x => new ObservableShop((Models.Shop)x)).ToList();
-                            _parentModel.Shops = result.Result.Where(x => x.IsActive).Select(x => new ObservableShop((Models.Shop)x)).ToList();
+                            _parentModel.AllShops = result.Result.Select(x => new ObservableShop(x)).ToList();
+                            _parentModel.Shops = result.Result.Where(x => x.IsActive).Select(x => new ObservableShop(x)).ToList();
 
                             // The newest shop by CreatedDateTime is taken to be the one just added
                             // and is selected.
