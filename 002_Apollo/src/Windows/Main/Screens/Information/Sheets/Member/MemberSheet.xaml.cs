@@ -103,19 +103,19 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
                 SetEventListeners();
                 SetNavigation(InformationNavigationItem);
 
-                if (activeSection == 3)
+                if (activeSection == (int)Models.WhichScreenWillBeDisplayedAfterRegistration.Campaign)
                 {
                     SetNavigation(CampaignStatusNavigationItem);
                 }
-                else if (activeSection == 1)
+                else if (activeSection == (int)Models.WhichScreenWillBeDisplayedAfterRegistration.NewReceipt)
                 {
                     SetNavigation(NewReceiptsNavigationItem);
                 }
-                else if (activeSection == 2 && State.CurrentMallInfo.SurveyHasDefined)
+                else if (activeSection == (int)Models.WhichScreenWillBeDisplayedAfterRegistration.Survey && State.CurrentMallInfo.SurveyHasDefined)
                 {
                     SetNavigation(MemberSurveyNavigationItem);
                 }
-                else if (activeSection == 0 || activeSection == null)
+                else if (activeSection == (int)Models.WhichScreenWillBeDisplayedAfterRegistration.None || activeSection == null)
                 {
                     switch (section)
                     {

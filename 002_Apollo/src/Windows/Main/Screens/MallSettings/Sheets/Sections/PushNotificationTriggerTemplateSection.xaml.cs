@@ -248,7 +248,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
                     // Only trigger type 1 shows the field/old/new value editors. Selecting it
                     // preselects the first editable Member property, which in turn fires the
                     // "Field" case below and builds matching value editors.
-                    case "TriggerTypeId" when model.TriggerTypeId == 1:
+                    case "TriggerTypeId" when model.TriggerTypeId == (int)PushTriggerType.MemberUpdate:
                         model.Field = fieldDictionary.First().Key;
                         memberUpdateTriggerSp.Visibility = Visibility.Visible;
                         break;
@@ -349,7 +349,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
             // The visibility handler only reacts to changes, so an existing type-1 template needs
             // its value editors shown explicitly when the modal opens.
-            if (model.TriggerTypeId == 1)
+            if (model.TriggerTypeId == (int)PushTriggerType.MemberUpdate)
             {
                 memberUpdateTriggerSp.Visibility = Visibility.Visible;
             }

@@ -200,7 +200,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 				// The extra warning appears only when some template of trigger type 8 contains the
 				// coupon-action-explanation placeholder. In that case the typed reason can end up
 				// in an SMS.
-				if (smsTriggerTemplatesResponse.Result.Any(x => x.TriggerTypeId == 8 && x.TemplateContent.Contains($"@[{TriggerPlaceholder.CouponActionExplanation}]")))
+				if (smsTriggerTemplatesResponse.Result.Any(x => x.TriggerTypeId == (int)SmsTriggerType.RevokingAReceipt && x.TemplateContent.Contains($"@[{TriggerPlaceholder.CouponActionExplanation}]")))
 				{
 					sp.Children.Add(new Label
 					{

@@ -196,7 +196,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             if (_memberPageModel.AutoPrintLotteryCoupons)
             {
                 var lotteryCampaignPoints = _memberPageModel.CampaignPoints
-                    .Where(x => x.Type == 0 && x.Points > 0).ToList();
+                    .Where(x => x.Type == (int)CampaignType.Lottery && x.Points > 0).ToList();
 
                 if (lotteryCampaignPoints.Any())
                 {
@@ -422,7 +422,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
             // For lottery-type campaigns (Type 0), more than 100 coupons at once needs
             // confirmation first.
-            if (_memberPageModel.SelectedCampaignPoint?.Type == 0 &&
+            if (_memberPageModel.SelectedCampaignPoint?.Type == (int)CampaignType.Lottery &&
                 receivableGift.Receivable > 100)
             {
                 AlertManager.ShowAlert(219,
@@ -850,7 +850,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                     .DefaultIfEmpty()
                     .Sum() ?? 0;
 
-                if (_selectedCampaign?.Type == 1 || _selectedCampaign?.Type == 2)
+                if (_selectedCampaign?.Type == (int)CampaignType.Gift || _selectedCampaign?.Type == (int)CampaignType.Points)
                 {
                     _memberPageModel.GiftAvailableCountGridViewColumnWidth = _selectedCampaign.ShowRemainingGiftStockOnMemberCampaignDetails ? 160 : 0;
                 }
@@ -882,7 +882,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 
                 // Manual gains are hidden for lottery campaigns unless the user is an admin, and
                 // for code-based or receipt-based earning.
-                if ((selectedPoint.Type == 0 && State.CurrentUserTokenInfo.Level != UserLevel.Administrator) ||
+                if ((selectedPoint.Type == (int)CampaignType.Lottery && State.CurrentUserTokenInfo.Level != UserLevel.Administrator) ||
                     selectedPoint.PointGainingKinds == (int) PointGainingKinds.Code ||
                     selectedPoint.PointGainingKinds == (int) PointGainingKinds.Receipt)
                 {
@@ -950,7 +950,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
             if (_memberPageModel.SelectedCampaignPoint == null) return;
             // This matches the tab's visibility rule: only admins may give manual gains on lottery
             // campaigns.
-            if (_memberPageModel.SelectedCampaignPoint.Type == 0 && State.CurrentUserTokenInfo.Level != UserLevel.Administrator)
+            if (_memberPageModel.SelectedCampaignPoint.Type == (int)CampaignType.Lottery && State.CurrentUserTokenInfo.Level != UserLevel.Administrator)
                 return;
 
             Context.MemberManuelGainModel.Description = string.Empty;

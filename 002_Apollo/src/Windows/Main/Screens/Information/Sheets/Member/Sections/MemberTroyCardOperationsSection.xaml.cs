@@ -378,10 +378,10 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
                             {
                                 switch (State.CurrentMallInfo.WhichScreenWillBeDisplayedAfterRegistration)
                                 {
-                                    case 3:
+                                    case (int)Models.WhichScreenWillBeDisplayedAfterRegistration.Campaign:
                                         SetNavigation(_parentModel.MemberSheetModel.CampaignStatusNavigationItem);
                                         break;
-                                    case 1:
+                                    case (int)Models.WhichScreenWillBeDisplayedAfterRegistration.NewReceipt:
                                         SetNavigation(_parentModel.MemberSheetModel.NewReceiptsNavigationItem);
                                         break;
                                 }
