@@ -16,7 +16,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
     {
         private string _memberSearchString;
         private List<ObservableMember> _searchResults;
-        private int _searchResultCount;
+        private int _searchStringLength;
         private LiveDataModel _liveDataModel;
         private ObservableCollection<SupportCategory> _campaignSectionSupportMenu;
         private ObservableCollection<SupportCategory> _campaignSectionSupportDocMenu;
@@ -24,9 +24,9 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
         public string MemberSearchString
         {
             get { return _memberSearchString; }
-            // SearchResultCount tracks the length of the search text, not the number of results.
+            // SearchStringLength tracks the length of the search text, not the number of results.
             // Assigning null throws here.
-            set { _memberSearchString = value; SearchResultCount = _memberSearchString.Length; OnPropertyChanged(); }
+            set { _memberSearchString = value; SearchStringLength = _memberSearchString.Length; OnPropertyChanged(); }
         }
         public List<ObservableMember> SearchResults
         {
@@ -34,10 +34,10 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
             set { _searchResults = value; OnPropertyChanged(); }
         }
 
-        public int SearchResultCount
+        public int SearchStringLength
         {
-            get { return _searchResultCount; }
-            set { _searchResultCount = value; OnPropertyChanged(); }
+            get { return _searchStringLength; }
+            set { _searchStringLength = value; OnPropertyChanged(); }
         }
 
         public ObservableMember SelectedMember { get; set; }

@@ -310,7 +310,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Search
           // Only the first run of digits is kept, so "ş12345:" becomes "12345", and that is what
           // gets looked up as a mobile phone number.
           textBoxText = Regex.Match(textBoxText, "[\\d]+", RegexOptions.IgnoreCase).Value;
-          _memberSearchModel.SearchResultCount = textBoxText.Length;
+          _memberSearchModel.SearchStringLength = textBoxText.Length;
 
           var mobilePhoneSearchResult = await Function.Waiter(() => ApolloServiceProxy.Member.GetByMobilePhone(textBoxText), GridSearchResults);
           if (mobilePhoneSearchResult.IsSuccessStatusCode)
