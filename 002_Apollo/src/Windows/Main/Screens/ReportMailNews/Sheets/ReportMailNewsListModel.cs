@@ -36,7 +36,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
 
             // Reuses an already open sheet for this item when one exists, so opening the same
             // report twice does not create a second tab.
-            var sheet = NavigationManager.GetSheet(ReportMailNewsSheet.GeneratedSheedId(SelectedReportMailNews)) ??
+            var sheet = NavigationManager.GetSheet(ReportMailNewsSheet.GenerateSheetId(SelectedReportMailNews)) ??
                         new ReportMailNewsSheet(SelectedReportMailNews);
             NavigationManager.GetActiveScreen().SetActiveSheet(sheet);
         }

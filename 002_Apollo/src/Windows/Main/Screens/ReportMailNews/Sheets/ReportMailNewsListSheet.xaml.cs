@@ -77,15 +77,15 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
         /// </summary>
         private void MenuOnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var grid = (TextBlock) sender;
+            var textBlock = (TextBlock) sender;
 
-            var menu = grid.ContextMenu;
+            var menu = textBlock.ContextMenu;
             if (menu == null)
             {
                 return;
             }
 
-            menu.PlacementTarget = grid;
+            menu.PlacementTarget = textBlock;
             menu.IsOpen = true;
         }
         

@@ -50,7 +50,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
         /// id. The time uses the invariant culture so the id does not vary with the user's locale.
         /// Null input gives a null id.
         /// </summary>
-        public static string GeneratedSheedId(ObservableReportMailNews reportMailNews)
+        public static string GenerateSheetId(ObservableReportMailNews reportMailNews)
         {
             if (reportMailNews == null)
             {
@@ -68,7 +68,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
         private ReportMailNewsSheet(ObservableReportMailNews reportMailNews, string sheetName)
         {
             SheetName = sheetName;
-            SheetId = GeneratedSheedId(reportMailNews);
+            SheetId = GenerateSheetId(reportMailNews);
             reportMailNews = reportMailNews ?? CreateNewReportMailNews();
 
             InitializeComponent();
@@ -100,11 +100,11 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
         /// </summary>
         public async Task<Models.ReportMailNews> NamePropertyChanged()
         {
-            string originalTrainId = _reportMailNewsPageModel.ReportMailNews.GetOriginalValue("Name")?.ToString();
+            string originalName = _reportMailNewsPageModel.ReportMailNews.GetOriginalValue("Name")?.ToString();
 
             if (string.IsNullOrEmpty(_reportMailNewsPageModel.ReportMailNews.Name) ||
                 _reportMailNewsPageModel.ReportMailNews.Name.Length > 50 ||
-                _reportMailNewsPageModel.ReportMailNews.Name == originalTrainId)
+                _reportMailNewsPageModel.ReportMailNews.Name == originalName)
             {
                 return null;
             }
@@ -133,9 +133,9 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                 return;
             }
 
-            Models.ReportMailNews trainPerTerminal = await NamePropertyChanged();
+            Models.ReportMailNews existingReportMailNews = await NamePropertyChanged();
 
-            if (trainPerTerminal != null)
+            if (existingReportMailNews != null)
             {
                 string originalName = _reportMailNewsPageModel.ReportMailNews.GetOriginalValue("Name")?.ToString();
                 string captionText = Globalization.Translate("ExistRecord") + ". " +
@@ -158,7 +158,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                                            }
 
                                            _reportMailNewsPageModel.ReportMailNews.Name = originalName;
-                                           NavigationManager.SetActiveSheet(new ReportMailNewsSheet(new ObservableReportMailNews(trainPerTerminal)));
+                                           NavigationManager.SetActiveSheet(new ReportMailNewsSheet(new ObservableReportMailNews(existingReportMailNews)));
                                        });
             }
             else
@@ -349,12 +349,12 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
             List<ObservableMall> includedMalls = result1;
             // Available malls are every mall whose code is not already included. Example: all
             // malls A, B, C with B included gives available A, C.
-            var result2 = malls.Where(x => includedMalls.All(y => x.Code != y.Code)).OrderBy(o => o.Code).ToList();
+            var notIncludedMalls = malls.Where(x => includedMalls.All(y => x.Code != y.Code)).OrderBy(o => o.Code).ToList();
 
             _reportMailNewsPageModel.ReportMailNewsIncludedMallsSectionModel.NotIncludingMalls =
-                new ObservableCollection<ObservableMall>(result2);
+                new ObservableCollection<ObservableMall>(notIncludedMalls);
             // The UpToDate lists are the baseline that discarding changes restores.
-            _reportMailNewsPageModel.ReportMailNewsIncludedMallsSectionModel.UpToDateNotIncludedMalls = result2;
+            _reportMailNewsPageModel.ReportMailNewsIncludedMallsSectionModel.UpToDateNotIncludedMalls = notIncludedMalls;
 
             _reportMailNewsPageModel.ReportMailNewsIncludedMallsSectionModel.IncludingMalls =
                 new ObservableCollection<ObservableMall>(includedMalls);

@@ -23,7 +23,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets.Sections
         private string _searchNotIncludeMailMallsSearchBox;
         private string _searchIncludeMailMallsSearchBox;
         private ICollectionView _reportNotIncludeMailMallsFilter;
-        private ICollectionView _reportIncludeMailMasllsFilter;
+        private ICollectionView _reportIncludeMailMallsFilter;
 
         public ReportMailNewsIncludedMallsSectionModel(ObservableReportMailNews observableReportMailNews)
         {
@@ -99,11 +99,11 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets.Sections
             set
             {
                 _searchIncludeMailMallsSearchBox = value;
-                _reportIncludeMailMasllsFilter = CollectionViewSource.GetDefaultView(IncludingMalls);
+                _reportIncludeMailMallsFilter = CollectionViewSource.GetDefaultView(IncludingMalls);
                 
-                if (_reportIncludeMailMasllsFilter != null)
+                if (_reportIncludeMailMallsFilter != null)
                 {
-                    _reportIncludeMailMasllsFilter.Filter = _reportIncludeMailMasllsFilter.Filter += o => ((ObservableMall)o).Code.IndexOf(value, System.StringComparison.CurrentCultureIgnoreCase) > -1;
+                    _reportIncludeMailMallsFilter.Filter = _reportIncludeMailMallsFilter.Filter += o => ((ObservableMall)o).Code.IndexOf(value, System.StringComparison.CurrentCultureIgnoreCase) > -1;
                 }
 
                 OnPropertyChanged(nameof(SearchIncludeMailMallsSearchBox));
