@@ -64,8 +64,7 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
                     p => { });
             }
 
-            var isSuccessStatusCode = reportMailNewsCreateResult.IsSuccessStatusCode;
-            return isSuccessStatusCode
+            return reportMailNewsCreateResult.IsSuccessStatusCode
                 ? new ObservableReportMailNews(reportMailNewsCreateResult.Result)
                 : ReportMailNews;
         }

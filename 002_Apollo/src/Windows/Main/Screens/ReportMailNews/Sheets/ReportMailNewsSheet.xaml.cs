@@ -343,10 +343,9 @@ namespace Apollo.Windows.Main.Screens.ReportMailNews.Sheets
             List<ObservableMall> malls = mallListResult.Result?.Select(x => new ObservableMall(x)).ToList() ??
                                          new List<ObservableMall>();
             // Included malls are built from their codes only.
-            List<ObservableMall> result1 = includedMallListResult.Result?.Select(x => new ObservableMall(new Models.Mall() { Code = x.MallCode})).OrderBy(o => o.Code).ToList() ??
-                                           new List<ObservableMall>();
+            List<ObservableMall> includedMalls = includedMallListResult.Result?.Select(x => new ObservableMall(new Models.Mall() { Code = x.MallCode})).OrderBy(o => o.Code).ToList() ??
+                                                 new List<ObservableMall>();
 
-            List<ObservableMall> includedMalls = result1;
             // Available malls are every mall whose code is not already included. Example: all
             // malls A, B, C with B included gives available A, C.
             var notIncludedMalls = malls.Where(x => includedMalls.All(y => x.Code != y.Code)).OrderBy(o => o.Code).ToList();
