@@ -89,11 +89,11 @@ namespace Apollo.Windows.Login
 
         private void GetPrinterSettings()
         {
-            var printers = Constants.Servers;
+            var servers = Constants.Servers;
             // Falls back to "DC-1" when no data centre is stored, or when the stored one is not a
             // key in Constants.Servers.
             string server = RegistryHelper.DataCenter ?? "DC-1";
-            if (!printers.ContainsKey(server)) server = "DC-1";
+            if (!servers.ContainsKey(server)) server = "DC-1";
             LoginModel = new LoginModel()
             {
                 SettingsModel = new SettingsModel()
@@ -173,8 +173,8 @@ namespace Apollo.Windows.Login
                 // 14:05 against 14:55 does not.
                 if (State.CurrentMallInfo.LocalTime.Hour != DateTime.Now.Hour)
                 {
-                    var camp = State.CurrentMallInfo.LocalTime.DateTime.ToShortTimeString();
-                    MessageBox.Show($"\n{Globalization.Translate("MallTime")}: {camp}", Globalization.Translate("Warning"));
+                    var mallTime = State.CurrentMallInfo.LocalTime.DateTime.ToShortTimeString();
+                    MessageBox.Show($"\n{Globalization.Translate("MallTime")}: {mallTime}", Globalization.Translate("Warning"));
                 }
 
                 // Mall code, culture, logo and colours are written only after every check above

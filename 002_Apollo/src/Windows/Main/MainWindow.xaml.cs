@@ -58,7 +58,7 @@ namespace Apollo.Windows.Main
         private readonly DispatcherTimer _pendingReceiptTimer;
         private readonly WebSocketListener _pendingReceiptListener;
         private readonly RoutedCommand _openNavigationMenuCommand = new RoutedCommand();
-        private static int _lastRendingReceiptId;
+        private static int _lastPendingReceiptId;
         private static bool _netSlowedDownAlertFlag;
         private static ToastNotifyControl _netSlowedDownAlertBox;
         private static ToastNotifyControl _latestPendingReceiptToastNotify;
@@ -106,9 +106,9 @@ namespace Apollo.Windows.Main
                     // Only an id above the last one seen counts as new. The field is static, so
                     // the value survives a window rebuild.
                     if (lastIdResult.IsSuccessStatusCode && lastIdResult.StatusCode == HttpStatusCode.OK &&
-                        lastIdResult.Result > _lastRendingReceiptId)
+                        lastIdResult.Result > _lastPendingReceiptId)
                     {
-                        _lastRendingReceiptId = lastIdResult.Result;
+                        _lastPendingReceiptId = lastIdResult.Result;
                         // When the pending list is already open, it is refreshed through its save
                         // action instead of showing a toast.
                         if (NavigationManager.GetActiveSheet().SheetId.Equals(Constants.PendingReceiptListTabIdentifier))
@@ -229,9 +229,9 @@ namespace Apollo.Windows.Main
 
                     var lastIdResult = await ApolloServiceProxy.PendingReceipt.GetLastId();
                     if (lastIdResult.IsSuccessStatusCode && lastIdResult.StatusCode == HttpStatusCode.OK &&
-                        _lastRendingReceiptId == 0)
+                        _lastPendingReceiptId == 0)
                     {
-                        _lastRendingReceiptId = lastIdResult.Result;
+                        _lastPendingReceiptId = lastIdResult.Result;
                     }
                     _pendingReceiptTimer?.Start();
                 };
@@ -1042,12 +1042,12 @@ namespace Apollo.Windows.Main
                 {
                     // Validation messages come back as text. An empty result means every address
                     // passed.
-                    var valitationResult = RecipientEMailsValidator.ValidateEMails(txtRecipientEMails.Text);
-                    if (!string.IsNullOrEmpty(valitationResult))
+                    var validationResult = RecipientEMailsValidator.ValidateEMails(txtRecipientEMails.Text);
+                    if (!string.IsNullOrEmpty(validationResult))
                     {
                         AlertManager.ShowAlert(0, Globalization.Translate("EMailValidationError"),
                             Globalization.Translate("CheckMailAddresses") + Environment.NewLine + Environment.NewLine +
-                            valitationResult, Globalization.Translate("Close"), s => { });
+                            validationResult, Globalization.Translate("Close"), s => { });
 
                         return;
                     }
@@ -1132,11 +1132,11 @@ namespace Apollo.Windows.Main
             };
             innerContent.Children.Add(startReceiptCreatedDateTime);
             
-            Xceed.Wpf.Toolkit.DateTimePicker dbEndReceiptCreatedDateTime;
+            Xceed.Wpf.Toolkit.DateTimePicker dpEndReceiptCreatedDateTime;
             var endReceiptCreatedDateTime = new MaterialBox
             {
                 Header = Globalization.Translate("ReceiptRegistrationEndDate"),
-                Content = dbEndReceiptCreatedDateTime = new Xceed.Wpf.Toolkit.DateTimePicker
+                Content = dpEndReceiptCreatedDateTime = new Xceed.Wpf.Toolkit.DateTimePicker
                 {
                     AllowSpin = false,
                     TimePickerVisibility = Visibility.Hidden,
@@ -1253,12 +1253,12 @@ namespace Apollo.Windows.Main
                         return;
                     }
 
-                    var valitationResult = RecipientEMailsValidator.ValidateEMails(txtRecipientEMails.Text);
-                    if (!string.IsNullOrEmpty(valitationResult))
+                    var validationResult = RecipientEMailsValidator.ValidateEMails(txtRecipientEMails.Text);
+                    if (!string.IsNullOrEmpty(validationResult))
                     {
                         AlertManager.ShowAlert(0, Globalization.Translate("EMailValidationError"),
                             Globalization.Translate("CheckMailAddresses") + Environment.NewLine + Environment.NewLine +
-                            valitationResult, Globalization.Translate("Close"), s => { });
+                            validationResult, Globalization.Translate("Close"), s => { });
 
                         return;
                     }
@@ -1268,15 +1268,15 @@ namespace Apollo.Windows.Main
                     var startDateNonNullValue = dpStartDate.Value ?? new DateTime(2000, 1, 1);
                     var endDateNonNullValue = dpEndDate.Value ?? new DateTime(2100, 1, 1);
                     var startReceiptCreatedDateTimeNonNullValue = dpStartReceiptCreatedDateTime.Value ?? new DateTime(2000, 1, 1);
-                    var endReceiptCreatedDateTimeNonNullValue = dbEndReceiptCreatedDateTime.Value ?? new DateTime(2100, 1, 1);
+                    var endReceiptCreatedDateTimeNonNullValue = dpEndReceiptCreatedDateTime.Value ?? new DateTime(2100, 1, 1);
                     var maxAmount = dbMaxAmountBox.Value ?? 9999999;
                     var minAmount = dbMinAmountBox.Value ?? 0;
                     Guid? memberFilterGuid = null;
                     var guid = memberFiltreComboBox.SelectedValue?.ToString();
                     // With no selection, or a non-Guid value, no member filter is sent.
-                    if (!string.IsNullOrWhiteSpace(guid) && Guid.TryParse(guid, out var temp))
+                    if (!string.IsNullOrWhiteSpace(guid) && Guid.TryParse(guid, out var parsedFilterGuid))
                     {
-                        memberFilterGuid = temp;
+                        memberFilterGuid = parsedFilterGuid;
                     }
                     var result =
                         await Report.ReceiptExcelReport(startDateNonNullValue, endDateNonNullValue,
@@ -1388,7 +1388,7 @@ namespace Apollo.Windows.Main
                             AlertManager.ShowAlert(126, Globalization.Translate("WeFoundItSimilarNames"),
                                 string.Join(Environment.NewLine, shops.Select(x => x.BoardName)) + " \n\n" +
                                 Globalization.Translate("DoYouWantContinue"), Globalization.Translate("Cancel"),
-                                Globalization.Translate("SaveAnyway"), kk => { }, async (ss) =>
+                                Globalization.Translate("SaveAnyway"), n => { }, async p =>
                                 {
                                     await SaveShop(saveSuccessAction, boardName, companyNameTbox, a);
                                 });

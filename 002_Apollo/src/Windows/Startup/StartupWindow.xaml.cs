@@ -97,16 +97,16 @@ namespace Apollo.Windows.Startup
                     var mallCode = Encoding.ASCII.GetString(Convert.FromBase64String(mallCodeEncoded));
 
 
-                    var (token1, tokenInfo) = (jsonWebToken, Token.GetUserInfo(jsonWebToken));
+                    var (mallToken, tokenInfo) = (jsonWebToken, Token.GetUserInfo(jsonWebToken));
 
                     // The token belongs to another mall, so it is exchanged for one matching the
                     // requested mall.
                     if (tokenInfo.MallCode != mallCode)
                     {
-                        (token1, tokenInfo) = (await Token.Exchange(jsonWebToken, mallCode)).Result;
+                        (mallToken, tokenInfo) = (await Token.Exchange(jsonWebToken, mallCode)).Result;
                     }
 
-                    State.JsonWebToken = token1;
+                    State.JsonWebToken = mallToken;
 
                     State.CurrentUserTokenInfo = tokenInfo;
                     State.Malls = await Mall.GetUserMalls();
