@@ -51,8 +51,7 @@ namespace Apollo.Windows.Login
             var logoBytes = MallLogoRegistryManager.GetRegistryBytes();
             if (logoBytes != null)
             {
-                var base64String = logoBytes;
-                MemoryStream ms = new MemoryStream(base64String);
+                MemoryStream ms = new MemoryStream(logoBytes);
                 // The stream is rewound so the decoder reads from the first byte.
                 ms.Seek(0, SeekOrigin.Begin);
                 var bitmap = new BitmapImage();
