@@ -580,11 +580,11 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     // The SMS hint above the description is shown only when an active
                     // PendingReceiptRejected template contains the description placeholder,
                     // because only then is the description sent to the member.
-                    var templateResopnse = await ApolloServiceProxy.SmsTriggerTemplate.GetList(true);
+                    var templateResponse = await ApolloServiceProxy.SmsTriggerTemplate.GetList(true);
                     lblDescription.Visibility = Visibility.Collapsed;
-                    if (templateResopnse.IsSuccessStatusCode && templateResopnse.Result != null)
+                    if (templateResponse.IsSuccessStatusCode && templateResponse.Result != null)
                     {
-                        if (templateResopnse.Result.Any(x => x.TriggerTypeId == (int)SmsTriggerType.PendingReceiptReject && x.TemplateContent.Contains($"@[{TriggerPlaceholder.PendingReceiptRejectDescription}]")))
+                        if (templateResponse.Result.Any(x => x.TriggerTypeId == (int)SmsTriggerType.PendingReceiptReject && x.TemplateContent.Contains($"@[{TriggerPlaceholder.PendingReceiptRejectDescription}]")))
                         {
                             lblDescription.Visibility = Visibility.Visible;
                         }
@@ -617,7 +617,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 await PendingReceiptLoader();
             }
 
-            async Task Action(AlertControl action)
+            async Task SaveFunction(AlertControl action)
             {
                 // The two radio buttons share one group and Approve starts checked, so this
                 // warning only shows if neither ends up checked.
@@ -666,16 +666,16 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                     // stays open so the entries can be corrected.
                     if (result.Result.ValidationResult != Models.ReceiptValidationResult.Valid)
                     {
-                        var checkr = result.Result;
+                        var approvalResult = result.Result;
                         var messageWrapper = new StackPanel();
                         messageWrapper.Children.Add(
                         new TextBlock()
                         {
-                            Text = LocalizationService.Globalization.Translate(checkr.ValidationResult.ToString()),
+                            Text = LocalizationService.Globalization.Translate(approvalResult.ValidationResult.ToString()),
                             Margin = new Thickness(0, 8, 0, 8)
                         });
 
-                        if (checkr.ValidationResult == Models.ReceiptValidationResult.PendingReceiptDoesNotMatchAnyCampaign)
+                        if (approvalResult.ValidationResult == Models.ReceiptValidationResult.PendingReceiptDoesNotMatchAnyCampaign)
                         {
                             messageWrapper.Children.Add(new TextBlock
                             {
@@ -692,9 +692,9 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                             // Index -1 produces the bold header row ("CampaignName" / "Reason");
                             // campaigns whose own result is IsSuccess get no row, so only failing
                             // campaigns are listed under the header.
-                            for (var i = -1; i < checkr.CampaignValidationResults.Count; i++)
+                            for (var i = -1; i < approvalResult.CampaignValidationResults.Count; i++)
                             {
-                                var campaignValidationResult = i > -1 ? checkr.CampaignValidationResults[i] : null;
+                                var campaignValidationResult = i > -1 ? approvalResult.CampaignValidationResults[i] : null;
                                 if (campaignValidationResult != null && campaignValidationResult.Result == Models.ReceiptCampaignValidationResult.Valid)
                                     continue;
 
@@ -780,9 +780,9 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 }
             }
 
-            // Save runs Action and Cancel runs CancelFunction; the dialog is passed as not
+            // Save runs SaveFunction and Cancel runs CancelFunction; the dialog is passed as not
             // closable, so it is closed from code only after a successful approve or a reject.
-            AlertManager.ShowAlert(282, $"{ LocalizationService.Globalization.Translate("PendingReceipt")} - ({ pendingReceipt.FirstName} { pendingReceipt.LastName} 📞 {pendingReceipt.MobilePhone})", details, LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Save"), CancelFunction, Action, false, true);
+            AlertManager.ShowAlert(282, $"{ LocalizationService.Globalization.Translate("PendingReceipt")} - ({ pendingReceipt.FirstName} { pendingReceipt.LastName} 📞 {pendingReceipt.MobilePhone})", details, LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Save"), CancelFunction, SaveFunction, false, true);
         }
 
         /// <summary>
