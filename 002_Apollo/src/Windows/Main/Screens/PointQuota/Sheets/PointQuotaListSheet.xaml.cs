@@ -114,7 +114,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
             // failed call yields an empty list.
             var campaigns =
                 new ObservableCollection<ObservableCampaign>(campaignsResult.IsSuccessStatusCode
-                    ? campaignsResult.Result.Select(x => new ObservableCampaign(x)).Where(x => x.PointGainingKinds != PointGainingKinds.PointQuotaAtStart && x.PointGainingKinds != PointGainingKinds.PointQuotaAtEnd).Where(x => x.PointCalculationType != 1).OrderByDescending(x => x.IsActive).ThenByDescending(x => x.InTimeInterval).ThenBy(x => x.Name).ToList()
+                    ? campaignsResult.Result.Select(x => new ObservableCampaign(x)).Where(x => x.PointGainingKinds != PointGainingKinds.PointQuotaAtStart && x.PointGainingKinds != PointGainingKinds.PointQuotaAtEnd).Where(x => x.PointCalculationType != (int)PointCalculationType.Fast).OrderByDescending(x => x.IsActive).ThenByDescending(x => x.InTimeInterval).ThenBy(x => x.Name).ToList()
                     : Enumerable.Empty<ObservableCampaign>().ToList());
 
             if (_pointQuotaListModel != null)

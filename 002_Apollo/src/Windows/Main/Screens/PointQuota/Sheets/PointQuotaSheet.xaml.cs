@@ -495,7 +495,7 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets
                 .Where(
                     x =>
                         x.PointCalculationType !=
-                        1)
+                        (int)PointCalculationType.Fast)
                 .OrderByDescending(x => x.IsActive)
                 .ThenByDescending(
                     x => x
