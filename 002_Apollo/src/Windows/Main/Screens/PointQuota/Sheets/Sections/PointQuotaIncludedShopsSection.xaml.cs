@@ -55,16 +55,16 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
             // server calls run.
             context.PointQuotaIncludedShopsSectionModel.NotIncludingShops = context.PointQuotaIncludedShopsSectionModel.IncludingShops = new System.Collections.ObjectModel.ObservableCollection<ObservableShop>();
             context.PointQuotaIncludedShopsSectionModel.UpToDateNotIncludedShops = context.PointQuotaIncludedShopsSectionModel.UpToDateIncludedShops = new System.Collections.Generic.List<ObservableShop>();
-            var resultNotIncludedBoards = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.All, (int)transactionType), NotIncludingShopsListView);
+            var resultShops = await Function.Waiter(() => ApolloServiceProxy.Shop.GetList(ActivenessFilter.All, (int)transactionType), NotIncludingShopsListView);
             // On a failed shop request the lists stay empty and the handler below is not attached.
-            if (!resultNotIncludedBoards.IsSuccessStatusCode) return;
-            var notIncludedShops = resultNotIncludedBoards.Result ?? new System.Collections.Generic.List<Models.Shop>();
+            if (!resultShops.IsSuccessStatusCode) return;
+            var shops = resultShops.Result ?? new System.Collections.Generic.List<Models.Shop>();
             // A failed included-shop call leaves the lists empty too; a null result is treated as
             // nothing included.
             var resultIncludedShops = await Function.Waiter(() => ApolloServiceProxy.PointQuotaIncludedShop.GetList(context.PointQuota.Id));
             if (!resultIncludedShops.IsSuccessStatusCode) return;
             var pointQuotaIncludedShops = resultIncludedShops.Result ?? new System.Collections.Generic.List<Models.PointQuotaIncludedShop>();
-            var allShops = notIncludedShops.Select(x => new ObservableShop(x)).ToList();
+            var allShops = shops.Select(x => new ObservableShop(x)).ToList();
             // Shops are matched by board name, not by id, so two shops sharing a board name land
             // on the same side.
             var includedShops = allShops.Where(x => pointQuotaIncludedShops.Any(y => x.BoardName == y.ShopBoardName)).ToList();
