@@ -83,12 +83,12 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
         /// </summary>
         public async Task<ObservableSector> OnSave()
         {
-            var saveReasonApiResult =
+            var createApiResult =
                 await ApolloServiceProxy.Sector.Create(new List<Models.Sector>
                     {_sector.Entity});
 
             // Only BadRequest and Conflict show an alert; other failures return silently.
-            switch (saveReasonApiResult.StatusCode)
+            switch (createApiResult.StatusCode)
             {
                 case HttpStatusCode.BadRequest:
                     AlertManager.ShowAlert(0,
@@ -106,8 +106,8 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
                     break;
             }
 
-            return saveReasonApiResult.IsSuccessStatusCode
-                ? new ObservableSector(saveReasonApiResult.Result.First())
+            return createApiResult.IsSuccessStatusCode
+                ? new ObservableSector(createApiResult.Result.First())
                 : _sector;
         }
 
@@ -139,7 +139,7 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
             {
                 // The full list of included shops is sent under the sector's current name,
                 // replacing the stored membership.
-                var isSuccess = await ApolloServiceProxy.SectorIncludedShop.Create(Sector.Name,
+                var includedShopsApiResult = await ApolloServiceProxy.SectorIncludedShop.Create(Sector.Name,
                     SectorIncludedShopsSectionModel.IncludingShops.Select(x => new Models.SectorIncludedShop
                     {
                         SectorName = Sector.Name,
@@ -148,7 +148,7 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets
 
                 // A failed membership save returns false even when the field update above
                 // succeeded.
-                if (!isSuccess.IsSuccessStatusCode)
+                if (!includedShopsApiResult.IsSuccessStatusCode)
                     return false;
 
                 // New ObservableShop copies become the saved baseline, so later edits to the

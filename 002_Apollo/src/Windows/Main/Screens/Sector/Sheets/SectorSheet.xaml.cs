@@ -118,11 +118,11 @@ public partial class SectorSheet : ISavable, IParentSheet
             _sectorPageModel.Sector.Name == originalName)
             return null;
 
-        var isUniqueResult = await ApolloServiceProxy.Sector.Get(_sectorPageModel.Sector.Name);
-        if (!isUniqueResult.IsSuccessStatusCode)
+        var existingSectorResult = await ApolloServiceProxy.Sector.Get(_sectorPageModel.Sector.Name);
+        if (!existingSectorResult.IsSuccessStatusCode)
             return null;
 
-        return (Models.Sector)isUniqueResult;
+        return (Models.Sector)existingSectorResult;
     }
 
     /// <summary>
@@ -338,14 +338,14 @@ public partial class SectorSheet : ISavable, IParentSheet
                 return;
             }
 
-            var notIncludedShops = shops.Result?.Select(x => new ObservableShop(x)).ToList() ?? new List<ObservableShop>();
+            var allShops = shops.Result?.Select(x => new ObservableShop(x)).ToList() ?? new List<ObservableShop>();
             // Included entries carry only the board name. That is enough here because board names
             // are the only key compared below.
             var includedShops = includedShopsResult.Result?.Select(x => new ObservableShop(new Models.Shop { BoardName = x.ShopBoardName }))
                                         .ToList() ?? new List<ObservableShop>();
             // Shops that are already included are removed from the available list, so no shop can
             // appear on both sides.
-            var upToDateNotIncludedShops = notIncludedShops.Where(x => includedShops.All(y => x.BoardName != y.BoardName)).ToList();
+            var upToDateNotIncludedShops = allShops.Where(x => includedShops.All(y => x.BoardName != y.BoardName)).ToList();
 
             _sectorPageModel.SectorIncludedShopsSectionModel.NotIncludingShops = new ObservableCollection<ObservableShop>(upToDateNotIncludedShops);
             // These copies are the baseline that discarding changes restores.
@@ -378,10 +378,10 @@ public partial class SectorSheet : ISavable, IParentSheet
 
     private void MouseLeftButtonUpNavigation(object sender, MouseButtonEventArgs e)
     {
-        var mn = sender as TreeView;
-        if (mn == null)
+        var treeView = sender as TreeView;
+        if (treeView == null)
             return;
-        var tvi = mn.SelectedItem as TreeViewItem;
+        var tvi = treeView.SelectedItem as TreeViewItem;
         SetNavigation(tvi);
     }
 
