@@ -61,7 +61,7 @@ namespace Apollo.Windows.Main.Screens.Sector.Sheets.Sections
             {
                 foreach (ObservableShop observableShop in list)
                 {
-                    IncludingShops.Add((ObservableShop)observableShop);
+                    IncludingShops.Add(observableShop);
                 }
 
                 list.Clear();
