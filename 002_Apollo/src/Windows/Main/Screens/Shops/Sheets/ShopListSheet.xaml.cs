@@ -416,16 +416,16 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                     }
                     // Filtering runs over the cached ShopListResults and never calls the server.
                     // Both sides go through ComparableSituation, then an ordinal substring match.
-                    var filteredReceiptList = _shopListModel.ShopListResults.Where(x =>
+                    var filteredShopList = _shopListModel.ShopListResults.Where(x =>
                         Extensions.ComparableSituation(x.BoardName).IndexOf(
                             Extensions.ComparableSituation(model.SearchString),
                             StringComparison.Ordinal) != -1).ToList();
-                    model.SearchResults = new ObservableCollection<ObservableShop>(filteredReceiptList);
-                    if (filteredReceiptList.Any())
+                    model.SearchResults = new ObservableCollection<ObservableShop>(filteredShopList);
+                    if (filteredShopList.Any())
                     {
                         // The first match is preselected so that pressing Enter in the search box
                         // opens it without touching the grid.
-                        model.SelectedShop = filteredReceiptList.FirstOrDefault();
+                        model.SelectedShop = filteredShopList.FirstOrDefault();
                         ShopListView.SelectedIndex = 0;
                     }
                     
@@ -438,10 +438,10 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
         {
             // Only file drops are handled, and only the first dropped file is imported. The list
             // is reloaded afterwards.
-            if (!(e.Data.GetData(DataFormats.FileDrop) is string[] formats)|| !formats.Any())
+            if (!(e.Data.GetData(DataFormats.FileDrop) is string[] files)|| !files.Any())
                 return;
             
-            new ExcelImporterHelper<Models.Shop>(formats[0], null, LoadShopList);
+            new ExcelImporterHelper<Models.Shop>(files[0], null, LoadShopList);
         }
         
         /// <summary>

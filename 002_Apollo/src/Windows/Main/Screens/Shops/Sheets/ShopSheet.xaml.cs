@@ -144,12 +144,12 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                 }
             }
 
-            var findShopAb = await _shopPageModel.GetBoardNameLikeNames();
-            if (findShopAb != null && findShopAb.Any())
+            var similarShops = await _shopPageModel.GetBoardNameLikeNames();
+            if (similarShops != null && similarShops.Any())
             {
                 AlertManager.ShowAlert(code: 300,
                      headerText: LocalizationService.Globalization.Translate("WeFoundItSimilarNames"),
-                     details: string.Join(Environment.NewLine, findShopAb.Select(x => x.BoardName)) + " \n\n" + LocalizationService.Globalization.Translate("DoYouWantContinue"),
+                     details: string.Join(Environment.NewLine, similarShops.Select(x => x.BoardName)) + " \n\n" + LocalizationService.Globalization.Translate("DoYouWantContinue"),
                      negativeActionName: LocalizationService.Globalization.Translate("Cancel"),
                      positiveActionName: LocalizationService.Globalization.Translate("SaveAnyway"),
                       negativeAction: new Action<AlertControl>(n =>
