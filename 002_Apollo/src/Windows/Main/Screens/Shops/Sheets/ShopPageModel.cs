@@ -235,8 +235,7 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
             if (!shopsResponse.IsSuccessStatusCode)
                 return null;
 
-            var shopNames = shopsResponse.Result.Where(x => x.BoardName.LevenshteinCompute(Shop.BoardName) < 3 && x.BoardName != originalBoardName).ToList();
-            return shopNames;
+            return shopsResponse.Result.Where(x => x.BoardName.LevenshteinCompute(Shop.BoardName) < 3 && x.BoardName != originalBoardName).ToList();
         }
     }
 }
