@@ -113,7 +113,7 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
             
             // The member export button is added after the group export, so it appears second among
             // the extra actions.
-            CreteMemberExcelReportButton();
+            CreateMemberExcelReportButton();
 
             InitializeComponent();
             // Focus targets the start date picker, which InitializeComponent must have created
@@ -344,7 +344,7 @@ namespace Apollo.Windows.Main.Screens.Reports.BestOf.Sheets
             OnClickGetReport();
         }
 
-        public void CreteMemberExcelReportButton()
+        public void CreateMemberExcelReportButton()
         {
             ExtraActions.Add(new ExtraAction
             {
