@@ -178,8 +178,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets.Sections
                     // side are dropped, so moves made while filtering still hold.
                     _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops).Where(s => !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
                     IncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || 
-                                                                                                               s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val))) && 
-                                                                                                              !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
+                                                                                                               s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val)))));
                 }
                
             }  

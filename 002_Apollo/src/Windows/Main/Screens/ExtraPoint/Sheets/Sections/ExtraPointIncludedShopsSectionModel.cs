@@ -179,8 +179,7 @@ namespace Apollo.Windows.Main.Screens.ExtraPoint.Sheets.Sections
                     IncludingShops =
                         new System.Collections.ObjectModel.ObservableCollection<Apollo.Observables.ObservableShop>(
                             System.Linq.Enumerable.Where(_savedIncludingShops, s =>
-                                (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && System.Linq.Enumerable.Any(s.SectorNames, x => x.ToLower().StartsWith(val)))) &&
-                                !System.Linq.Enumerable.Contains(System.Linq.Enumerable.Select(_notIncludingShops, n => n.BoardName.ToLower()), s.BoardName.ToLower())));
+                                s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && System.Linq.Enumerable.Any(s.SectorNames, x => x.ToLower().StartsWith(val)))));
                 }
             }
             else
