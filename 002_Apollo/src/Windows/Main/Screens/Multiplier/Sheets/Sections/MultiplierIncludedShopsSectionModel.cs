@@ -203,19 +203,15 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets.Sections
                 else
                 {
                     // Later searches union the snapshot with what is shown now, so shops moved in
-                    // while filtering are kept. Those moved out are then dropped by the board-name
-                    // check below.
-                    _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops));
+                    // while filtering are kept. A shop whose board name, ignoring case, is in the
+                    // other list is left out of the snapshot, so a shop moved away during a search
+                    // does not come back from it.
+                    _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops).Where(s => !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
 
-                    // A shop whose board name, ignoring case, is in the other list is left out.
-                    // Without this, a shop moved away during a search would come back from the
-                    // snapshot.
                     IncludingShops = new ObservableCollection<ObservableShop>
                         (_savedIncludingShops.Where(s =>
-                            (s.BoardName.ToLower().Contains(val) ||
-                             s.SectorNames != null && s.SectorNames.Any(x=> x.ToLower().StartsWith(val)))
-                             &&
-                             !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())
+                            s.BoardName.ToLower().Contains(val) ||
+                            s.SectorNames != null && s.SectorNames.Any(x=> x.ToLower().StartsWith(val))
                             ));
                 }
                

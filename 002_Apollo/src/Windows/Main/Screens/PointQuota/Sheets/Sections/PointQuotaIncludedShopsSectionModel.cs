@@ -171,12 +171,11 @@ namespace Apollo.Windows.Main.Screens.PointQuota.Sheets.Sections
                 }
 
                 // Later filters merge the saved copy with the current visible list, so items moved
-                // in while filtering are kept; Union drops duplicates by reference.
-                _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops));
-                // Items now in the other list are left out by lower-cased board name, so a shop
-                // moved across while filtered does not come back on this side.
-                IncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Where(s => (s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val))))
-                                                                                                            && !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
+                // in while filtering are kept; Union drops duplicates by reference. Items now in
+                // the other list are left out of the saved copy by lower-cased board name, so a
+                // shop moved across while filtered does not come back on this side.
+                _savedIncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Union(_includingShops).Where(s => !_notIncludingShops.Select(n => n.BoardName.ToLower()).Contains(s.BoardName.ToLower())));
+                IncludingShops = new ObservableCollection<ObservableShop>(_savedIncludingShops.Where(s => s.BoardName.ToLower().Contains(val) || (s.SectorNames != null && s.SectorNames.Any(x => x.ToLower().StartsWith(val)))));
             }
             else
             {
