@@ -1,9 +1,7 @@
 using Models;
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using OmegaHelper;
@@ -57,14 +55,10 @@ namespace ApolloServiceProxy
                 {
                     // The width is bounded to 2592 and the height to 1944, whatever the orientation.
                     //resize image
-                    var scaleRatios = new List<float>
-                    {
-                        2592f / originalImageSize.Width, 1944f / originalImageSize.Height
-                    };
                     // Example for landscape: 4000x3000 gives ratios 0.648 and 0.648, so the result
                     // is 2592x1944. For portrait, 3000x4000 gives ratios 0.864 and 0.486; taking
                     // the min gives 0.486, so the result is 1458x1944.
-                    float scaleFactor = scaleRatios.Min();
+                    float scaleFactor = Math.Min(2592f / originalImageSize.Width, 1944f / originalImageSize.Height);
                     // Flooring can make each side up to one pixel smaller than the exact product.
                     Size newSize = new Size((int)Math.Floor(originalImageSize.Width * scaleFactor),
                         (int)Math.Floor(originalImageSize.Height * scaleFactor));

@@ -85,15 +85,14 @@ namespace ApolloServiceProxy
                 {
                     return;
                 }
-                var valueDictionary = dictionary;
                 // The keys are copied first because assigning through the indexer while
                 // enumerating Keys would invalidate the enumerator.
-                var keys = valueDictionary.Keys.Cast<object>().ToList();
+                var keys = dictionary.Keys.Cast<object>().ToList();
 
                 foreach (object key in keys)
                 {
-                    var dateTime = (DateTime)valueDictionary[key];
-                    valueDictionary[key] = FixTimeTimeZone(dateTime);
+                    var dateTime = (DateTime)dictionary[key];
+                    dictionary[key] = FixTimeTimeZone(dateTime);
                 }
             }
             else

@@ -77,7 +77,7 @@ namespace ApolloServiceProxy
 
         public static async Task<ApiResult<bool>> IsExistsValue(string mobilePhone, string field, string value)
         {
-            var response = await HttpBase.HeadRaw($"member/{mobilePhone}?field={field}&value={value?.ToUrlString()}");
+            var response = await HttpBase.HeadRaw($"member/{mobilePhone}?field={field}&value={value.ToUrlString()}");
 
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
