@@ -307,6 +307,8 @@ namespace Apollo.Helpers
             // Lower-casing uses Turkish rules; after trimming, the bool check accepts only "true"
             // or "false".
             var culture = CultureInfo.GetCultureInfo("tr");
+            // A nullable int, date or decimal target also takes empty cells.
+            var emptyAllowed = Nullable.GetUnderlyingType(propertyInfo.PropertyType) != null;
 
             foreach (var field in sourceFields)
             {
@@ -319,19 +321,19 @@ namespace Apollo.Helpers
                 }
                 else if (propertyInfo.PropertyType == typeof(int) || propertyInfo.PropertyType == typeof(int?))
                 {
-                    var allNumeric = rowList.All(row => (propertyInfo.PropertyType == typeof(int?) && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || int.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
+                    var allNumeric = rowList.All(row => (emptyAllowed && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || int.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
                     errorLists.Add(field, allNumeric);
                 }
                 else if (propertyInfo.PropertyType == typeof(DateTime) || propertyInfo.PropertyType == typeof(DateTime?))
                 {
                     // TryParse here uses the current culture, not the Turkish culture used for
                     // lower-casing.
-                    var allDateTime = rowList.All(row => (propertyInfo.PropertyType == typeof(DateTime?) && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || DateTime.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
+                    var allDateTime = rowList.All(row => (emptyAllowed && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || DateTime.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
                     errorLists.Add(field, allDateTime);
                 }
                 else if (propertyInfo.PropertyType == typeof(decimal) || propertyInfo.PropertyType == (typeof(decimal?)))
                 {
-                    var allDecimal = rowList.All(row => (propertyInfo.PropertyType == typeof(decimal?) && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || decimal.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
+                    var allDecimal = rowList.All(row => (emptyAllowed && string.IsNullOrEmpty(row[field].Value.ToString().Trim())) || decimal.TryParse(row[field].Value.ToString().ToLower(culture).Trim(), out _));
                     errorLists.Add(field, allDecimal);
                 }
                 else

@@ -257,10 +257,7 @@ namespace Apollo.User_Controls
         /// </summary>
         public async Task Upload(string filename)
         {
-            var uploadResult = await Function.Waiter(async () =>
-            {
-                return await ApolloServiceProxy.Content.Upload(filename);
-            }, Container);
+            var uploadResult = await Function.Waiter(() => ApolloServiceProxy.Content.Upload(filename), Container);
 
             if (uploadResult.IsSuccessStatusCode)
             {

@@ -199,6 +199,8 @@ namespace Apollo.Windows.Main
                     .Replace("https:", "wss:")
                     .Replace("/api", "");
                 _pendingReceiptListener = new WebSocketListener(wsBasePath + "/PendingReceiptInvokeHub?access_token=" + State.CurrentMallInfo.Code);
+                // Socket messages may arrive off the UI thread, so the handler runs through the
+                // dispatcher.
                 _pendingReceiptListener.MessageReceived += (s, e) => Application.Current.Dispatcher.Invoke(() =>
                 {
                     if (NavigationManager.GetActiveSheet().SheetId.Equals(Constants.PendingReceiptListTabIdentifier))
@@ -207,17 +209,12 @@ namespace Apollo.Windows.Main
                     }
                     else
                     {
-                        // Socket messages may arrive off the UI thread, so the toast is built
-                        // through the dispatcher.
-                        Application.Current.Dispatcher.Invoke(() =>
-                        {
-                            _latestPendingReceiptToastNotify?.Close(true);
-                            _latestPendingReceiptToastNotify = ToastNotifyManager.ShowToastCustomNotify(Colors.Black, "\uf45a",
-                                LocalizationService.Globalization.Translate("NewPendingReceiptInformation"), new ToastNotifyAction(() =>
-                                {
-                                    NavigationManager.SetActiveScreen<PendingReceiptScreen>();
-                                }), null);
-                        });
+                        _latestPendingReceiptToastNotify?.Close(true);
+                        _latestPendingReceiptToastNotify = ToastNotifyManager.ShowToastCustomNotify(Colors.Black, "\uf45a",
+                            LocalizationService.Globalization.Translate("NewPendingReceiptInformation"), new ToastNotifyAction(() =>
+                            {
+                                NavigationManager.SetActiveScreen<PendingReceiptScreen>();
+                            }), null);
                     }
                 });
                 // When the socket gives up, the last id is seeded only if none has been seen yet,
