@@ -59,11 +59,11 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
 
             Dispatcher.BeginInvoke(new System.Action(async () =>
             {
-                await LoadAsync(contentPage);
+                await InitializeSheet(contentPage);
             }));
         }
 
-        private async Task LoadAsync(ObservableContentPage contentPage)
+        private async Task InitializeSheet(ObservableContentPage contentPage)
         {
             await ViewModelInitializer(contentPage);
             if (_contentPagePageModel?.ContentPage == null) return;
@@ -341,7 +341,7 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                     a.Close();
                     // A retry restarts loading from the start without awaiting it, and
                     // SetEventListeners is then called by the run that loads the page.
-                    _ = LoadAsync(contentPage);
+                    _ = InitializeSheet(contentPage);
                 }, true, true);
                 return;
             }
@@ -383,7 +383,7 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                     AlertManager.ShowAlert(AlertIdentifiers.ContentPageDataCouldNotBeLoaded, LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("ContentPageCanNotBeLoaded"), LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Retry"), delegate (AlertControl a) { NavigationManager.GetActiveScreen().CloseSheet(SheetId); a.Close(); }, delegate (AlertControl a)
                     {
                         a.Close();
-                        _ = LoadAsync(contentPage);
+                        _ = InitializeSheet(contentPage);
                     }, true, true);
                     return;
                 }

@@ -167,11 +167,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
             _mallSettingsModel = (MallSettingsModel)this.DataContext;
             _mallSettingsModel.Mall = mall;
             _mallSettingsModel.MallDetailsModel = new MallDetailsModel(mall);
-            mall.PropertyChanged += (s, e) =>
-            {
-                if (e.PropertyName == nameof(mall.IsChanged))
-                    this.IsDataDirty = mall.IsChanged;
-            };
+            SetMallListener(mall);
         }
         private async Task<bool> SaveInner()
         {
@@ -236,19 +232,23 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
 
         private void SetEventListeners()
         {
-            var mall = _mallSettingsModel.Mall;
             // IsDataDirty takes the IsChanged value of whichever model raised the change last,
             // either the mall or the field settings.
-            mall.PropertyChanged += (s, e) =>
-            {
-                if (e.PropertyName == nameof(mall.IsChanged))
-                    this.IsDataDirty = mall.IsChanged;
-            };
+            SetMallListener(_mallSettingsModel.Mall);
             var fieldSettingsModel = _mallSettingsModel.FieldSettingsModel;
             fieldSettingsModel.PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName == nameof(fieldSettingsModel.IsChanged))
                     this.IsDataDirty = fieldSettingsModel.IsChanged;
+            };
+        }
+
+        private void SetMallListener(ObservableMall mall)
+        {
+            mall.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(mall.IsChanged))
+                    this.IsDataDirty = mall.IsChanged;
             };
         }
 
