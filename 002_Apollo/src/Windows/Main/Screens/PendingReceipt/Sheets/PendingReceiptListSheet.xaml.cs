@@ -421,6 +421,7 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
             // Both pickers allow dates from 2009-01-01 up to the same day one year ahead at
             // 23:59:59; for example, on 2024-03-10 the maximum is 2025-03-10 23:59:59.
             var dtReceiptDate = DateTime.Now;
+            var nextYearDate = dtReceiptDate.AddYears(1);
             var receiptDate = new DateTimePicker
             {
                 AllowSpin = false,
@@ -430,8 +431,8 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 AutoCloseCalendar = true,
                 ShowButtonSpinner = false,
                 Format = DateTimeFormat.ShortDate,
-                Maximum = new DateTime(dtReceiptDate.AddYears(1).Year,
-                dtReceiptDate.AddYears(1).Month, dtReceiptDate.AddYears(1).Day, 23, 59, 59, dtReceiptDate.Kind),
+                Maximum = new DateTime(nextYearDate.Year,
+                nextYearDate.Month, nextYearDate.Day, 23, 59, 59, dtReceiptDate.Kind),
                 Minimum = new DateTime(2009, 01, 01, 00, 00, 00),
             };
             mpReceiptDate.Content = receiptDate;
@@ -459,8 +460,8 @@ namespace Apollo.Windows.Main.Screens.PendingReceipt.Sheets
                 ShowButtonSpinner = false,
                 Format = DateTimeFormat.Custom,
                 FormatString = "HH:mm",
-                Maximum = new DateTime(dtReceiptDate.AddYears(1).Year,
-                    dtReceiptDate.AddYears(1).Month, dtReceiptDate.AddYears(1).Day, 23, 59, 59, dtReceiptDate.Kind),
+                Maximum = new DateTime(nextYearDate.Year,
+                    nextYearDate.Month, nextYearDate.Day, 23, 59, 59, dtReceiptDate.Kind),
                 Minimum = new DateTime(2009, 01, 01, 00, 00, 00),
             };
             mpReceiptTime.Content = receiptTime;
