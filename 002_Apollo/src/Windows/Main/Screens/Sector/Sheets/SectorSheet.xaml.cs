@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -356,22 +355,17 @@ public partial class SectorSheet : ISavable, IParentSheet
 
         DataContext = _sectorPageModel;
 
-        // This task runs on the current synchronization context and is awaited until its inner
-        // asynchronous lambda completes. Tags are therefore loaded before this method returns.
-        await Task.Factory.StartNew(async () =>
+        var tagsResult = await ApolloServiceProxy.Tag.GetListByTo(Models.TagTypes.Sector.ToString());
+        if (tagsResult.IsSuccessStatusCode)
         {
-            var tagsResult = await ApolloServiceProxy.Tag.GetListByTo(Models.TagTypes.Sector.ToString());
-            if (tagsResult.IsSuccessStatusCode)
+            _sectorPageModel.Tags = new ObservableList<MultipleSelectionBoxItem>(tagsResult.Result
+                .Select(x => new MultipleSelectionBoxItem(x.Id.ToString(), x.Name, x.Color)));
+            if (sector.Tags.Any())
             {
-                _sectorPageModel.Tags = new ObservableList<MultipleSelectionBoxItem>(tagsResult.Result
+                _sectorPageModel.SelectedTags = new ObservableList<MultipleSelectionBoxItem>(sector.Tags
                     .Select(x => new MultipleSelectionBoxItem(x.Id.ToString(), x.Name, x.Color)));
-                if (sector.Tags.Any())
-                {
-                    _sectorPageModel.SelectedTags = new ObservableList<MultipleSelectionBoxItem>(sector.Tags
-                        .Select(x => new MultipleSelectionBoxItem(x.Id.ToString(), x.Name, x.Color)));
-                }
             }
-        }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
+        }
     }
 
     #region Navigation movements
