@@ -99,7 +99,7 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
                     }, true),
                     new AlertAction("DiscardChanges".Translate(), (p) =>
                     {
-                            if (ActiveTreeViewItem == IncludedShopsNavigationItem)
+                            if (ActiveTreeViewItem == IncludedShopsNavigationItem || ActiveTreeViewItem == IncludedQrCodesNavigationItem)
                             {
                                 var sectionModel = _campaignPageModel.CampaignIncludedShopsSectionModel;
                                 // Restores both lists from their last saved snapshots, as new
@@ -606,6 +606,18 @@ namespace Apollo.Windows.Main.Screens.Campaign.Sheets
             if (campaign.Integration == (int)CampaignIntegration.Catalog)
             {
                 var campaignResult = await ApolloServiceProxy.Campaign.GetList();
+                if (!campaignResult.IsSuccessStatusCode)
+                {
+                    AlertManager.ShowAlert(
+                        152,
+                        "AnErrorOccurred".Translate(),
+                        "CampaignsCanNotBeLoaded".Translate(),
+                        "Ok".Translate(),
+                        (p) => { },
+                        true);
+                    return;
+                }
+
                 var campaigns = campaignResult.Result.ToList();
                 if (campaigns.Any(x => x.Integration == (int)CampaignIntegration.Catalog && x.Id != campaign.Id))
                 {
