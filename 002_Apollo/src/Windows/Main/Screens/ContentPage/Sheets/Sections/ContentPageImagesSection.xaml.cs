@@ -48,15 +48,16 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets.Sections
         }
 
         /// <summary>
-        /// Only edits to VisualId, Title or Alt stamp both the image and its page with the current
-        /// time; other property changes are ignored.
+        /// Only edits to VisualId, Title or Alt stamp the image's UpdatedDateTime and its page's
+        /// CreatedDateTime, which marks the page changed and is taken back when the page model
+        /// saves; other property changes are ignored.
         /// </summary>
         private void PageImage_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName.Equals("VisualId") || e.PropertyName.Equals("Title") || e.PropertyName.Equals("Alt"))
             {
                 var updatedPageImage = ((ObservableContentPageImage)sender);
-                _parentModel.ContentPage.CreatedDateTime = updatedPageImage.CreatedDateTime = DateTime.Now;
+                updatedPageImage.UpdatedDateTime = _parentModel.ContentPage.CreatedDateTime = DateTime.Now;
             }
         }
 
