@@ -176,7 +176,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
                 // transaction type appended to the shop name, e.g. "ShopA [Translated type]". The
                 // name is rewritten in place, so assigning the same element objects again appends
                 // the suffix again. AllShops must be set before this setter runs.
-                foreach (var receipt in value.CurrentPageElements?.Where(x => AllShops.Any(y => y.TransactionTypeEnum != TransactionType.Normal && y.BoardName == x.Value.ShopBoardName)) ?? Enumerable.Empty<Selectable<ObservableReceipt>>())
+                foreach (var receipt in value.CurrentPageElements?.Where(x => AllShops?.Any(y => y.TransactionTypeEnum != TransactionType.Normal && y.BoardName == x.Value.ShopBoardName) == true) ?? Enumerable.Empty<Selectable<ObservableReceipt>>())
                 {
                     var shop = AllShops?.FirstOrDefault(x => x.BoardName == receipt.Value.ShopBoardName);
                     receipt.Value.ShopBoardName = receipt.Value.ShopBoardName + " [" + (shop == null ? null : Globalization.Translate(shop.TransactionTypeEnum.ToString())) + "]";
@@ -1098,7 +1098,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member
             // selected total, the same rule as the revoked total. The count above includes every
             // selected receipt.
             this.SelectedActiveReceiptsTotal = this._filteredActiveReceipts.CurrentPageElements?
-                .Where(r => r.IsSelected == true && AllShops.Any(y => y.TransactionTypeEnum == TransactionType.Normal && y.BoardName == r.Value.ShopBoardName))
+                .Where(r => r.IsSelected == true && AllShops?.Any(y => y.TransactionTypeEnum == TransactionType.Normal && y.BoardName == r.Value.ShopBoardName) == true)
                 .Sum(r => r.Value.Amount) ?? 0m;
         }
         public ScanSnapManager ActiveScanSnapManager;

@@ -132,7 +132,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 			// The page total only counts receipts whose shop board name matches a shop in AllShops
 			// with the Normal transaction type; other receipts on the page add nothing.
 			// DefaultIfEmpty(0) makes an empty page sum to 0 rather than fail.
-			_parentModel.CurrentPageActiveReceiptsTotal = _parentModel.FilteredActiveReceipts.CurrentPageElements?.Where(x => _parentModel.AllShops.Any(shop => shop.TransactionTypeEnum == TransactionType.Normal && shop.BoardName == x.Value.ShopBoardName)).Select(x => x.Value.Amount).DefaultIfEmpty(0).Sum() ?? 0;
+			_parentModel.CurrentPageActiveReceiptsTotal = _parentModel.FilteredActiveReceipts.CurrentPageElements?.Where(x => _parentModel.AllShops?.Any(shop => shop.TransactionTypeEnum == TransactionType.Normal && shop.BoardName == x.Value.ShopBoardName) == true).Select(x => x.Value.Amount).DefaultIfEmpty(0).Sum() ?? 0;
 
 			// Next and Previous are rebuilt on every search, so each handler captures this
 			// search's model and modelCreatedBy. Paging therefore keeps the filters in force when
@@ -151,7 +151,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 				var receiptCollectionNext = new ObservableCollection<Selectable<ObservableReceipt>>(receiptsNext);
 
 				_parentModel.FilteredActiveReceipts.CurrentPageElements = receiptCollectionNext;
-				_parentModel.CurrentPageActiveReceiptsTotal = receiptCollectionNext.Where(x => _parentModel.AllShops.Any(shop => shop.TransactionTypeEnum == TransactionType.Normal && shop.BoardName == x.Value.ShopBoardName)).Select(x => x.Value.Amount).DefaultIfEmpty(0).Sum();
+				_parentModel.CurrentPageActiveReceiptsTotal = receiptCollectionNext.Where(x => _parentModel.AllShops?.Any(shop => shop.TransactionTypeEnum == TransactionType.Normal && shop.BoardName == x.Value.ShopBoardName) == true).Select(x => x.Value.Amount).DefaultIfEmpty(0).Sum();
 				// Assigning the property to itself re-raises its change notification, so the
 				// bindings on CurrentPageElements and the buttons refresh after the page contents
 				// are swapped.
@@ -169,7 +169,7 @@ namespace Apollo.Windows.Main.Screens.Information.Sheets.Member.Sections
 				var receiptCollectionPrevious = new ObservableCollection<Selectable<ObservableReceipt>>(receiptsPrevious);
 
 				_parentModel.FilteredActiveReceipts.CurrentPageElements = receiptCollectionPrevious;
-				_parentModel.CurrentPageActiveReceiptsTotal = receiptCollectionPrevious.Where(x => _parentModel.AllShops.Any(shop => shop.TransactionTypeEnum == TransactionType.Normal && shop.BoardName == x.Value.ShopBoardName)).Select(x => x.Value.Amount).DefaultIfEmpty(0).Sum();
+				_parentModel.CurrentPageActiveReceiptsTotal = receiptCollectionPrevious.Where(x => _parentModel.AllShops?.Any(shop => shop.TransactionTypeEnum == TransactionType.Normal && shop.BoardName == x.Value.ShopBoardName) == true).Select(x => x.Value.Amount).DefaultIfEmpty(0).Sum();
 				_parentModel.FilteredActiveReceipts = _parentModel.FilteredActiveReceipts;
 			});
 		}
