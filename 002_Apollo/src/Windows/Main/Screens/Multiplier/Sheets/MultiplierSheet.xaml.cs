@@ -454,7 +454,7 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                 var viewModel = (MultiplierPageModel)DataContext;
                 viewModel.MultiplierIncludedShopsSectionModel = new MultiplierIncludedShopsSectionModel
                     (viewModel.Multiplier, TransactionType.QrCode);
-                await IncludedShopsPage.RefreshData(TransactionType.QrCode);
+                await IncludedQrCodesPage.RefreshData(TransactionType.QrCode);
                 ActiveTreeViewItem = ToVisible(DetailsPane, IncludedQrCodesPage, treeViewItem);
             }
         }
