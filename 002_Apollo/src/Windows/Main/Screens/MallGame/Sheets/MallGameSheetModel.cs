@@ -123,9 +123,10 @@ namespace Apollo.Windows.Main.Screens.MallGame.Sheets
                     if (!argumentsResult.IsSuccessStatusCode)
                         return false;
 
-                    // After the arguments are saved, the game's own pending changes are reverted,
-                    // so IsChanged below decides whether Update is called.
-                    MallGame.RevertChanges();
+                    // After the arguments are saved, only the ModifiedDateTime stamp that argument
+                    // edits put on the game is taken back, so IsChanged below still holds the
+                    // game's own edits and decides whether Update is called.
+                    MallGame.ModifiedDateTime = (System.DateTime?)MallGame.GetOriginalValue(nameof(MallGame.ModifiedDateTime));
                 }
             }
 
