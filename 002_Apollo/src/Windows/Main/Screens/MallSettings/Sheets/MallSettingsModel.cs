@@ -386,9 +386,7 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                 Mall.AcceptChanges();
             }
 
-            // This call runs before the null check on the next line, so a null FieldSettingsModel
-            // throws here.
-            FieldSettingsModel.ControlFilterBeforeSave();
+            FieldSettingsModel?.ControlFilterBeforeSave();
             if (FieldSettingsModel != null && FieldSettingsModel.IsChanged)
             {
                 var fieldResult = await ApolloServiceProxy.FieldSetting.Update(FieldSettingsModel.FieldSettingsFieldObjectsToFieldSetting());
