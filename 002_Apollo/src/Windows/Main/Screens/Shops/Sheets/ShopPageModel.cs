@@ -177,8 +177,6 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                 Shop.AcceptChanges();
             }
 
-            // If any image changed, this branch returns true straight away. A failed shop update
-            // above is then not reported, and pending sector changes are left for a later call.
             if (ShopImages != null)
             {
                 if (ShopImages.Any(x => x.IsChanged))
@@ -197,8 +195,9 @@ namespace Apollo.Windows.Main.Screens.Shops.Sheets
                         pageImage.AcceptChanges();
                     }
 
-                    Shop.AcceptChanges();
-                    return true;
+                    // Only the UpdatedDateTime stamp that image edits put on the shop is taken
+                    // back; shop edits it kept from being sent stay pending for the next save.
+                    Shop.UpdatedDateTime = (DateTime?)Shop.GetOriginalValue(nameof(Shop.UpdatedDateTime));
                 }
             }
 
