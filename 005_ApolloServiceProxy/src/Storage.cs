@@ -17,11 +17,11 @@ namespace ApolloServiceProxy
         }
 
         /// <summary>
-        /// Returns the raw value as a string; the key is placed in the path as given.
+        /// Returns the raw value as a string; the key is escaped into the path.
         /// </summary>
         public static async Task<ApiResult<string>> Get(Guid containerKey, string key)
         {
-            return await HttpBase.Get<string>($"datastorage/{containerKey}/{key}", true);
+            return await HttpBase.Get<string>($"datastorage/{containerKey}/{key.ToUrlString()}", true);
         }
 
         public static async Task<ApiResult<Models.Storage>> Create(Models.Storage model)
@@ -34,13 +34,13 @@ namespace ApolloServiceProxy
         /// </summary>
         public static async Task<ApiResult<bool>> Update(Guid containerKey, string key, Dictionary<string, dynamic> fields)
         {
-            var response = await HttpBase.PatchRaw($"datastorage/{containerKey}/{key}", fields, true);
+            var response = await HttpBase.PatchRaw($"datastorage/{containerKey}/{key.ToUrlString()}", fields, true);
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
 
         public static async Task<ApiResult<bool>> Delete(Guid containerKey, string key)
         {
-            var response = await HttpBase.DeleteRaw($"datastorage/{containerKey}/{key}",  true);
+            var response = await HttpBase.DeleteRaw($"datastorage/{containerKey}/{key.ToUrlString()}",  true);
             return new ApiResult<bool>(response.IsSuccessStatusCode, response.StatusCode, response.IsSuccessStatusCode);
         }
     }

@@ -404,6 +404,12 @@ namespace Apollo.Tests
             Assert.True(Ok(await Storage.Delete(container.Key, "theme")));
             Assert.Equal(HttpStatusCode.NotFound, (await Storage.Delete(container.Key, "theme")).StatusCode);
 
+            // A key is escaped into the path, so "?" stays part of it and does not start a query.
+            Ok(await Storage.Create(new Models.Storage { ContainerKey = container.Key, Key = "theme", Data = "dark" }));
+            Ok(await Storage.Create(new Models.Storage { ContainerKey = container.Key, Key = "theme?v=2", Data = "light" }));
+            Assert.True(Ok(await Storage.Delete(container.Key, "theme?v=2")));
+            Assert.True(Ok(await Storage.Delete(container.Key, "theme")));
+
             Assert.True(Ok(await Container.Delete(container.Key)));
             await Gone(Container.Get(container.Key));
         }
