@@ -117,8 +117,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
         /// </summary>
         private async void OpenDetailModal_OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // This runs for every key pressed in the list, not only Enter. When nothing is
-            // selected, null is passed, which opens the add form.
+            if (e.Key != Key.Enter) return;
+            // When nothing is selected, null is passed, which opens the add form.
             await OpenModal(_parentModel.SelectedSmsTriggerTemplate);
         }
         /// <summary>
