@@ -218,8 +218,8 @@ namespace Apollo.Observables
         /// </summary>
         public IList<ObservableSurveyOption> SurveyOptions
         {
-            // Wrappers are built once and cached; a later change to Entity.SurveyOptions,
-            // including one through this setter, is not reflected in what the getter returns.
+            // Wrappers are built once and cached; the setter replaces the cache with the list it
+            // is given.
             get => _surveyOptions ?? (_surveyOptions = Entity.SurveyOptions?.Select(x => new ObservableSurveyOption(x))
                        .ToList() ?? new List<ObservableSurveyOption>());
             set
@@ -231,6 +231,7 @@ namespace Apollo.Observables
                 if (Entity == null) return;
 
                 Entity.SurveyOptions = value?.Select(x => x?.Entity).ToList();
+                _surveyOptions = value;
                 OnPropertyChanged();
             }
         }
