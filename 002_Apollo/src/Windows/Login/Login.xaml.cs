@@ -263,7 +263,9 @@ namespace Apollo.Windows.Login
                 // other status.
                 if ((proxy.Status ?? "0") != "0")
                 {
-                    var soketConnect = await ApolloServiceProxy.Extensions.SoketConnect(proxy.Server, Int32.Parse(proxy.Port), proxy.Username, proxy.Password);
+                    // A port that is not a number, such as the "port" placeholder, fails like an
+                    // unreachable proxy.
+                    var soketConnect = Int32.TryParse(proxy.Port, out var proxyPort) && await ApolloServiceProxy.Extensions.SoketConnect(proxy.Server, proxyPort, proxy.Username, proxy.Password);
                     if (!soketConnect)
                     {
                         MessageBox.Show(Globalization.Translate("UnableToServer") + " " + Globalization.Translate("CheckProxySetting"), Globalization.Translate("UnableToProcess"));
@@ -464,8 +466,8 @@ namespace Apollo.Windows.Login
         private async void ProxyTest_OnClick(object sender, RoutedEventArgs e)
         {
             var settingsModelProxy = LoginModel.SettingsModel.Proxy;
-            // The test needs both a server and a port before attempting a connection.
-            if (string.IsNullOrEmpty(settingsModelProxy.Server) || string.IsNullOrEmpty(settingsModelProxy.Port))
+            // The test needs both a server and a numeric port before attempting a connection.
+            if (string.IsNullOrEmpty(settingsModelProxy.Server) || !Int32.TryParse(settingsModelProxy.Port, out var port))
             {
                 MessageBox.Show(Globalization.Translate("CheckProxySetting"), Globalization.Translate("UnableToProcess"));
                 return;
@@ -473,7 +475,7 @@ namespace Apollo.Windows.Login
 
             System.Diagnostics.Stopwatch sw = new Stopwatch();
             sw.Start();
-            var con = await Function.Waiter(async () => { return await ApolloServiceProxy.Extensions.SoketConnect(settingsModelProxy.Server, Int32.Parse(settingsModelProxy.Port), settingsModelProxy.Username, settingsModelProxy.Password); }, ProxyPanelContent);
+            var con = await Function.Waiter(async () => { return await ApolloServiceProxy.Extensions.SoketConnect(settingsModelProxy.Server, port, settingsModelProxy.Username, settingsModelProxy.Password); }, ProxyPanelContent);
             sw.Stop();
             if (con)
             {
