@@ -563,11 +563,24 @@ namespace Apollo.Windows.Main.Screens.Gifts.Sheets
         private void GridSearchResults_OnDrop(object sender, DragEventArgs e)
         {
             // Only the first dropped file is imported. Drops that are not files, or that contain
-            // no files, are ignored.
+            // no files, are ignored. Otherwise the import button's campaign rules apply.
             if(!(e.Data.GetData(DataFormats.FileDrop) is string[] fileList && fileList.Any()))
                 return;
 
-            new ExcelImporterHelper<Models.Gift>(fileList[0]);
+            if (_giftListModel.SelectedCampaign.Type == (int)CampaignType.Points)
+            {
+                AlertManager.ShowAlert(code: 173, headerText: LocalizationService.Globalization.Translate("Error"),
+                    details: LocalizationService.Globalization.Translate("OnlyOneGift"),
+                    actionName: LocalizationService.Globalization.Translate("Ok"), action: (s) => { });
+                return;
+            }
+
+            new ExcelImporterHelper<Models.Gift>(fileList[0], g =>
+            {
+                g.CampaignId = _giftListModel.SelectedCampaign.Id;
+                if (_giftListModel.SelectedCampaign.Type == (int)CampaignType.BoostCampaign)
+                    g.Points = 1;
+            }, LoadFirstData);
         }
 
         private async void OnRateValueChanged(object sender, System.EventArgs e)
