@@ -56,5 +56,20 @@ namespace Apollo.Tests
             Assert.True(tag.HasErrors);
             Assert.Contains("Name", tag.ErrorFieldNames);
         }
+
+        [Fact]
+        public void AGiftMarketPriceRuleFollowsTheNewValues()
+        {
+            var gift = new ObservableGift(new Models.Gift { Type = (int)Models.GiftType.Troy, TroyGainType = (int)Models.GiftTroyGainType.MarketPrice });
+            Assert.Contains("MarketPrice", gift.ErrorFieldNames);
+
+            gift.MarketPrice = 5;
+            Assert.DoesNotContain("MarketPrice", gift.ErrorFieldNames);
+
+            gift.MarketPrice = 0;
+            Assert.Contains("MarketPrice", gift.ErrorFieldNames);
+            gift.Type = (int)Models.GiftType.Standard;
+            Assert.DoesNotContain("MarketPrice", gift.ErrorFieldNames);
+        }
     }
 }

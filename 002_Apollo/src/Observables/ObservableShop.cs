@@ -136,8 +136,8 @@ namespace Apollo.Observables
             set
             {
                 // Only digits are kept; for example "+90 (212) 555-01" becomes "9021255501". A
-                // null value throws here.
-                var digitsOnly = string.Concat(value.Where(char.IsDigit));
+                // null value clears the phone.
+                var digitsOnly = value == null ? null : string.Concat(value.Where(char.IsDigit));
                 // The comparison uses the digits-only value, so changing only the punctuation
                 // raises no notice.
                 if (object.Equals(Entity.Phone, digitsOnly)) return;
