@@ -1326,11 +1326,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                     new AlertAction(LocalizationService.Globalization.Translate("Close"), p =>
                     {
                         p.Close();
-                        // Closing the dialog reverts unsaved edits, but only on
-                        // SelectedMemberType; a new member type created inside this method is not
-                        // that object, and SelectedMemberType must not be null here or this
-                        // throws.
-                        SelectedMemberType.RevertChanges();
+                        // Closing the dialog reverts the unsaved edits of the member type it shows.
+                        selectedMemberType.RevertChanges();
                     }),
                     new AlertAction(LocalizationService.Globalization.Translate(text), async c =>
                     {
@@ -1360,11 +1357,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets
                         }
                         else if (selectedMemberType.IsChanged)
                         {
-                            // The update is keyed by the member type's name from before editing,
-                            // read from the model's SelectedMemberType rather than from the
-                            // dialog's parameter; the two must be the same object or the wrong
-                            // original name is sent.
-                            var originalName = _selectedMemberType.GetOriginalValue("Name").ToString();
+                            // The update is keyed by the member type's name from before editing.
+                            var originalName = selectedMemberType.GetOriginalValue("Name").ToString();
                             var result = await Function.Waiter(() => ApolloServiceProxy.MemberType.Update(originalName, selectedMemberType.Entity));
                             if (!result.IsSuccessStatusCode)
                             {
