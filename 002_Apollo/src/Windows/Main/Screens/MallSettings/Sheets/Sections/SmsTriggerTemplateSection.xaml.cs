@@ -494,8 +494,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
 
         /// <summary>
         /// Replaces the content of the old/new value boxes with editors suited to the selected
-        /// Member field. It returns without changing anything when the field is unknown or a lookup
-        /// list cannot be loaded.
+        /// Member field. It returns without changing them when the field is unknown, and without
+        /// changing their content when a lookup list cannot be loaded.
         /// </summary>
         private static async Task ModalContentCreator(ObservableSmsTriggerTemplate model, List<System.Reflection.PropertyInfo> propertyInfos, Models.Dictionaries dictionaries, MaterialBox oldValueMbox, MaterialBox newValueMbox)
         {
@@ -525,6 +525,8 @@ namespace Apollo.Windows.Main.Screens.MallSettings.Sheets.Sections
             toValueComboBox.SetBinding(Selector.SelectedValueProperty,
                 new Binding(nameof(model.ToValue)) { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
+            // Shown again for every field; only the password reset field hides them below.
+            newValueMbox.Visibility = oldValueMbox.Visibility = Visibility.Visible;
             switch (fieldProperty.Name)
             {
                 case nameof(Models.Member.Gender):
