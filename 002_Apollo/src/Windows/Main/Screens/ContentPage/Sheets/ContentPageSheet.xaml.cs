@@ -336,12 +336,12 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
             ApiResult<IEnumerable<Models.ContentCategory>> getContentCategoryList = await ApolloServiceProxy.ContentCategory.GetList();
             if (!getContentCategoryList.IsSuccessStatusCode)
             {
-                AlertManager.ShowAlert(AlertIdentifiers.ContentCategoriesCouldNotBeLoaded, LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("ContentCategoriesCanNotBeLoaded"), LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Retry"), delegate (AlertControl a) { NavigationManager.GetActiveScreen().CloseSheet(SheetId); a.Close(); }, delegate (AlertControl a)
+                AlertManager.ShowAlert(AlertIdentifiers.ContentCategoriesCouldNotBeLoaded, LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("ContentCategoriesCanNotBeLoaded"), LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Retry"), delegate (AlertControl a) { NavigationManager.GetActiveScreen().CloseSheet(SheetId); a.Close(); }, async delegate (AlertControl a)
                 {
                     a.Close();
-                    // A retry restarts loading from the start without awaiting it, and
-                    // SetEventListeners is then called by the run that loads the page.
-                    _ = InitializeSheet(contentPage);
+                    // A retry restarts loading from the start, and SetEventListeners is then
+                    // called by the run that loads the page.
+                    await InitializeSheet(contentPage);
                 }, true, true);
                 return;
             }
@@ -380,10 +380,10 @@ namespace Apollo.Windows.Main.Screens.ContentPage.Sheets
                 ApiResult<Models.ContentPage> onlineContentPages = await ApolloServiceProxy.ContentPage.Get(contentPage.Id);
                 if (!onlineContentPages.IsSuccessStatusCode)
                 {
-                    AlertManager.ShowAlert(AlertIdentifiers.ContentPageDataCouldNotBeLoaded, LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("ContentPageCanNotBeLoaded"), LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Retry"), delegate (AlertControl a) { NavigationManager.GetActiveScreen().CloseSheet(SheetId); a.Close(); }, delegate (AlertControl a)
+                    AlertManager.ShowAlert(AlertIdentifiers.ContentPageDataCouldNotBeLoaded, LocalizationService.Globalization.Translate("AnErrorOccurred"), LocalizationService.Globalization.Translate("ContentPageCanNotBeLoaded"), LocalizationService.Globalization.Translate("Cancel"), LocalizationService.Globalization.Translate("Retry"), delegate (AlertControl a) { NavigationManager.GetActiveScreen().CloseSheet(SheetId); a.Close(); }, async delegate (AlertControl a)
                     {
                         a.Close();
-                        _ = InitializeSheet(contentPage);
+                        await InitializeSheet(contentPage);
                     }, true, true);
                     return;
                 }

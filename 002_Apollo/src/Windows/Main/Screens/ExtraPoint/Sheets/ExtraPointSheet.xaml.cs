@@ -418,11 +418,11 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                     {
                         NavigationManager.GetActiveScreen().CloseSheet(SheetId);
                         alert.Close();
-                    }, alert =>
+                    }, async alert =>
                     {
                         alert.Close();
                         // Retry runs the whole initialisation again, listeners included.
-                        _ = InitializeSheet(extraPoint);
+                        await InitializeSheet(extraPoint);
                     });
 
                 // Returning early leaves ExtraPoint unset, so the listeners wait for the retry.
@@ -450,10 +450,10 @@ public partial class ExtraPointSheet : Sheet, ISavable, IParentSheet
                     {
                         NavigationManager.GetActiveScreen().CloseSheet(SheetId);
                         alert.Close();
-                    }, alert =>
+                    }, async alert =>
                     {
                         alert.Close();
-                        _ = InitializeSheet(extraPoint);
+                        await InitializeSheet(extraPoint);
                     });
 
                 return;

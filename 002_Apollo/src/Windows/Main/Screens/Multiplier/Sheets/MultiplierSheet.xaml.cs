@@ -491,10 +491,10 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                         {
                             NavigationManager.GetActiveScreen().CloseSheet(SheetId);
                             a.Close();
-                        }, a =>
+                        }, async a =>
                         {
                             a.Close();
-                            _ = InitializeSheet(multiplier);
+                            await InitializeSheet(multiplier);
                         }, true, true);
                     return;
                 }
@@ -516,10 +516,10 @@ namespace Apollo.Windows.Main.Screens.Multiplier.Sheets
                         {
                             NavigationManager.GetActiveScreen().CloseSheet(SheetId);
                             a.Close();
-                        }, a =>
+                        }, async a =>
                         {
                             a.Close();
-                            _ = InitializeSheet(multiplier);
+                            await InitializeSheet(multiplier);
                         }, true, true);
                     return;
                 }
