@@ -242,11 +242,22 @@ namespace Apollo.Windows.Login
             }
             catch (Exception exception)
             {
-                // A failed ping to google.com is read as no internet, and handling stops before
-                // any proxy or server diagnosis.
+                // A failed ping to google.com, or one that cannot be sent because the name does
+                // not resolve, is read as no internet, and handling stops before any proxy or
+                // server diagnosis.
                 using (var pinger = new System.Net.NetworkInformation.Ping())
                 {
-                    if ((await pinger.SendPingAsync("google.com")).Status != System.Net.NetworkInformation.IPStatus.Success)
+                    System.Net.NetworkInformation.IPStatus pingStatus;
+                    try
+                    {
+                        pingStatus = (await pinger.SendPingAsync("google.com")).Status;
+                    }
+                    catch (System.Net.NetworkInformation.PingException)
+                    {
+                        pingStatus = System.Net.NetworkInformation.IPStatus.Unknown;
+                    }
+
+                    if (pingStatus != System.Net.NetworkInformation.IPStatus.Success)
                     {
                         MessageBox.Show(Globalization.Translate("UnableToServer") + " " + Globalization.Translate("CheckInternetConnection"), Globalization.Translate("UnableToProcess"));
                         return;
