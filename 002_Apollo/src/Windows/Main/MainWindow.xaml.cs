@@ -1086,8 +1086,8 @@ namespace Apollo.Windows.Main
 
         private async void OnReceiptListReportClick(object sender, RoutedEventArgs e)
         {
-            // Shown only when the customer list item is visible.
-            if (MemberListReport.Visibility != Visibility.Visible)
+            // Shown only when the receipt list item is visible.
+            if (ReceiptListReport.Visibility != Visibility.Visible)
             {
                 return;
             }
